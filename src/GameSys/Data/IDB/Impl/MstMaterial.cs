@@ -1,0 +1,42 @@
+using System;
+using LitJson;
+using EvviNix.Game.Const;
+
+namespace GameSys.Data.IDB.Impl
+{
+	[Serializable()]
+	public class MstMaterialList: BaseListMasterData<MstMaterial>
+    {
+        public MstMaterialList() { }
+
+        // IDBD_Dataパスのタグ
+        public override eIDBD getADBDataTag() { return eIDBD.m_material; }
+    }
+
+
+    /// <summary>
+    /// Material row keyed by no.
+    /// </summary>
+    [Serializable()]
+    public class MstMaterial : ISKLEntry
+    {
+        public uint no;
+        public uint manageNo;
+        public eMaterialAbsorbedType absorbedType;
+        public uint rarity;
+        public uint engBonus;
+        public uint spdBonus;
+        public uint powBonus;
+        public uint decBonus;
+        public uint stmBonus;
+        public uint heaBonus;
+        public uint radBonus;
+        public uint cutBonus;
+        public eMaterialComposedType composedType;
+        public uint compositeExp;
+        public uint salesPrice;
+
+        // ISKLEntry 実装 
+        public string GetUniqueKey() { return no.ToString(); }
+    }
+}

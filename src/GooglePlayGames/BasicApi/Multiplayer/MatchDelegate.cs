@@ -1,0 +1,4 @@
+namespace GooglePlayGames.BasicApi.Multiplayer
+{
+    public delegate void MatchDelegate(TurnBasedMatch match, bool shouldAutoLaunch);
+}

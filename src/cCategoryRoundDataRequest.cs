@@ -1,0 +1,12 @@
+using UnityEngine;
+
+using EvviNix.Game.Const;
+using GameSys.Data.IDB;
+using Master;
+
+/// <summary>
+/// SAS Categoryマスタを利用する処理
+/// </summary>
+public class cCategoryRoundDataRequest : cCategoryRoundDataRequestBase<CategoryRoundData>
+{
+}

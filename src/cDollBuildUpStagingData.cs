@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no fields of its own; it exists as a separate asset type sharing the base staging layout.
+/// </summary>
+[System.Serializable]
+public class cDollBuildUpStagingData : cDollStagingData {
+  // No Member.
+
+}

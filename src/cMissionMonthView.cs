@@ -1,0 +1,16 @@
+using UnityEngine;
+using EvviNix.Game.Const;
+using GameSys.Data.IDB;
+using GameSys.Data.IDB.Impl;
+using DataContainer;
+
+
+// 
+// 月刊版専用の設定.
+// 
+public class cMissionMonthView : cMissionInfoView
+{
+    public cMissionMonthView()
+    {
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// ドール側から使うミッションシーン
+/// ドールが持つパラメータ毎のカットインやタンジブルエフェクト
+/// </summary>
+public class cParamEffectCheckBehaviour : UnityEngine.MonoBehaviour
+{
+}

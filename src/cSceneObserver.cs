@@ -1,0 +1,14 @@
+using CommBasis.Game;
+
+/// <summary>
+/// Scene grouping enum; only its member names are declared here.
+/// </summary>
+public class cSceneObserver
+{
+	public enum Group
+	{
+		Default,
+		Event,
+		Rating
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class cScrFriend : cParentScene
+{
+	private void Start ()
+	{
+	}
+	
+	private void Update ()
+	{
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+using EvviNix.Game.Const;
+using GameSys.Data.IDB;
+using Master;
+
+/// <summary>
+/// Spミッション用
+/// </summary>
+public class cSpMissionListRequest : cMissionListRequestBase<SpMissionList>
+{
+}
