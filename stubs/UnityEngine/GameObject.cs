@@ -1,0 +1,7 @@
+// Stand-in of the Unity engine (UnityEngine.GameObject).
+namespace UnityEngine
+{
+	public class GameObject : Object
+	{
+	}
+}
