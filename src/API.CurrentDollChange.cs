@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using LitJson;
 using UnityEngine;
 using ResultData = ServerAccess.Result;
-using EvviNix.MasterData;
 using EvviNix.Game.Const;
 using GameSys.Data.IDB;
 

@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using LitJson;
 using UnityEngine;
 using ResultData = ServerAccess.Result;
-using EvviNix.MasterData;
 using EvviNix.Game.Const;
-using EvviNix.UI;
 
 /// <summary>
 /// Sends a doll's parameter and visual equipment slots to the server; on success only listeners are

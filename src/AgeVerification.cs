@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using Constance;
 using System;
 using EvviNix.Game.Const;
 using GameSys.Data.IDB;

@@ -49,7 +49,7 @@ public abstract class ApiModule_CheckTimeSpan : ApiModuleBase
 	/// <summary>
 	/// 最新コストであることの検証.
 	/// </summary>
-	protected bool IsKeepUp(string sub_key)
+	protected bool IsKeepUp(string sub_key = null)
 	{
 		// UtcNow is used so that local clock or time zone changes do not shift the age.
 		var timeCur = System.DateTime.UtcNow ;
@@ -79,7 +79,7 @@ public abstract class ApiModule_CheckTimeSpan : ApiModuleBase
 	/// <summary>
 	/// 最新コストであることの記憶.
 	/// </summary>
-	protected void UpdateKeepUpKey(string sub_key)
+	protected void UpdateKeepUpKey(string sub_key = null)
 	{
 		var timeCur = System.DateTime.UtcNow ;
 		var key = this.BuildKey(sub_key) ;

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Xml;
 
 using UnityEngine;
-using cydalin.utils;
 
 /// <summary>
 /// Singleton component that reads the bundle catalog, decides which bundles to fetch against the

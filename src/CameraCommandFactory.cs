@@ -117,7 +117,7 @@ public class CameraCommandFactory : SingletonFactory<CameraCommandFactory>
     };
 
     /******************************************************************/
-    public CameraCommandBase instantiateCommandWithStrParams(string _command_name, string[] _params, CameraController _context, bool _in_editor)
+    public CameraCommandBase instantiateCommandWithStrParams(string _command_name, string[] _params, CameraController _context, bool _in_editor = false)
     {
         // A null context is only allowed in editor mode, where parameters are checked without
         // touching the scene. The command subclasses skip scene lookups when the context is null,

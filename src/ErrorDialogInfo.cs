@@ -23,9 +23,9 @@ public class ErrorDialogInfo {
         string label, 
         eApiInfo apiInfo,
         eApiResultCode code,
-        Action decideCallback, 
-        Action endCallback,
-        Action cancelCallback,
+        Action decideCallback = null, 
+        Action endCallback = null,
+        Action cancelCallback = null,
         Action cancelEndCallback = null
     ){
         this.Type = type;

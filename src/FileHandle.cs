@@ -151,7 +151,7 @@ public class FileHandle
 		return data;
 	}
 
-	public int write( byte[] data, int offset, int size )
+	public int write( byte[] data, int offset = 0, int size = 0 )
 	{
 		if( stream == null )
 		{

@@ -1,9 +1,8 @@
 using System.Collections;
 
 using EvviNix.Game;
-using EvviNix.Server;
+using Const = EvviNix.Game.Const;
 
-using GameSys.Utility.Encrypt;
 
 using UnityEngine;
 

@@ -3,10 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 
 using EvviNix.Game;
-using EvviNix.Server;
+using Const = EvviNix.Game.Const;
 
-using GameSys.Data.MDB;
-using GameSys.Utility.Encrypt;
 
 using UnityEngine;
 

@@ -4,6 +4,7 @@ using UnityEngine;
 using LitJson;
 using EvviNix.Game.Const;
 using GameSys.Data;
+using IDB = GameSys.Data.IDB;
 
 //========================================================================
 // 【GetExchangeItem】

@@ -2,10 +2,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using ServerAccess;
-using SessionManager;
+using static ServerAccess;
 using EvviNix.Game.Const;
-using PacketBase;
+using static PacketBase;
 using LitJson;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using GooglePlayGames;
-using UnityEngine.SocialPlatforms;
 
 public class GooglePlayGameInterface {
 

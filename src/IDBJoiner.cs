@@ -1,5 +1,4 @@
 using GameSys.Data.IDB;
-using GameSys.ScheduleComponent;
 using System.Collections.Generic;
 using System.Reflection;
 

@@ -2,29 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Callbacks return true when the listener has handled the event; the manager then clears the
-/// matching native flag and ends the running task.
-/// </summary>
-public interface IPaymentNotification {
-	bool defaultErrorInfo(InAppPurchaseManager sender, int errorId);
-	bool lastDeferredInfo(InAppPurchaseManager sender);
-	bool paymentInfo(InAppPurchaseManager sender, PurchaseData[] datas, string[] nocompletes);
-	bool processing(InAppPurchaseManager sender, bool nowPayment);
-	bool lastErrorInfo(InAppPurchaseManager sender, string[] transactions, string[] invalidProducts);
-	bool lastCancelInfo(InAppPurchaseManager sender);
-}
-
-public class PurchaseData {
-	public string TransactionID { get; set; }
-	public string Receipt { get; set; }
-}
-
-public class ProductData {
-	public string Price { get; set; }
-	public string Label { get; set; }
-}
-
-/// <summary>
 /// Drives one purchase-related task at a time from Update, with m_Counter as the step index that
 /// SetTask resets to zero.
 /// </summary>

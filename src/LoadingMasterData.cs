@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 using EvviNix;
 using EvviNix.Game;
 using GameSys.Data;
-using ServerAccess;
+using IDB = GameSys.Data.IDB;
+using static ServerAccess;
 
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using UI;
 
 public class LogManager : SingletonBehaviour<LogManager> {
 	/// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using EvviNix.Game.Const;
-using GameSys.User.IDB.Impl;
 
 /// <summary>
 /// ミッションカテゴリ情報

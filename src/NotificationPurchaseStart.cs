@@ -4,7 +4,6 @@ using System;
 using UnityEngine;
 using LitJson;
 using EvviNix.Game.Const;
-using nLibAccess;
 
 //========================================================================
 // 【NotificationPurchaseStart】

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System;
 using System.Xml.Serialization;
-using XmlExt;
-using DataDefine;
-using ModelDefine;
 
 /// <summary>
 /// ParameterColor記憶.

@@ -1,11 +1,10 @@
 using System;
 using System.Collections;
-using ServerAccess;
-using SessionManager;
+using static ServerAccess;
 using LitJson;
 using GameSys.Data;
 using EvviNix.Game.Const;
-using PacketBase;
+using static PacketBase;
 using eIDBD = GameSys.Data.IDB.eIDBD;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using EvviNix.Game.Const;
 using GameSys.Data.IDB.Impl;
-using GameSys.Common.Const;
 using LitJson;
 using UnityEngine;
 using System.Collections;

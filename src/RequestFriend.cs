@@ -1,7 +1,6 @@
 using System;
-using ServerAccess;
+using static ServerAccess;
 using System.Collections;
-using Resource;
 using EvviNix.Game.Const;
 using GameSys.Data.IDB;
 using GameSys.Data.IDB.Impl;

@@ -208,6 +208,6 @@ public class SaveGame {
 	
 	// データのバージョンを判定します
 	private static bool isActiveVersion<T>(T data) where T : ISavedata{
-		return data.isave_version == LoaderSetting.SaveGameVersion;
+		return data.isave_version == LoaderSetting.SAVE_DATA_VERSION_DEFAULT;
 	}
 }

@@ -4,8 +4,7 @@ using System.Collections.Generic;
 using EvviNix.Game.Const;
 using GameSys.Data.IDB.Impl;
 using LitJson;
-using Resource;
-using ServerAccess;
+using static ServerAccess;
 using UnityEngine;
 
 /// <summary>

@@ -1,13 +1,9 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using nShop;
 using EvviNix.Game.Const;
 
-using GameSys.Event;
 
-using common.utility;
-using GameSys.Menu;
 
 /// <summary>
 /// Runs one shop request at a time: Post refuses while a mode is set, and Result clears the state

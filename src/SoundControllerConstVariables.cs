@@ -20,6 +20,8 @@ public partial class SoundController
 		Silent,
 
 		Gacha,
+		Result_End,
+		Result_Continue,
 	}
 	
 	[Serializable]
@@ -107,6 +109,7 @@ public partial class SoundController
 		LoginBonus,
 		StartComic,
 		ItemSale,
+		Scroll,
 	}
 	
 	[Serializable]
@@ -118,7 +121,7 @@ public partial class SoundController
 	
 	/// <summary>
 	/// Values are explicit so they stay stable as serialized data; the skill entries start at 50,
-	/// leaving a gap after Zero4.
+	/// leaving a gap after Overtake.
 	/// </summary>
 	public enum VoiceSituation
 	{
@@ -145,6 +148,7 @@ public partial class SoundController
 		Call = 20,
 		Eighting = 21,
 		Zero4 = 22,
+		Overtake = 23,
 		
 		SkillSpeedUp	= 50, //速度アップ
 		SkillTemperature = 51,//体温調整

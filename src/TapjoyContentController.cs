@@ -418,7 +418,7 @@ public class TapjoyContentController : MonoBehaviour
     };
 
     
-    public static void TrackEvent (TapjoyContentController.TrackCategory category, string eventName, string param1, string param2, long eventValue)
+    public static void TrackEvent (TapjoyContentController.TrackCategory category, string eventName, string param1, string param2, long eventValue = 0)
     {
         _instance.StartCoroutine (_trackEvent (category, eventName, param1, param2, eventValue));
     }

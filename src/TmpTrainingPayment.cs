@@ -45,7 +45,7 @@ public class TmpTrainingPayment : ApiModule_CheckTimeSpan
     {
         get
         {
-            return EvviNix.Game.Const.eApiInfo.BuyTrainingUnlock;
+            return EvviNix.Game.Const.eApiInfo.BuyTrainingEnhance;
         }
     }
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using EvviNix.Game.Const;
-using GameSys.Manager;
 
 /// <summary>
 /// Posts the stored training id and the main doll's id, then parses the result and sends both

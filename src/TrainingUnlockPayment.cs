@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using EvviNix.Game.Const;
-using GameSys.Manager;
 
 /// <summary>
 /// Buys a training unlock from the stored training id; only the result code is used.

@@ -11,7 +11,7 @@ public static class TransformUtl
     /// </summary>
     /// <param name="self">Transform</param>
     /// <param name="parent">親</param>
-    public static void Reset(this Transform self, Transform parent)
+    public static void Reset(this Transform self, Transform parent = null)
     {
         // A null parent keeps the current parent, and the local transform is reset either way.
         if (self == null)

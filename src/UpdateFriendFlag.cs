@@ -1,13 +1,11 @@
 using System;
-using ServerAccess;
+using static ServerAccess;
 using System.Collections;
-using Resource;
 using EvviNix.Game.Const;
 using UnityEngine;
 
 /// <summary>
-/// Sends the friend ids chosen for a round to the round-start API so their friend flags are
-/// updated.
+/// Sends the friend ids chosen for a round so their friend flags are updated.
 /// </summary>
 public class UpdateFriendFlag : ApiModuleBase {
     // MessageHandler
@@ -43,7 +41,7 @@ public class UpdateFriendFlag : ApiModuleBase {
                 // The ids go as a list parameter; SetParamList decides how a null or empty array
                 // is sent.
                 APIPacket.SetParamList( "friend_ids", Req_FriendIds );
-                APIPacket.post<Result>( eApiInfo.StartRound, false, false );
+                APIPacket.post<Result>( eApiInfo.UpdateFriendFlag, false, false );
                 
                 // wait...
                 while ( ResWait ) {

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using EvviNix.Game.Const ;
 using GameSys.Data;
+using IDB = GameSys.Data.IDB;
 
 /// <summary>
 /// ユーザー初期データの保証をするAPI.

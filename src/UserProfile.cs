@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using GameSys.Data.IDB.Impl;
+using GameSys.Data.IDB;
 
 /// <summary>
 /// ユーザープロフィール情報.

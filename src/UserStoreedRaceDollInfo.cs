@@ -1,7 +1,6 @@
 using GameSys.Data.IDB.Impl;
 using System.Collections.Generic;
 using System.Linq;
-using GameSys.ResPath;
 using Skill;
 
 /// <summary>

@@ -1,8 +1,5 @@
 using UnityEngine;
 using EvviNix.Game.Const;
-using CommLib.System;
-using CommLib.TinySceneManager;
-using GameSys.Common.Const;
 
 /// <summary>
 /// API用リクエストベースクラス

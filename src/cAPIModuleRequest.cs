@@ -2,9 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Collections.Generic;
-using EvviNix.Game.All;
 using EvviNix.Game.Const;
-using EvviNix.SV.Server;
 
 //! API状態.
 public abstract class cAPIModuleRequest<T> : MonoBehaviour
@@ -87,7 +85,7 @@ public abstract class cAPIModuleRequest<T> : MonoBehaviour
         return State == StateWaitingRequest;
     }
 
-    protected void Succeeded(object response)
+    protected void Succeeded(object response = null)
     {
         State = StateSuccess;
         ResponseInfo = response;

@@ -16,7 +16,7 @@ public class cCameraMan {
 		return strName;
 	}
 
-    public static AnimationClip GetExCamera(int nSituId, int nVarNum, int nTarget)
+    public static AnimationClip GetExCamera(int nSituId, int nVarNum, int nTarget = 0)
     {
         if (s_ExCameras == null) {
 			return null;

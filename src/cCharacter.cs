@@ -2688,7 +2688,7 @@ public class cCharacter : MonoBehaviour
 	}
 
 	// posing	-----------------------------------
-	public string OneShotPose(int nMotId, int nMotVar, float fTime)
+	public string OneShotPose(int nMotId, int nMotVar, float fTime = 0.0f)
 	{
 		string			strName = string.Empty;
 		if (this.gameObject.animation == null) return strName;

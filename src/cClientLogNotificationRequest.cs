@@ -1,5 +1,4 @@
 using UnityEngine;
-using Constance;
 using GameSys;
 
 /// <summary>

@@ -66,7 +66,7 @@ public class cContinueRoundRequest : cAPIModuleRequest<BuyGameContinue>, BuyGame
     #endregion
 
 	/// <summary>
-	/// Every error shows an OK dialog, which is reported under the StartRound API info.
+	/// Every error shows an OK dialog, which is reported under the BuyGameContinue API info.
 	/// </summary>
 	protected override void Error( eApiResultCode err_code )
 	{
@@ -76,7 +76,6 @@ public class cContinueRoundRequest : cAPIModuleRequest<BuyGameContinue>, BuyGame
 
 	protected override eApiInfo GetAPIInfo()
 	{
-		// Reports StartRound as its API info.
-		return eApiInfo.StartRound;
+		return eApiInfo.BuyGameContinue;
 	}
 }

@@ -8,9 +8,7 @@
 //--------------------------------------------------------------------------
 using System;
 using UnityEngine;
-using TBDef_GachaStep = cGachaConst.TBDef_GachaStep;
 using TBDef_CameraType = cGachaConst.TBDef_CameraType;
-using TBDef_GachaSE = cGachaConst.TBDef_GachaSE;
 
 public class cControlGachaDemo_2 : cControlGachaBase
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
-using GameSys.Utility;
 
 /// <summary>
 /// コース情報表示_View

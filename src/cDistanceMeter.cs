@@ -62,7 +62,7 @@ public class cDistanceMeter
 
     public bool ChangableImageSize()
     {
-        cRaceDoll player = cPlayerManager.GetManager().GetPlayer((int)cPlayerManager.ePlayerId.Enemy);
+        cRaceDoll player = cPlayerManager.GetManager().GetPlayer(cPlayerManager.cPlayerCom);
         if (player.IsGoal())
         {
             return false;
@@ -108,7 +108,7 @@ public class cDistanceMeter
                 return meter.ToString() + "m";
             case eRelation.Inferior:
                 // A trailing opponent who has finished shows "GOAL!" instead of a distance.
-                var player = cPlayerManager.GetManager().GetPlayer((int)cPlayerManager.ePlayerId.Enemy);
+                var player = cPlayerManager.GetManager().GetPlayer(cPlayerManager.cPlayerCom);
                 if (player.IsGoal())
                 {
                     return "GOAL!";

@@ -52,7 +52,7 @@ public class cDollImageSlideInfoView : cSlideInfoView
     /// 管理しているオブジェクトを全て削除します。
     /// </summary>
 	/// <param name="chache"></param>
-    public override void DeleteScrollObjectAll(bool chache) {
+    public override void DeleteScrollObjectAll(bool chache = false) {
 		ReleaseImage();
         // Caching is always disabled regardless of the argument, and unused assets are unloaded
         // after the panels are removed so the cleared textures can be freed.

@@ -40,9 +40,9 @@ public class cDollImageUtl
 		FactoryAssetFromAssetBundle<Texture2D> fab = new FactoryAssetFromAssetBundle<Texture2D>();
 		icon	= fab.load( bundle, icon_name );
 
-		// Only sizes up to MIDDCLE in enum order are cached; larger sizes are loaded again on
+		// Only sizes up to Icon128 in enum order are cached; larger sizes are loaded again on
 		// every call. A failed load is not cached, so it is retried next time.
-		if( type <= eIconSize.MIDDCLE && icon != null )//キャッシュに保存
+		if( type <= eIconSize.Icon128 && icon != null )//キャッシュに保存
 		{
 			cache.Add( icon_name, icon );
 		}

@@ -331,7 +331,7 @@ public class cDollUtl
 			return string.Empty;
 		}
 
-		return cText.Get( data.PersonalityTextId );
+		return cText.get( data.PersonalityTextId );
 	}
 
 	/// <summary>
@@ -347,7 +347,7 @@ public class cDollUtl
 			return string.Empty;
 		}
 
-		return cText.Get(data.PersonalityTextId);
+		return cText.get(data.PersonalityTextId);
 	}
 
 	/// <summary>
@@ -363,7 +363,7 @@ public class cDollUtl
 			return string.Empty;
 		}
 
-		return cText.Get(data.ActorTextId);		
+		return cText.get(data.ActorTextId);		
 	}
 
 	/// <summary>
@@ -379,7 +379,7 @@ public class cDollUtl
 			return string.Empty;
 		}
 
-		return cText.Get(data.ActorTextId);
+		return cText.get(data.ActorTextId);
 	}
 
 	/// <summary>

@@ -153,9 +153,9 @@ public class cFriendConfirmInfoView : MonoBehaviour
 		string okText = "はい";
 		string cancelText = "いいえ";
 		
-		// Only the reply and accept types get approve/reject wording; every other type keeps the
-		// yes/no default.
-		if ( type == eFriendConfirmType.ReplyAgreement || type == eFriendConfirmType.Accept)
+		// Only the two reply types get approve/reject wording; every other type keeps the yes/no
+		// default.
+		if ( type == eFriendConfirmType.ReplyAgreement || type == eFriendConfirmType.ReplyReject)
 		{
 			okText = "承認";
 			cancelText = "却下";
@@ -242,7 +242,7 @@ public class cFriendConfirmInfoView : MonoBehaviour
 	/// <param name="type">種別</param>
 	private string MakeConfirmWindowLabel(eFriendConfirmType type)
 	{
-		// Example: eFriendConfirmType.Accept gives the key "FriendAcceptConfirm".
+		// Example: eFriendConfirmType.Release gives the key "FriendReleaseConfirm".
 		return string.Format("Friend{0}Confirm", type.ToString());
 	}
 }

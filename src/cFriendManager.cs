@@ -109,7 +109,7 @@ public class cFriendManager
     {
         GameSys.Data.IDB.Impl.FriendData data = GetFriendData(gameUserId);
         if (data == null) return false;
-        return (data.status == (int)eFriendStatus.FRIEND);
+        return (data.status == (int)eFriendStatus.Friend);
     }
 
     /// <summary>
@@ -135,7 +135,7 @@ public class cFriendManager
             publicData = publicFriendList[frindData.gameuserId];
             // The user is flagged as a friend only when the status is FRIEND. The last argument is
             // always true here.
-            cUserInfo userInfo = new cUserInfo(publicData, frindData, frindData.status == (int)eFriendStatus.FRIEND, true);
+            cUserInfo userInfo = new cUserInfo(publicData, frindData, frindData.status == (int)eFriendStatus.Friend, true);
             resultList.Add(userInfo);
         }
 

@@ -23,7 +23,7 @@ public class cGachaDemoBase : MonoBehaviour
 
 	protected cCharacter m_doll = null;
 
-	private EvviNix.Game.Const.eItemType m_itemType = EvviNix.Game.Const.eItemType.NONE;
+	private EvviNix.Game.Const.eItemType m_itemType = EvviNix.Game.Const.eItemType.invalid;
 	private int m_nItemId = 0;
 	private string m_strItemId = string.Empty;
 	private bool m_boolNew = false;

@@ -1,10 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
 using EvviNix.Game.Const;
-using EvviNix.Mst;
 using GameSys.Data.IDB;
 using GameSys.Data.IDB.Impl;
-using GameSys.GBDB.Model;
 
 /// <summary>
 /// Holds the draw options of one gacha box. The first option added decides the box's display info,

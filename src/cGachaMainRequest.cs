@@ -1,5 +1,4 @@
 using EvviNix.Game.Const;
-using cCommBaseAPI;
 
 /// <summary>
 /// Drives a draw request and maps each server outcome to a dialog, a retry, a state, or an optional

@@ -1,5 +1,5 @@
 using UnityEngine;
-using GachaMain;
+using static GachaMain;
 
 public class cGachaResultInfo {
 	public cGachaResultInfo(GachaResult gachaResult, string actType, int atlasNum, uint cost) {

@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using UTNotify;
-using UTLibrary;
 
 /// <summary>
 /// ゲージアニメーション用パラメーター(DressData->Gauge)

@@ -1,4 +1,3 @@
-using CommLib.System;
 using EvviNix.Game.Const;
 using System;
 using System.Collections;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using GameSys.Utility;
 
 /// <summary>
 /// Request wrapper that forwards the module's SendMessage callbacks to the shared Succeeded and

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using GameSys.Utility;
 
 /// <summary>
 /// Same shape as the date list request, bound to the episode scenario list API instead.

@@ -1,5 +1,4 @@
 using EvviNix.Game.Const;
-using cCommBaseAPI;
 
 /// <summary>
 /// Fetches the draw list. Success carries no payload back to this class.

@@ -1,5 +1,4 @@
 using EvviNix.Game.Const;
-using cCommBaseAPI;
 
 /// <summary>
 /// Holds the prize list and odds from the last successful fetch, so callers can read them after

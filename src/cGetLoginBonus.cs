@@ -1,5 +1,4 @@
 using EvviNix.Game.Const;
-using cCommBaseAPI;
 
 /// <summary>
 /// Turns login bonus outcomes into Succeeded, or into a shared "no bonus" state with an optional

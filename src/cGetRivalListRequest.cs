@@ -1,6 +1,5 @@
 using EvviNix.Game.Const;
 using GameSys.Data.IDB.Impl;
-using CommLib.System;
 using UnityEngine;
 
 /// <summary>

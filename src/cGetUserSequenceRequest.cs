@@ -20,8 +20,8 @@ public class cGetUserSequenceRequest : cAPIModuleRequest<GetUserSequence>, ApiMo
     public void IMissingHeaders()
     {
         UnityEngine.Debug.Log("********************** MISSING HEADER ************************");
-        // A missing header restarts from the sheet-data step rather than the failed step.
-        ReqStart((int)LoadingUserData.eMode.GetUserSheetData);
+        // A missing header restarts from the first step rather than the failed step.
+        ReqStart((int)LoadingUserData.eMode.Default);
     }
 
     public void IHasNeedContinueCode(LoadingUserData.eMode mode)

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using GameSys.Api;
 using GameSys.Data.IDB;
 using GameSys.Data.IDB.Impl;
 

@@ -183,7 +183,7 @@ public class cImpactMapChecker : MonoBehaviour {
 			if(targetObj.name.Equals(TargetList[0]))
 			{
 				GameObject Round = GameObject.Find("Round");
-				Round.BroadcastMessage("SelectCamera", cRound.eCameraType.CURVE, SendMessageOptions.DontRequireReceiver);
+				Round.BroadcastMessage("SelectCamera", (int)cRound.RoundCameraType.CurveEntry, SendMessageOptions.DontRequireReceiver);
 			}
 			break;
 		case cCourseAttributeData.eCourseAttribute.GoalCamera:		//ゴールカメラ
@@ -286,7 +286,7 @@ public class cImpactMapChecker : MonoBehaviour {
 			if(targetObj.name.Equals(TargetList[0]))
 			{
 				GameObject Round = GameObject.Find("Round");
-				Round.BroadcastMessage("SelectCamera", cRound.eCameraType.CENTER, SendMessageOptions.DontRequireReceiver);
+				Round.BroadcastMessage("SelectCamera", (int)cRound.RoundCameraType.Race, SendMessageOptions.DontRequireReceiver);
 			}
 			targetObj.SendMessage("ExitCurve",SendMessageOptions.DontRequireReceiver);
 			break;
@@ -294,7 +294,7 @@ public class cImpactMapChecker : MonoBehaviour {
 			if(targetObj.name.Equals(TargetList[0]))
 			{
 				GameObject Round = GameObject.Find("Round");
-				Round.BroadcastMessage("SelectCamera", cRound.eCameraType.WIDE, SendMessageOptions.DontRequireReceiver);
+				Round.BroadcastMessage("SelectCamera", (int)cRound.RoundCameraType.CurveExit, SendMessageOptions.DontRequireReceiver);
 			}
 			break;
 		case cCourseAttributeData.eCourseAttribute.GoalCamera:		//ゴールカメラ

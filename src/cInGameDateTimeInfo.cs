@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using GameSys.Net.Http;
-using GameSys.GBDB.Model;
 
 public class cInGameDateTimeInfo : cInGameDateTimeBaseInfo {
 

@@ -1,6 +1,4 @@
 using UnityEngine;
-using GameSys.Net.Http;
-using GameSys.GBDB.Model;
 
 /// <summary>
 /// Keeps the zero-based values from the base class, unlike cInGameDateTimeInfo.

@@ -523,7 +523,7 @@ public class cInfoViewButtonCreator : MonoBehaviour
 	
 	
 	// 衣装情報ボタン(衛旋パネルで使用)
-	public GameObject CreateButtonSimple( cPartsInfo info, Transform parent )
+	public GameObject CreateButtonSimple( cPartsInfo info, Transform parent = null )
 	{
 		if ( mDressInfoObject == null ) 
 		{
@@ -639,7 +639,7 @@ public class cInfoViewButtonCreator : MonoBehaviour
 
 
 	// 衣装情報ボタン(詳細)
-	public GameObject CreateButton( cPartsInfo info, Transform parent )
+	public GameObject CreateButton( cPartsInfo info, Transform parent = null )
 	{
 		if ( mDressInfoDetailObject == null ) 
 		{
@@ -667,7 +667,7 @@ public class cInfoViewButtonCreator : MonoBehaviour
 	}
 	
 	// 素材情報ボタン
-	public GameObject CreateButtonSimple( cMaterialInfo info, Transform parent )
+	public GameObject CreateButtonSimple( cMaterialInfo info, Transform parent = null )
 	{
 		if ( mMaterialInfoObject == null ) 
 		{
@@ -695,7 +695,7 @@ public class cInfoViewButtonCreator : MonoBehaviour
 	
 
 	// 素材情報ボタン(詳細)
-	public GameObject CreateButton( cMaterialInfo info, Transform parent )
+	public GameObject CreateButton( cMaterialInfo info, Transform parent = null )
 	{
 		if ( mMaterialInfoDetailObject == null ) 
 		{
@@ -724,7 +724,7 @@ public class cInfoViewButtonCreator : MonoBehaviour
 	
 	
 	// ミッションパネル
-	public GameObject CreateButton( cMissionCategoryInfo info, Transform parent )
+	public GameObject CreateButton( cMissionCategoryInfo info, Transform parent = null )
 	{
 		// Only the category panels reject a null info. The other buttons pass info straight to
 		// their views.
@@ -871,7 +871,7 @@ public class cInfoViewButtonCreator : MonoBehaviour
 	
 	
 	// コンペミッションパネル
-	public GameObject CreateButton( cCompeMissionCategoryInfo info, Transform parent )
+	public GameObject CreateButton( cCompeMissionCategoryInfo info, Transform parent = null )
 	{
 		if (info == null)
 		{
@@ -1133,7 +1133,7 @@ public class cInfoViewButtonCreator : MonoBehaviour
 	
 	
 	// イベントボタン(デートイベント)
-	public GameObject CreateDateEventButton( cDateEventButtonInfo info, Transform parent )
+	public GameObject CreateDateEventButton( cDateEventButtonInfo info, Transform parent = null )
 	{
 		if (mDateEventInfoObject == null) 
 		{
@@ -1157,7 +1157,7 @@ public class cInfoViewButtonCreator : MonoBehaviour
 	
 
 	// 引き換えるアイテム情報
-	public GameObject CreateButton( cExchangeItemInfo info, Transform parent )
+	public GameObject CreateButton( cExchangeItemInfo info, Transform parent = null )
 	{
 		if (mExchangeItemInfoObject == null) 
 		{
@@ -1238,7 +1238,7 @@ public class cInfoViewButtonCreator : MonoBehaviour
 	}
 	
 	// スキル情報(イベントスキル)
-	public GameObject CreateEventSkillButton( cSkillData info, Transform parent )
+	public GameObject CreateEventSkillButton( cSkillData info, Transform parent = null )
 	{
 		// Event skills and passive skills use the same template and the same setter.
 		if (mSkillInfoObject == null) 
@@ -1262,7 +1262,7 @@ public class cInfoViewButtonCreator : MonoBehaviour
 	}
 
 	// スキル情報(保有スキル)
-	public GameObject CreatePassiveSkillButton( cSkillData info, Transform parent )
+	public GameObject CreatePassiveSkillButton( cSkillData info, Transform parent = null )
 	{
 		if (mSkillInfoObject == null) 
 		{
@@ -1288,7 +1288,7 @@ public class cInfoViewButtonCreator : MonoBehaviour
 	/// This returns a bare instance with no view filled in; the caller sets up the empty skill
 	/// slot.
 	/// </summary>
-	public GameObject CreateSelectSkillButton( Transform parent )
+	public GameObject CreateSelectSkillButton( Transform parent = null )
 	{
 		if (mSkillEmptyObject == null) 
 		{

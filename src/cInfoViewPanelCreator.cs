@@ -381,7 +381,7 @@ public class cInfoViewPanelCreator : MonoBehaviour
 	/// </summary>
 	/// <returns>作成されたパネル.</returns>
 	/// <param name="parent">親.</param>
-	public GameObject CreateDollImagePanel( Transform parent )
+	public GameObject CreateDollImagePanel( Transform parent = null )
 	{
 		// No view is filled here; the caller sets up the doll image on the returned panel.
 		if( mDollImageObject == null )
@@ -464,7 +464,7 @@ public class cInfoViewPanelCreator : MonoBehaviour
     /// チュートリアルスライド情報を作成.
     /// </summary>
     /// <param name="parent">Parent.</param>
-    public GameObject CreateTutorialImagePanel(Transform parent )
+    public GameObject CreateTutorialImagePanel(Transform parent = null )
     {
         // As with the doll image panel, the caller fills the returned slide panel.
         if( mTutorialSlideObject == null )
@@ -481,7 +481,7 @@ public class cInfoViewPanelCreator : MonoBehaviour
 	/// <summary>
 	/// ラウンド記録表示パネル
 	/// </summary>
-	public GameObject CreateRoundRecordPanel(int roundNo, int maxRound, cRoundRecord record, bool bNewRecord, Transform parent)
+	public GameObject CreateRoundRecordPanel(int roundNo, int maxRound, cRoundRecord record, bool bNewRecord, Transform parent = null)
 	{
 		if( mRoundRecordInfoObject == null )
 		{
@@ -514,7 +514,7 @@ public class cInfoViewPanelCreator : MonoBehaviour
 	/// <returns>作成されたパネル.</returns>
 	/// <param name="info">情報.</param>
 	/// <param name="parent">親.</param>
-	public GameObject CreateItemPanel( cItemInfo info, Transform parent )
+	public GameObject CreateItemPanel( cItemInfo info, Transform parent = null )
 	{
 		if( mItemInfoObject == null )
 			return null;
@@ -628,7 +628,7 @@ public class cInfoViewPanelCreator : MonoBehaviour
         return null;
     }
 
-	public GameObject CreateGiftItemPanel( cGiftGetInfo info, Transform parent )
+	public GameObject CreateGiftItemPanel( cGiftGetInfo info, Transform parent = null )
 	{
 		if( mGiftItemInfoObject == null )
 			return null;
@@ -648,7 +648,7 @@ public class cInfoViewPanelCreator : MonoBehaviour
 		return panel;
 	}
 
-	public GameObject CreateEventSkillPanelSimple( cEventSkillInfo info, Transform parent )
+	public GameObject CreateEventSkillPanelSimple( cEventSkillInfo info, Transform parent = null )
 	{
 		if( mEventSkillInfoObject == null )
 		{
@@ -670,7 +670,7 @@ public class cInfoViewPanelCreator : MonoBehaviour
 		return panel;
 	}
 
-	public GameObject CreateEventSkillPanel( cSkillData info, Transform parent )
+	public GameObject CreateEventSkillPanel( cSkillData info, Transform parent = null )
 	{
 		if( mEventSkillInfoDetailObject == null )
 		{
@@ -721,7 +721,7 @@ public class cInfoViewPanelCreator : MonoBehaviour
 		return panel;
 	}
 
-    public GameObject CreatePassiveSkillPanel(cSkillData info, Transform parent)
+    public GameObject CreatePassiveSkillPanel(cSkillData info, Transform parent = null)
     {
         if (mPassiveSkillInfoObject == null)
             return null;
@@ -785,7 +785,7 @@ public class cInfoViewPanelCreator : MonoBehaviour
         return obj;
     }
 
-	public GameObject CreateSpeakPanel( cSpeakPanelInfo info, Transform parent )
+	public GameObject CreateSpeakPanel( cSpeakPanelInfo info, Transform parent = null )
 	{
 		if( mSpeakPanelInfoObject == null )
 			return null;
@@ -848,7 +848,7 @@ public class cInfoViewPanelCreator : MonoBehaviour
 		return panel;
 	}
 	
-	public GameObject CreateDetailPanel( cMaterialInfo info, Transform parent )
+	public GameObject CreateDetailPanel( cMaterialInfo info, Transform parent = null )
 	{
 		UnityEngine.Object obj = null;
 

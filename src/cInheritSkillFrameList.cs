@@ -1,9 +1,4 @@
 using System.Collections.Generic;
-using EvviNix.HTTP;
-using EvviNix.WebAPI;
-using EvviNix.WebAPI.Data;
-using EvviNix.WebAPI.Param;
-using IxrelinTask;
 using System.Linq;
 
 public class cInheritSkillFrameList

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using GameSys.Data;
 using GameSys.Data.IDB.Impl;
-using EvviNix.HTTP;
 using EvviNix.Game.Const;
-using GameSys.Utl;
 
 /*
  * 暫定ランク情報クラス

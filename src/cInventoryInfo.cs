@@ -1,6 +1,5 @@
 using System.Text.RegularExpressions;
 using GameSys.Data.IDB.Impl;
-using GameSys.Utl;
 using EvviNix.Game.Const;
 
 /*

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GameSys.Utl;
 using UnityEngine;
 
 /// <summary>
@@ -194,7 +193,7 @@ public class cItemFilter
                 // Materials with any other absorb type are dropped.
                 if (filterType == eFilterType.MaterialEdit)
                 {
-                    if (materialInfo.AbsorbedType == cMaterialType.eAbsorbedType.Non)
+                    if (materialInfo.AbsorbedType == cMaterialType.eAbsorbedType.None)
                     {   // 吸収効果なし
                         filteredList.Add(itemInfo);
                     }
@@ -353,7 +352,7 @@ public class cItemFilter
 
 					if (filterType == eFilterType.MaterialEdit)
 					{
-						if (materialInfo.AbsorbedType == cMaterialType.eAbsorbedType.Non)
+						if (materialInfo.AbsorbedType == cMaterialType.eAbsorbedType.None)
 						{	// 吸収効果なし
 							show = true;
 						}

@@ -3,7 +3,6 @@ using System.Text.RegularExpressions;
 
 using GameSys.Data;
 using GameSys.Data.IDB.Impl;
-using GameSys.Utl;
 
 using EvviNix.Game.Const;
 

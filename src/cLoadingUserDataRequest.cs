@@ -21,8 +21,8 @@ public class cLoadingUserDataRequest : cAPIModuleRequest<LoadingUserData>, ApiMo
     public void IMissingHeaders()
     {
         UnityEngine.Debug.Log("********************** MISSING HEADER ************************");
-        // A missing header restarts the load from the sheet-data step.
-        ReqStart((int)LoadingUserData.eMode.GetUserSheetData);
+        // A missing header restarts the load from the first step.
+        ReqStart((int)LoadingUserData.eMode.Default);
     }
 
     public void IHasNeedContinueCode(LoadingUserData.eMode mode)

@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-using CommonCalculate;
-using CommonCalculate.Status;
 using EvviNix.Game.Const;
 
 using Skill;

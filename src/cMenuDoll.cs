@@ -1,5 +1,4 @@
 using UnityEngine;
-using Constant;
 using System.Collections.Generic;
 
 using Skill;
@@ -682,8 +681,7 @@ public class cMenuDoll
         if (mChara == null)
             return null ;
 
-        // Any int converts to the enum without a check, so target must be a valid camera index.
-        AnimationClip clip = mChara.GetCamera(motId, varId, (cCharacter.CameraIndex)target);
+        AnimationClip clip = mChara.GetCamera(motId, varId, target);
 
         return clip;
     }

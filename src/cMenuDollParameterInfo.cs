@@ -4,7 +4,6 @@ using System.Xml;
 using UnityEngine;
 
 using GameSys.Data.IDB.Impl;
-using GameSys.DataAccess.TaskControllers.Impl;
 
 using cSkillKey = Skill.cSkillKey;
 

@@ -17,7 +17,7 @@ public class cMenuDollStatusInfo : cStatusInfo
 	/// <param name="hea">ヘッド</param>
 	/// <param name="gau">ガッツ</param>
 	/// <param name="fav">好感度ランク</param>
-	public cMenuDollStatusInfo(int pow, int spd, int tec, int stm, int men, int hea, int gau, int fav) : base(pow, spd, tec, stm, men, hea, gau)
+	public cMenuDollStatusInfo(int pow, int spd, int tec, int stm, int men, int hea, int gau, int fav = 0) : base(pow, spd, tec, stm, men, hea, gau)
 	{
 		mFavorabilityRating = fav;
 	}

@@ -1,4 +1,5 @@
 using EvviNix.Game;
+using Const = EvviNix.Game.Const;
 
 /// <summary>
 /// ミッションオブジェクトの生成クラス

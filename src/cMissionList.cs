@@ -4,7 +4,6 @@ using UnityEngine;
 using GameSys.Data.IDB;
 using GameSys.Data.IDB.Impl;
 using EvviNix.Game.Const;
-using nLibAccess;
 
 
 /// <summary>
@@ -43,7 +42,7 @@ public class cMissionList
     }
 
     // リスト作成.
-    public List<cMissionInfo> GetMissionList(string categoryId, int leOrder, int nextDayOfWeek)
+    public List<cMissionInfo> GetMissionList(string categoryId, int leOrder, int nextDayOfWeek = -1)
     {
         var list = new List<cMissionInfo>();
 

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using GameSys.Data.IDB;
 using GameSys.Data.IDB.Impl;
-using DataContainer;
 using EvviNix.Game.Const;
 
 
@@ -298,7 +297,7 @@ public class cMissionManager : cParentScene
         {
             if (cSceneLoader.GetMan() != null)
             {
-                cSceneLoader.GetMan().ChangeScene(sceneGroup, nextSceneName, isleave: false, clear: true);
+                cSceneLoader.GetMan().ChangeScene(sceneGroup, nextSceneName, false, true);
                 // Result and new-player scenes start without the header and footer; every other
                 // scene gets both.
                 switch (nextSceneName)

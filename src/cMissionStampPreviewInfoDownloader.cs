@@ -1,10 +1,8 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using EvviNix.IF;
 using EvviNix.Game;
 using EvviNix.Game.Const;
-using nLibAccess;
 
 /// <summary>
 /// ミッションスタンプ画面のスタンプ情報プレビューリスト要求クラス.

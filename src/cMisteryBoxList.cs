@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using EvviNix.Game.Const;
 using GameSys.Data.IDB;
 using GameSys.Data.IDB.Impl;
-using DataContainer;
 
 /// <summary>
 /// ミッション完了ボックスの表示管理情報

@@ -171,7 +171,7 @@ public class cNguiUtl {
         UISprite sprite = objSprite.GetComponent<UISprite>();
         sprite.color = color;
     }
-    public static UITweener StartFade(int type, int dir, float duration, EventDelegate.Callback callback) {
+    public static UITweener StartFade(int type, int dir, float duration, EventDelegate.Callback callback = null) {
         // type 0 means black and any other value means white. dir 0 picks tween group 101,
         // otherwise 100.
         Color color = (type == 0) ? Color.black : Color.white;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using GameSys.Asset;
 
 /// <summary>
 /// Loads the colour container from the asset bundle the first time it is needed and keeps it until

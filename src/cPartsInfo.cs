@@ -38,7 +38,7 @@ public class cPartsInfo : cItemInfo {
         // mParam is always null here; it is created before the master lookup so stat getters never
         // meet a null param.
         if (mParam == null) mParam = new cPartsParam();
-        GameSys.Data.IDB.Impl.MstPartsList table = GameSys.Data.IDB.IDBManager.Instance[GameSys.Data.IDB.eIDBD.m_parts] as GameSys.Data.IDB.Impl.MstPartsList;
+        GameSys.Data.IDB.Impl.MstPartsList table = IDBManager.Instance[GameSys.Data.IDB.eIDBD.m_parts] as GameSys.Data.IDB.Impl.MstPartsList;
         mParts = table[itemId];
 
         mPartsData = cDataContainerUtl.LoadData<cPartsData>(ItemId);
@@ -53,7 +53,7 @@ public class cPartsInfo : cItemInfo {
     public cPartsInfo(GameSys.Data.IDB.Impl.InventorySlot inventorySlot)
         : base(inventorySlot)
     {
-        GameSys.Data.IDB.Impl.MstPartsList table = GameSys.Data.IDB.IDBManager.Instance[GameSys.Data.IDB.eIDBD.m_parts] as GameSys.Data.IDB.Impl.MstPartsList;
+        GameSys.Data.IDB.Impl.MstPartsList table = IDBManager.Instance[GameSys.Data.IDB.eIDBD.m_parts] as GameSys.Data.IDB.Impl.MstPartsList;
         mParts = table[inventorySlot.itemId];
         // Returns early and leaves mParam null; POW..GAU then return 0, but the RES getters would
         // dereference null.
@@ -69,7 +69,7 @@ public class cPartsInfo : cItemInfo {
         // back to master values.
         if (inventorySlot.itemEntityNo != 0)
         {
-            GameSys.Data.IDB.Impl.UserPartsEntities table_parts = GameSys.Data.IDB.IDBManager.Instance[GameSys.Data.IDB.eIDBD.parts_entity] as GameSys.Data.IDB.Impl.UserPartsEntities;
+            GameSys.Data.IDB.Impl.UserPartsEntities table_parts = IDBManager.Instance[GameSys.Data.IDB.eIDBD.parts_entity] as GameSys.Data.IDB.Impl.UserPartsEntities;
             mPartsEntity = table_parts[inventorySlot.itemEntityNo.ToString()];
         }
 
@@ -85,7 +85,7 @@ public class cPartsInfo : cItemInfo {
         : base(itemId)
     {
         if (mParam == null) mParam = new cPartsParam();
-        GameSys.Data.IDB.Impl.MstPartsList table = GameSys.Data.IDB.IDBManager.Instance[GameSys.Data.IDB.eIDBD.m_parts] as GameSys.Data.IDB.Impl.MstPartsList;
+        GameSys.Data.IDB.Impl.MstPartsList table = IDBManager.Instance[GameSys.Data.IDB.eIDBD.m_parts] as GameSys.Data.IDB.Impl.MstPartsList;
         mParts = table[itemId];
 
         mPartsData = cDataContainerUtl.LoadData<cPartsData>(ItemId);
@@ -196,7 +196,7 @@ public class cPartsInfo : cItemInfo {
         // Slot 0 means no item.
         if (slotNo == 0) return null;
 
-        GameSys.Data.IDB.Impl.UserInventory table = GameSys.Data.IDB.IDBManager.Instance[GameSys.Data.IDB.eIDBD.user_inventory] as GameSys.Data.IDB.Impl.UserInventory;
+        GameSys.Data.IDB.Impl.UserInventory table = IDBManager.Instance[GameSys.Data.IDB.eIDBD.user_inventory] as GameSys.Data.IDB.Impl.UserInventory;
         GameSys.Data.IDB.Impl.InventorySlot inv = table[slotNo.ToString()];
 
         return new cPartsInfo(inv);

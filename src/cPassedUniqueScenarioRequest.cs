@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using GameSys.Utility;
 using GameSys.Data.IDB.Impl;
 
 /// <summary>

@@ -7,8 +7,6 @@ using System.Linq;
 using UnityEngine;
 using System.Diagnostics;
 using EvviNix.Game.Const;
-using Resolution;
-using Debug = UnityEngine.Debug;
 
 public class cRaceDoll : MonoBehaviour
 {
@@ -892,7 +890,7 @@ public class cRaceDoll : MonoBehaviour
         }
 
         //初速
-        mSpeed = mDefaultSpeedAdjustment.Calculate(CalcTotalStatus(eStatusEffectType.DefaultSpeed)).KPHToMPS();
+        mSpeed = UnitConversion.KPHToMPS(mDefaultSpeedAdjustment.Calculate(CalcTotalStatus(eStatusEffectType.DefaultSpeed)));
 
         //タイミングによって初速に倍率をかける
         SetStartTouchBonus(timing);
@@ -1434,7 +1432,7 @@ public class cRaceDoll : MonoBehaviour
         return mVital.GetRate();
     }
 
-    public void RecoverVital(float recoverMul, float recoverPlus)
+    public void RecoverVital(float recoverMul, float recoverPlus = 0.0f)
     {
         // Recovers recoverMul percent of the max vital plus a flat amount, capped at the max. For
         // example, with max 100, mul 20 and plus 5, it recovers 25.

@@ -180,19 +180,19 @@ public class cRequestFriendRequest : cAPIModuleRequest<RequestFriend>, RequestFr
         bool result = true;
         switch (status)
         {
-            case (int)GameSys.Enum.eFriendStatus.Friend:
+            case (int)eFriendStatus.Friend:
             {
             	if(friendCallback != null)	friendCallback();
             	result = false;
             	break;
             }
-            case (int)GameSys.Enum.eFriendStatus.Request:
+            case (int)eFriendStatus.Request:
             {
             	if(requestCallback != null)	requestCallback();
             	result = false;
             	break;
             }
-            case (int)GameSys.Enum.eFriendStatus.Waiting:
+            case (int)eFriendStatus.Waiting:
             {
             	if(waitingCallback != null)	waitingCallback();
             	result = false;

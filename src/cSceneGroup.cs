@@ -15,6 +15,7 @@ public class cSceneGroup : MonoBehaviour
         Friend,
         VS,
         Event,
+        None,
     }
     public static Group GetGroup(string groupStr)
     {

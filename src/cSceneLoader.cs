@@ -209,7 +209,7 @@ public class cSceneLoader : MonoBehaviour {
 		return obj.GetComponent<cSceneLoader>();
 	}
 
-	public static void SendBackKeyMessage(cSceneGroup.Group group, bool end, string message) {
+	public static void SendBackKeyMessage(cSceneGroup.Group group, bool end, string message = "") {
 		cSceneLoader manager = cSceneLoader.GetMan();
 		if (manager != null) {
 			GameObject obj = manager.FindSceneGroupObject(group.ToString());

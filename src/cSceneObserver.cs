@@ -1,4 +1,3 @@
-using CommBasis.Game;
 
 /// <summary>
 /// Scene grouping enum; only its member names are declared here.

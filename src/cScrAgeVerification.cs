@@ -549,7 +549,7 @@ public class cScrAgeVerification : cScene, AgeVerification.IMessageHandler
     /// </summary>
     protected override void OnBackButton()
     {
-        if (this.arn != cScene.eState.Main || this.m_root == null) {
+        if (this.m_state != cScene.eState.Main || this.m_root == null) {
             return;
         }
 

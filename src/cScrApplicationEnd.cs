@@ -164,7 +164,7 @@ public class cScrApplicationEnd : cScene
 	{
 		// The back key works only in the Main state and while no TweenScale is playing, so it is
 		// ignored while the window is still opening or closing.
-		if( arn == eState.Main && m_root != null )
+		if( m_state == eState.Main && m_root != null )
 		{
 			// TweenがPlay中であれば終わるまでは無効
 			TweenScale[]	tweenList = m_root.GetComponentsInChildren<TweenScale>();

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DollAwake;
 using GameSys.Data.IDB.Impl;
 
 /// <summary>
@@ -123,7 +122,7 @@ public class cScrAwakeSkillList : cScene
 	private List<cSkillData> MakeSkillDataList(PossessionSkillList list)
 	{
 		var result = new List<cSkillData>();
-		foreach (var skill in list)
+		foreach (PossessionSkill skill in list)
 		{
 			// Skills with no data entry are dropped silently, so the button count can be lower
 			// than the owned count.
@@ -239,7 +238,7 @@ public class cScrAwakeSkillList : cScene
 	{
 		// Back is ignored while any scale tween is running, so it cannot close the scene
 		// mid-animation.
-		if(mState == eState.Main && m_root != null)
+		if(m_state == eState.Main && m_root != null)
 		{
 			TweenScale[] scales = m_root.GetComponentsInChildren<TweenScale>();
 			if (scales != null)

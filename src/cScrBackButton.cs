@@ -284,7 +284,7 @@ public class cScrBackButton : cScene
 	protected override void OnBackButton()
 	{
 		// Ignored while any TweenPosition is playing, such as the panel sliding in.
-		if( arn == eState.Main && m_root != null )
+		if( m_state == eState.Main && m_root != null )
 		{
 			// TweenがPlay中であれば終わるまでは無効
 			TweenPosition[]	tweenList = m_root.GetComponentsInChildren<TweenPosition>();

@@ -1,4 +1,3 @@
-using SaveDataTable;
 
 /// <summary>
 /// Shop entry for buying an extra doll slot; success goes to BuyDollSuccess.

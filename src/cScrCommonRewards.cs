@@ -725,7 +725,7 @@ public class cScrCostDialogBase : cScene
 	//...................................................................................
 
 	protected override void OnBackButton() {
-		if(eState.Main == arn){	// 実行可能状態の時のみ有効
+		if(eState.Main == m_state){	// 実行可能状態の時のみ有効
 			if(null != m_root){
 				TweenScale[] scales = m_root.GetComponentsInChildren<TweenScale>();
 				if(null != scales){

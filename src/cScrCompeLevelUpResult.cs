@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using ResultRound;
+using static ResultRound;
 
 /// <summary>
 /// コンペレベルアップ・ランクアップ演出シーン
@@ -340,7 +340,7 @@ public class cScrCompeLevelUpResult : cScene
 	/// </summary>
 	protected override void OnBackButton()
 	{
-		if (arn == eState.Main && m_root != null)
+		if (m_state == eState.Main && m_root != null)
 		{
 			cMisteryBoxScrollView mistery = m_root.GetComponentInChildren<cMisteryBoxScrollView>();
 			// The back key is ignored until the box animation finishes.
@@ -369,9 +369,9 @@ public class cScrCompeLevelUpResult : cScene
 	protected override void OnStartScene(object parameter)
 	{
 		// Another scene opening on top pauses this one; it resumes in OnEndScene.
-		if (arn == eState.Main)
+		if (m_state == eState.Main)
 		{
-			arn = eState.Pause;
+			m_state = eState.Pause;
 		}
 	}
 	/// <summary>
@@ -379,9 +379,9 @@ public class cScrCompeLevelUpResult : cScene
 	/// </summary>
 	protected override void OnEndScene(object parameter)
 	{
-		if (arn == eState.Pause)
+		if (m_state == eState.Pause)
 		{
-			arn = eState.Main;
+			m_state = eState.Main;
 		}
 	}
 }

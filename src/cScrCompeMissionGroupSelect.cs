@@ -258,7 +258,7 @@ public class cScrCompeMissionGroupSelect : cScrMissionGroupSelect
 		//属性が付いてるかのチェック
 		cMenuDoll mdoll = cCompeUtl.GetDoll();
 		AttributeDecision.AttributeDecisionData.eErrorType er = category.CheckAttrDataAll(mdoll);
-		if (er != AttributeDecision.AttributeDecisionData.eErrorType.NON)
+		if (er != AttributeDecision.AttributeDecisionData.eErrorType.None)
 		{
 			AttributeDecision.AttributeDecisionData.ShowErrorDialog(er);
 			return false;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Client.Model.Paging;
 using GameSys.Data.IDB.Impl;
 using EvviNix.Game.Const;
 using Common.Game.Const;

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using GameSys.Data.IDB.Impl;
+using EvviNix.Game.Const;
 
 /// <summary>
 /// League mission list. Every league mission may be raced, and each league entry gets its own

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Client.Model.Paging;
 using EvviNix.Game.Const;
 using GameSys.Data.IDB.Impl;
 using GameSys.Data.IDB;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Common.Game;
-using Game.Logic;
 
 /// <summary>
 /// Competition variant of the pre-race screen: fills in the bonus badge and course panel from the

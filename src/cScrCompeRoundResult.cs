@@ -1,7 +1,7 @@
 using UnityEngine;
 using GameSys.Data.IDB;
 using GameSys.Data.IDB.Impl;
-using ResultRound;
+using static ResultRound;
 
 /// <summary>
 /// Competition round result: builds the result view data, sends the analytics event, and queues the

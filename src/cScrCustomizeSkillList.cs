@@ -1,16 +1,12 @@
 using Common.Game.Const;
-using system.data.utility;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Collections;
 
-using common;
-using clientwrapper;
-using enums;
-using enums.push;
 using GameSys.Data.IDB;
 using GameSys.Data.IDB.Impl;
 using System.Linq;
+using EvviNix.Game.Const;
 
 /// <summary>
 /// スキルカスタム選択ページ

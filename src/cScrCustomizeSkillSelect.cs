@@ -45,7 +45,7 @@ public class cScrCustomizeSkillSelect : cScene {
 	public override void ListenSceneStartingWaitMessage(IWaitListener listener)
 	{
 		base.ListenSceneStartingWaitMessage(listener);
-		if ((cScrCustomizeSkillList.PageMode == cScrCustomizeSkillList.ePageMode.Individulity))
+		if ((cScrCustomizeSkillList.PageMode == 0))
 		{
 			cScrNavigation.SetFooterSelectButton(cSceneGroup.Group.Doll);
 		}
@@ -414,7 +414,7 @@ public class cScrCustomizeSkillSelect : cScene {
 	{
 		// The back key is ignored until the screen is in its main state and while any scale tween
 		// is still playing.
-		if (this.m_State== eState.Main && m_root != null)
+		if (this.m_state== eState.Main && m_root != null)
 		{
 			TweenScale[] componentsInChildren = m_root.GetComponentsInChildren<TweenScale>();
 			if (componentsInChildren != null)

@@ -1,15 +1,12 @@
 using UnityEngine;
 using System.Collections;
-using zCommon;
 using zScn;
 
-using zPanel;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using GameSys.Data.IDB;
 using GameSys.Data.IDB.Impl;
-using GameSys.DataManager.IDB;
 
 
 /// <summary>

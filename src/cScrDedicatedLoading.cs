@@ -49,10 +49,10 @@ public class cScrDedicatedLoading : cScene
 		GameObject comicObj = cGameObjectUtl.FindInChildren(m_root, mComicName);
 		if(comicObj != null) {
 			// Range with int bounds excludes the upper value, so comicNum is 0 to StoryNum-1 and
-			// picks the atlas at EXTRA_1_1 + comicNum.
+			// picks the atlas at Comic001 + comicNum.
 			int comicNum = UnityEngine.Random.Range( 0, this.StoryNum);
 			cAtlasManager am = cAtlasManager.GetManager();
-			cAtlasManager.eAtlasType atlasType = ((cAtlasManager.eAtlasType)(cAtlasManager.eAtlasType.EXTRA_1_1 + comicNum));
+			cAtlasManager.eAtlasType atlasType = ((cAtlasManager.eAtlasType)(cAtlasManager.eAtlasType.Comic001 + comicNum));
 			am.SetMenuTexture(atlasType);
 			var atlas = am.GetAtlas(atlasType);
 

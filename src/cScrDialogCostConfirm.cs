@@ -215,7 +215,7 @@ public class cScrDialogCostConfirm : cScene
 	{
 		// Back is accepted only in the Main state and while no scale tween is running, so it is
 		// ignored during open and close animations.
-		if(this.arn == eState.Main) {
+		if(this.m_state == eState.Main) {
 			if(this.m_root != null) {
 				TweenScale[] tweens = this.m_root.GetComponentsInChildren<TweenScale>();
 				if(tweens != null) {

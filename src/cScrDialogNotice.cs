@@ -454,7 +454,7 @@ public class cScrDialogNotice : cScrDialogNorticeBase
     protected override void OnBackButton()
     {
         // 動作中の場合は弾く
-        if (this.arn != cScene.eState.Main) { return; }
+        if (this.m_state != cScene.eState.Main) { return; }
         if (m_root == null) { return; }
 
         TweenScale[] tws = m_root.GetComponentsInChildren<TweenScale>();

@@ -220,7 +220,7 @@ public class cScrDialogOK : cScrDialogBase
 
 	protected override void OnBackButton()
 	{
-		if (arn == cScene.eState.Main && m_root != null)
+		if (m_state == cScene.eState.Main && m_root != null)
 		{
 			// Back key is ignored while any open or close scale tween is still playing, so it
 			// cannot close a dialog mid-animation.

@@ -266,7 +266,7 @@ public class cScrDialogYesNo : cScene
         {
             return;
         }
-        if (arn == cScene.eState.Main && m_root != null )
+        if (m_state == cScene.eState.Main && m_root != null )
         {
 			TweenScale[] scales = m_root.GetComponentsInChildren<TweenScale>();
 			if (null != scales)

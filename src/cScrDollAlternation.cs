@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DollAlternation;
+using static DollAlternation;
 
 /// <summary>
 /// 愛情度強化メニュー.

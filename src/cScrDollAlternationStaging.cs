@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using DollAlternation;
+using static DollAlternation;
 using Common.Game.Const;
 
 /// <summary>

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Message;
-using Common.Log;
-using Common.Scene;
 
 /// <summary>
 /// Doll maintenance top screen: shows the doll picked in the slide view with stat ranks, affection

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Message;
 
 /// <summary>
 /// Shared helpers for doll menu scenes: stat, affection, name and event skill panels, plus scroll

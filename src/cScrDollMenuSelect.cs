@@ -1,6 +1,4 @@
 using UnityEngine;
-using Common.Log;
-using Common.Scene;
 
 /// <summary>
 /// Doll menu screen: shows the main doll's parameters and combat power, with strengthening,

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using Prj_Mobage;
 
 /// <summary>
 /// Screen for combining dresses. It previews the experience gained, the predicted level and the

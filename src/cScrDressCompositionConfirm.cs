@@ -266,7 +266,7 @@ public class cScrDressCompositionConfirm : cScene
 	{
 		// Back is ignored while any child TweenScale is still playing, so the window cannot close
 		// during its open or close animation.
-		if(arn == eState.Main && m_root != null)
+		if(m_state == eState.Main && m_root != null)
 		{
 			TweenScale[] ts = m_root.GetComponentsInChildren<TweenScale>();
 			if(ts != null)

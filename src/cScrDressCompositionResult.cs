@@ -511,7 +511,7 @@ hDbg = null;
 		{
 			view.Levelup(mPartsInfo, mLevelInfo);
 		}
-		SoundController.Instance.Play(SoundController.eGroup.Se, SoundController.SeDress.LVUP, false);
+		SoundController.Instance.PlaySfx(SoundController.SfxSituation.DressLevelUp, false);
 	}
 
 	/// <summary>

@@ -1,18 +1,9 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Common.Scene.Params;
-using Common.Util.Api;
 using Common.Game;
 using Common.Game.Const;
 using EvviNix.Game.Const;
-using EvviNix.Data;
-using EvviNix.Data.ReqRes;
-using EvviNix.Data.ReqRes.Header;
-using EvviNix.Data.StructForApi.Tournament;
-using EvviNix.Data.Extension;
-using EvviNix.Game.LevelTable;
-using EvviNix.Game.RandomPresent;
 
 /// <summary>
 /// Screen for picking the base dress of a combination; dresses already held in "SelectItemList" as

@@ -1,8 +1,6 @@
 using UnityEngine;
 using Common.Game;
 using Common.Game.Const;
-using Common.Data.MasterData;
-using EvviNix.Data.StructForApi;
 
 
 /// <summary>

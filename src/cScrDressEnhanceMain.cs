@@ -1,4 +1,3 @@
-using EvviNix.Data.ReqRes;
 using UnityEngine;
 using Common.Game.Const;
 using Common.Game;

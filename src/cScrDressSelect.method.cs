@@ -27,7 +27,7 @@ public partial class cScrDressSelect : cScrDollMenuBase {
 	
 	cEventSkillFor1Parts3View m_eventSkill = null;
 	
-	int m_region = ( int )cChrId.eChrId.HAIR;
+	int m_region = cChrId.REG_PARTSTYPE.HEAD_O;
 	bool m_fixed = false;
 	
 	bool m_locked = false;

@@ -2,12 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Cute;
-using GameProc;
-using DressUpDefine = Common.Define.cDressUp;
-using SystemData=Common.Unit.OnServer;
 using Common.Game;
-using Master;
+using Const = Common.Game.Const;
 
 
 /// <summary>
@@ -285,7 +281,7 @@ public class cScrDressUp2 : cScrDollMenuBase {
 			SetDollParameterRanks(resuestObjectName, m_doll.ParamInfo, true);
 		}
 
-		cDressModelView comp = Cute.cGameObjectUtl.Component<cDressModelView>(gameObject);
+		cDressModelView comp = cGameObjectUtl.Component<cDressModelView>(gameObject);
 		comp.RotateStage = false;
 		comp.ControlStart(GameObject.Find(mGUIObjectNames[0]));
 

@@ -218,7 +218,7 @@ public class cScrEventSkillList : cScene
     {
         // The back button does nothing while any TweenScale under the root is still enabled, so
         // the window cannot close during its open or close tween.
-        if (this.arn == eState.Main && m_root != null)
+        if (this.m_state == eState.Main && m_root != null)
         {
             TweenScale[] components = m_root.GetComponentsInChildren<TweenScale>();
             if (components != null)

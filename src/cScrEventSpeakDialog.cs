@@ -1,5 +1,4 @@
 using UnityEngine;
-using zCommon;
 using zScn;
 using System.Collections.Generic;
 

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using Common.Scene.Button;
 
 public class cScrEventUnlockDialog : cScene
 {

@@ -2,7 +2,6 @@ using System;
 using GameSys.Data.IDB;
 using GameSys.Data.IDB.Impl;
 using UnityEngine;
-using Common.Scene.Button;
 
 /// <summary>
 /// 戦闘会話

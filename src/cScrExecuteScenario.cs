@@ -1,4 +1,4 @@
-using ExecuteScenario;
+using static ExecuteScenario;
 using System.Collections;
 using UnityEngine;
 
@@ -156,7 +156,7 @@ public class cScrExecuteScenario : cScene
     /// Ids and the callback are kept in statics until the scene ends. Calling Boot again before
     /// that replaces them.
     /// </summary>
-    public static void Boot(int[] scenarioIds, System.Action callback)
+    public static void Boot(int[] scenarioIds, System.Action callback = null)
     {
         sScenarioIds = scenarioIds;
         sAction = callback;

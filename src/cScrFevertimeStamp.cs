@@ -176,7 +176,7 @@ public class cScrFevertimeStamp : cScene
 		mCurrentStampIdx = mResultInfo.after_stamp_num;
 		cAtlasManager man = cAtlasManager.GetManager();
 		UIAtlas atlas = man.GetAtlas( cAtlasManager.eAtlasType.GeneralIcon );
-		oStampSheetData.Block currentBlock = mSheetData.Get((int)mCurrentStampIdx);
+		oStampSheetData1 currentBlock = mSheetData.Get((int)mCurrentStampIdx);
 
 		int currentCount = currentBlock.Count;
 		int currentPrizeCount = getStampPrizeCount(currentBlock.Sorted);
@@ -277,7 +277,7 @@ public class cScrFevertimeStamp : cScene
 	protected override void OnBackButton()
 	{
         // ボタンの演出中は戻るとボタンの受付ができないので、演出中か確認する
-        if ( eState.Main == this.arn && null != m_root )
+        if ( eState.Main == this.m_state && null != m_root )
         {
             Animation[] aAnimations = m_root.GetComponentsInChildren<Animation>();
             if ( null != aAnimations )

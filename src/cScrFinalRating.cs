@@ -297,7 +297,7 @@ public class cScrFinalRating : cScene
 
 	protected override void OnBackButton()
 	{
-		if (this.arn == cScene.eState.Main && this.m_root != null)
+		if (this.m_state == cScene.eState.Main && this.m_root != null)
 		{
 			CompSequenceManager component = this.m_root.GetComponent<CompSequenceManager>();
 			// Back is ignored until every step of the sequence has finished.

@@ -517,7 +517,7 @@ public class cScrFriendConfirm : cScene
     /// <summary>バックキーのイベント処理</summary>
     protected override void OnBackButton()
     {
-		if (this.mState == eState.Main && this.m_root != null)
+		if (this.m_state == eState.Main && this.m_root != null)
 		{
 			// トゥイーンが動いている間は処理しない
 			TweenScale[] twons = this.m_root.GetComponentsInChildren<TweenScale>();

@@ -1,6 +1,5 @@
 using UnityEngine;
 using GameSys.Data.IDB.Impl;
-using KCV.Utils;
 
 /// <summary>
 /// フレンド検索シーン
@@ -345,7 +344,7 @@ public class cScrFriendSearch : cScene
 	protected override void OnBackButton()
 	{
 		// アクティブの時にBackButtonが押されたら
-		if ( arn == eState.Main && m_root != null )
+		if ( m_state == eState.Main && m_root != null )
 		{
 			TweenScale[] tweenScales = m_root.GetComponentsInChildren<TweenScale>();
 			if (tweenScales != null)

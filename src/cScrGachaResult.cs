@@ -225,7 +225,7 @@ public class cScrGachaResult : cScene
 	protected override void OnBackButton()
 	{
 		// The back key works only in the Main state and while the scene root exists.
-		if ((arn == eState.Main) && (m_root != null))
+		if ((m_state == eState.Main) && (m_root != null))
 		{
             {
                 // 演出タイム中に触ると不具合が出るため粉砕

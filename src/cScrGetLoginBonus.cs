@@ -1,6 +1,4 @@
 using UnityEngine;
-using ResultGameData = GameSys.ResultData.GameData;
-using Response = GameSys.ResultData.LoginBonus;
 
 /// <summary>
 /// ログインボーナス受け取りダイアログ制御用クラス
@@ -43,7 +41,7 @@ public class cScrGetLoginBonus : cScene
         cLoginBonusCheck checker = UnityEngine.GameObject.Find("LoginBonusCheck").GetComponent<cLoginBonusCheck>();
         // Event-type bonuses read the event bonus object; any other type, or no checker component,
         // falls back to the normal one.
-        if (checker != null && checker.Type == Response.eTYPE.EVENT)
+        if (checker != null && checker.Type == EvviNix.Game.Const.eLoginBonusType.EVENT)
         {
             gObjPath = "EventLoginBonus";
         }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Response = GameSys.ResultData.GetPresent;
 
 /// <summary>
 /// ギフト取得エラー画面クラス

@@ -153,7 +153,7 @@ public class cScrGiftGetSuccess : cScene
     {
         // Back key is ignored while any scale tween is running, so it cannot close the dialog
         // mid-animation.
-        if (this.arn == eState.Main)
+        if (this.m_state == eState.Main)
         {
             if (m_root != null)
             {

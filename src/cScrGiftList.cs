@@ -1,14 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using GetPresent = GameSys.Api.GetPresent;
-using ResultGameData = GameSys.ResultData.GameData;
-using ResultGetPresent = GameSys.ResultData.GetPresent;
-using GemObtain = GameSys.ResultData.GetPresent.GemObtain;
-using SeeOffDate = GameSys.ResultData.GetPresent.SeeOffDate;
-using Card = GameSys.ResultData.GetPresent.Card;
-using Character = GameSys.ResultData.GetPresent.Character;
-using Item = GameSys.ResultData.GetPresent.Item;
 
 /// <summary>
 /// ギフトリストクラス

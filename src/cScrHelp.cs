@@ -275,7 +275,7 @@ public class cScrHelp : cScene
     protected override void OnBackButton()
     {
         // Back is honoured only in the Main state and while no TweenScale is playing.
-        if (arn == eState.Main)
+        if (m_state == eState.Main)
         {
             if (m_root != null)
             {

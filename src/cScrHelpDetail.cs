@@ -175,7 +175,7 @@ public class cScrHelpDetail : cScrDialogNorticeBase
 
     protected override void OnBackButton()
     {
-        if (arn == eState.Main)
+        if (m_state == eState.Main)
         {
             if (m_root != null)
             {

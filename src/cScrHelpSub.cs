@@ -277,7 +277,7 @@ public class cScrHelpSub : cScene
 
     protected override void OnBackButton()
     {
-        if (arn == eState.Main)
+        if (m_state == eState.Main)
         {
             if (m_root != null)
             {

@@ -222,7 +222,7 @@ public class cScrHelperConfirm : cScene
 	protected override void OnBackButton()
 	{
 		// アクティブの時にBackButtonが押されたら
-		if ( arn == eState.Main && m_root != null )
+		if ( m_state == eState.Main && m_root != null )
 		{
 			//ボタンが演出中には押せないように
 			TweenScale[] tweenScales = m_root.GetComponentsInChildren<TweenScale>();

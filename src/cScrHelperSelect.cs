@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using GameSys.Data.IDB.Impl;
-using GameSys.UI;
 using UnityEngine;
 
 public class cScrHelperSelect : cScene

@@ -3,17 +3,8 @@ using System.Diagnostics;
 using System;
 using System.Collections;
 using UnityEngine;
-using Common.Definition;
 using Common.Game;
-using Common.Module.Sound;
-using Common.Module.Text;
-using Common.Util;
-using Debug = UnityEngine.Debug;
-using SystemInfo = Common.Util.SystemInfo;
 using Random = UnityEngine.Random;
-using THE.Procedure;
-using THE.Resource;
-using MessageBoxResult = MessageBoxEvent.Result;
 
 
 /// <summary>
@@ -22,6 +13,17 @@ using MessageBoxResult = MessageBoxEvent.Result;
 /// </summary>
 public class cScrInterimIndicator : cScene
 {
+    /// <summary>
+    /// Kind of date change kept under eTemporaryStorage.DATE_CHANGE: cScrBrandNewDay stores 1 and
+    /// cScrDollAlternation 2, and the login check resets it to 0.
+    /// </summary>
+    public enum eDateChangeType
+    {
+        Normal = 1,
+        NewSeason = 2,
+        Evaluate = 3,
+    }
+
     const string c_strPrefabPath = "Prefabs/Gui/Menu/Scenes/Common/common15";
 
     const string c_strParentPath = "/UI_2D/Camera/Anchor/Panel/Common";

@@ -246,7 +246,7 @@ public class cScrInterimRating : cScene
 
 	protected override void OnBackButton()
 	{
-		if (this.arn == cScene.eState.Main && this.m_root != null)
+		if (this.m_state == cScene.eState.Main && this.m_root != null)
 		{
 			CompSequenceManager component = this.m_root.GetComponent<CompSequenceManager>();
 			// CloseWindow is only sent after the animation sequence reports all_done.

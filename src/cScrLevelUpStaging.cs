@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using System.Diagnostics;
-using Debug = UnityEngine.Debug;
 
 /// <summary>
 /// LevelUpStaging用クラス

@@ -164,7 +164,7 @@ public class cScrLobi : cScene
 	
 	protected override void OnBackButton()
 	{
-		if (arn == eState.Main)
+		if (m_state == eState.Main)
         {
             if (m_root != null)
             {

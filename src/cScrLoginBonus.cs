@@ -598,7 +598,7 @@ public class cScrLoginBonus : cScene {
 	protected override void OnBackButton()
 	{
 		// Works only in the main state with a UI root.
-		if( arn != eState.Main || m_root == null){return;}
+		if( m_state != eState.Main || m_root == null){return;}
 
 		// Animationチェック.
 		Animation[] anim = m_root.GetComponentsInChildren<Animation>();

@@ -4,6 +4,24 @@ using System.Collections.Generic;
 
 public class cScrMenu : cScene
 {
+	/// <summary>
+	/// Side menu of the home screen.
+	/// </summary>
+	public class cScrSideMenu
+	{
+		/// <summary>
+		/// Button mask that cTutorial.IsSideMenu returns: 0x08 sub menu, 0x04 notice, 0x02 present,
+		/// 0x01 scenario, as the initial button control of this screen reads it.
+		/// </summary>
+		public enum TUTORIALSTATE : byte
+		{
+			NONE_ALL		= 0x00,
+			RANKINFO		= 0x01,
+			SELECT_FAVORITE	= 0x0E,
+			ALL				= 0x0F,
+		}
+	}
+
 	// ボタン用パス
 	public const string mAttachObjectName   = "Menu";
 	private const string mTopRightName      =  "/Anchor(topright)";
@@ -1421,7 +1439,7 @@ public class cScrMenu : cScene
 		total = ln.Length;
 		for( ii = 0; ii < total; ++ii )
 		{
-			cTweenUtl.PlayTween( ln[ii], (int)cButtonUtl.eTweenList.sidemenu_catch_close );
+			cTweenUtl.PlayTween( ln[ii], 101 );
 		}
 
 		total = _ln.Length;
@@ -1858,7 +1876,7 @@ public class cScrMenu : cScene
     protected override void OnBackButton()
     {
         //確認ダイアログ開く
-        if (arn == eState.Main) {
+        if (m_state == eState.Main) {
             if (! cScrWebviewBase.IsActiveWebView
                 && ! cScrSlideView.IsActiveSlideView
                 && ! cScrSavingMemories.IsActiveSlideView()
@@ -1868,14 +1886,14 @@ public class cScrMenu : cScene
                 && ! cScrCommon.IsActiveErrorDialogYesNo())
             {
                 cSceneLoader.GetMan().StartScene(cSceneGroup.Group.Common, "ApplicationEnd");
-                arn = eState.Pause;
+                m_state = eState.Pause;
             }
         }
     }
     protected override void OnStartScene(object parameter)
     {
-        if (arn == eState.Main) {
-            arn = eState.Pause;
+        if (m_state == eState.Main) {
+            m_state = eState.Pause;
         }
     }
     protected override void OnEndScene(object parameter)
@@ -1886,14 +1904,14 @@ public class cScrMenu : cScene
         if (spname.Equals("ApplicationEnd")) {
             StartCoroutine(OnEndApplicationEnd());
         }
-        else if (arn == eState.Pause) {
-            arn = eState.Main;
+        else if (m_state == eState.Pause) {
+            m_state = eState.Main;
         }
     }
     IEnumerator OnEndApplicationEnd()
     {
         while (cScrApplicationEnd.IsActiveScene()){ yield return null;}
-        arn = eState.Main;
+        m_state = eState.Main;
     }
 
     /// <summary>

@@ -3,17 +3,12 @@ using System;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Common.Game;
-using Common.Module.Sound;
-using Common.Module.Text;
-using Common.Util;
-using Debug = UnityEngine.Debug;
 using Random = UnityEngine.Random;
-using THE.Resource;
 using Common.Game.Const;
 
 public class cScrMerchandiseList : cScene
 {
-    public override void ListenSceneBootPhaseWaitMessage(cScene.IWaitListener listener)
+    public override void ListenSceneBootPhaseWaitMessage(IWaitListener listener)
     {
         base.ListenSceneBootPhaseWaitMessage(listener);
 
@@ -24,7 +19,7 @@ public class cScrMerchandiseList : cScene
         }
     }
 
-    public override void ListenSceneStartingWaitMessage(cScene.IWaitListener listener)
+    public override void ListenSceneStartingWaitMessage(IWaitListener listener)
     {
         base.ListenSceneStartingWaitMessage(listener);
 
@@ -57,23 +52,23 @@ public class cScrMerchandiseList : cScene
         scroll.InitScrollViewPosion();
     }
 
-    public override void SceneStartNortifyMessage(cScene.IWaitListener listener)
+    public override void SceneStartNortifyMessage(IWaitListener listener)
     {
         base.SceneStartNortifyMessage(listener);
         this.Init();
     }
 
-    public override void ListenSceneEndingWaitMessage(cScene.IWaitListener listener)
+    public override void ListenSceneEndingWaitMessage(IWaitListener listener)
     {
         base.ListenSceneEndingWaitMessage(listener);
     }
 
-    public override void ListenSceneShutdownWaitMessage(cScene.IWaitListener listener)
+    public override void ListenSceneShutdownWaitMessage(IWaitListener listener)
     {
         base.ListenSceneShutdownWaitMessage(listener);
     }
 
-    public override void SceneEndNortifyMessage(cScene.IWaitListener listener)
+    public override void SceneEndNortifyMessage(IWaitListener listener)
     {
         base.SceneEndNortifyMessage(listener);
     }
@@ -160,7 +155,7 @@ public class cScrMerchandiseList : cScene
     protected override void OnBackButton()
     {
         // 通常状態でなければ、バックボタンでの処理を終了
-        if (this.arn != eState.Main || this.m_root == null)
+        if (this.m_state != eState.Main || this.m_root == null)
         {
             return;
         }

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using System.Diagnostics;
-using Debug = UnityEngine.Debug;
 
 public class cScrMission : cParentScene {
 

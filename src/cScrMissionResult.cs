@@ -979,7 +979,7 @@ public class cScrMissionResult : cScene
     {
         // The back button acts only in the Main state, which means it is ignored while another
         // scene has paused this one.
-        if (arn != eState.Main || m_root == null) {
+        if (m_state != eState.Main || m_root == null) {
             return;
         }
 
@@ -996,17 +996,17 @@ public class cScrMissionResult : cScene
 
     protected override void OnStartScene( object parameter )
     {
-        if( arn == eState.Main ) {
+        if( m_state == eState.Main ) {
             // Opening a scene on top pauses this one, so the back button is blocked until that
             // scene ends.
-            arn = eState.Pause;  // 一時停止
+            m_state = eState.Pause;  // 一時停止
         }
     }
 
     protected override void OnEndScene( object parameter )
     {
-        if( arn == eState.Pause ) {
-            arn = eState.Main;   // 一時停止を解除
+        if( m_state == eState.Pause ) {
+            m_state = eState.Main;   // 一時停止を解除
         }
     }
 }

@@ -1,4 +1,3 @@
-using GameSys.CommonData;
 using GameSys.Data;
 using GameSys.Data.IDB;
 using GameSys.Data.IDB.Impl;
@@ -7,7 +6,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using EvviNix.Game.Const;
-using GameSys.Utility;
 
 
 /// <summary>
@@ -51,16 +49,16 @@ public class cScrMissionSelect : cScene {
         eIDBD type;
         if(missionType.Equals(eMissionKind.Normal))
         {
-            type = eIDBD.USER_MISSION_ACHIEVEMENT;
+            type = eIDBD.mission_achievement;
         }
         else
         if(missionType.Equals(eMissionKind.SpEvent))
         {
-            type = eIDBD.USER_SP_MISSION_ACHIEVEMENT;
+            type = eIDBD.sp_mission_achievement;
         }
         else
         {
-            type = eIDBD.USER_COMPE_MISSION_ACHIEVEMENT;
+            type = eIDBD.compe_mission_achievement;
         }
         UserMissionAchievementList achievementList = SingletonBehaviour<IDBManager>.Instance[type] as UserMissionAchievementList;
         UserMissionAchievement achievement = achievementList[categoryId];
@@ -278,7 +276,7 @@ public class cScrMissionSelect : cScene {
 			string paraRoot = root + mDollParamPath;
 			doll.ParamInfo.CalcParameters();
 			SetDollParameterRanks(paraRoot, doll.ParamInfo, true);
-			SetDollParameterOutcomePrediction(paraRoot, 0);
+			SetDollParameterOutcomePrediction(paraRoot, 0, 0, 0, 0, 0);
 			cScrInterimIndicator.Boot(gameObject, false);
             //ヘルプ
             if(SingletonBehaviour<cTutorial>.Instance.IsMissionHelpTap())
@@ -435,16 +433,16 @@ public class cScrMissionSelect : cScene {
         eIDBD type;
         if (missionType.Equals(eMissionKind.Normal))
         {
-            type = eIDBD.USER_MISSION_ACHIEVEMENT;
+            type = eIDBD.mission_achievement;
         }
         else
         if (missionType.Equals(eMissionKind.SpEvent))
         {
-            type = eIDBD.USER_SP_MISSION_ACHIEVEMENT;
+            type = eIDBD.sp_mission_achievement;
         }
         else
         {
-            type = eIDBD.USER_COMPE_MISSION_ACHIEVEMENT;
+            type = eIDBD.compe_mission_achievement;
         }
         UserMissionAchievementList achievementList = SingletonBehaviour<IDBManager>.Instance[type] as UserMissionAchievementList;
         UserMissionAchievement achievement = achievementList[categoryId];

@@ -6,6 +6,25 @@ using UnityEngine;
 /// </summary>
 public class cScrNavigation : cParentScene
 {
+	/// <summary>
+	/// Footer mask that cTutorial.IsFooterEnable returns and cScrFooter.FooterButtonUpdate reads:
+	/// the low bits enable Home (0x010), Training (0x008), Mission (0x004), Doll (0x002) and Gacha
+	/// (0x001), the high byte picks the selected frame, and 0xFFFF leaves the footer to its normal
+	/// rules.
+	/// </summary>
+	public enum FooterState : ushort
+	{
+		NONE			= 0x0000,
+		ITEMSALE		= 0x0001,
+		COMPOSITION		= 0x0002,
+		SELECT			= 0x0004,
+		NORACE			= 0x0008,
+		RETURN			= 0x0010,
+		OK				= 0x001F,
+		GACHA			= 0x0101,
+		BETTINGCHANGE	= 0xFFFF,
+	}
+
 	public static void SetHelp(string help)
 	{
 		GameObject gameObject = GameObject.Find("Scene");

@@ -1,4 +1,3 @@
-using DORBETORClientPluginUnity.Utility;
 using UnityEngine;
 
 public class cScrNotice : cScrWebviewBase

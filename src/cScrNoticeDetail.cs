@@ -1,5 +1,4 @@
 using UnityEngine;
-using DORBETORClientPluginUnity.Utility;
 using System;
 
 public class cScrNoticeDetail : cScene

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DORBETORClientPluginUnity.Utility;
 
 public class cScrOpenWeb : cScene
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DORBETORClientPluginUnity.Utility;
 
 public class cScrOption : cScene
 {
@@ -260,7 +259,7 @@ public class cScrOption : cScene
 	/// -----------------------------------------------------------
 	protected override void OnBackButton()
 	{
-		if (eState.Main == arn && null != m_root)
+		if (eState.Main == m_state && null != m_root)
 		{
 			//ウィンドウ制御中やボタン押下時は無効
 			TweenScale[] tsList = m_root.GetComponentsInChildren<TweenScale>();

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Global;
 using Common.Game.Const;
-using SkillSelect;
 
 /// <summary>
 /// Screen where the player picks passive skills to carry over when refreshing the main doll; the
@@ -49,7 +47,7 @@ public class cScrPassiveSkillSelect : cScrSkillSelect{
         cSceneLoader.SceneChangeContext context = cSceneLoader.GetContext();
         // Only a fresh entry from the Home menu discards the previous pick list and its cap;
         // returning from the skill book keeps them so the picks persist.
-        if (context.sceneFromGroup == Global.cSceneGroup.Group.Home && context.sceneFrom == "Menu")
+        if (context.sceneFromGroup == cSceneGroup.Group.Home && context.sceneFrom == "Menu")
         {
             cTemporaryStorage temporaryStorage = cTemporaryStorage.getInstance();
             temporaryStorage.Remove(eTemporaryStorage.SELECT_SKILL_LIST);
@@ -271,7 +269,7 @@ public class cScrPassiveSkillSelect : cScrSkillSelect{
         cTemporaryStorage.getInstance().Save(eTemporaryStorage.SELECT_SKILL_LIST_MAX, mSelectMax);
         
 
-        cSceneLoader.GetMan().ChangeScene(Global.cSceneGroup.Group.Doll, "PassiveSkillSelectList", false, true);
+        cSceneLoader.GetMan().ChangeScene(cSceneGroup.Group.Doll, "PassiveSkillSelectList", false, true);
     }
 
 	private void OpenUnlockDialog()
@@ -297,7 +295,7 @@ public class cScrPassiveSkillSelect : cScrSkillSelect{
         // The cap is saved because the confirm screen is a separate scene and cannot see
         // mSelectMax.
         cTemporaryStorage.getInstance().Save(eTemporaryStorage.SELECT_SKILL_LIST_MAX, mSelectMax);
-        cSceneLoader.GetMan().ChangeScene(Global.cSceneGroup.Group.Doll, "PassiveSkillSelectListConfirm", false, true);
+        cSceneLoader.GetMan().ChangeScene(cSceneGroup.Group.Doll, "PassiveSkillSelectListConfirm", false, true);
     }
 
     #region インターフェース中継

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 
 using Common.Game.Const;
-using Global;
 
 using Skill;
 

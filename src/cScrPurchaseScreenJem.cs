@@ -112,7 +112,7 @@ public class cScrPurchaseScreenJem : cScene, PaymentConnect.IMessageHandler, IPa
 		
 		// The service mode is only switched when busy changes, not every frame, so ManualON holds
 		// exactly while the purchase manager is busy.
-		bool busy = IsBusy();
+		bool busy = SingletonBehaviour<InAppPurchaseManager>.Instance.IsBusy();
 		if(mIsBusy != busy){
 			mIsBusy = busy;
 			if(mIsBusy){
@@ -1047,7 +1047,7 @@ public class cScrPurchaseScreenJem : cScene, PaymentConnect.IMessageHandler, IPa
 	protected override void OnBackButton()
 	{
 		// 初期化後
-		if(m_eState == eState.Main)
+		if(m_state == eState.Main)
 		{
 			// ルートオブジェクト
 			if(m_root == null && mGUIObjectNames != null && mGUIObjectNames.Length > 0){

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Game.Logic;
 
 /// <summary>
 /// Paged server ranking with top/all switching; can keep the last result while the user profile

@@ -85,7 +85,7 @@ public class cScrRankingDialog : cScene
 	{
 	    // Back is ignored while any scale tween is still running, so the window cannot be closed
 	    // mid-animation.
-	    if ( arn == cScene.eState.Main && m_root != null)
+	    if ( m_state == cScene.eState.Main && m_root != null)
 	    {
 	        TweenScale[] tweens = m_root.GetComponentsInChildren<TweenScale>() ;
 	        if ( tweens != null )

@@ -1,9 +1,6 @@
 using UnityEngine;
 
-using Defines;
-using Common.Define;
 using Common.Game.Const;
-using Global;
 
 /// <summary>
 /// Dialog asking whether to refresh the main doll; yes goes on to passive skill selection, no goes
@@ -70,20 +67,20 @@ public class cScrRefreshConfirm : cScene {
     private void Decide()
     {
         // 更新確認から閉じる
-        cSceneLoader.GetMan().EndScene(Global.cSceneGroup.Group.Doll, "RefreshConfirm", false);
+        cSceneLoader.GetMan().EndScene(cSceneGroup.Group.Doll, "RefreshConfirm", false);
 
         // パッシブスキル選択へ
-        cSceneLoader.GetMan().ChangeScene(Global.cSceneGroup.Group.Doll, "PassiveSkillSelect", false, true);
+        cSceneLoader.GetMan().ChangeScene(cSceneGroup.Group.Doll, "PassiveSkillSelect", false, true);
     }
 
     // 更新キャンセル
     private void Cancel()
     {
         // 更新確認から閉じる
-        cSceneLoader.GetMan().EndScene(Global.cSceneGroup.Group.Doll, "RefreshConfirm", false);
+        cSceneLoader.GetMan().EndScene(cSceneGroup.Group.Doll, "RefreshConfirm", false);
 
         // ホーム画面へ
-        cSceneLoader.SendBackKeyMessage(Global.cSceneGroup.Group.Home, true, string.Empty);
+        cSceneLoader.SendBackKeyMessage(cSceneGroup.Group.Home, true, string.Empty);
     }
     #endregion
 
@@ -129,7 +126,7 @@ public class cScrRefreshConfirm : cScene {
     {
         // Back is handled only in the main state while no TweenScale is still running, so a tap
         // cannot cut the open animation short.
-        if (arn == eState.Main && m_root != null)
+        if (m_state == eState.Main && m_root != null)
         {
             // 演出中でなければ有効
             TweenScale[] tweenScales = m_root.GetComponentsInChildren<TweenScale>();

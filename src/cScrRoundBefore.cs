@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using GameSys.IF;
-using GameSys.Integration;
 using GameSys.Data.IDB.Impl;
 using GameSys.Data.IDB;
 using EvviNix.Game.Const;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using GameSys.IF;
 /// <summary>
 /// Shop screen that buys a mission continue with gems and then opens RoundContinueSuccess.
 /// </summary>
@@ -83,8 +82,8 @@ public class cScrRoundContinue : cShopBase
 		{
 			this.ShowProductDialog(
 				"ContinueConfirm",
-				this.GetJemNum(),
-				this.GetJemNum() - this.GetContinueNeedJemNum()
+				GetJemNum(),
+				GetJemNum() - GetContinueNeedJemNum()
 			);
 		}
 	}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameSys.IF;
 
 /// <summary>
 /// Shop screen that buys extra dash boosts, limited to the boost maximum.
@@ -45,11 +44,11 @@ public class cScrRoundDashBoost : cShopBase
 			// paying.
 			this.ShowProductDialog(
 				"RoundDashBoost",
-				this.GetBoostNum(),
-				this.GetBoostNum() + GetBoostAddNum(),
-				this.GetBoostMaxNum (),
-				this.GetJemNum(),
-				this.GetJemNum() - GetBoostNeedJemNum()
+				GetBoostNum(),
+				GetBoostNum() + GetBoostAddNum(),
+				GetBoostMaxNum (),
+				GetJemNum(),
+				GetJemNum() - GetBoostNeedJemNum()
 			);
 		}
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameSys.IF;
 
 /// <summary>
 /// Shop screen that restores the user's stamina with gems.
@@ -52,8 +51,8 @@ public class cScrRoundRecoverStamina : cShopBase
 		{
 			this.ShowProductDialog(
 				"RoundRecoverStamina",
-				this.GetJemNum(),
-				this.GetJemNum() - GetRecoverNeedJemNum()
+				GetJemNum(),
+				GetJemNum() - GetRecoverNeedJemNum()
 			);
 		}
 	}

@@ -527,7 +527,7 @@ public class cScrRoundResult : cScene
 	{
 		// Back only acts in the main state and only when the first send-message button targets
 		// this scene, so it mirrors pressing OK.
-		if (arn != eState.Main)
+		if (m_state != eState.Main)
 		{
 			return;
 		}

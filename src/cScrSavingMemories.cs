@@ -1,5 +1,4 @@
 using UnityEngine;
-using DORBETORClientPluginUnity.Utility;
 
 /// --------------------------------------------------------
 /// <summary>
@@ -332,7 +331,7 @@ public class cScrSavingMemories : cScene
 			return;
 		}
 
-		if (eState.Main == arn && null != m_root)
+		if (eState.Main == m_state && null != m_root)
 		{
 			//ウィンドウ制御中やボタン押下時は無効
 			TweenScale[] tsList = m_root.GetComponentsInChildren<TweenScale>();

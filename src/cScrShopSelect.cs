@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 using GameSys.Data.IDB;
 using GameSys.Data.IDB.Impl;
-using GameSys.Api;
-using GameSys.Commons;
 
 
 /// <summary>

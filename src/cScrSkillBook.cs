@@ -1,12 +1,6 @@
 using System.Collections.Generic;
 using Common.Game.Const;
-using Common.ResultType;
 using GameSys.Data.IDB.Impl;
-using GameSys.Let;
-using GameSys.Lib;
-using SyviMexLib.Engine.Enum;
-using SyviMexLib.Engine.Lib;
-using SyviMexLib.Engine.Lib.Extension;
 using UnityEngine;
 
 /*=============================================================================

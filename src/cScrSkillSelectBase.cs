@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using SyviMexLib.Engine.Lib;
 using Common.Game.Const;
 
 /// <summary>

@@ -1,6 +1,6 @@
 using UnityEngine;
-using SyviMexLib.Engine.Lib;
 using System.Collections.Generic;
+using Common.Game.Const;
 
 public class cScrSkillSelectMulti: cScrSkillSelectBase
 {

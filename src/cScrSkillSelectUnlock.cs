@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using SyviMexLib.Engine.Lib;
 
 public class cScrSkillSelectUnlock: cScene
 {

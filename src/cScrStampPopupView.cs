@@ -183,7 +183,7 @@ public class cScrStampPopupView : cScene
 
 	protected override void OnBackButton()
 	{
-		if (arn != eState.Main)
+		if (m_state != eState.Main)
 		{
 			return;
 		}

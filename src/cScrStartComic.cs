@@ -3,9 +3,6 @@ using UnityEngine;
 using Common;
 using Common.Game;
 
-using CommNWIF.MessagePack;
-using CommToD.MessagePack;
-using Global.Coliseum;
 
 [AddComponentMenu("obrerix/StartComic/cScrStartComic")]
 public class cScrStartComic : cScene

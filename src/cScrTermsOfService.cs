@@ -209,7 +209,7 @@ public class cScrTermsOfService : cScene
 	{
 		// Back is ignored while any TweenScale is still enabled, so it cannot close the dialog
 		// during its open animation.
-		if (this.arn == eState.Main && this.m_root != null) {
+		if (this.m_state == eState.Main && this.m_root != null) {
 
 			var tweenScale = this.m_root.GetComponentsInChildren<TweenScale>();
 			if (tweenScale != null) {

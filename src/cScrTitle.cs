@@ -2,12 +2,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Message;
 using GameSys.Data.IDB;
 using GameSys.Data.IDB.Impl;
 using GooglePlayGames;
-using PartsInfo = cDollUtl.PartsInfo;	//コード少し参考にしただけ
-using DLKeyInfo = ApiModule_CheckTimeSpan.GroupDLKeyInfo;
 
 public class cScrTitle : cScene
 {
@@ -261,7 +258,7 @@ public class cScrTitle : cScene
         // Back opens the exit confirmation only in the Main state and when no web view, slide
         // view, dialog or terms screen is on top, and pauses the scene so a second press does
         // nothing.
-        if (arn == cScene.eState.Main)
+        if (m_state == cScene.eState.Main)
         {
             if (cScrWebviewBase.IsActiveWebView == false && cScrSlideView.IsActiveSlideView == false &&
                 cScrCommon.IsActiveDialogOK() == false && cScrCommon.IsActiveDialogYesNo() == false &&
@@ -269,16 +266,16 @@ public class cScrTitle : cScene
                 cScrTermsOfService.IsShow() == false)
             {
                 cSceneLoader.GetMan().StartScene(cSceneGroup.Group.Common, "ApplicationEnd", false);
-                arn = cScene.eState.Pause;
+                m_state = cScene.eState.Pause;
             }            
         }
     }
 
     protected override void OnStartScene(object parameter)
     {
-        if (arn == cScene.eState.Main)
+        if (m_state == cScene.eState.Main)
         {
-            arn = cScene.eState.Pause;
+            m_state = cScene.eState.Pause;
         }
     }
 
@@ -295,9 +292,9 @@ public class cScrTitle : cScene
             return;
         }
 
-        if (arn == cScene.eState.Pause)
+        if (m_state == cScene.eState.Pause)
         {
-            arn = cScene.eState.Main;
+            m_state = cScene.eState.Main;
         }
     }
 
@@ -308,7 +305,7 @@ public class cScrTitle : cScene
             yield return null;
         }
 
-        arn = cScene.eState.Main;
+        m_state = cScene.eState.Main;
     }
 
     // ボタンコールバック

@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using GameSys.Data.IDB;
-using GameSys.Api;
-using GameSys.Commons;
 
 /// <summary>
 /// Boot is held until the training list request has either succeeded or ended on the title-back

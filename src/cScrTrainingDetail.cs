@@ -4,12 +4,7 @@ using UnityEngine;
 using GameSys.Data;
 using GameSys.Data.IDB;
 using GameSys.Data.IDB.Impl;
-using SerializedData.Run;
-using SerializedData.Client;
 
-using TrainingCategoryInfo = cScrTrainingBase.TrainingCategoryInfo;
-using TrainingEffectInfo = cScrTrainingBase.TrainingEffectInfo;
-using TrainingResultPrediction = cScrTrainingBase.TrainingResultPrediction;
 
 /// <summary>
 /// シーン：調教内容紹介

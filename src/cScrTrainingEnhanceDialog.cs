@@ -2,12 +2,9 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Common.Game.Const;
-using Common.Game.Util;
 using GameSys.Data;
 using GameSys.Data.IDB;
 using GameSys.Data.IDB.Impl;
-using SPWebAPI.Api.Request;
-using SPWebAPI.Api.Results;
 
 /// <summary>
 /// 調教：強化ダイアログ

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using GameSys.Data.IDB.Impl;
+using GameSys.Data.IDB;
 
 /// <summary>
 /// Shared base for the training payment dialogs: fills the window from the training returned by

@@ -549,7 +549,7 @@ public class cScrTransferAfter : cScene
 	}
 	protected override void OnBackButton()
 	{
-		if(this.arn == eState.Main)
+		if(this.m_state == eState.Main)
 		{
 			if(this.m_root != null)
 			{

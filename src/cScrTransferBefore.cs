@@ -150,7 +150,7 @@ public class cScrTransferBefore : cScene
 
 	protected override void OnBackButton()
 	{
-		if(this.arn == eState.Main)
+		if(this.m_state == eState.Main)
 		{
 			if(this.m_root != null)
 			{

@@ -670,7 +670,7 @@ public class cScrUserProfile : cScene
 		foreach (UserDollData data in collection)
 			if (!string.IsNullOrEmpty(data.dollId))
 			{
-				cLevelInfo.DollLevelInfo feelingInfo = cLevelInfo.GetDollLevelInfo(data);
+				cLevelInfo feelingInfo = cLevelInfo.GetDollLevelInfo(data);
 				this.Profile.AddDollFeeling(data.dollId, feelingInfo);
 			}
 	}

@@ -132,7 +132,7 @@ public abstract class cScrWebviewBase : cScene
 	/// </summary>
 	private void Close()
 	{
-		if (arn == cScene.eState.Main)
+		if (m_state == cScene.eState.Main)
 		{
 			cSceneLoader.GetMan().EndScene(cSceneGroup.GetGroup(transform.parent.name), transform.name, "OnEndScene", string.Empty);
 			GameObject webView = FindUIObject(mGUIObjectNames[0] + mWebViewObjectname);
@@ -198,7 +198,7 @@ public abstract class cScrWebviewBase : cScene
 	/// </summary>
 	protected override void OnBackButton()
 	{
-		if (this.arn == eState.Main)
+		if (this.m_state == eState.Main)
 		{
 			if (m_root != null)
 			{

@@ -1,4 +1,3 @@
-using extension = cExtension;
 
 using System;
 using System.Collections.Generic;
@@ -6,7 +5,6 @@ using System.Linq;
 
 using UnityEngine;
 using Common;
-using Game.Common;
 
 /// <summary>
 /// Scroll list over an NGUI UIGrid or UITable child; keeps its own ordered entry list, a queue of

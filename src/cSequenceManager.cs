@@ -4,6 +4,7 @@ using UnityEngine;
 using GameSys.Data.IDB;
 using GameSys.Data.IDB.Impl;
 using EvviNix.Game;
+using Const = EvviNix.Game.Const;
 
 /// <summary>
 /// Drives the pending server-side sequence queue on the menu side, running one action at a time and
@@ -64,17 +65,17 @@ public class cSequenceManager : SingletonBehaviour<cSequenceManager>
         string dollPid = doll == null ? string.Empty : doll.ParamInfo.DollPid.ToString();
 
         // Counts entries that still need handling: every user entry, plus this doll's entries
-        // other than DollAlternation and HelperSelect, skipping any whose code equals
+        // other than ALTERNATION and HELPER_SELECT, skipping any whose code equals
         // eSequenceFinish.ALL.
         int listCount = userSeqList.FindAll(x =>
             x.code != (uint)Const.eSequenceFinish.ALL
           &&
-            (x.type == (uint)Const.eSequenceType.User
+            (x.type == (uint)Const.eSequenceType.USER
           ||
-            (x.type == (uint)Const.eSequenceType.Doll
+            (x.type == (uint)Const.eSequenceType.DOLL
           && x.subtype == dollPid
-          && x.code != (uint)Const.eDollSequenceType.DollAlternation
-          && x.code != (uint)Const.eDollSequenceType.HelperSelect
+          && x.code != (uint)Const.eDollSequenceType.ALTERNATION
+          && x.code != (uint)Const.eDollSequenceType.HELPER_SELECT
           ))
         ).Count;
 
@@ -99,7 +100,7 @@ public class cSequenceManager : SingletonBehaviour<cSequenceManager>
     public bool CheckUserSequence(Const.eUserSequenceType seqType)
     {
         UserSequenceList userSeqList = IDBManager.Instance[eIDBD.user_sequence] as UserSequenceList;
-        UserSequence findData = userSeqList.Find(x => x.type == (uint)Const.eSequenceType.User && x.code == (uint)seqType);
+        UserSequence findData = userSeqList.Find(x => x.type == (uint)Const.eSequenceType.USER && x.code == (uint)seqType);
         return (findData != null);
     }
 
@@ -114,7 +115,7 @@ public class cSequenceManager : SingletonBehaviour<cSequenceManager>
         UserSequenceList userSeqList = IDBManager.Instance[eIDBD.user_sequence] as UserSequenceList;
         // The entry must match the main doll's pid as well as the code; with no main doll only
         // entries with an empty subtype match.
-        UserSequence findData = userSeqList.Find(x => x.type == (uint)Const.eSequenceType.Doll && x.subtype == dollPid && x.code == (uint)seqType);
+        UserSequence findData = userSeqList.Find(x => x.type == (uint)Const.eSequenceType.DOLL && x.subtype == dollPid && x.code == (uint)seqType);
         return (findData != null);
     }
 
@@ -228,7 +229,7 @@ public class cSequenceManager : SingletonBehaviour<cSequenceManager>
         mbSequenceUpdate = false;
 
         // Only the user entry whose subtype is "0" is handled in each pass.
-        UserSequence userSeq = userSeqList.Find(x => x.type == (uint)Const.eSequenceType.User && x.subtype == "0");
+        UserSequence userSeq = userSeqList.Find(x => x.type == (uint)Const.eSequenceType.USER && x.subtype == "0");
         if (userSeq != null)
         {
             yield return StartCoroutine(co_CheckSequenceType(userSeq));
@@ -245,7 +246,7 @@ public class cSequenceManager : SingletonBehaviour<cSequenceManager>
 
         cMenuDoll doll = cDollUtl.GetMainDoll();
         string dollPid = doll == null ? string.Empty : doll.ParamInfo.DollPid.ToString();
-        UserSequence dollSeq = userSeqList.Find(x => x.type == (uint)Const.eSequenceType.Doll && x.subtype == dollPid);
+        UserSequence dollSeq = userSeqList.Find(x => x.type == (uint)Const.eSequenceType.DOLL && x.subtype == dollPid);
         if (dollSeq != null)
         {
             yield return StartCoroutine(co_CheckSequenceType(dollSeq));
@@ -271,10 +272,10 @@ public class cSequenceManager : SingletonBehaviour<cSequenceManager>
     {
         switch (seq.type)
         {
-            case (uint)Const.eSequenceType.User:
+            case (uint)Const.eSequenceType.USER:
                 yield return StartCoroutine(co_CheckSequenceTypeUser(seq));
                 break;
-            case (uint)Const.eSequenceType.Doll:
+            case (uint)Const.eSequenceType.DOLL:
                 yield return StartCoroutine(co_CheckSequenceTypeDoll(seq));
                 break;
         }
@@ -285,17 +286,17 @@ public class cSequenceManager : SingletonBehaviour<cSequenceManager>
     {
         switch (seq.code)
         {
-            case (uint)Const.eUserSequenceType.UpdateDay:
+            case (uint)Const.eUserSequenceType.UPDATE_DAY:
                 Debug.LogWarning("co_UpdateDay");
                 yield return StartCoroutine(co_UpdateDay());
                 break;
 
-            case (uint)Const.eUserSequenceType.ExecuteScenario:
+            case (uint)Const.eUserSequenceType.EXECUTE_SCENARIO:
                 Debug.LogWarning("co_ExecuteScenario");
                 yield return StartCoroutine(co_ExecuteScenario());
                 break;
 
-            case (uint)Const.eUserSequenceType.CheckTrigger:
+            case (uint)Const.eUserSequenceType.CHECK_TRIGGER:
                 Debug.LogWarning("co_CheckTrigger");
                 yield return StartCoroutine(co_CheckTrigger());
                 break;
@@ -311,7 +312,7 @@ public class cSequenceManager : SingletonBehaviour<cSequenceManager>
         if (seq.subtype != doll.DollData.dollPid.ToString()) yield break;
         switch (seq.code)
         {
-            case (uint)Const.eDollSequenceType.DollRating:
+            case (uint)Const.eDollSequenceType.RATING_INTERIM:
                 // A doll with life left gets the interim rating; otherwise the final rating, which
                 // can lead to the LifeSpanEnd screen.
                 if (doll.ParamInfo.IsHaveLifeOK())
@@ -326,12 +327,12 @@ public class cSequenceManager : SingletonBehaviour<cSequenceManager>
                 }
                 break;
 
-            case (uint)Const.eDollSequenceType.DollAlternation:
+            case (uint)Const.eDollSequenceType.ALTERNATION:
                 Debug.LogWarning("co_Alternation");
                 yield return StartCoroutine(co_Alternation(doll));
                 break;
 
-            case (uint)Const.eDollSequenceType.HelperSelect:
+            case (uint)Const.eDollSequenceType.HELPER_SELECT:
                 Debug.LogWarning("co_HelperSelect");
                 yield return StartCoroutine(co_HelperSelect());
                 break;

@@ -1,4 +1,3 @@
-using CommLib.System;
 using EvviNix.Game.Const;
 using UnityEngine;
 

@@ -46,6 +46,10 @@ public abstract class cShopBase : cScene, ShopConnect.IMessageHandler
 
 	protected string m_strItemVerb = string.Empty;
 
+	protected string m_strTitle = string.Empty;
+
+	protected string m_strMessage = string.Empty;
+
 	protected cShopBase()
 	{
 	}

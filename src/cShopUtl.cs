@@ -1,6 +1,4 @@
-using CommBasis.Game;
 using UnityEngine;
-using Tapjoy;
 using LitJson;
 using EvviNix.Game;
 using Common.Game;

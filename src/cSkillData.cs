@@ -16,6 +16,7 @@ public class cSkillData : ScriptableObject
 		Straight,   //< 直線
 		Curve,      //< カーブ
 		Stamina,    //< スタミナ
+		All,
 	}
 	[SerializeField] private string mSkillId;
 	[SerializeField] private int mSkillLevel;

@@ -1,4 +1,3 @@
-using extension = cExtension;
 
 
 using UnityEngine;

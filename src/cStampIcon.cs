@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 using EvviNix.Game;
-using EvviNix.DB;
-using EvviNix.DataAccess;
 
 public class cStampIcon : MonoBehaviour {
 

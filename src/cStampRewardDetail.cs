@@ -1,5 +1,4 @@
 using UnityEngine;
-using EvviNix.DataAccess;
 
 public class cStampRewardDetail : MonoBehaviour {
 

@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using GetCompeStampSheet;
+using static GetCompeStampSheet;
 
 /// <summary>
 /// ガチャ情報のスクロールビュー用クラス
@@ -106,7 +106,7 @@ public class cStampScrollView : cScrollInfoView
 	/// earned, and stamp number afterStampCount becomes CurrentStampObject. The callback runs only
 	/// after the scroll position is set.
 	/// </summary>
-	public IEnumerator LoadStampSheetAsync(string sheetId, int beforeStampCount, int afterStampCount, bool playStampAnim, int readLine, System.Action callback)
+	public IEnumerator LoadStampSheetAsync(string sheetId, int beforeStampCount, int afterStampCount, bool playStampAnim, int readLine = 1, System.Action callback = null)
 	{
 		// コルーチン再生中の場合は停止
 		if (mPlayingCoroutine != null)

@@ -24,7 +24,7 @@ public class cStampSheetInfoDownloader : SingletonBehaviour<cStampSheetInfoDownl
 	// DL関係
 	/////////////////////////////////////////////////////////////////////////
 	// DLリクエスト
-	public void Download(string strSheetId,System.Action<int> cbApiEnd)
+	public void Download(string strSheetId,System.Action<int> cbApiEnd = null)
 	{
 		if(string.IsNullOrEmpty(strSheetId)) return;
 		// A sheet never downloaded has a cache time of DateTime.MinValue, so it is never treated

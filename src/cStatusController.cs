@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using namespace_DogFeeling;
 
 public class cStatusController
 {

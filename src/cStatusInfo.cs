@@ -1,9 +1,6 @@
 using System;
 using UnityEngine;
 using System.Xml.Serialization;
-using XmlExt;
-using ModelDefine;
-using DataDefine;
 
 /// <summary>
 /// ステータス情報.

@@ -8,6 +8,14 @@ using System.Text.RegularExpressions;
 /// </summary>
 public class cText
 {
+	/// <summary>
+	/// Text keys of the home screen's clothes-change info, in the "file.key" form that
+	/// get(string) reads; the file is the prefix of the name.
+	/// </summary>
+	public const string UI_INFO_GIRL_CLOTHE_CHANGE				= "UI.INFO_GIRL_CLOTHE_CHANGE";
+	public const string UI_INFO_GIRL_CLOTHE_CHANGE_NOT_SUNDAY	= "UI.INFO_GIRL_CLOTHE_CHANGE_NOT_SUNDAY";
+	public const string UI_INFO_GIRL_CLOTHE_CHANGE_SUNDAY		= "UI.INFO_GIRL_CLOTHE_CHANGE_SUNDAY";
+
 	//使用する配列. ID⇒DataText
 	static Dictionary<int,string> m_dic = null;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using EvviNix.WebAPI;
 
 /// <summary>
 /// Fields come from the serialized asset and are read-only to other classes.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Master;
 using Common.Game.Const;
 using GameSys;
 using GameSys.Data;

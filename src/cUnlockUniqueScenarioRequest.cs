@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using GameSys.Utility;
 
 /// <summary>
 /// Unlocks a scenario identified by the type and id given to AttachComponent.

@@ -1,13 +1,10 @@
 using System;
 using UnityEngine;
-using nLibAccess;
-using EvviNix.IF;
 using EvviNix.Game;
 using EvviNix.Game.Const;
 using GameSys.Data.IDB;
 using GameSys.Data.IDB.Impl;
 using SystemData;
-using iPhone.Analytics;
 
 /// <summary>
 /// ユーザーデータ管理

@@ -1,4 +1,3 @@
-using nLibAccess;
 using System;
 using UnityEngine;
 

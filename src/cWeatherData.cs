@@ -1,5 +1,4 @@
 using UnityEngine;
-using EvviNix.WebAPI;
 using EvviNix.Game.Const;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using EvviNix.WebAPI;
 
 /// <summary>
 /// Unlike cWeatherData, every setter here is public, so any code can overwrite these values at run

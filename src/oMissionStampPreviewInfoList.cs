@@ -1,6 +1,5 @@
 using System;
 using System.IO.Compression;
-using Ionic.Zlib;
 using System.Collections.Generic;
 using LitJson;
 using EvviNix;

@@ -5,6 +5,19 @@ using UnityEngine;
 /// </summary>
 public class cChrId
 {
+	/// <summary>
+	/// Region digits that GetRegId returns, numbered as ConvertFrom numbers them.
+	/// </summary>
+	public static class REG_PARTSTYPE
+	{
+		public const int HEAD_O		= 1;
+		public const int BODY		= 2;
+		public const int ARMS		= 3;
+		public const int LEGS		= 4;
+		public const int ACCE1_O	= 5;
+		public const int ACCE2_O	= 6;
+	}
+
 	// 人形をIDから文字列にする。
 	public static string MakeDollId(int nDollId)
 	{

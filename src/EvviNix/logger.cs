@@ -87,7 +87,7 @@ namespace EvviNix
 				return false;
 			}
 
-			cTemporaryStorage.LoginStorage loginInfo = SingletonFactory<cTemporaryStorage>.getInstance(false).Load(Common.Game.Const.eTemporaryStorage.LOGIN);
+			object loginInfo = SingletonFactory<cTemporaryStorage>.getInstance(false).Load(Common.Game.Const.eTemporaryStorage.LOGIN);
 			if (loginInfo == null)
 			{
 				return false;

@@ -336,8 +336,8 @@ namespace ParamEffect
 			SkillActual_Active actualData = this.ActualData as SkillActual_Active;
 			// plus and mul are percentages scaled by adjustPercent. For example, (10 + 2) × 70 ×
 			// 0.01 = 8.4.
-			float plus = (actualData.plus + this.plusRevision) * adjustPercent * 0.01f;		// トータル+%
-			float mul = (actualData.mul + this.mulRevision) * adjustPercent * 0.01f;		// トータル+%
+			float plus = (float)((actualData.plus + this.plusRevision) * adjustPercent * 0.01f);		// トータル+%
+			float mul = (float)((actualData.mul + this.mulRevision) * adjustPercent * 0.01f);		// トータル+%
 			switch (this.ActualType)
 			{
 			case Game.Const.eSkillActualType.SPD:
@@ -457,7 +457,7 @@ namespace ParamEffect
 							// The SKL and SKL* cases pass unscaled plus and mul, so resistance and
 							// this effect's revisions do not apply here. The break means a skill
 							// matching several types is revised only once.
-							skill.SkillEffects.AddRevision(actualData.plus, actualData.mul);
+							skill.SkillEffects.AddRevision((float)actualData.plus, (float)actualData.mul);
 							break;
 						}
 					}
@@ -480,7 +480,7 @@ namespace ParamEffect
 					(Skill.cSkill v) =>
 					{
 						if (v.TypeList.Exists(typeName)) {
-							v.SkillEffects.AddRevision(actualData.plus, actualData.mul);
+							v.SkillEffects.AddRevision((float)actualData.plus, (float)actualData.mul);
 						}
 					}
 				);
@@ -495,7 +495,7 @@ namespace ParamEffect
 					break;
 				}
 				// ステータスを必要ブースト分増やす
-				cRaceDollStatusInfo prtParam = CalcPartsParameterRevision(doll.mSide, prtActualData.type, actualData.plus, actualData.mul);
+				cRaceDollStatusInfo prtParam = CalcPartsParameterRevision(doll.mSide, prtActualData.type, (float)actualData.plus, (float)actualData.mul);
 				doll.StatusPlusRevision.AddStatus(prtParam);
 				break;
 				
@@ -507,7 +507,7 @@ namespace ParamEffect
 			case Game.Const.eSkillActualType.PRTH:
 			case Game.Const.eSkillActualType.PRTG:
 				// ステータスを必要ブースト分増やす
-				cRaceDollStatusInfo prtTypeParam = CalcPartsParameterRevision(doll.mSide, this.ActualType, actualData.plus, actualData.mul);
+				cRaceDollStatusInfo prtTypeParam = CalcPartsParameterRevision(doll.mSide, this.ActualType, (float)actualData.plus, (float)actualData.mul);
 				doll.StatusPlusRevision.AddStatus(prtTypeParam);
 				break;
 			}

@@ -108,7 +108,7 @@ namespace TimingGauge
 			}
 		}
 	    
-		public cCombination Add(int cnt)
+		public cCombination Add(int cnt = 1)
 		{
 			return new cCombination(Count + cnt, MaxCount);
 		}

@@ -1121,7 +1121,7 @@ namespace TimingGauge
 		// コンボ数値から最高速度ステータスのパーセンテージ値（ベース計算を込みで）を取得
 		public float GetCombinationMaxSpeedPercent()
 		{
-			return GetCombinationInfo(Combination.Count).AddMaxSpeedPercent;
+			return (float)GetCombinationInfo(Combination.Count).AddMaxSpeedPercent;
 		}
 		// 評価情報取得
 		public cEvaluateBonusInfo FindEvaluateBonusInfo(eEvaluateType evaluation)
@@ -1210,7 +1210,7 @@ namespace TimingGauge
 			if (bonus.EnabledAddComboAccelBonus)
 			{
 				cCombinationInfo comboInfo = GetCombinationInfo(comboCount);
-				tapAccelPercent += comboInfo.AddAccelBonusPercent;
+				tapAccelPercent += (float)comboInfo.AddAccelBonusPercent;
 			}
 			user.SetTapAccelBonus(tapAccelPercent, user.GetTapAccelLimitedTime());
 

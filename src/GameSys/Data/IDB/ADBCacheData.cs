@@ -6,7 +6,6 @@ using LitJson;
 
 using nsADBCD = GameSys.Data.IDB.BaseCacheData;
 using nsADBDT = GameSys.Data.IDB.eIDBD;
-using nsADBMethod = GameSys.Data.IDB.eIDBMethodType;
 
 namespace GameSys.Data.IDB {
 	/// <summary>

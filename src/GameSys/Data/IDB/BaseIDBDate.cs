@@ -3,7 +3,6 @@ using System;
 using LitJson;
 
 using nsADBDT = GameSys.Data.IDB.eIDBD;
-using nsADBMethod = GameSys.Data.IDB.eIDBMethodType;
 
 namespace GameSys.Data.IDB {
 	[Serializable]

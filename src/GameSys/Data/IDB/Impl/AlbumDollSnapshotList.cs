@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using LitJson;
 
 using nsADBDT = GameSys.Data.IDB.eIDBD;
-using nsADBMethod = GameSys.Data.IDB.eIDBMethodType;
 
 namespace GameSys.Data.IDB.Impl {
 

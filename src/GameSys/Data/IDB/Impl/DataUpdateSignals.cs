@@ -1,11 +1,9 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Message;
 using LitJson;
 
 using nsADBDT = GameSys.Data.IDB.eIDBD;
-using nsADBMethod = GameSys.Data.IDB.eIDBMethodType;
 
 namespace GameSys.Data.IDB.Impl {
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using LitJson;
 
-using nLibAccess;
 
 namespace GameSys.Data.IDB.Impl {
 	/// <summary>

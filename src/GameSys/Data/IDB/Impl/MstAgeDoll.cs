@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using GameSys.StatusManage.Params;
-using GameSys.StatusManage.Resist;
 
 namespace GameSys.Data.IDB.Impl {
 	[Serializable]

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using LitJson;
-using nLibAccess;
 using UnityEngine;
 
 namespace GameSys.Data.IDB.Impl
@@ -202,6 +201,28 @@ namespace GameSys.Data.IDB.Impl
             return dropLevelPointList[lv - 1];
         }
         
+        /// <summary>
+        /// Reads scheduledBeginTime and scheduledEndTime as UTC date texts, as nLibAccess.DateTime
+        /// reads dates; an unset time, null or the text "null", gives DateTime.MinValue.
+        /// </summary>
+        public void DeserializeTimeContainer(out System.DateTime timeFrom, out System.DateTime timeTo)
+        {
+            timeFrom = DeserializeTime(scheduledBeginTime);
+            timeTo = DeserializeTime(scheduledEndTime);
+        }
+
+        private static System.DateTime DeserializeTime(string time)
+        {
+            //null文字列対策用
+            if (string.IsNullOrEmpty(time) || time == "null")
+            {
+                return System.DateTime.MinValue;
+            }
+            var date = new nLibAccess.DateTime();
+            date.date = time;
+            return date.Parse();
+        }
+
         /// <summary>
         /// 現在日時に対して、開催中か
         /// </summary>

@@ -119,7 +119,7 @@ namespace GameSys.Data.IDB.Impl {
 				// other value needs just one and stops at the first success.
 				bool and = (judgeCondition == 0);
 				foreach (var it in conditionList) {
-					ret = Impl.cGetRunLvRequest.CheckMissionLevel(it.Key, it.Value);
+					ret = cGetRunLvRequest.CheckMissionLevel(it.Key, it.Value);
 					if (and && !ret) {
 						break;
 					} else if (!and && ret != false) {

@@ -1,7 +1,6 @@
 using System;
 using LitJson;
 using EvviNix.Game.Const;
-using nLibAccess;
 
 namespace GameSys.Data.IDB.Impl
 {

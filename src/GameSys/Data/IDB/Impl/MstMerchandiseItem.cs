@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using LitJson;
-using nLibAccess;
 using UnityEngine;
 
 namespace GameSys.Data.IDB.Impl

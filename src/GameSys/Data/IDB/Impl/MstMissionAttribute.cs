@@ -1,6 +1,5 @@
 using EvviNix.Game.Const;
 using System;
-using nLibAccess;
 using LitJson;
 using PeriodDecision;
 

@@ -1,7 +1,6 @@
 using EvviNix.Game.Const;
 using System;
 using LitJson;
-using nLibAccess;
 using UnityEngine;
 
 namespace GameSys.Data.IDB.Impl

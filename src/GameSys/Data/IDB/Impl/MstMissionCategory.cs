@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using nLibAccess;
 using PeriodDecision;
 using UnityEngine;
 using LitJson;

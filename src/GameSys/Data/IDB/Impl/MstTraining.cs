@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using LitJson;
-using nLibAccess;
 using PeriodDecision;
 
 using EvviNix.Game.Const;

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using EvviNix.Protocol;
-using EvviNix.Protocol.Type;
 
 namespace GameSys.Data.IDB.Impl
 {

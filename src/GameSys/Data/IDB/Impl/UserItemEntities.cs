@@ -1,7 +1,6 @@
 using System;
 using LitJson;
 
-using nLibAccess;
 
 namespace GameSys.Data.IDB.Impl
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using LitJson;
 
-using nLibAccess;
 
 namespace GameSys.Data.IDB.Impl
 {

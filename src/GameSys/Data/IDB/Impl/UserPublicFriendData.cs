@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using LitJson;
 
-using nLibAccess;
 
 namespace GameSys.Data.IDB.Impl
 {

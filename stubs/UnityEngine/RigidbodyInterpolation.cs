@@ -1,0 +1,7 @@
+// Stand-in of the Unity engine (UnityEngine.RigidbodyInterpolation).
+namespace UnityEngine
+{
+	public enum RigidbodyInterpolation
+	{
+	}
+}

@@ -1,0 +1,10 @@
+// Stand-in of the Unity engine (UnityEngine.SerializeField): a private field that the engine keeps and copies.
+using System;
+
+namespace UnityEngine
+{
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class SerializeField : Attribute
+	{
+	}
+}

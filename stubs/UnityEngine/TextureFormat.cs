@@ -1,0 +1,8 @@
+// Stand-in of the Unity engine (UnityEngine.TextureFormat).
+namespace UnityEngine
+{
+	public enum TextureFormat
+	{
+		ARGB32 = 5
+	}
+}
