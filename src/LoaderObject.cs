@@ -165,7 +165,7 @@ public abstract class ILoadStreamingAssets
         if( wwwfactory.assetBundleCacheRequest != null && wwwfactory.assetBundleCacheRequest.assetBundle != null )
         {
             Debug.Log( "@assetBundleCacheRequest is Hit \n{0}", wwwfactory.assetBundleCacheRequest.assetBundle );
-            ( this as LoadAssetBundle ).ExtensionCoroutineAction<T>( wwwfactory.assetBundleCacheRequest.assetBundle as T, _callback );
+            _callback( wwwfactory.assetBundleCacheRequest.assetBundle as T );
             _finalize();
             yield break;
         }

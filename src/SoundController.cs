@@ -905,14 +905,15 @@ public partial class SoundController : MonoBehaviour
 		m_playSe.Play( clip0 , nSeId , bLoop , false );
 	}
 	
-	public void PlayVoice( int nVoiceId , int nLineId )
+	public AudioSource PlayVoice( int nVoiceId , int nLineId )
 	{
 		AudioClip clip0 = GetVoice( nVoiceId , nLineId );
 		
 		if(clip0!=null)
 		{
-			PlayVoice( clip0 );
+			return PlayVoice( clip0 );
 		}
+		return null;
 	}
 	
 	public void PlayVoice( int nLineId )

@@ -25,7 +25,7 @@ public class cEventSkillInfoView : MonoBehaviour
 	public virtual void SetEventSkillInfo ( cEventSkillInfo info0 )
 	{
 		// Data without a usable name hides the panel instead of showing a blank one.
-		if (info0 == null || info0.Name.IsNullOrWhiteSpace()) {
+		if (info0 == null || string.IsNullOrWhiteSpace(info0.Name)) {
 			Debug.LogWarning ("no-data.");
 			this.gameObject.SetActive (false);
 			return;
@@ -52,7 +52,7 @@ public class cEventSkillInfoView : MonoBehaviour
 		}
 		
 		// そうでない場合は、動的取得.
-		GameObject op = m_root.FindObj ("Skill/SkillIcon/cmn_font(EvName01)");
+		GameObject op = cScene.FindObj (m_root, "Skill/SkillIcon/cmn_font(EvName01)");
 		if (op == null)
 			return;
 		

@@ -39,11 +39,11 @@ public class cEventSkillWindowInfoView: MonoBehaviour
 
 
 			// みつからない場合は、自分で探してキャッシュさせておく.
-			m_uiGrid = this.gameObject.FindObj ("Sprite (cmn_bg09)/UIGrid");
+			m_uiGrid = cScene.FindObj (this.gameObject, "Sprite (cmn_bg09)/UIGrid");
 
 			// 通常探索でみつからない場合は、場所が違う.
 			if (m_uiGrid == null) {
-				m_uiGrid = this.gameObject.FindObj("Sprite(cmn_bg22)/UIGrid");
+				m_uiGrid = cScene.FindObj(this.gameObject, "Sprite(cmn_bg22)/UIGrid");
 			}
 
 			return m_uiGrid;
@@ -98,7 +98,7 @@ public class cEventSkillWindowInfoView: MonoBehaviour
 
 		// 登録済みがある場合は壊す.
 		if( uigrid != null){
-			uigrid.DeleteChildren ();
+			cScene.DeleteChildren (uigrid);
 		}
 
 		// リポジションをかける.
@@ -123,7 +123,7 @@ public class cEventSkillWindowInfoView: MonoBehaviour
 		// uigrid.
 		var uigrid = UiGrid;
 		if (uigrid != null) {
-			uigrid.DeleteChildren ();
+			cScene.DeleteChildren (uigrid);
 		}
 
 		// UI生成機.
@@ -189,7 +189,7 @@ public class cEventSkillWindowInfoView: MonoBehaviour
 	{
 		GameObject uigrid = UiGrid;
 		if (uigrid != null) {
-			uigrid.DeleteChildren();
+			cScene.DeleteChildren(uigrid);
 		}
 	}
 

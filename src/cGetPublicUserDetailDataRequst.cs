@@ -217,7 +217,7 @@ public class cGetPublicUserDetailDataRequst : cAPIModuleRequest<GetPublicUserDet
             PublicUserData pud = script.GetUserData(friendId);
             if(pud != null)
             {
-                cFriendManager.SaveFriendConfirm(eFriendConfirmType.Request, new cUserInfo(pud));
+                cFriendManager.SaveFriendConfirm(eFriendConfirmType.Request, new cUserInfo(pud, false, true));
             }
             
 	        if(successCallback != null)	successCallback();
@@ -230,7 +230,7 @@ public class cGetPublicUserDetailDataRequst : cAPIModuleRequest<GetPublicUserDet
             PublicUserData pud = script.GetUserData(friendId);
             if(pud != null)
             {
-                cFriendManager.SaveFriendConfirm(eFriendConfirmType.Request, new cUserInfo(pud));
+                cFriendManager.SaveFriendConfirm(eFriendConfirmType.Request, new cUserInfo(pud, false, true));
             }
             
 	        if(successCallback != null)	successCallback();

@@ -78,14 +78,14 @@ public class cMissionList
                 // cases skips every check.
                 case (byte)eMissionHiddenKind.Doll:
                     // ドール表示.
-                    if (!userAchievementList.CheckFlag_DollUnlock(mission.manageNo, MenuDoll.ParamInfo.DollPid)) continue;
+                    if (!userAchievementList.CheckFlag_DollUnlock((int)mission.manageNo, (int)MenuDoll.ParamInfo.DollPid)) continue;
                     // continue skips the mission entirely, so locked or closed missions never
                     // reach the list.
                     if (!MissionAttributeList.IsOpening(key, nLibAccess.DateTime.AdjustUtcNow, nextDayOfWeek)) continue;
                     break;
                 // 条件達成後に解放.
                 case (byte)eMissionHiddenKind.User:
-                    if (!userAchievementList.CheckFlag_UserUnlock(mission.manageNo)) continue;
+                    if (!userAchievementList.CheckFlag_UserUnlock((int)mission.manageNo)) continue;
                     if (!MissionAttributeList.IsOpening(key, nLibAccess.DateTime.AdjustUtcNow, nextDayOfWeek)) continue;
                     break;
                 // 常時表示.
@@ -106,7 +106,7 @@ public class cMissionList
             var missionName = missionData != null? missionData.Name: string.Empty;
 
             // 進行度
-            cMissionInfo.eProgressType progressType = GetMissionProgress(mission, MenuDoll.ParamInfo.DollPid);
+            cMissionInfo.eProgressType progressType = GetMissionProgress(mission, (int)MenuDoll.ParamInfo.DollPid);
 
             // ラウンドリスト.
             cRoundList roundList = CreateRoundList();
@@ -157,7 +157,7 @@ public class cMissionList
         var userAchievementList = cIDBAssessor<UserAchievementMissionDataList>.Get(eIDBD.flags_mission);
 
         // クリア参照.
-        if (userAchievementList.CheckFlag_UserClear(mission.manageNo)) return cMissionInfo.eProgressType.Clear;
+        if (userAchievementList.CheckFlag_UserClear((int)mission.manageNo)) return cMissionInfo.eProgressType.Clear;
 
         // ユーザー情報(ミッション)からユーザー情報(クエスト)を解析.
         var userMission = mUserMissionList[mission.missionId];
@@ -181,7 +181,7 @@ public class cMissionList
     // MissionInfo作成.
     protected virtual cMissionInfo CreateMissionInfo(MstMission mstMission, int no, string missionName, cRoundList roundList, cMissionInfo.eProgressType progressType, cRoundPanelInfo panelInfo)
     {
-        cMissionInfo info = new cMissionInfo(mstMission.missionId, (UInt32)no, missionName, 0, 
+        cMissionInfo info = new cMissionInfo(mstMission.missionId, no, missionName, 0, 
             roundList.GetTotalCost(),
             roundList.GetRoundNum(), 
             progressType, panelInfo);

@@ -242,7 +242,7 @@ public class cMissionManager : cParentScene
         // レース参加条件：総合ランクチェックを行う
         int TotalRank =   
             cStatusInfo.GetTotalRankNum
-            (cStatusInfo.GetTotalRank(userDoll.TotalParam));
+            (cStatusInfo.GetTotalRank((uint)userDoll.TotalParam));
 
         // 総合点がチェック用のパラメタ以下なら発射不能
         if (TotalRank >= raceRank)

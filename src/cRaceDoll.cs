@@ -972,9 +972,9 @@ public class cRaceDoll : MonoBehaviour
             if (trans != null)
             {
                 int effectId = eff.FindEffectId(cRaceEffect.Group.SmokeStart, cTimeZone.TimeZone.Day);
-                eff.CreateEffect(effectId, trans.position);
+                eff.CreateEffect(effectId, trans.position, -1.0f);
                 effectId = eff.FindEffectId(cRaceEffect.Group.SmokeNormal, cTimeZone.TimeZone.Day);
-                eff.CreateEffect(11, trans.position);
+                eff.CreateEffect(11, trans.position, -1.0f);
                 AddEffect(2, "ra_0000_00");
             }
         }

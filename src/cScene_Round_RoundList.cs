@@ -202,7 +202,7 @@ public class cRoundList
 		// Slot n reads bit n-1 of the drop flag; e.g. flag 5 (binary 101) marks slots 1 and 3 as
 		// obtained.
 		bool dropFlag = (((long)dropFlg & (long)(1 << (slotNo-1))) > 0);
-		cMisteryBoxInfo box = new cMisteryBoxInfo(slotNo, rank.ToString(), dropFlag);
+		cMisteryBoxInfo box = new cMisteryBoxInfo(slotNo, rank.ToString(), dropFlag, null);
 		return box;
 	}
 

@@ -386,7 +386,7 @@ public class cScrCustomizeSkillList : cScrSkillSelect
 				cRoundPanelInfo roundInfo = roundList.GetRoundInfo( info.MissionId, info.mRoundData.RoundNo );
 				// Stamina is compared with the round cost before the request. The server may still
 				// report too little energy through NotEnoughEnergyCallback.
-				uint roundCost = roundInfo.Cost;
+				int roundCost = roundInfo.Cost;
 				// スタミナチェック
 				if( cUserDataManager.GetManager().GetStaminaNow() < roundCost )
 				{

@@ -73,7 +73,7 @@ public class cScrDateEventList : cScrEventList
         // Several entries may share one event bundle, so names are collected without duplicates.
         foreach (var conditional in conditionalList)
         {
-            int eid = conditional.id;
+            int eid = (int)conditional.id;
             string strBdl = cFilename.MakeBundleName_EventData(eid);
             if (!list0.Contains(strBdl))
                 list0.Add(strBdl);
@@ -119,7 +119,7 @@ public class cScrDateEventList : cScrEventList
             if (con.dollId != charaId) continue;
 
             //unique_id
-            int unique_id = con.manageNo;
+            int unique_id = (int)con.manageNo;
 
             // Always true here; it is passed through to the button as is.
             bool bUnlockOK = true;
@@ -127,7 +127,7 @@ public class cScrDateEventList : cScrEventList
             // New means the date view flag is not yet set.
             bool bNew = !uaDates.CheckFlag_DateView(unique_id);
 
-            scnEvent = cScenarioMan.LoadEventData(con.id);
+            scnEvent = cScenarioMan.LoadEventData((int)con.id);
             // Entries whose event data cannot be loaded are skipped rather than shown as empty
             // buttons.
             if (scnEvent == null) continue;

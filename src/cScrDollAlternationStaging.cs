@@ -106,7 +106,7 @@ public class cScrDollAlternationStaging : cScrStagingBase
 
 		cDollEvolutionStagingData stagingData = cDataContainerUtl.LoadData<cDollEvolutionStagingData>(nDollModelId);
 		cCharacter Chara = doll.GetCharacter();
-		Chara.LoadMotionByGroup(eMotionGroup.VerUp);
+		Chara.LoadMotionByGroup(new eMotionGroup[] { eMotionGroup.VerUp });
 
 		SetStartAnimationNo(stagingData.CamMotionNo);
 		SetDollAnimationNos(stagingData.MotionNos, stagingData.VariationNo);
@@ -153,7 +153,7 @@ public class cScrDollAlternationStaging : cScrStagingBase
 		// モデル読み込み直後なので変化先モーションがまだ読み込めていない可能性
 		cCharacter Chara = mainDoll.GetCharacter();
 		// The VerUp motions are loaded again because the reloaded model does not yet have them.
-		Chara.LoadMotionByGroup(eMotionGroup.VerUp);
+		Chara.LoadMotionByGroup(new eMotionGroup[] { eMotionGroup.VerUp });
 
 		// 保持しておいたモーション番号と経過時間を使用してモーションの再生を行う
 		mainDoll.PlayAnimationContinue(wkAnimationId, animationTime);

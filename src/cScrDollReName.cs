@@ -226,7 +226,7 @@ public class cScrDollReName : cScene
 		cDollRenameRequest script = apiRequest.AddComponent<cDollRenameRequest>();
 		// The last argument is true for accounts that are not fixed. Those accounts also get the
 		// tutorial name updated on success.
-		script.AttachComponent(menuDoll.ParamInfo.UniqueId, GetInputDollName(), !cUserDataManager.GetManager().IsFixedAccount());
+		script.AttachComponent((uint)menuDoll.ParamInfo.UniqueId, GetInputDollName(), !cUserDataManager.GetManager().IsFixedAccount());
 		script.SucceededCallback = () => {
 			SetReNameSuccess();
 			

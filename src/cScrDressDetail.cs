@@ -280,7 +280,7 @@ public class cScrDressDetail : cScene
 
     private void LoadModel(cPartsInfo info)
     {
-        uint nDollNo = 10001;
+        int nDollNo = 10001;
         uint nItemNo = info.ItemNo;
         cAppear appear = new cAppear();
         appear.m_doll = nDollNo;

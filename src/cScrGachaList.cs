@@ -416,7 +416,7 @@ public class cScrGachaList : cScene
             // ListenSceneEndingWaitMessage.
             if ((is_tutorial == true) && (m_tutorial_help_obj == null))
             {
-                m_tutorial_help_obj = CreateHelpIcon(mTutorialHelpPath);
+                m_tutorial_help_obj = CreateHelpIcon(mTutorialHelpPath, 0);
             }
         }
         else

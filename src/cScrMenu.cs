@@ -542,7 +542,7 @@ public class cScrMenu : cScene
 	{
 		yield return null;
 
-		cViewerController viewer = gameObject.Component<cViewerController>();
+		cViewerController viewer = cGameObjectUtl.Component<cViewerController>(gameObject);
 		viewer.ControlStart();
 		yield return null;
 		Init();

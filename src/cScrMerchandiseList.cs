@@ -27,7 +27,7 @@ public class cScrMerchandiseList : cScene
         var shopKey = SingletonFactory<cTemporaryStorage>.getInstance().Load(eTemporaryStorage.SHOP_TYPE) as MerchandiseKey;
         var itemList = new MerchandiseItemList(shopKey.ShopType);
         // スクロールビュー内のテンプレートオブジェクトをクローン出来る様にする
-        var scroll = FindUIObject(mGUIObjectNames[0]).GetScrollInfoView();
+        var scroll = cNguiUtl.GetScrollInfoView(FindUIObject(mGUIObjectNames[0]));
         var template = scroll.GetScrollObject(0);
         GameObject data = null;
         while (null != (data = scroll.GetScrollObject(1)))
@@ -95,7 +95,7 @@ public class cScrMerchandiseList : cScene
         var o = FindUIObject(mGUIObjectNames[0]);
         var tag = o.FindInChildren("cmn_font(title)");
         var itemName = cText.get(string.Format("shop.name_{0}", shopType));
-        tag.SetLabel(itemName);
+        cNguiUtl.SetLabel(tag, itemName);
     }
 
     /// <summary>

@@ -80,7 +80,7 @@ public class cScrSkillSelectMulti: cScrSkillSelectBase
 		//----------------------------------------
 		//    選択可能数をセット.
 		//----------------------------------------
-		mSelectMax = cDollUtl.GetAlternationCountMainDoll();
+		mSelectMax = (int)cDollUtl.GetAlternationCountMainDoll();
 
 		//----------------------------------------
 		//    装着スキルを取ってくる.

@@ -541,7 +541,7 @@ public class cViewerController : MonoBehaviour
 								if( mModelMdlIndex == 0 ) {
 									mViewForceTargetMissing = false;
 									bool isEnable = false;
-									_Doll.GetCharacter().CheckMoveHeadEvent(out isEnable);
+									_Doll.GetCharacter().CheckMoveHeadEvent(ref isEnable);
 								}
 								_Doll.PlayAnimation( Motion.ID, Motion.Variation );
 
@@ -551,7 +551,7 @@ public class cViewerController : MonoBehaviour
 							{
 								// 新視線処理の切りかえ
 								bool isEnable = false;
-								if( _Doll.GetCharacter() != null && _Doll.GetCharacter().CheckMoveHeadEvent(out isEnable) ) {
+								if( _Doll.GetCharacter() != null && _Doll.GetCharacter().CheckMoveHeadEvent(ref isEnable) ) {
 									mViewForceTargetMissing = !isEnable;
 								}
 

@@ -36,7 +36,7 @@ public class oStampSheetData1 {
 	public void Sort() {
 		m_list.Sort(
 			delegate(GetCompeStampSheet.StampPrizeInfo a, GetCompeStampSheet.StampPrizeInfo b) {
-				return a.order - b.order;
+				return (int)a.order - (int)b.order;
 			}
 		);
 		// List.Sort is unstable: equal order values may come out either way.

@@ -82,7 +82,7 @@ namespace UnityEngine
 		// What the engine keeps of a script's fields: public or [SerializeField], not [NonSerialized], not readonly.
 		static bool IsSerialized(FieldInfo f)
 		{
-			if (f.IsInitOnly || f.IsNotSerialized || f.IsDefined(typeof(CompilerGeneratedAttribute), false))
+			if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsDefined(typeof(CompilerGeneratedAttribute), false))
 				return false;
 			return f.IsPublic || f.IsDefined(typeof(SerializeField), false);
 		}
@@ -123,7 +123,7 @@ namespace UnityEngine
 				}
 				return list;
 			}
-			if (type.IsSerializable && !(value is Delegate) && !(value is IEnumerable))
+			if (type.IsDefined(typeof(SerializableAttribute), false) && !(value is Delegate) && !(value is IEnumerable))
 			{
 				object copy = RuntimeHelpers.GetUninitializedObject(type);
 				for (Type t = type; t != null && t != typeof(object); t = t.BaseType)

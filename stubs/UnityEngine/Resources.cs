@@ -75,7 +75,7 @@ namespace UnityEngine
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					{
 						JsonElement value;
-						if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsNotSerialized
+						if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsDefined(typeof(NonSerializedAttribute), false)
 							&& !typeof(Object).IsAssignableFrom(f.FieldType) && root.TryGetProperty(f.Name, out value))
 							f.SetValue(so, JsonSerializer.Deserialize(value.GetRawText(), f.FieldType, sJson));
 					}
