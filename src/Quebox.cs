@@ -20,8 +20,6 @@ public class Quebox {
 		return this;
 	}
 
-	public string Name { get { return name; } }
-
 	/// <summary>
 	/// 即時(次の実行時)に処理する要素を追加します. Returns the number of waiting entries.
 	/// </summary>

@@ -15,7 +15,6 @@ public class UserWallet : ISKLEntry {
 	/// </summary>
 	#region Protected Region
 	protected internal static Dictionary<String, Action<UserWallet, UserWallet>> _partialActions = new Dictionary<String, Action<UserWallet, UserWallet>>{
-		{"pointType", 		(entry, val)=> {entry.pointType=val.pointType;}},
 		{"point", 			(entry, val)=> {entry.point=val.point;}},
 	};
 	protected internal static Dictionary<String, List<String>> _partialGroups = new Dictionary<String, List<String>>{

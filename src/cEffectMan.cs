@@ -24,18 +24,18 @@ public class cEffectMan
 	/// <summary>
 	/// 読み込み済みプレハブ(名前 → プレハブ)
 	/// </summary>
-	private Dictionary<string, Object> mPrefabs = new Dictionary<string, Object>();
+	private Dictionary<string, GameObject> mPrefabs = new Dictionary<string, GameObject>();
 
 	/// <summary>
 	/// プレハブを取得する. A name that cannot be loaded gives null and is tried again next time.
 	/// </summary>
-	public Object GetPrefab(string strName)
+	public GameObject GetPrefab(string strName)
 	{
 		if (string.IsNullOrEmpty(strName))
 		{
 			return null;
 		}
-		Object prefab = null;
+		GameObject prefab = null;
 		if (mPrefabs.TryGetValue(strName, out prefab))
 		{
 			return prefab;
@@ -52,18 +52,16 @@ public class cEffectMan
 	}
 
 	/// <summary>
-	/// エフェクトを生成する. The clone keeps the prefab's name.
+	/// エフェクトを生成する. Gives a new clone of the prefab, or null when there is none.
 	/// </summary>
 	public GameObject GetEffect(string strName)
 	{
-		GameObject prefab = GetPrefab(strName) as GameObject;
+		GameObject prefab = GetPrefab(strName);
 		if (prefab == null)
 		{
 			return null;
 		}
-		GameObject obj = Object.Instantiate(prefab) as GameObject;
-		obj.name = prefab.name;
-		return obj;
+		return Object.Instantiate(prefab) as GameObject;
 	}
 
 	/// <summary>

@@ -304,7 +304,7 @@ public class cScrPassiveSkillSelectConfirm : cScene {
             // Choosing yes opens the crystal shop item with id 1 so the player can make up the
             // shortfall.
             cShopUtl.ViewMerchandise(1u, null);
-        }, MessageBoxTransferData.CALLER_TYPE.ADD_CRYSTAL);
+        });
     }
 
     // 演出を開くシーン

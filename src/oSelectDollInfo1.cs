@@ -7,7 +7,16 @@ using System;
 [Serializable]
 public class oSelectDollInfo1
 {
+    [SerializeField] private int m_dollNo;
     [SerializeField] private string m_dollId = string.Empty;
+
+    /// <summary>
+    /// ドール番号(パネルの番号)
+    /// </summary>
+    public int DollNo
+    {
+        get { return m_dollNo; }
+    }
 
     /// <summary>
     /// ドールID

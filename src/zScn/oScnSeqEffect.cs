@@ -11,7 +11,7 @@ namespace zScn
     [Serializable]
     public class oScnSeqEffect : oScnSeq1
     {
-        [SerializeField] private int m_id;
+        [SerializeField] private string m_id;
         [SerializeField] private int m_uid;
         [SerializeField] private int m_where;
         [SerializeField] private string m_bone;
@@ -31,7 +31,7 @@ namespace zScn
         {
         }
 
-        public int Id
+        public string Id
         {
             get { return this.m_id; }
             set { this.m_id = value; }

@@ -17,6 +17,12 @@ namespace UnityEngine
 			get { return mGameObject.transform; }
 		}
 
+		/// <summary>Unity 4's obsolete form of gameObject.activeInHierarchy.</summary>
+		public bool active
+		{
+			get { return mGameObject.activeInHierarchy; }
+		}
+
 		public string tag
 		{
 			get { return mGameObject.tag; }

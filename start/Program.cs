@@ -1,0 +1,100 @@
+// The start: does the engine's part of starting the game. The engine loads the first level of the
+// build order (D.eUnityScene), and each level's scene holds objects that the game finds by name;
+// those scenes are not written, so this builds their objects, keeps the game-wide ones across
+// levels, and runs frames at the engine's frame rate until the game quits or the frame count runs
+// out. The game's log goes to the console.
+//
+// usage: Start [--port N] [--frames N]
+//   --port    port of the server stand-in on 127.0.0.1 (else GAME_SERVER_PORT, else the one that
+//             the comm config asset names)
+//   --frames  frames to run (else until the game quits)
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+
+static class Program
+{
+	// The debug config that the boot scene sets on ConfigSelector.
+	const string DebugConfigPath = "CommConfig/_for_Release/DebugCommConfig_Release";
+
+	static string sPort;
+
+	static int Main(string[] args)
+	{
+		int frames = int.MaxValue;
+		sPort = Environment.GetEnvironmentVariable("GAME_SERVER_PORT");
+		for (int i = 0; i < args.Length; i += 2)
+		{
+			int value;
+			if (i + 1 >= args.Length || !int.TryParse(args[i + 1], out value) || (args[i] != "--port" && args[i] != "--frames"))
+			{
+				Console.Error.WriteLine("usage: Start [--port N] [--frames N]");
+				return 2;
+			}
+			if (args[i] == "--port")
+				sPort = args[i + 1];
+			else
+				frames = value;
+		}
+
+		Engine.DataFolder = Path.Combine(AppContext.BaseDirectory, "Data");
+		Engine.ResourcesFolder = Path.Combine(AppContext.BaseDirectory, "Resources");
+		Engine.LevelNames = Enum.GetNames(typeof(D.eUnityScene));
+		Engine.LevelBuilder = BuildLevel;
+		Application.LoadLevel((int)D.eUnityScene.boot);
+
+		Stopwatch clock = Stopwatch.StartNew();
+		int frame = 0;
+		for (; frame < frames && !Engine.QuitRequested; frame++)
+		{
+			Engine.Step();
+			int wait = (int)((frame + 1) * Engine.FrameSeconds * 1000f - clock.ElapsedMilliseconds);
+			if (wait > 0)
+				Thread.Sleep(wait);
+		}
+		Console.WriteLine("[Start] " + frame + " frames run" + (Engine.QuitRequested ? ", the game quit." : "."));
+		return 0;
+	}
+
+	// The objects of a level's scene.
+	static void BuildLevel(string level)
+	{
+		if (level == D.eUnityScene.boot.ToString())
+		{
+			// The game-wide objects stay from an earlier boot, as their scene keeps them on load.
+			if (GameObject.Find(cSceneLoader.SceneRootObjectName) == null)
+			{
+				GameObject container = new GameObject("SingletonContainer");
+				ConfigSelector config = container.AddComponent<ConfigSelector>();
+				config.Debug = (DebugCommConfig)Resources.Load(DebugConfigPath);
+				if (sPort != null)
+					SetSerializedField(config.Comm, "apiServerAddress", "127.0.0.1:" + sPort);
+				UnityEngine.Object.DontDestroyOnLoad(container);
+
+				GameObject scene = new GameObject(cSceneLoader.SceneRootObjectName);
+				scene.AddComponent<cSceneLoader>();
+				UnityEngine.Object.DontDestroyOnLoad(scene);
+
+				GameObject menuManager = new GameObject(cMenuManager.mObjName);
+				menuManager.AddComponent<cMenuManager>();
+				UnityEngine.Object.DontDestroyOnLoad(menuManager);
+			}
+			new GameObject("Bootstrap").AddComponent<cBootstrap>();
+		}
+		else if (level == D.eUnityScene.data.ToString())
+		{
+			GameObject dataCheck = new GameObject("DataCheck");
+			dataCheck.AddComponent<Camera>();
+			dataCheck.AddComponent<cDataCheck>();
+		}
+	}
+
+	// Gives a serialized field of an asset another value, as the asset would hold it.
+	static void SetSerializedField(object asset, string name, object value)
+	{
+		asset.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(asset, value);
+	}
+}

@@ -1,0 +1,27 @@
+// Stand-in of the game's server: the outcome of one API call, a result code and the payload that goes into
+// the reply's "data" as JSON text.
+using EvviNix.Game.Const;
+
+namespace GameServer
+{
+	public class ApiReply
+	{
+		public eApiResultCode code;
+		public string data;
+
+		public static ApiReply Success(string data)
+		{
+			ApiReply reply = new ApiReply();
+			reply.code = eApiResultCode.Success;
+			reply.data = data;
+			return reply;
+		}
+
+		public static ApiReply Error(eApiResultCode code)
+		{
+			ApiReply reply = new ApiReply();
+			reply.code = code;
+			return reply;
+		}
+	}
+}
