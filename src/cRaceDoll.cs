@@ -411,7 +411,7 @@ public class cRaceDoll : MonoBehaviour
         foreach (var skill in skills)
         {
             // Side 0 is always the user actor. Every other side counts as CPU.
-            PossessionSkillList.AddSkill(mSide == 0 ? eActor.User : eActor.CPU,
+            PossessionSkillList.AddSkill(mSide == 0 ? eActor.user : eActor.npc,
                 skill.mSkillPart,
                 skill.mSkillId,
                 skill.mSkillLevel,

@@ -62,6 +62,7 @@ static class Program
 	// The objects of a level's scene.
 	static void BuildLevel(string level)
 	{
+		Console.WriteLine("[Start] level " + level);
 		if (level == D.eUnityScene.boot.ToString())
 		{
 			// The game-wide objects stay from an earlier boot, as their scene keeps them on load.

@@ -2,14 +2,12 @@ namespace Skill
 {
 	/// <summary>
 	/// スキルの発動者: none (weather and other skills of no doll), the user's doll and the
-	/// opponent's. cRaceDoll names the two sides User and CPU, the same actors as user and npc.
+	/// opponent's.
 	/// </summary>
 	public enum eActor
 	{
 		none,
 		user,
 		npc,
-		User	= user,
-		CPU		= npc,
 	}
 }
