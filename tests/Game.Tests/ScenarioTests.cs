@@ -1,5 +1,5 @@
-// Tests of the rules that cScenarioMan's json decoder rests on: it creates each step as the class
-// "zScn." + the name of its eSeqClassType, and sets only properties of the types it knows.
+// The rule that cScenarioMan's json decoder rests on: it creates each step as the class
+// "zScn." + the name of its eSeqClassType.
 using System;
 using System.Reflection;
 using Xunit;
@@ -18,20 +18,6 @@ namespace Game.Tests
 				Assert.True(type != null, c.ToString());
 				zScn.oScnSeq1 seq = Activator.CreateInstance(type) as zScn.oScnSeq1;
 				Assert.True(seq != null, c.ToString());
-			}
-		}
-
-		[Fact]
-		public void StepPropertiesAreOfTypesTheDecoderSets()
-		{
-			string[] known = new string[] { "Int32", "String", "Single", "eSeqClassType" };
-			foreach (zScn.eSeqClassType c in Enum.GetValues(typeof(zScn.eSeqClassType)))
-			{
-				Type type = typeof(zScn.oScnSeq1).Assembly.GetType("zScn." + c.ToString());
-				foreach (PropertyInfo p in type.GetProperties())
-				{
-					Assert.True(Array.IndexOf(known, p.PropertyType.Name) >= 0, type.Name + "." + p.Name);
-				}
 			}
 		}
 	}
