@@ -25,9 +25,18 @@ public class Authorization : ApiModuleBase {
 	}
 
 
+	// The server doesn't know the account of the last Login.
+	bool AccountNotFound { set; get; }
+
 	public Authorization()
 		: base()
 	{
+	}
+
+	// The request wrappers only attach this module: it starts itself in Default mode.
+	private void Start()
+	{
+		StartCoroutine("CoMain");
 	}
 
 	protected override IEnumerator CoMain()
@@ -81,6 +90,7 @@ public class Authorization : ApiModuleBase {
 			{
 				ResWait		= true;
 				ResSuccess	= false;
+				AccountNotFound	= false;
 
 				APIPacket.ClearPacket();
 				APIPacket.InitPacket();
@@ -93,6 +103,9 @@ public class Authorization : ApiModuleBase {
 				APIPacket.post<ServerAccess.Result>( eApiInfo.Login );
 
 				while( this.ResWait ){ yield return genDefaultApiResponceWaitObject(); }
+
+				// The new account is made once this wait is over, so that its own wait runs alone.
+				if( this.AccountNotFound ){ this.gameObject.SendMessage( eMessageHandler.IHasNotFoundCode.ToString() ); yield break; }
 
 				if( this.ResSuccess == false ){ yield break; }
 
@@ -195,7 +208,7 @@ public class Authorization : ApiModuleBase {
 			// The server no longer knows this account: a new one is made.
 			case eApiResultCode.AccountNotFound:
 			{
-				this.gameObject.SendMessage( eMessageHandler.IHasNotFoundCode.ToString() );
+				this.AccountNotFound	= true;
 				break;
 			}
 

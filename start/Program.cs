@@ -15,7 +15,7 @@ using System.Reflection;
 using System.Threading;
 using UnityEngine;
 
-static class Program
+public static class Program
 {
 	// The debug config that the boot scene sets on ConfigSelector.
 	const string DebugConfigPath = "CommConfig/_for_Release/DebugCommConfig_Release";
@@ -42,9 +42,7 @@ static class Program
 
 		Engine.DataFolder = Path.Combine(AppContext.BaseDirectory, "Data");
 		Engine.ResourcesFolder = Path.Combine(AppContext.BaseDirectory, "Resources");
-		Engine.LevelNames = Enum.GetNames(typeof(D.eUnityScene));
-		Engine.LevelBuilder = BuildLevel;
-		Application.LoadLevel((int)D.eUnityScene.boot);
+		LoadBootLevel(sPort);
 
 		Stopwatch clock = Stopwatch.StartNew();
 		int frame = 0;
@@ -57,6 +55,18 @@ static class Program
 		}
 		Console.WriteLine("[Start] " + frame + " frames run" + (Engine.QuitRequested ? ", the game quit." : "."));
 		return 0;
+	}
+
+	/// <summary>
+	/// Loads the first level, as the engine does; its objects point the comm setting at
+	/// 127.0.0.1:port when a port is given. The level opens at the end of the next frame.
+	/// </summary>
+	public static void LoadBootLevel(string port)
+	{
+		sPort = port;
+		Engine.LevelNames = Enum.GetNames(typeof(D.eUnityScene));
+		Engine.LevelBuilder = BuildLevel;
+		Application.LoadLevel((int)D.eUnityScene.boot);
 	}
 
 	// The objects of a level's scene.

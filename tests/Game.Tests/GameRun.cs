@@ -1,0 +1,131 @@
+// The harness of the tests that run the game: a fresh engine and data folder, the server stand-in
+// on a free loopback port, the start's boot level, the requests as the login check makes them, and
+// runs of frames bounded in count and in real time.
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The engine is static: every test class that runs it belongs to this collection.
+	/// </summary>
+	[CollectionDefinition(Name, DisableParallelization = true)]
+	public class EngineCollection
+	{
+		public const string Name = "Engine";
+	}
+
+	public sealed class GameRun : IDisposable
+	{
+		const int MaxFrames = 5000;
+		static readonly TimeSpan TimeLimit = TimeSpan.FromSeconds(15);
+
+		public readonly int Port;
+		readonly GameServer.Server mServer;
+		readonly string mFolder;
+
+		/// <summary>
+		/// A fresh engine, data folder and process state; the server stand-in on Port when serve.
+		/// </summary>
+		public GameRun(bool serve = true)
+		{
+			Engine.Reset();
+			mFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+			Engine.DataFolder = mFolder;
+			SingletonFactory<FileManager>.releaseInstance();
+			SingletonFactory<FunctionSwitchInfo>.releaseInstance();
+			ServerAccess.SessionKey = string.Empty;
+
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			Port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			if (serve)
+			{
+				mServer = new GameServer.Server(Port);
+				mServer.Start();
+			}
+		}
+
+		public void Dispose()
+		{
+			Engine.Reset();
+			if (mServer != null)
+				mServer.Stop();
+			try
+			{
+				Directory.Delete(mFolder, true);
+			}
+			catch (IOException)
+			{
+			}
+		}
+
+		/// <summary>
+		/// Runs frames until the condition holds; false when the frame count or the time ran out.
+		/// </summary>
+		public static bool RunUntil(Func<bool> condition)
+		{
+			Stopwatch clock = Stopwatch.StartNew();
+			for (int frame = 0; frame < MaxFrames && clock.Elapsed < TimeLimit; frame++)
+			{
+				if (Engine.RunUntil(condition, 1))
+					return true;
+				Thread.Sleep(1);
+			}
+			return condition();
+		}
+
+		/// <summary>
+		/// The start's boot level, run until the data level is open.
+		/// </summary>
+		public void Boot()
+		{
+			Program.LoadBootLevel(Port.ToString());
+			Assert.True(RunUntil(() => Application.loadedLevelName == D.eUnityScene.data.ToString()), "the data level did not open");
+		}
+
+		/// <summary>
+		/// A request wrapper as the login check makes it, on its own object.
+		/// </summary>
+		public static T Request<T>(string name) where T : Component
+		{
+			return new GameObject(name).AddComponent<T>();
+		}
+
+		/// <summary>
+		/// Runs the frames of a started request until it has ended, and says whether it succeeded.
+		/// </summary>
+		public static bool Finish<T>(cAPIModuleRequest<T> request) where T : ApiModuleBase
+		{
+			Assert.True(RunUntil(() => !request.IsWaitingRequest()), request.GetType().Name + " did not end");
+			return request.IsSucceeded();
+		}
+
+		/// <summary>
+		/// Authorization as the login check runs it: the account is made or found, and logged in.
+		/// </summary>
+		public static void Login()
+		{
+			cAuthorizationRequest login = Request<cAuthorizationRequest>("Authorization");
+			login.AttachComponent();
+			Assert.True(Finish(login), "the login failed");
+		}
+
+		/// <summary>
+		/// LoadingMasterData as the login check runs it after the login.
+		/// </summary>
+		public static void LoadMasterData()
+		{
+			cLoadingMasterDataRequest master = Request<cLoadingMasterDataRequest>("LoadingMasterData");
+			master.AttachComponent();
+			Assert.True(Finish(master), "the master data did not load");
+		}
+	}
+}
