@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// アセットバンドルのダウンロード
 /// Reads the bundle list and downloads every bundle it lists that the saved history lacks or has

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using static ServerAccess;
 using EvviNix.Game.Const;
-using static PacketBase;
 using LitJson;
 
 /// <summary>

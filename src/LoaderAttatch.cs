@@ -9,11 +9,7 @@ public class LoaderAttatch
 {
 	private static Dictionary<string, GameObject> s_configs = new Dictionary<string, GameObject>();
 
-	/// <summary>
-	/// A loader already set under the name is removed first.
-	/// </summary>
 	public static T setConfig<T>(string name) where T : ILoadStreamUser {
-		RemoveConfig(name);
 		GameObject obj = new GameObject(name);
 		obj.transform.parent = BackGroundFrame.getInstance().transform;
 		s_configs[name] = obj;

@@ -4,7 +4,6 @@ using EvviNix;
 using EvviNix.Game;
 using GameSys.Data;
 using IDB = GameSys.Data.IDB;
-using static ServerAccess;
 
 
 /// <summary>

@@ -1,11 +1,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using static ServerAccess;
 using LitJson;
 using GameSys.Data;
 using EvviNix.Game.Const;
-using static PacketBase;
 using eIDBD = GameSys.Data.IDB.eIDBD;
 
 /// <summary>

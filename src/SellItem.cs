@@ -1,10 +1,8 @@
 using System;
 using System.Collections;
-using static ServerAccess;
 using LitJson;
 using GameSys.Data;
 using EvviNix.Game.Const;
-using static PacketBase;
 using eIDBD = GameSys.Data.IDB.eIDBD;
 
 /// <summary>

@@ -1,6 +1,3 @@
-using System;
-
-
 /// <summary>
 /// サーバーへのアクセス先とセッション.
 /// ServerApi.InitServerApi sets the server URL; PacketBase posts to the API endpoint once

@@ -1,6 +1,5 @@
 using System.Collections;
 using System;
-using System.Collections.Generic;
 using EvviNix.Game.Const;
 
 

@@ -12,9 +12,9 @@ public class cBootstrap : MonoBehaviour
 	/// </summary>
 	public enum eUnityScene
 	{
-		Boot = 0,
-		Data,
-		Menu,
+		Boot = (int)D.eUnityScene.boot,
+		Data = (int)D.eUnityScene.data,
+		Menu = (int)D.eUnityScene.menu,
 	}
 
 	/// <summary>

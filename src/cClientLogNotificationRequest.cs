@@ -74,6 +74,6 @@ public class cClientLogNotificationRequest : cAPIModuleRequest<ClientLogNotifica
 	
 	protected override EvviNix.Game.Const.eApiInfo GetAPIInfo()
 	{
-		return EvviNix.Game.Const.eApiInfo.LogNotification;
+		return EvviNix.Game.Const.eApiInfo.ClientLogNotification;
 	}
 }

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// アセットバンドル名・ファイル名を作るクラス
 /// Bundle names start with the prefixes the download check sorts by (Dolls_, Parts_, Hairs_,

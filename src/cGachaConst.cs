@@ -4,13 +4,6 @@
 public class cGachaConst
 {
 	/// <summary>
-	/// 演出のステップ
-	/// </summary>
-	public enum TBDef_GachaStep
-	{
-	}
-
-	/// <summary>
 	/// カメラの種類, by the region of the drawn item: C the character (T, D and H items), B the
 	/// body, A the arms, L the legs, M a material.
 	/// </summary>
@@ -21,12 +14,5 @@ public class cGachaConst
 		A,
 		L,
 		M,
-	}
-
-	/// <summary>
-	/// 演出の効果音
-	/// </summary>
-	public enum TBDef_GachaSE
-	{
 	}
 }

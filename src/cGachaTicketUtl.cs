@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// イベントチケット(ガチャチケット)ユーティリティ
 /// An event ticket item id has the form "ticketId@count"; the ticket id alone keys the wallet and

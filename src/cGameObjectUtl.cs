@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// GameObject用の便利メソッドを提供するクラス
-/// FindInChildren and AddComponentOnce can also be called on a GameObject directly.
+/// FindInChildren, AddComponentOnce and Component can also be called on a GameObject directly.
 /// </summary>
 public static class cGameObjectUtl
 {
@@ -65,7 +65,7 @@ public static class cGameObjectUtl
     /// <summary>
     /// コンポーネントを取得する(無ければ追加する)
     /// </summary>
-    public static T Component<T>(GameObject obj) where T : Component
+    public static T Component<T>(this GameObject obj) where T : Component
     {
         return AddComponentOnce<T>(obj);
     }
@@ -115,15 +115,7 @@ public static class cGameObjectUtl
     {
         GameObject obj = new GameObject(name);
         obj.layer = layer;
-
-        Transform t = obj.transform;
-        if (parent != null)
-        {
-            t.parent = parent;
-        }
-        t.localPosition = Vector3.zero;
-        t.localRotation = Quaternion.identity;
-        t.localScale = Vector3.one;
+        TransformUtl.Reset(obj.transform, parent);
         return obj;
     }
 

@@ -45,11 +45,6 @@ public class cGiftMailInfoView : MonoBehaviour
 
 	private void SetLabel(string targetName, string text)
 	{
-		Transform trans = this.transform.FindChild(targetName);
-		if (trans == null)
-		{
-			return;
-		}
-		cNguiUtl.SetLabel(trans, text);
+		cNguiUtl.SetLabel(this.transform.FindChild(targetName), text);
 	}
 }

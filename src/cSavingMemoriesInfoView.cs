@@ -30,10 +30,7 @@ public class cSavingMemoriesInfoView : MonoBehaviour
 		// The tutorial help points at the decide button.
 		if (tutorial_help != null && m_DecideButton != null)
 		{
-			tutorial_help.transform.parent = m_DecideButton.transform;
-			tutorial_help.transform.localPosition = Vector3.zero;
-			tutorial_help.transform.localScale = Vector3.one;
-			tutorial_help.transform.localRotation = Quaternion.identity;
+			TransformUtl.Reset(tutorial_help.transform, m_DecideButton.transform);
 		}
 	}
 }

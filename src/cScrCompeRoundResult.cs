@@ -1,7 +1,6 @@
 using UnityEngine;
 using GameSys.Data.IDB;
 using GameSys.Data.IDB.Impl;
-using static ResultRound;
 
 /// <summary>
 /// Competition round result: builds the result view data, sends the analytics event, and queues the

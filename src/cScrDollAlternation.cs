@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using static DollAlternation;
 
 /// <summary>
 /// 愛情度強化メニュー.

@@ -542,7 +542,7 @@ public class cScrMenu : cScene
 	{
 		yield return null;
 
-		cViewerController viewer = cGameObjectUtl.Component<cViewerController>(gameObject);
+		cViewerController viewer = gameObject.Component<cViewerController>();
 		viewer.ControlStart();
 		yield return null;
 		Init();

@@ -10,7 +10,6 @@
 //   --frames  frames to run (else until the game quits)
 using System;
 using System.Diagnostics;
-using System.IO;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
@@ -40,8 +39,6 @@ public static class Program
 				frames = value;
 		}
 
-		Engine.DataFolder = Path.Combine(AppContext.BaseDirectory, "Data");
-		Engine.ResourcesFolder = Path.Combine(AppContext.BaseDirectory, "Resources");
 		LoadBootLevel(sPort);
 
 		Stopwatch clock = Stopwatch.StartNew();

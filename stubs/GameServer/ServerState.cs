@@ -45,16 +45,6 @@ namespace GameServer
 			return account.sessionKey;
 		}
 
-		public void CloseSession(string session_key)
-		{
-			Account account = FindSession(session_key);
-			if (account != null)
-			{
-				mSessions.Remove(session_key);
-				account.sessionKey = null;
-			}
-		}
-
 		/// <summary>
 		/// The account of a session key that this server gave, null for any other key.
 		/// </summary>

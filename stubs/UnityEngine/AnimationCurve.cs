@@ -1,14 +1,9 @@
-// Stand-in of the Unity engine (UnityEngine.AnimationCurve): a curve given by its keys.
+// Stand-in of the Unity engine (UnityEngine.AnimationCurve): a curve by its keys; no asset here holds one, so a curve has none.
 namespace UnityEngine
 {
 	public class AnimationCurve
 	{
-		Keyframe[] mKeys;
-
-		public AnimationCurve(params Keyframe[] keys)
-		{
-			mKeys = keys ?? new Keyframe[0];
-		}
+		Keyframe[] mKeys = new Keyframe[0];
 
 		public int length { get { return mKeys.Length; } }
 

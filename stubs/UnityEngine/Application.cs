@@ -50,19 +50,9 @@ namespace UnityEngine
 			return load;
 		}
 
-		public static AsyncOperation LoadLevelAsync(int index)
-		{
-			return LoadLevelAsync(LevelName(index));
-		}
-
 		static string LevelName(int index)
 		{
 			return (index >= 0 && index < Engine.LevelNames.Length) ? Engine.LevelNames[index] : index.ToString();
-		}
-
-		public static bool isPlaying
-		{
-			get { return true; }
 		}
 
 		public static RuntimePlatform platform

@@ -22,7 +22,5 @@ namespace UnityEngine
 		}
 
 		public bool allowSceneActivation { get; set; }
-
-		public int priority { get; set; }
 	}
 }

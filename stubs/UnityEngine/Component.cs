@@ -31,31 +31,17 @@ namespace UnityEngine
 
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
-		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
-		public GUIText guiText { get { return GetComponent<GUIText>(); } }
 
 		public T GetComponent<T>()
 		{
 			return mGameObject.GetComponent<T>();
 		}
 
-		public Component GetComponent(Type type)
-		{
-			return mGameObject.GetComponent(type);
-		}
-
 		public T[] GetComponents<T>()
 		{
 			return mGameObject.GetComponents<T>();
-		}
-
-		public Component[] GetComponents(Type type)
-		{
-			return mGameObject.GetComponents(type);
 		}
 
 		public T GetComponentInChildren<T>()
@@ -88,16 +74,6 @@ namespace UnityEngine
 			mGameObject.SendMessage(methodName, null, options);
 		}
 
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			mGameObject.SendMessage(methodName, value, options);
-		}
-
-		public void BroadcastMessage(string methodName)
-		{
-			mGameObject.BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
 		public void BroadcastMessage(string methodName, object parameter)
 		{
 			mGameObject.BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
@@ -111,21 +87,6 @@ namespace UnityEngine
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
 		{
 			mGameObject.BroadcastMessage(methodName, parameter, options);
-		}
-
-		public void SendMessageUpwards(string methodName)
-		{
-			mGameObject.SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessageUpwards(string methodName, object value)
-		{
-			mGameObject.SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessageUpwards(string methodName, SendMessageOptions options)
-		{
-			mGameObject.SendMessageUpwards(methodName, null, options);
 		}
 
 		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)

@@ -5,19 +5,9 @@ namespace UnityEngine
 {
 	public static class Debug
 	{
-		public static bool isDebugBuild
-		{
-			get { return true; }
-		}
-
 		public static void Log(object message)
 		{
 			Write(LogType.Log, message);
-		}
-
-		public static void LogWarning(object message)
-		{
-			Write(LogType.Warning, message);
 		}
 
 		public static void LogError(object message)
@@ -28,18 +18,6 @@ namespace UnityEngine
 		public static void LogException(Exception exception)
 		{
 			Write(LogType.Exception, exception);
-		}
-
-		public static void Assert(bool condition)
-		{
-			if (!condition)
-				Write(LogType.Assert, "Assertion failed");
-		}
-
-		public static void Assert(bool condition, string message)
-		{
-			if (!condition)
-				Write(LogType.Assert, message);
 		}
 
 		static void Write(LogType type, object message)

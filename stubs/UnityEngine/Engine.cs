@@ -92,15 +92,6 @@ namespace UnityEngine
 			return condition();
 		}
 
-		/// <summary>Runs the given count of frames, or fewer if the game quits; returns the count run.</summary>
-		public static int Run(int frames)
-		{
-			int i = 0;
-			for (; i < frames && !QuitRequested; i++)
-				Step();
-			return i;
-		}
-
 		/// <summary>Destroys every object and returns the engine's state and settings to their defaults.</summary>
 		public static void Reset()
 		{
@@ -279,27 +270,6 @@ namespace UnityEngine
 			methods = found.ToArray();
 			sMethods[key] = methods;
 			return methods;
-		}
-
-		internal static Type FindType(string name)
-		{
-			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
-				foreach (Type t in SafeTypes(assembly))
-					if ((t.Name == name || t.FullName == name) && typeof(Component).IsAssignableFrom(t))
-						return t;
-			return null;
-		}
-
-		static Type[] SafeTypes(Assembly assembly)
-		{
-			try
-			{
-				return assembly.GetTypes();
-			}
-			catch (ReflectionTypeLoadException e)
-			{
-				return Array.FindAll(e.Types, t => t != null);
-			}
 		}
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)

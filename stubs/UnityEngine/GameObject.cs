@@ -69,7 +69,6 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
 		public GUIText guiText { get { return GetComponent<GUIText>(); } }
 
 		// Adds a component; a MonoBehaviour on an active object gets Awake at once, then OnEnable.
@@ -184,11 +183,6 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
-		public void BroadcastMessage(string methodName)
-		{
-			BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
 		public void BroadcastMessage(string methodName, object parameter)
 		{
 			BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
@@ -201,30 +195,11 @@ namespace UnityEngine
 
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
 		{
-			bool received = Engine.Deliver(this, methodName, parameter);
-			foreach (Transform child in mTransform.ChildList())
-				if (child.gameObject.activeInHierarchy)
-				{
-					child.gameObject.BroadcastMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
-					received = true;
-				}
+			bool received = false;
+			foreach (Transform t in GetComponentsInChildren<Transform>())
+				received |= Engine.Deliver(t.gameObject, methodName, parameter);
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-		}
-
-		public void SendMessageUpwards(string methodName)
-		{
-			SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessageUpwards(string methodName, object value)
-		{
-			SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessageUpwards(string methodName, SendMessageOptions options)
-		{
-			SendMessageUpwards(methodName, null, options);
 		}
 
 		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)

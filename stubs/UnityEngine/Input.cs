@@ -8,11 +8,6 @@ namespace UnityEngine
 			return false;
 		}
 
-		public static bool GetKey(KeyCode key)
-		{
-			return false;
-		}
-
 		public static int touchCount
 		{
 			get { return 0; }

@@ -3,8 +3,6 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None = 0,
-		Return = 13,
 		Escape = 27,
 		D = 100,
 		E = 101,

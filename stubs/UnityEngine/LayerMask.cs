@@ -11,11 +11,6 @@ namespace UnityEngine
 			set { mMask = value; }
 		}
 
-		public static implicit operator int(LayerMask mask)
-		{
-			return mask.mMask;
-		}
-
 		public static implicit operator LayerMask(int intVal)
 		{
 			LayerMask mask;

@@ -1,10 +1,8 @@
-// Stand-in of the Unity engine (UnityEngine.LineRenderer): draws a line through points; it keeps them.
+// Stand-in of the Unity engine (UnityEngine.LineRenderer): draws a line through points; nothing is drawn, so they go nowhere.
 namespace UnityEngine
 {
 	public class LineRenderer : Renderer
 	{
-		Vector3[] mPositions = new Vector3[2];
-
 		public LineRenderer()
 		{
 			useWorldSpace = true;
@@ -14,15 +12,12 @@ namespace UnityEngine
 
 		public void SetVertexCount(int count)
 		{
-			System.Array.Resize(ref mPositions, count);
 		}
 
 		public void SetPosition(int index, Vector3 position)
 		{
-			mPositions[index] = position;
 		}
 
-		// Nothing is drawn, so the width goes nowhere.
 		public void SetWidth(float start, float end)
 		{
 		}

@@ -1,4 +1,4 @@
-// Stand-in of the Unity engine (UnityEngine.Material): a shader with its textures and values; it keeps them.
+// Stand-in of the Unity engine (UnityEngine.Material): a shader with its textures and colour; it keeps them.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -9,7 +9,6 @@ namespace UnityEngine
 
 		// Replaced, never changed in place, so that a copy made by Instantiate keeps its own values.
 		Dictionary<string, Texture> mTextures = new Dictionary<string, Texture>();
-		Dictionary<string, float> mFloats = new Dictionary<string, float>();
 
 		public Material()
 		{
@@ -40,11 +39,9 @@ namespace UnityEngine
 			mTextures = textures;
 		}
 
+		// Nothing is drawn or reads it back, so the value goes nowhere.
 		public void SetFloat(string propertyName, float value)
 		{
-			Dictionary<string, float> floats = new Dictionary<string, float>(mFloats);
-			floats[propertyName] = value;
-			mFloats = floats;
 		}
 	}
 }

@@ -81,11 +81,6 @@ namespace UnityEngine
 			Destroy(obj, 0f);
 		}
 
-		public static void DestroyObject(Object obj, float t)
-		{
-			Destroy(obj, t);
-		}
-
 		public static void DestroyObject(Object obj)
 		{
 			Destroy(obj, 0f);

@@ -11,8 +11,5 @@ namespace UnityEngine
 			mOrigin = origin;
 			mDirection = direction.normalized;
 		}
-
-		internal Vector3 origin { get { return mOrigin; } set { mOrigin = value; } }
-		internal Vector3 direction { get { return mDirection; } set { mDirection = value.normalized; } }
 	}
 }

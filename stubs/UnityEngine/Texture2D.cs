@@ -32,11 +32,6 @@ namespace UnityEngine
 			return (Color32[])mPixels.Clone();
 		}
 
-		public void SetPixels32(Color32[] colors)
-		{
-			SetPixels32(colors, 0);
-		}
-
 		public void SetPixels32(Color32[] colors, int miplevel)
 		{
 			if (colors == null || colors.Length != mPixels.Length)

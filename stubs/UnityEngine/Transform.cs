@@ -140,7 +140,7 @@ namespace UnityEngine
 		public Quaternion rotation
 		{
 			get { return (mParent == null) ? mLocalRotation : mParent.rotation * mLocalRotation; }
-			set { mLocalRotation = (mParent == null) ? value : Inverse(mParent.rotation) * value; }
+			set { mLocalRotation = (mParent == null) ? value : Quaternion.Inverse(mParent.rotation) * value; }
 		}
 
 		public Vector3 eulerAngles
@@ -184,7 +184,7 @@ namespace UnityEngine
 		public Vector3 InverseTransformPoint(Vector3 point)
 		{
 			Vector3 p = (mParent == null) ? point : mParent.InverseTransformPoint(point);
-			p = Inverse(mLocalRotation) * (p - mLocalPosition);
+			p = Quaternion.Inverse(mLocalRotation) * (p - mLocalPosition);
 			return new Vector3(Div(p.x, mLocalScale.x), Div(p.y, mLocalScale.y), Div(p.z, mLocalScale.z));
 		}
 
@@ -243,11 +243,6 @@ namespace UnityEngine
 				mLocalRotation = mLocalRotation * q;
 			else
 				rotation = q * rotation;
-		}
-
-		static Quaternion Inverse(Quaternion q)
-		{
-			return new Quaternion(-q.x, -q.y, -q.z, q.w);
 		}
 
 		static float Div(float a, float b)

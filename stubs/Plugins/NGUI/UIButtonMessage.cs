@@ -1,4 +1,4 @@
-// Replaces NGUI's UIButtonMessage: sends a message by name to a target object when its button is clicked, pressed or released.
+// Replaces NGUI's UIButtonMessage: the message by name that a click or press of its button sends to a target object; no touch device presses it, so it keeps them.
 using UnityEngine;
 
 public class UIButtonMessage : MonoBehaviour
@@ -7,28 +7,9 @@ public class UIButtonMessage : MonoBehaviour
 	{
 		OnClick,
 		OnPress,
-		OnRelease,
 	}
 
 	public GameObject target;
 	public string functionName;
 	public Trigger trigger = Trigger.OnClick;
-
-	void OnClick ()
-	{
-		if (enabled && trigger == Trigger.OnClick) Send();
-	}
-
-	void OnPress (bool isPressed)
-	{
-		if (!enabled) return;
-		if ((isPressed && trigger == Trigger.OnPress) || (!isPressed && trigger == Trigger.OnRelease)) Send();
-	}
-
-	void Send ()
-	{
-		if (string.IsNullOrEmpty(functionName)) return;
-		GameObject go = (target != null) ? target : gameObject;
-		go.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
-	}
 }

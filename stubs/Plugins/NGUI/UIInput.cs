@@ -1,4 +1,4 @@
-// Replaces NGUI's UIInput: a text field that keeps its value, cut to its character limit, and runs its onSubmit delegates on submit.
+// Replaces NGUI's UIInput: a text field that keeps its value, cut to its character limit; nothing is typed or submitted here.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -22,13 +22,5 @@ public class UIInput : MonoBehaviour
 			if (characterLimit > 0 && v.Length > characterLimit) v = v.Substring(0, characterLimit);
 			mValue = v;
 		}
-	}
-
-	/// <summary>
-	/// The player's submit (the return key): runs the onSubmit delegates.
-	/// </summary>
-	public void Submit ()
-	{
-		EventDelegate.Execute(onSubmit);
 	}
 }

@@ -6,9 +6,6 @@ public class UIStretch : MonoBehaviour
 	public enum Style
 	{
 		None,
-		Horizontal,
-		Vertical,
-		Both,
 	}
 
 	public GameObject container;

@@ -137,11 +137,6 @@ public abstract class UITweener : MonoBehaviour
 		Play(true);
 	}
 
-	public void PlayReverse ()
-	{
-		Play(false);
-	}
-
 	/// <summary>
 	/// Goes back to the start of the current direction (the end when playing in reverse) and waits
 	/// out the delay again.

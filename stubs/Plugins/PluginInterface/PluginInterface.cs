@@ -36,8 +36,6 @@ public class PluginInterface {
 
 	private static List<AndroidNotification> mScheduledNotifications = new List<AndroidNotification>();
 
-	private static bool mIdleTimerDisabled;
-
 	#region Compression
 	/// <summary>
 	/// Raw deflate (no zlib or gzip header) of the first srcLength bytes of src into dst, with a
@@ -142,10 +140,9 @@ public class PluginInterface {
 	}
 
 	/// <summary>
-	/// Kept only: there is no screen to keep awake.
+	/// There is no screen to keep awake.
 	/// </summary>
 	public static void IdleTimerDisabled( bool disabled ) {
-		mIdleTimerDisabled = disabled;
 	}
 	#endregion
 

@@ -17,7 +17,7 @@ namespace GameSys.Data.IDB.Impl
 		}
 
 		/// <summary>
-		/// Key取得。One entry per type and target, e.g. type 2 for doll pid 15 gives "2.15".
+		/// Key取得。One entry per type and target, e.g. type 1 (DOLL) for doll pid 15 gives "1.15".
 		/// </summary>
 		public string GetUniqueKey() {
 			return this.type + "." + this.subtype;
