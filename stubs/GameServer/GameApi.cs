@@ -9,7 +9,7 @@ using GameSys.Data.IDB;
 
 namespace GameServer
 {
-	public class GameApi
+	public partial class GameApi
 	{
 		private delegate ApiReply Handler(ApiRequest request, Account account);
 
@@ -50,7 +50,26 @@ namespace GameServer
 			mSessionApis[eApiInfo.PaymentGoogle] = RefusePayment;
 			mSessionApis[eApiInfo.PaymentApple] = RefusePayment;
 			mSessionApis[eApiInfo.PaymentTransaction] = RefusePayment;
+
+			RegisterUserJobs();
+			RegisterDollJobs();
+			RegisterItemJobs();
+			RegisterTrainingJobs();
+			RegisterMissionJobs();
+			RegisterFriendJobs();
+			RegisterShopJobs();
+			RegisterEventJobs();
 		}
+
+		// The APIs of each area's jobs, registered in its own file GameApi.<Area>.cs.
+		partial void RegisterUserJobs();
+		partial void RegisterDollJobs();
+		partial void RegisterItemJobs();
+		partial void RegisterTrainingJobs();
+		partial void RegisterMissionJobs();
+		partial void RegisterFriendJobs();
+		partial void RegisterShopJobs();
+		partial void RegisterEventJobs();
 
 		/// <summary>
 		/// The API of a UID (ApiInternalData.defines is in eApiInfo order), UnknownAPI for any other.

@@ -7,7 +7,7 @@ using LitJson;
 
 namespace GameServer
 {
-	public class GameData
+	public partial class GameData
 	{
 		private JsonData mRoot;
 

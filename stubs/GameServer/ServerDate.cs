@@ -10,9 +10,14 @@ namespace GameServer
 
 		public static ServerDate Now()
 		{
-			ServerDate now = new ServerDate();
-			now.date = DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
-			return now;
+			return At(DateTime.UtcNow);
+		}
+
+		public static ServerDate At(DateTime utc)
+		{
+			ServerDate date = new ServerDate();
+			date.date = utc.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+			return date;
 		}
 	}
 }

@@ -7,7 +7,7 @@ using EvviNix.Game.Const;
 
 namespace GameServer
 {
-	public class ServerState
+	public partial class ServerState
 	{
 		private Dictionary<string, Account> mAccounts = new Dictionary<string, Account>();		// by gameuserId
 		private Dictionary<string, Account> mSessions = new Dictionary<string, Account>();		// by session key
@@ -121,6 +121,22 @@ namespace GameServer
 			doll.ratingHistory = "[]";
 			game.dolls[doll.dollNo.ToString()] = doll;
 			return doll;
+		}
+
+		/// <summary>
+		/// The part put in the first empty inventory slot; null when no slot is empty.
+		/// </summary>
+		public InventorySlot GiveParts(UserGameData game, string parts_id, GameData data)
+		{
+			foreach (InventorySlot slot in game.inventory)
+			{
+				if (string.IsNullOrEmpty(slot.itemType))
+				{
+					AddParts(game, slot, parts_id, data);
+					return slot;
+				}
+			}
+			return null;
 		}
 
 		private void AddParts(UserGameData game, InventorySlot slot, string parts_id, GameData data)

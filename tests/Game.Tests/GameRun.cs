@@ -127,5 +127,52 @@ namespace Game.Tests
 			master.AttachComponent();
 			Assert.True(Finish(master), "the master data did not load");
 		}
+
+		/// <summary>
+		/// A new user as the first run makes it: the boot (once), a new account logged in, the master
+		/// data, the user's game data with the doll chosen in the tutorial (CreateUserGameData, as the
+		/// account fix runs it) and the user data loaded (as the login check loads it). Called again, it
+		/// makes another account on the same server and leaves the client logged in to that one.
+		/// Returns the user's id.
+		/// </summary>
+		public string NewUser(string name = "Tester", string dollToken = "2")
+		{
+			SystemData.CommData comm;
+			if (Application.loadedLevelName != D.eUnityScene.data.ToString())
+			{
+				Boot();
+				comm = SysDataManager.Get<SystemData.CommData>();
+			}
+			else
+			{
+				// Another install: no account, app id, password or user of its own yet.
+				comm = SysDataManager.Get<SystemData.CommData>();
+				comm.publicUser.userID.Val = string.Empty;
+				comm.account.gameuserID.Val = string.Empty;
+				comm.account.appID.Val = string.Empty;
+				comm.account.password.Val = string.Empty;
+			}
+			Login();
+			LoadMasterData();
+			// What the data check leaves (its bundle controller) and does when it ends, and the menu's
+			// doll manager, which the first scene makes from its prefab (not written: here its bare object).
+			AssetBundleDLFromXML.getController(typeof(LoadAssetBundles_Containts));
+			cMenuManager.GetManager().GameStart();
+			if (GameObject.Find(cMenuDollManager.mObjName) == null)
+				new GameObject(cMenuDollManager.mObjName);
+			cMenuManager.GetManager().CreateMenuDollManager();
+			// What the tutorial's doll choice keeps.
+			comm.tutorial.dollID.Val = dollToken;
+			comm.tutorial.userName.Val = name;
+
+			cUserInitializationRequest init = Request<cUserInitializationRequest>("UserInitialize");
+			init.AttachComponent();
+			init.ReqStart();
+			Assert.True(Finish(init), "the user's game data was not made");
+			cLoadingUserDataRequest user = Request<cLoadingUserDataRequest>("LoadingUserData");
+			user.AttachComponent();
+			Assert.True(Finish(user), "the user data did not load");
+			return comm.publicUser.userID.Val;
+		}
 	}
 }
