@@ -413,14 +413,14 @@ public class cScrUserNameRegist : cScene
 			SingletonBehaviour<cTutorial>.Instance.AddDummyProgress();
 		};
 
-		// 入力した文字が長過ぎる
-		script.NicknameIsTooLongCallback = () =>
+		// 入力した文字が短過ぎる
+		script.NicknameIsTooShortCallback = () =>
 		{
 			mErrType = cScrUserNameRegist.eErrorType.Short;
 			SetNameError();
 		};
 
-		// 入力した文字が短過ぎる
+		// 入力した文字が長過ぎる
 		script.NicknameIsTooLongCallback = () =>
 		{
 			mErrType = cScrUserNameRegist.eErrorType.Long;
