@@ -1,5 +1,6 @@
 // The user area's jobs: the name, the account transfer, the daily sequence, the login bonus, serial codes,
 // the review reward and the options, each through its wrapper as its screen or manager makes it.
+using System.Linq;
 using GameSys.Data.IDB;
 using GameSys.Data.IDB.Impl;
 using UnityEngine;
@@ -49,6 +50,81 @@ namespace Game.Tests
 
 				Assert.True(GameRun.RunUntil(() => onlySpace), "the only-space callback did not run");
 				Assert.Equal("Tester", cUserDataManager.GetManager().GetUserName());
+			}
+		}
+
+		// cScrTransferBeforePre's own request: the transfer id and code kept as the screen keeps them.
+		static SystemData.Comm.TakeoverInfo StartTakeover()
+		{
+			SystemData.Comm.TakeoverInfo takeover = SysDataManager.Get<SystemData.CommData>().takeover;
+			new GameObject("TransferBeforePre").AddComponent<cScrTransferBeforePre>().StartCoroutine("co_StartTakeover");
+			Assert.True(GameRun.RunUntil(() => takeover.pass.Val != string.Empty), "no transfer code was kept");
+			return takeover;
+		}
+
+		// As cScrTransferAfter's co_EndTakeover makes it, with its success callback.
+		static cEndTakeoverRequest EndTakeover(string uid, string code)
+		{
+			cEndTakeoverRequest script = GameRun.Request<cEndTakeoverRequest>("EndTakeover");
+			script.ServiceMode = ConnectServiceManager.ServiceMode.ManualON;
+			script.AttachComponent(uid, code);
+			script.SucceededCallback = () => {
+				SystemData.CommData comm = SysDataManager.Get<SystemData.CommData>();
+				string appId = comm.account.appID.Val;
+				string password = comm.account.password.Val;
+				SysDataManager.ClearAcountData();
+				comm = SysDataManager.Get<SystemData.CommData>();
+				comm.account.appID.Val = appId;
+				comm.account.password.Val = password;
+				comm.account.gameuserID.Val = (script.ResponseInfo as EndTakeover.EndTakeoverResult).gameuserId;
+				comm.publicUser.userID.Val = null;
+				SysDataManager.SaveAt<SystemData.CommData>();
+				cMenuDollManager.GetManager().DeleteMenuDollAll();
+			};
+			script.ReqStart();
+			return script;
+		}
+
+		// The id and code that the first install got move another install (with a user of its
+		// own) to the first account: it logs in there with its own password and loads that
+		// account's dolls, as cScrTransferAfter's co_ExeEndTakeover runs it.
+		[Fact]
+		public void TakeoverMovesAnotherInstallToTheAccount()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.NewUser("First", "2");
+				SystemData.Comm.TakeoverInfo takeover = StartTakeover();
+				Assert.NotNull(takeover.GetExpirationDateTime());
+				string uid = takeover.userID.Val, code = takeover.pass.Val;
+				run.NewUser("Second", "0");
+
+				Assert.True(GameRun.Finish(EndTakeover(uid, code)));
+				GameRun.Login();
+				GameRun.LoadMasterData();
+				cLoadingUserDataRequest user = GameRun.Request<cLoadingUserDataRequest>("LoadingUserData");
+				user.AttachComponent();
+				Assert.True(GameRun.Finish(user));
+
+				Assert.Equal("100001", SysDataManager.Get<SystemData.CommData>().account.gameuserID.Val);
+				Assert.Equal("doll03", ((UserDollDataList)SingletonBehaviour<IDBManager>.Instance[eIDBD.user_doll]).Single().dollId);
+			}
+		}
+
+		// A wrong code is refused with TakeoverDataNotFound; the install keeps its own account.
+		[Fact]
+		public void TakeoverWithAWrongCodeIsRefused()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.NewUser("First");
+				string uid = StartTakeover().userID.Val;
+				run.NewUser("Second");
+
+				cEndTakeoverRequest script = EndTakeover(uid, "wrong");
+
+				Assert.True(GameRun.RunUntil(() => script.State == cEndTakeoverRequest.StateTakeoverDataNotFound));
+				Assert.Equal("100002", SysDataManager.Get<SystemData.CommData>().account.gameuserID.Val);
 			}
 		}
 	}
