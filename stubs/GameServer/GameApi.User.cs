@@ -18,6 +18,9 @@ namespace GameServer
 			mSessionApis[eApiInfo.UserRename] = UserRename;
 			mSessionApis[eApiInfo.StartTakeover] = StartTakeover;
 			mSessionApis[eApiInfo.EndTakeover] = EndTakeover;
+			mSessionApis[eApiInfo.StartUpBrandNewDay] = StartUpBrandNewDay;
+			mSessionApis[eApiInfo.CheckTrigger] = CheckTrigger;
+			mSessionApis[eApiInfo.ExecuteScenario] = ExecuteScenario;
 		}
 
 		/// <summary>
@@ -97,6 +100,88 @@ namespace GameServer
 			JsonData reply = new JsonData();
 			reply["gameuserId"] = taken.gameuserId;
 			return ApiReply.Success(reply.ToJson());
+		}
+
+		/// <summary>
+		/// → "": the pending UPDATE_DAY done: the in-game day advances a day turn (ingameProgressTime), each
+		/// doll lives a turn more and has a turn of life less, and CHECK_TRIGGER follows; data updates of
+		/// user_data, user_doll and user_sequence. InvalidSequenceCode when no new day is pending.
+		/// </summary>
+		private ApiReply StartUpBrandNewDay(ApiRequest request, Account account)
+		{
+			if (account.game == null)
+			{
+				return ApiReply.Error(eApiResultCode.UninitializedUserData);
+			}
+			if (account.game.UserSequenceCode() != (uint)eUserSequenceType.UPDATE_DAY)
+			{
+				return ApiReply.Error(eApiResultCode.InvalidSequenceCode);
+			}
+
+			account.game.dayStarted = DateTime.UtcNow.Date;
+			UserData common = account.game.common;
+			cInGameDateTimeBaseInfo progress = new cInGameDateTimeBaseInfo(common.ingameProgressTime);
+			progress.AddGameDateTime(new cInGameDateTimeBaseInfo("0.0.0." + cTurnInfo.mDayTurn));
+			common.ingameProgressTime = string.Format("{0}.{1}.{2}.{3}", progress.Year, progress.Month, progress.Week, progress.Day);
+			ApiReply reply = ApiReply.Success(string.Empty).Update(eIDBD.user_data, "health", common.userId, common);
+			foreach (UserDoll doll in account.game.dolls.Values)
+			{
+				doll.ageLiveTime += (uint)cTurnInfo.mDayTurn;
+				doll.lifetimeLeft -= Math.Min(doll.lifetimeLeft, (uint)cTurnInfo.mDayTurn);
+				reply.Update(eIDBD.user_doll, "health", common.userId + "@" + doll.dollNo, doll);
+			}
+			return reply.Update(eIDBD.user_sequence, "all", "0.0", account.game.SetUserSequence((uint)eUserSequenceType.CHECK_TRIGGER));
+		}
+
+		/// <summary>
+		/// → "": the pending CHECK_TRIGGER done; no trigger of the data set queues a scenario, and
+		/// EXECUTE_SCENARIO follows (a user_sequence update). InvalidSequenceCode when it is not pending.
+		/// </summary>
+		private ApiReply CheckTrigger(ApiRequest request, Account account)
+		{
+			if (account.game == null)
+			{
+				return ApiReply.Error(eApiResultCode.UninitializedUserData);
+			}
+			if (account.game.UserSequenceCode() != (uint)eUserSequenceType.CHECK_TRIGGER)
+			{
+				return ApiReply.Error(eApiResultCode.InvalidSequenceCode);
+			}
+			return ApiReply.Success(string.Empty).Update(eIDBD.user_sequence, "all", "0.0", account.game.SetUserSequence((uint)eUserSequenceType.EXECUTE_SCENARIO));
+		}
+
+		/// <summary>
+		/// scenario_id_list[] (optional) → {"scenario_id_list","reward_info"}: the scenarios given, run with
+		/// no rewards of the data set; without ids, the pending EXECUTE_SCENARIO done with the scenarios that
+		/// the day's triggers queued (none) and the sequence finished (a user_sequence update).
+		/// InvalidSequenceCode when neither ids are given nor EXECUTE_SCENARIO is pending.
+		/// </summary>
+		private ApiReply ExecuteScenario(ApiRequest request, Account account)
+		{
+			if (account.game == null)
+			{
+				return ApiReply.Error(eApiResultCode.UninitializedUserData);
+			}
+			List<string> ids = request.GetList("scenario_id_list");
+			if (ids.Count == 0 && account.game.UserSequenceCode() != (uint)eUserSequenceType.EXECUTE_SCENARIO)
+			{
+				return ApiReply.Error(eApiResultCode.InvalidSequenceCode);
+			}
+
+			ExecuteScenario.ExecuteScenarioResult result = new ExecuteScenario.ExecuteScenarioResult();
+			result.scenario_id_list = new ScenarioQueueData[ids.Count];
+			for (int i = 0; i < ids.Count; ++i)
+			{
+				result.scenario_id_list[i] = new ScenarioQueueData();
+				result.scenario_id_list[i].scenarioId = int.Parse(ids[i]);
+			}
+			result.reward_info = new cRewardDetail[0];
+			ApiReply reply = ApiReply.Success(JsonMapper.ToJson(result));
+			if (ids.Count == 0)
+			{
+				reply.Update(eIDBD.user_sequence, "all", "0.0", account.game.SetUserSequence((uint)eSequenceFinish.ALL));
+			}
+			return reply;
 		}
 	}
 }

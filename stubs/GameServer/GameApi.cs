@@ -363,7 +363,7 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// → the user's pending sequences by "type.subtype".
+		/// → the user's pending sequences by "type.subtype", a new day's among them.
 		/// </summary>
 		private ApiReply GetUserSequenceData(ApiRequest request, Account account)
 		{
@@ -371,6 +371,7 @@ namespace GameServer
 			{
 				return ApiReply.Error(eApiResultCode.UninitializedUserData);
 			}
+			account.game.QueueNewDay();
 			return ApiReply.Success(account.game.TableJson(eIDBD.user_sequence));
 		}
 

@@ -127,5 +127,39 @@ namespace Game.Tests
 				Assert.Equal("100002", SysDataManager.Get<SystemData.CommData>().account.gameuserID.Val);
 			}
 		}
+
+		// A screen's own request coroutine, run on a bare screen object under its group's.
+		static void RunScreen<T>(cSceneGroup.Group group, string scene, string coroutine) where T : cScene
+		{
+			GameObject screen = new GameObject(scene);
+			screen.transform.parent = new GameObject(group.ToString()).transform;
+			screen.AddComponent<T>().StartCoroutine(coroutine);
+		}
+
+		// The new day that cSequenceManager finds in the user's sequence runs through its three
+		// screens' requests: the day advances (the game turn, each doll's turn and life), and the
+		// sequence goes on to the trigger check, the scenarios and its end.
+		[Fact]
+		public void NewDayRunsThroughTheSequence()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.NewUser();
+				cSequenceManager sequence = SingletonBehaviour<cSequenceManager>.Instance;
+				Assert.True(sequence.CheckUserSequence(EvviNix.Game.Const.eUserSequenceType.UPDATE_DAY));
+
+				RunScreen<cScrBrandNewDay>(cSceneGroup.Group.Common, "BrandNewDay", "co_BrandNewDay");
+				Assert.True(GameRun.RunUntil(() => sequence.CheckUserSequence(EvviNix.Game.Const.eUserSequenceType.CHECK_TRIGGER)), "no trigger check followed");
+				Assert.Equal(1, cUserDataManager.GetManager().GetGameDateTimeInfoNowTurn());
+				UserDollData doll = ((UserDollDataList)SingletonBehaviour<IDBManager>.Instance[eIDBD.user_doll]).Single();
+				Assert.Equal(1, new cDollTurnInfo(doll.AgeLiveTime).Turn);
+				Assert.Equal(119u, doll.LifetimeLeft);
+
+				RunScreen<cScrCheckTrigger>(cSceneGroup.Group.Common, "CheckTrigger", "co_CheckTrigger");
+				Assert.True(GameRun.RunUntil(() => sequence.CheckUserSequence(EvviNix.Game.Const.eUserSequenceType.EXECUTE_SCENARIO)), "no scenarios followed");
+				RunScreen<cScrExecuteScenario>(cSceneGroup.Group.Event, "ExecuteScenario", "co_ExecuteScenario");
+				Assert.True(GameRun.RunUntil(() => !sequence.CheckSequence(cSceneLoader.GetContext())), "the sequence did not end");
+			}
+		}
 	}
 }

@@ -1,0 +1,49 @@
+// Stand-in of the game's server: the user area's state of one user: the day of its last brand-new day and
+// its own sequence (the entry "0.0" of its user_sequence table).
+using System;
+using LitJson;
+using EvviNix.Game.Const;
+using GameSys.Data.IDB;
+using GameSys.Data.IDB.Impl;
+
+namespace GameServer
+{
+	public partial class UserGameData
+	{
+		public DateTime dayStarted;		// the server day of the last StartUpBrandNewDay, MinValue before the first
+
+		/// <summary>
+		/// The code of the user's own sequence (eUserSequenceType), eSequenceFinish.ALL when none is pending.
+		/// </summary>
+		public uint UserSequenceCode()
+		{
+			JsonData table = this.tables[eIDBD.user_sequence];
+			return table.ContainsKey("0.0") ? (uint)(int)table["0.0"]["code"] : (uint)eSequenceFinish.ALL;
+		}
+
+		/// <summary>
+		/// The user's own sequence set to the code; the entry as the client reads it.
+		/// </summary>
+		public UserSequence SetUserSequence(uint code)
+		{
+			UserSequence sequence = new UserSequence();
+			sequence.type = (uint)eSequenceType.USER;
+			sequence.subtype = "0";
+			sequence.code = code;
+			this.tables[eIDBD.user_sequence][sequence.GetUniqueKey()] = JsonMapper.ToObject(JsonMapper.ToJson(sequence));
+			return sequence;
+		}
+
+		/// <summary>
+		/// A server day that has begun since the last brand-new day (or a user that has had none) makes
+		/// UPDATE_DAY the user's sequence, when no other is pending.
+		/// </summary>
+		public void QueueNewDay()
+		{
+			if (this.dayStarted < DateTime.UtcNow.Date && UserSequenceCode() == (uint)eSequenceFinish.ALL)
+			{
+				SetUserSequence((uint)eUserSequenceType.UPDATE_DAY);
+			}
+		}
+	}
+}
