@@ -8,8 +8,8 @@ using System.Collections.Generic;
 public class cLoginBonusCheck : MonoBehaviour
 {
     /// <summary>
-    /// This is a queue of steps, each started only after the previous step finishes. At present it
-    /// is the normal bonus followed by CloseScene.
+    /// This is a queue of steps, each started only after the previous step finishes: the normal
+    /// bonus, the event bonus, then CloseScene.
     /// </summary>
     private Queue<System.Action> ActionQueue = null;
     private uint mType = 0;
@@ -31,6 +31,7 @@ public class cLoginBonusCheck : MonoBehaviour
         //通常ログインボーナスからスタート
         ActionQueue = new Queue<System.Action>();
         ActionQueue.Enqueue(StartNormalLoginBonus);
+        ActionQueue.Enqueue(StartEventLoginBonus);
         ActionQueue.Enqueue(CloseScene);
         // Only the first step is started here. Each bonus coroutine dequeues the next step when it
         // ends.

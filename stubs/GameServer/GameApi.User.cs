@@ -21,6 +21,7 @@ namespace GameServer
 			mSessionApis[eApiInfo.StartUpBrandNewDay] = StartUpBrandNewDay;
 			mSessionApis[eApiInfo.CheckTrigger] = CheckTrigger;
 			mSessionApis[eApiInfo.ExecuteScenario] = ExecuteScenario;
+			mSessionApis[eApiInfo.GetLoginBonus] = GetLoginBonus;
 		}
 
 		/// <summary>
@@ -182,6 +183,49 @@ namespace GameServer
 				reply.Update(eIDBD.user_sequence, "all", "0.0", account.game.SetUserSequence((uint)eSequenceFinish.ALL));
 			}
 			return reply;
+		}
+
+		/// <summary>
+		/// type (eLoginBonusType) → the sheet as GetLoginBonus.LoginBonusInfo: the day's stamp given, its prize
+		/// put in the present box. A normal sheet starts again after its last stamp, an event sheet ends
+		/// there. LoginbonusNoneBonus for a type without a sheet, LoginbonusAlreadyGetBonus for a second call
+		/// the same server day, LoginbonusAllGetEventBonus for an event sheet with every stamp got.
+		/// </summary>
+		private ApiReply GetLoginBonus(ApiRequest request, Account account)
+		{
+			if (account.game == null)
+			{
+				return ApiReply.Error(eApiResultCode.UninitializedUserData);
+			}
+			uint type;
+			JsonData sheet = uint.TryParse(request.Get("type"), out type) ? mData.LoginBonus(type) : null;
+			if (sheet == null)
+			{
+				return ApiReply.Error(eApiResultCode.LoginbonusNoneBonus);
+			}
+			DateTime last;
+			if (account.game.loginBonusDays.TryGetValue(type, out last) && last == DateTime.UtcNow.Date)
+			{
+				return ApiReply.Error(eApiResultCode.LoginbonusAlreadyGetBonus);
+			}
+			GetLoginBonus.LoginBonusInfo info = JsonMapper.ToObject<GetLoginBonus.LoginBonusInfo>(sheet.ToJson());
+			uint size = (uint)info.bonus_prize_list.Length;
+			uint got;
+			account.game.loginBonusStamps.TryGetValue(type, out got);
+			bool isEvent = (type == eLoginBonusType.EVENT);
+			if (isEvent && got >= size)
+			{
+				return ApiReply.Error(eApiResultCode.LoginbonusAllGetEventBonus);
+			}
+
+			account.game.loginBonusStamps[type] = got + 1;
+			account.game.loginBonusDays[type] = DateTime.UtcNow.Date;
+			info.stamp = size;
+			info.now_stamp_number = got % size + 1;
+			info.next_stamp_number = (isEvent && info.now_stamp_number == size) ? 0 : info.now_stamp_number % size + 1;
+			GetLoginBonus.LoginBonusPrize prize = info.bonus_prize_list[info.now_stamp_number - 1];
+			account.game.AddPresent(1, 0, (string)sheet["message"], prize.itemType, prize.itemId, prize.count);
+			return ApiReply.Success(JsonMapper.ToJson(info));
 		}
 	}
 }

@@ -1,6 +1,7 @@
-// Stand-in of the game's server: the user area's state of one user: the day of its last brand-new day and
-// its own sequence (the entry "0.0" of its user_sequence table).
+// Stand-in of the game's server: the user area's state of one user: the day of its last brand-new day, its
+// own sequence (the entry "0.0" of its user_sequence table) and the stamps of its login bonuses.
 using System;
+using System.Collections.Generic;
 using LitJson;
 using EvviNix.Game.Const;
 using GameSys.Data.IDB;
@@ -11,6 +12,8 @@ namespace GameServer
 	public partial class UserGameData
 	{
 		public DateTime dayStarted;		// the server day of the last StartUpBrandNewDay, MinValue before the first
+		public Dictionary<uint, uint> loginBonusStamps = new Dictionary<uint, uint>();			// stamps got, by login bonus type
+		public Dictionary<uint, DateTime> loginBonusDays = new Dictionary<uint, DateTime>();		// server day of the last stamp, by type
 
 		/// <summary>
 		/// The code of the user's own sequence (eUserSequenceType), eSequenceFinish.ALL when none is pending.

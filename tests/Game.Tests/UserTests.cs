@@ -161,5 +161,38 @@ namespace Game.Tests
 				Assert.True(GameRun.RunUntil(() => !sequence.CheckSequence(cSceneLoader.GetContext())), "the sequence did not end");
 			}
 		}
+
+		// cScrMenu's login bonus step: the checker, run until it has finished.
+		static void CheckLoginBonus()
+		{
+			cLoginBonusCheck check = new GameObject("LoginBonusCheck").AddComponent<cLoginBonusCheck>();
+			check.Init();
+			Assert.True(GameRun.RunUntil(() => check.mbFinishLoginBonus), "the login bonus check did not finish");
+		}
+
+		// The menu's check gets the day's normal and event stamps, the event's kept last for its
+		// screen; checked again the same day (the app restarted, so its five-minute memory is
+		// gone) the server gives none of either.
+		[Fact]
+		public void LoginBonusIsGivenOnceADay()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.NewUser();
+				cTemporaryStorage storage = SingletonFactory<cTemporaryStorage>.getInstance();
+				ApiModule_CheckTimeSpan.ClearKeyList();
+
+				CheckLoginBonus();
+				GetLoginBonus.LoginBonusInfo info = (storage.Load("LoginBonus") as cGetLoginBonus).LoginBonusResult;
+				Assert.Equal(2u, info.bonusId);
+				Assert.Equal(1u, info.now_stamp_number);
+				Assert.Equal(2u, info.next_stamp_number);
+
+				storage.Remove("LoginBonus");
+				ApiModule_CheckTimeSpan.ClearKeyList();
+				CheckLoginBonus();
+				Assert.Null(storage.Load("LoginBonus"));
+			}
+		}
 	}
 }

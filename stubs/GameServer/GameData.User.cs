@@ -1,0 +1,17 @@
+// Stand-in of the game's server: the user area's part of the data set: the login bonus sheets by type
+// (eLoginBonusType), each with the message of its presents.
+using LitJson;
+
+namespace GameServer
+{
+	public partial class GameData
+	{
+		/// <summary>
+		/// The sheet of a login bonus type, as GetLoginBonus.LoginBonusInfo reads it, null if there is none.
+		/// </summary>
+		public JsonData LoginBonus(uint type)
+		{
+			return this.mRoot["loginBonus"].ContainsKey(type.ToString()) ? this.mRoot["loginBonus"][type.ToString()] : null;
+		}
+	}
+}
