@@ -54,7 +54,7 @@ namespace GameServer
 			}
 
 			account.game.common.userName = name;
-			return ApiReply.Success(string.Empty).Update(eIDBD.user_data, "name", account.game.common.userId, account.game.common);
+			return ApiReply.Success(string.Empty, new PartialData().Add(eIDBD.user_data, "name", account.game.common.userId, account.game.common));
 		}
 
 		/// <summary>
@@ -124,14 +124,15 @@ namespace GameServer
 			cInGameDateTimeBaseInfo progress = new cInGameDateTimeBaseInfo(common.ingameProgressTime);
 			progress.AddGameDateTime(new cInGameDateTimeBaseInfo("0.0.0." + cTurnInfo.mDayTurn));
 			common.ingameProgressTime = string.Format("{0}.{1}.{2}.{3}", progress.Year, progress.Month, progress.Week, progress.Day);
-			ApiReply reply = ApiReply.Success(string.Empty).Update(eIDBD.user_data, "health", common.userId, common);
+			PartialData updates = new PartialData().Add(eIDBD.user_data, "health", common.userId, common);
 			foreach (UserDoll doll in account.game.dolls.Values)
 			{
 				doll.ageLiveTime += (uint)cTurnInfo.mDayTurn;
 				doll.lifetimeLeft -= Math.Min(doll.lifetimeLeft, (uint)cTurnInfo.mDayTurn);
-				reply.Update(eIDBD.user_doll, "health", common.userId + "@" + doll.dollNo, doll);
+				updates.Add(eIDBD.user_doll, "health", common.userId + "@" + doll.dollNo, doll);
 			}
-			return reply.Update(eIDBD.user_sequence, "all", "0.0", account.game.SetUserSequence((uint)eUserSequenceType.CHECK_TRIGGER));
+			updates.Add(eIDBD.user_sequence, "all", "0.0", account.game.SetUserSequence((uint)eUserSequenceType.CHECK_TRIGGER));
+			return ApiReply.Success(string.Empty, updates);
 		}
 
 		/// <summary>
@@ -148,7 +149,7 @@ namespace GameServer
 			{
 				return ApiReply.Error(eApiResultCode.InvalidSequenceCode);
 			}
-			return ApiReply.Success(string.Empty).Update(eIDBD.user_sequence, "all", "0.0", account.game.SetUserSequence((uint)eUserSequenceType.EXECUTE_SCENARIO));
+			return ApiReply.Success(string.Empty, new PartialData().Add(eIDBD.user_sequence, "all", "0.0", account.game.SetUserSequence((uint)eUserSequenceType.EXECUTE_SCENARIO)));
 		}
 
 		/// <summary>
@@ -177,12 +178,11 @@ namespace GameServer
 				result.scenario_id_list[i].scenarioId = int.Parse(ids[i]);
 			}
 			result.reward_info = new cRewardDetail[0];
-			ApiReply reply = ApiReply.Success(JsonMapper.ToJson(result));
-			if (ids.Count == 0)
+			if (ids.Count > 0)
 			{
-				reply.Update(eIDBD.user_sequence, "all", "0.0", account.game.SetUserSequence((uint)eSequenceFinish.ALL));
+				return ApiReply.Success(JsonMapper.ToJson(result));
 			}
-			return reply;
+			return ApiReply.Success(JsonMapper.ToJson(result), new PartialData().Add(eIDBD.user_sequence, "all", "0.0", account.game.SetUserSequence((uint)eSequenceFinish.ALL)));
 		}
 
 		/// <summary>
