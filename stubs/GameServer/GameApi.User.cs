@@ -22,6 +22,9 @@ namespace GameServer
 			mSessionApis[eApiInfo.CheckTrigger] = CheckTrigger;
 			mSessionApis[eApiInfo.ExecuteScenario] = ExecuteScenario;
 			mSessionApis[eApiInfo.GetLoginBonus] = GetLoginBonus;
+			mSessionApis[eApiInfo.GetSerialCodeCampaignList] = GetSerialCodeCampaignList;
+			mSessionApis[eApiInfo.SerialCode] = SerialCode;
+			mSessionApis[eApiInfo.AutoSerialCode] = AutoSerialCode;
 		}
 
 		/// <summary>
@@ -226,6 +229,101 @@ namespace GameServer
 			GetLoginBonus.LoginBonusPrize prize = info.bonus_prize_list[info.now_stamp_number - 1];
 			account.game.AddPresent(1, 0, (string)sheet["message"], prize.itemType, prize.itemId, prize.count);
 			return ApiReply.Success(JsonMapper.ToJson(info));
+		}
+
+		/// <summary>
+		/// → the campaigns that have not ended, as GetSerialCodeCampaignList.SerialCodeInfo[].
+		/// </summary>
+		private ApiReply GetSerialCodeCampaignList(ApiRequest request, Account account)
+		{
+			JsonData list = new JsonData();
+			list.SetJsonType(JsonType.Array);
+			foreach (KeyValuePair<string, JsonData> campaign in mData.SerialCampaigns)
+			{
+				if (!Ended(campaign.Value))
+				{
+					JsonData info = new JsonData();
+					info["campainCode"] = campaign.Value["campainCode"];
+					info["campainName"] = campaign.Value["campainName"];
+					info["expirationDate"] = campaign.Value["expirationDate"];
+					list.Add(info);
+				}
+			}
+			return ApiReply.Success(list.ToJson());
+		}
+
+		/// <summary>
+		/// cp_id, code → the reward as SerialCode.SerialCodeResult, put in the present box (see RedeemSerialCode).
+		/// </summary>
+		private ApiReply SerialCode(ApiRequest request, Account account)
+		{
+			string cp_id = request.Get("cp_id") ?? string.Empty;
+			return RedeemSerialCode(account, mData.SerialCampaigns.ContainsKey(cp_id) ? mData.SerialCampaigns[cp_id] : null, request.Get("code"));
+		}
+
+		/// <summary>
+		/// serial → the same for the code of a launch URL, in whichever campaign has it.
+		/// </summary>
+		private ApiReply AutoSerialCode(ApiRequest request, Account account)
+		{
+			string serial = request.Get("serial");
+			foreach (KeyValuePair<string, JsonData> campaign in mData.SerialCampaigns)
+			{
+				if (HasCode(campaign.Value, serial))
+				{
+					return RedeemSerialCode(account, campaign.Value, serial);
+				}
+			}
+			return RedeemSerialCode(account, null, serial);
+		}
+
+		/// <summary>
+		/// The campaign's reward for the code, once for each user. SerialCodeNotFound for a code that the
+		/// campaign doesn't have, SerialCodeExpiration for a campaign that has ended, SerialCodeUserd for a
+		/// code that the user has used.
+		/// </summary>
+		private ApiReply RedeemSerialCode(Account account, JsonData campaign, string code)
+		{
+			if (account.game == null)
+			{
+				return ApiReply.Error(eApiResultCode.UninitializedUserData);
+			}
+			if (campaign == null || !HasCode(campaign, code))
+			{
+				return ApiReply.Error(eApiResultCode.SerialCodeNotFound);
+			}
+			if (Ended(campaign))
+			{
+				return ApiReply.Error(eApiResultCode.SerialCodeExpiration);
+			}
+			if (!account.game.usedSerialCodes.Add(code))
+			{
+				return ApiReply.Error(eApiResultCode.SerialCodeUserd);
+			}
+
+			SerialCode.SerialCodeResult result = new SerialCode.SerialCodeResult();
+			result.itemType = (eItemType)(int)campaign["itemType"];
+			result.itemId = (string)campaign["itemId"];
+			result.count = (int)campaign["count"];
+			account.game.AddPresent(1, 0, (string)campaign["campainName"], result.itemType, result.itemId, (uint)result.count);
+			return ApiReply.Success(JsonMapper.ToJson(result));
+		}
+
+		private static bool HasCode(JsonData campaign, string code)
+		{
+			foreach (JsonData known in campaign["codes"])
+			{
+				if ((string)known == code)
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		private static bool Ended(JsonData campaign)
+		{
+			return JsonMapper.ToObject<nLibAccess.DateTime>(campaign["expirationDate"].ToJson()).Parse() <= DateTime.UtcNow;
 		}
 	}
 }

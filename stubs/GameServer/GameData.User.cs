@@ -1,5 +1,5 @@
 // Stand-in of the game's server: the user area's part of the data set: the login bonus sheets by type
-// (eLoginBonusType), each with the message of its presents.
+// (eLoginBonusType), each with the message of its presents, and the serial code campaigns.
 using LitJson;
 
 namespace GameServer
@@ -12,6 +12,15 @@ namespace GameServer
 		public JsonData LoginBonus(uint type)
 		{
 			return this.mRoot["loginBonus"].ContainsKey(type.ToString()) ? this.mRoot["loginBonus"][type.ToString()] : null;
+		}
+
+		/// <summary>
+		/// The serial code campaigns by campaign code: {"campainCode","campainName","expirationDate":{"date"},
+		/// "codes":[...],"itemType","itemId","count"}, the reward being that of each code.
+		/// </summary>
+		public JsonData SerialCampaigns
+		{
+			get { return this.mRoot["serialCampaigns"]; }
 		}
 	}
 }

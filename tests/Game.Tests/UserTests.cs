@@ -194,5 +194,72 @@ namespace Game.Tests
 				Assert.Null(storage.Load("LoginBonus"));
 			}
 		}
+
+		// As cScrSerialCode's co_SerialCodeCheck makes it, for the campaign that the list gave.
+		static cSerialCodeRequest SerialCode(string campaign, string code)
+		{
+			cSerialCodeRequest script = GameRun.Request<cSerialCodeRequest>("SerialCode");
+			script.AttachComponent(campaign, code);
+			script.ReqStart();
+			return script;
+		}
+
+		// The list screen's request gives the running campaign, and a code of it is taken.
+		[Fact]
+		public void SerialCodeOfTheListedCampaignIsTaken()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.NewUser();
+				cGetSerialCodeCampaignListRequest list = GameRun.Request<cGetSerialCodeCampaignListRequest>("GetSerialCodeList");
+				list.AttachComponent();
+				list.ReqStart();
+				Assert.True(GameRun.Finish(list));
+				GetSerialCodeCampaignList.SerialCodeInfo campaign = (list.ResponseInfo as GetSerialCodeCampaignList.SerialCodeInfo[]).Single();
+				Assert.Equal(2099, campaign.expirationDate.Parse().Year);
+
+				Assert.True(GameRun.Finish(SerialCode(campaign.campainCode, "SERIAL000001")));
+			}
+		}
+
+		// A code taken before is refused as used, a code the campaign doesn't have as an error.
+		[Fact]
+		public void UsedOrUnknownSerialCodeIsRefused()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.NewUser();
+				Assert.True(GameRun.Finish(SerialCode("CP001", "SERIAL000001")));
+
+				cSerialCodeRequest used = SerialCode("CP001", "SERIAL000001");
+				Assert.True(GameRun.RunUntil(() => used.State == cSerialCodeRequest.StateSerialCodeUsed));
+				cSerialCodeRequest unknown = SerialCode("CP001", "NOSUCHCODE01");
+				Assert.True(GameRun.RunUntil(() => unknown.State == cSerialCodeRequest.StateSerialCodeError));
+			}
+		}
+
+		// The code of a launch link is sent as cScrMenu sends it and kept as sent; it was taken, so
+		// entered again it is refused as used.
+		[Fact]
+		public void LaunchLinkSerialCodeIsTaken()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.NewUser();
+				PluginInterface.TestLaunchSerialCode = "SERIAL000002";
+				try
+				{
+					SingletonBehaviour<cSequenceManager>.Instance.StartCoroutine(cAutoSerialCode.co_AutoSerialCode(() => {}, () => {}));
+					Assert.True(GameRun.RunUntil(() => cAutoSerialCode.SentSerialCode == "SERIAL000002"), "the code was not sent");
+				}
+				finally
+				{
+					PluginInterface.TestLaunchSerialCode = null;
+				}
+
+				cSerialCodeRequest again = SerialCode("CP001", "SERIAL000002");
+				Assert.True(GameRun.RunUntil(() => again.State == cSerialCodeRequest.StateSerialCodeUsed));
+			}
+		}
 	}
 }

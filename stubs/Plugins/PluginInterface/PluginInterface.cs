@@ -133,10 +133,13 @@ public class PluginInterface {
 	}
 
 	/// <summary>
-	/// The app is never launched from a link, so there is no serial code.
+	/// The serial code of the link that launched the app, set only by a test's own call; unset, the
+	/// app is never launched from a link, so there is no serial code.
 	/// </summary>
+	public static string TestLaunchSerialCode = null;
+
 	public static string GetSerialCodeFromURLSchemeLaunch() {
-		return null;
+		return TestLaunchSerialCode;
 	}
 
 	/// <summary>
