@@ -25,6 +25,7 @@ namespace GameServer
 			mSessionApis[eApiInfo.GetSerialCodeCampaignList] = GetSerialCodeCampaignList;
 			mSessionApis[eApiInfo.SerialCode] = SerialCode;
 			mSessionApis[eApiInfo.AutoSerialCode] = AutoSerialCode;
+			mSessionApis[eApiInfo.GetReviewReward] = GetReviewReward;
 		}
 
 		/// <summary>
@@ -324,6 +325,24 @@ namespace GameServer
 		private static bool Ended(JsonData campaign)
 		{
 			return JsonMapper.ToObject<nLibAccess.DateTime>(campaign["expirationDate"].ToJson()).Parse() <= DateTime.UtcNow;
+		}
+
+		/// <summary>
+		/// → "": the review reward of the data set put in the present box, the first time only.
+		/// </summary>
+		private ApiReply GetReviewReward(ApiRequest request, Account account)
+		{
+			if (account.game == null)
+			{
+				return ApiReply.Error(eApiResultCode.UninitializedUserData);
+			}
+			if (!account.game.reviewRewarded)
+			{
+				account.game.reviewRewarded = true;
+				JsonData reward = mData.ReviewReward;
+				account.game.AddPresent(1, 0, (string)reward["message"], (eItemType)(int)reward["itemType"], (string)reward["itemId"], (uint)(int)reward["count"]);
+			}
+			return ApiReply.Success(string.Empty);
 		}
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in of the game's server: the user area's part of the data set: the login bonus sheets by type
-// (eLoginBonusType), each with the message of its presents, and the serial code campaigns.
+// (eLoginBonusType), each with the message of its presents, the serial code campaigns and the review reward.
 using LitJson;
 
 namespace GameServer
@@ -21,6 +21,14 @@ namespace GameServer
 		public JsonData SerialCampaigns
 		{
 			get { return this.mRoot["serialCampaigns"]; }
+		}
+
+		/// <summary>
+		/// The reward for a review: {"message","itemType","itemId","count"}.
+		/// </summary>
+		public JsonData ReviewReward
+		{
+			get { return this.mRoot["reviewReward"]; }
 		}
 	}
 }

@@ -1,6 +1,6 @@
 // Stand-in of the game's server: the user area's state of one user: the day of its last brand-new day, its
-// own sequence (the entry "0.0" of its user_sequence table), the stamps of its login bonuses and the serial
-// codes it has used.
+// own sequence (the entry "0.0" of its user_sequence table), the stamps of its login bonuses, the serial
+// codes it has used and whether it has had the review reward.
 using System;
 using System.Collections.Generic;
 using LitJson;
@@ -16,6 +16,7 @@ namespace GameServer
 		public Dictionary<uint, uint> loginBonusStamps = new Dictionary<uint, uint>();			// stamps got, by login bonus type
 		public Dictionary<uint, DateTime> loginBonusDays = new Dictionary<uint, DateTime>();		// server day of the last stamp, by type
 		public HashSet<string> usedSerialCodes = new HashSet<string>();
+		public bool reviewRewarded;
 
 		/// <summary>
 		/// The code of the user's own sequence (eUserSequenceType), eSequenceFinish.ALL when none is pending.

@@ -261,5 +261,21 @@ namespace Game.Tests
 				Assert.True(GameRun.RunUntil(() => again.State == cSerialCodeRequest.StateSerialCodeUsed));
 			}
 		}
+
+		// The review prompt's yes: cScrMenu's own request of the reward, whose success marks the
+		// prompt as done for good.
+		[Fact]
+		public void ReviewRewardMarksTheReviewDone()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.NewUser();
+				GameObject menu = new GameObject("Menu");
+				menu.transform.parent = new GameObject(cSceneGroup.Group.Home.ToString()).transform;
+				menu.AddComponent<cScrMenu>().SendMessage("RequestReviewDiamondAPI");
+
+				Assert.True(GameRun.RunUntil(() => SecureSaveData.fileExists("rvpu", SecureSaveData.eTargetDir.Document)), "the review was not marked done");
+			}
+		}
 	}
 }
