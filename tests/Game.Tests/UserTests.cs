@@ -1,6 +1,8 @@
 // The user area's jobs: the name, the account transfer, the daily sequence, the login bonus, serial codes,
 // the review reward and the options, each through its wrapper as its screen or manager makes it.
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using GameSys.Data.IDB;
 using GameSys.Data.IDB.Impl;
 using UnityEngine;
@@ -275,6 +277,62 @@ namespace Game.Tests
 				menu.AddComponent<cScrMenu>().SendMessage("RequestReviewDiamondAPI");
 
 				Assert.True(GameRun.RunUntil(() => SecureSaveData.fileExists("rvpu", SecureSaveData.eTargetDir.Document)), "the review was not marked done");
+			}
+		}
+
+		// The option screen's sliders (wired to cOptionSoundVolume as its prefab wires them) and its
+		// yes: the volumes are kept in OptionInfo and read back after the save data is loaded again.
+		[Fact]
+		public void OptionVolumesAreKeptAcrossARestart()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.Boot();
+				new GameObject("SoundController").AddComponent<SoundController>();
+				GameObject screen = new GameObject("Option");
+				screen.transform.parent = new GameObject(cSceneGroup.Group.Home.ToString()).transform;
+				cScrOption option = screen.AddComponent<cScrOption>();
+				cOptionSoundVolume volume = screen.AddComponent<cOptionSoundVolume>();
+				string[] changes = { "ChangeBgm", "ChangeSe", "ChangeVoice", null };
+				float[] values = { 0.3f, 0.5f, 0f, 0f };
+				for (int i = 0; i < 4; i++)
+				{
+					option.mSliderList[i] = new cScrOption.cSliderObj();
+					option.mSliderList[i].slider = new GameObject("UISlider").AddComponent<UISlider>();
+					if (changes[i] != null)
+						option.mSliderList[i].slider.onChange.Add(new EventDelegate(volume, changes[i]));
+				}
+				Engine.Step();
+				for (int i = 0; i < 4; i++)
+					option.mSliderList[i].slider.value = values[i];
+
+				option.SendMessage("PressYes");
+				Assert.Equal(0, SysDataManager.Load());
+
+				Assert.Equal(0.3f, cScrOption.GetSettingValue(cScrOption.eOptionType.BGM));
+				Assert.Equal(0.5f, cScrOption.GetSettingValue(cScrOption.eOptionType.SE));
+				Assert.Equal(0f, cScrOption.GetSettingValue(cScrOption.eOptionType.VOICE));
+				Assert.Equal(0f, cScrOption.GetSettingValue(cScrOption.eOptionType.PUSH));
+			}
+		}
+
+		// A develop build's client log: what the logger writes goes to the server stand-in, and the
+		// log file is flushed once the server has taken it.
+		[Fact]
+		public void ClientLogReachesTheServer()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.Boot();
+				DebugCommConfig_Develop develop = new DebugCommConfig_Develop();
+				typeof(DebugCommConfig_Develop).GetField("enabledSendClientLog", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(develop, true);
+				SingletonBehaviour<ConfigSelector>.Instance.Debug = develop;
+
+				EvviNix.Logger.Write(EvviNix.Game.Const.eLoggerType.LOGIN, "user", 1);
+				string file = Directory.GetFiles(Application.persistentDataPath, "*.log", SearchOption.AllDirectories).Single();
+				SingletonBehaviour<EvviNix.Logger>.Instance.SendLog();
+
+				Assert.True(GameRun.RunUntil(() => !File.Exists(file)), "the log was not taken");
 			}
 		}
 	}
