@@ -3,7 +3,6 @@
 // of two accounts on the same server.
 using System;
 using System.Linq;
-using GameSys.Data.IDB.Impl;
 using Xunit;
 
 namespace Game.Tests
