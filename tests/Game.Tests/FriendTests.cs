@@ -16,12 +16,11 @@ namespace Game.Tests
 		/// </summary>
 		sealed class Player
 		{
-			public readonly string Name, UserId, GameUserId;
+			public readonly string UserId, GameUserId;
 			readonly string mAppId, mPassword;
 
 			public Player(GameRun run, string name, string doll)
 			{
-				Name = name;
 				UserId = run.NewUser(name, doll);
 				SystemData.CommData comm = SysDataManager.Get<SystemData.CommData>();
 				GameUserId = comm.account.gameuserID.Val;
@@ -89,8 +88,8 @@ namespace Game.Tests
 			return Confirm<cFriendReleaseRequest, FriendRelease>("FriendApiRequest", r => r.AttachComponent(friend.GameUserId));
 		}
 
-		// Bob asks Alice and Alice accepts; the client is left logged in as Alice.
-		static void MakeFriends(Player alice, Player bob)
+		// The client's user (Bob) asks Alice and Alice accepts; the client is left logged in as Alice.
+		static void MakeFriends(Player alice)
 		{
 			RequestFriend(alice);
 			alice.LogIn();
@@ -186,7 +185,7 @@ namespace Game.Tests
 				Player alice = new Player(run, "Alice", "0");
 				Player bob = new Player(run, "Bob", "2");
 
-				MakeFriends(alice, bob);
+				MakeFriends(alice);
 
 				Assert.Equal(bob.GameUserId, FriendList(eFriendStatus.Friend).Single().GameUserId);
 				Assert.Empty(FriendList(eFriendStatus.Waiting));
@@ -269,7 +268,7 @@ namespace Game.Tests
 			{
 				Player alice = new Player(run, "Alice", "0");
 				Player bob = new Player(run, "Bob", "2");
-				MakeFriends(alice, bob);
+				MakeFriends(alice);
 				cUserInfo friend = FriendList(eFriendStatus.Friend).Single();
 
 				Assert.Equal(cAPIModuleRequest<FriendRelease>.StateSuccess, Release(friend));
@@ -288,7 +287,7 @@ namespace Game.Tests
 			{
 				Player alice = new Player(run, "Alice", "0");
 				Player bob = new Player(run, "Bob", "2");
-				MakeFriends(alice, bob);
+				MakeFriends(alice);
 				cUserInfo friend = FriendList(eFriendStatus.Friend).Single();
 				bob.LogIn();
 				Release(FriendList(eFriendStatus.Friend).Single());
