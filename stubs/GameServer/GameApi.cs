@@ -375,8 +375,8 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// helper_id (optional) → the helpers set on the user's dolls: none, as no API that sets one is
-		/// answered here.
+		/// helper_id (optional) → the helpers that SetDollHelper set on the user's dolls (only that helper's when
+		/// given): the doll's pid, the helper's id, public data and current doll with its parts as JSON text.
 		/// </summary>
 		private ApiReply GetDollHelper(ApiRequest request, Account account)
 		{
@@ -384,7 +384,23 @@ namespace GameServer
 			{
 				return ApiReply.Error(eApiResultCode.UninitializedUserData);
 			}
-			return ApiReply.Success("[]");
+			JsonData helpers = JsonMapper.ToObject("[]");
+			foreach (KeyValuePair<uint, string> set in account.game.helpers)
+			{
+				Account helper = mState.FindAccount(set.Value);
+				if (helper.game == null || (!string.IsNullOrEmpty(request.Get("helper_id")) && request.Get("helper_id") != set.Value))
+				{
+					continue;
+				}
+				JsonData entry = new JsonData();
+				entry["dollPid"] = set.Key;
+				entry["helperId"] = set.Value;
+				entry["helperUserJson"] = helper.game.PublicUser(set.Value).ToJson();
+				entry["helperDollJson"] = helper.game.DollSnapshot(helper.game.CurrentDoll).ToJson();
+				entry["helperPartsJson"] = helper.game.PartsSnapshot(helper.game.CurrentDoll).ToJson();
+				helpers.Add(entry);
+			}
+			return ApiReply.Success(helpers.ToJson());
 		}
 
 		#endregion

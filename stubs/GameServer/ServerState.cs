@@ -104,7 +104,7 @@ namespace GameServer
 			return game;
 		}
 
-		private UserDoll AddDoll(UserGameData game, string doll_id, GameData data)
+		public UserDoll AddDoll(UserGameData game, string doll_id, GameData data)
 		{
 			NewUserSetting setting = data.NewUser;
 			JsonData age = data.AgeDoll(doll_id, 0);
@@ -116,6 +116,7 @@ namespace GameServer
 			doll.dollId = doll_id;
 			doll.level = setting.dollLevel;
 			doll.expLeft = setting.dollExpLeft;
+			doll.expGauge = setting.dollExpLeft;
 			doll.physical = setting.dollPhysical;
 			doll.lifetimeLeft = (age != null) ? (uint)(int)age["lifetime"] : 0;
 			doll.ratingHistory = "[]";

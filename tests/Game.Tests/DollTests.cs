@@ -1,0 +1,351 @@
+// Issue 15, the doll jobs: make and switch the current doll, evolve, instantiate, absorb, dispose, rename
+// and refresh a doll, its rating, helpers and the album, each through its request wrapper as its screen
+// (or, for the screens that are not written, its AttachComponent) makes it, against the server stand-in.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using EvviNix.Game.Const;
+using GameSys.Data.IDB;
+using GameSys.Data.IDB.Impl;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	[Collection(EngineCollection.Name)]
+	public class DollTests
+	{
+		static UserDollDataList Dolls
+		{
+			get { return (UserDollDataList)SingletonBehaviour<IDBManager>.Instance[eIDBD.user_doll]; }
+		}
+
+		static UserCommonData User
+		{
+			get { return (UserCommonData)SingletonBehaviour<IDBManager>.Instance[eIDBD.user_data]; }
+		}
+
+		// A new user as GameRun makes it, with the character data of the dolls (which the data
+		// bundle holds, not here) in cDollUtl's cache, so that its menu dolls are made.
+		static void NewUser(GameRun run, string name = "Tester", string dollToken = "2")
+		{
+			Dictionary<string, cCharacterData> cache = (Dictionary<string, cCharacterData>)typeof(cDollUtl)
+				.GetField("charaDataCacheDictionary", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+			for (int i = 1; i <= 7; ++i)
+			{
+				cCharacterData data = ScriptableObject.CreateInstance<cCharacterData>();
+				data.DollId = "doll0" + i;
+				cache[data.DollId] = data;
+			}
+			run.NewUser(name, dollToken);
+		}
+
+		// cScrDollChangeMenu.co_CheckChangeDoll for a character the user has no doll of: the new doll's
+		// number as the request gives it back.
+		static uint CreateDoll(int index)
+		{
+			uint dollNo = 0;
+			cCreateDollRequest script = GameRun.Request<cCreateDollRequest>("CurrentDollChange");
+			script.AttachComponent((uint)index);
+			script.SucceededCallback = () => { dollNo = (uint)script.ResponseInfo; };
+			script.ReqStart();
+			Assert.True(GameRun.Finish(script), "the doll was not made");
+			return dollNo;
+		}
+
+		// Job 1: a character the user has no doll of is made (MakeNewDollCurrentChange, then its
+		// GetUserDollData) and becomes the current doll; the former one is switched back to.
+		[Fact]
+		public void NewDollIsMadeCurrentAndTheFormerOneSwitchedBackTo()
+		{
+			using (GameRun run = new GameRun())
+			{
+				NewUser(run);
+
+				uint dollNo = CreateDoll(5);
+
+				Assert.Equal("doll06", Dolls[dollNo.ToString()].dollId);
+				Assert.Equal(2, Dolls.Count);
+				Assert.Equal(dollNo, cUserDataManager.GetManager().GetMainDollNo());
+
+				cCurrentDollChangeRequest change = GameRun.Request<cCurrentDollChangeRequest>("CurrentDollChange");
+				change.AttachComponent(1);
+				change.ReqStart();
+				Assert.True(GameRun.Finish(change));
+				Assert.Equal(1u, cUserDataManager.GetManager().GetMainDollNo());
+			}
+		}
+
+		// Job 1's error path: with the doll box full (three dolls), a new doll is refused with
+		// UserDollHolderLimitError, which CreateDoll hands to the wrapper's error; an instantiation
+		// gets its DollHolderLimitOver state.
+		[Fact]
+		public void FullDollBoxRefusesANewDoll()
+		{
+			using (GameRun run = new GameRun())
+			{
+				NewUser(run);
+				CreateDoll(0);
+				CreateDoll(1);
+
+				cCreateDollRequest create = GameRun.Request<cCreateDollRequest>("CurrentDollChange");
+				create.AttachComponent(3);
+				create.ReqStart();
+				Assert.True(GameRun.RunUntil(() => create.ResultCode == eApiResultCode.UserDollHolderLimitError));
+
+				cDollInstantiationRequest make = GameRun.Request<cDollInstantiationRequest>("DollInstantiation");
+				make.AttachComponent(4, null);
+				make.ReqStart();
+				Assert.False(GameRun.Finish(make));
+				Assert.Equal(cDollInstantiationRequest.StateDollHolderLimitOver, make.State);
+				Assert.Equal(3, Dolls.Count);
+			}
+		}
+
+		// Job 2, evolve and instantiate: recipe 1 turns doll03 into doll06 in its place (and as the
+		// current doll) for 500 coins; recipe 4 makes a doll05 for 1000.
+		[Fact]
+		public void RecipesEvolveAndInstantiateDollsForTheirPrice()
+		{
+			using (GameRun run = new GameRun())
+			{
+				NewUser(run);
+
+				cDollEvolutionRequest evolve = GameRun.Request<cDollEvolutionRequest>("DollEvolution");
+				evolve.AttachComponent(1, 1, new uint[0]);
+				evolve.ReqStart();
+				Assert.True(GameRun.Finish(evolve));
+				uint evolved = (uint)evolve.ResponseInfo;
+				Assert.Equal("doll06", Dolls[evolved.ToString()].dollId);
+				Assert.Null(Dolls["1"]);
+				Assert.Equal(evolved, User.currentDollNo);
+
+				cDollInstantiationRequest make = GameRun.Request<cDollInstantiationRequest>("DollInstantiation");
+				make.AttachComponent(4, null);
+				make.ReqStart();
+				Assert.True(GameRun.Finish(make));
+				Assert.Equal("doll05", Dolls[((uint)make.ResponseInfo).ToString()].dollId);
+				Assert.Equal(1500u, User.gameCoin);
+			}
+		}
+
+		// Job 2's error paths of evolution: below the recipe's level and without its price, each
+		// with its callback; the doll and the coins stay.
+		[Fact]
+		public void EvolutionIsRefusedBelowTheLevelAndWithoutThePrice()
+		{
+			using (GameRun run = new GameRun())
+			{
+				NewUser(run);
+				bool level = false, cost = false;
+
+				cDollEvolutionRequest evolve = GameRun.Request<cDollEvolutionRequest>("DollEvolution");
+				evolve.AttachComponent(2, 1, null);
+				evolve.InvalidDollLevelConditionCallback = () => { level = true; };
+				evolve.ReqStart();
+				Assert.False(GameRun.Finish(evolve));
+				evolve = GameRun.Request<cDollEvolutionRequest>("DollEvolution");
+				evolve.AttachComponent(3, 1, null);
+				evolve.NotEnoughCostCallback = () => { cost = true; };
+				evolve.ReqStart();
+				Assert.False(GameRun.Finish(evolve));
+
+				Assert.True(level && cost);
+				Assert.Equal("doll03", Dolls["1"].dollId);
+				Assert.Equal(3000u, User.gameCoin);
+			}
+		}
+
+		// Job 2, dispose and absorb: disposing doll03 leaves its four parts in the inventory; the
+		// new doll absorbs two of them (50 experience each, 100 coins each): it reaches level 2,
+		// and the slots are empty.
+		[Fact]
+		public void DisposedDollsPartsAreAbsorbedByAnother()
+		{
+			using (GameRun run = new GameRun())
+			{
+				NewUser(run);
+				uint other = CreateDoll(0);
+
+				cDollDisposeRequest dispose = GameRun.Request<cDollDisposeRequest>("DollDispose");
+				dispose.AttachComponent(1);
+				dispose.ReqStart();
+				Assert.True(GameRun.Finish(dispose));
+				Assert.Null(Dolls["1"]);
+
+				cDollAbsorptionRequest absorb = GameRun.Request<cDollAbsorptionRequest>("DollAbsorption");
+				absorb.AttachComponent(other, new uint[] { 1, 2 });
+				absorb.ReqStart();
+				Assert.True(GameRun.Finish(absorb));
+				Assert.Equal(new[] { "2" }, ((Dictionary<string, uint>)absorb.ResponseInfo).Keys);
+				Assert.Equal(2u, Dolls[other.ToString()].level);
+				UserInventory inventory = (UserInventory)SingletonBehaviour<IDBManager>.Instance[eIDBD.user_inventory];
+				Assert.Null(inventory["2"].itemId);
+				Assert.Equal(2800u, User.gameCoin);
+			}
+		}
+
+		// Job 2's error path of absorption: a part the doll wears is a bad choice; the wrapper
+		// starts its error with the code and the part stays.
+		[Fact]
+		public void WornPartIsNotAbsorbed()
+		{
+			using (GameRun run = new GameRun())
+			{
+				NewUser(run);
+
+				cDollAbsorptionRequest absorb = GameRun.Request<cDollAbsorptionRequest>("DollAbsorption");
+				absorb.AttachComponent(1, new uint[] { 1 });
+				absorb.ReqStart();
+
+				Assert.True(GameRun.RunUntil(() => absorb.ResultCode == eApiResultCode.InvalidChoiceStuffForComposit));
+				UserInventory inventory = (UserInventory)SingletonBehaviour<IDBManager>.Instance[eIDBD.user_inventory];
+				Assert.Equal("P1001", inventory["1"].itemId);
+			}
+		}
+
+		// Job 3: cScrDollReName.co_DollRename renames the main doll; its callback keeps the name.
+		// A name past 10 letters gets the wrapper's too-long state.
+		[Fact]
+		public void MainDollIsRenamedAndATooLongNameRefused()
+		{
+			using (GameRun run = new GameRun())
+			{
+				NewUser(run);
+				cMenuDoll menuDoll = cMenuDollManager.GetManager().GetMainDoll();
+
+				cDollRenameRequest rename = GameRun.Request<cDollRenameRequest>("DollRename");
+				rename.AttachComponent((uint)menuDoll.ParamInfo.UniqueId, "Alice", !cUserDataManager.GetManager().IsFixedAccount());
+				rename.SucceededCallback = () => { menuDoll.ParamInfo.Name = "Alice"; };
+				rename.ReqStart();
+				Assert.True(GameRun.Finish(rename));
+				Assert.Equal("Alice", menuDoll.ParamInfo.Name);
+
+				rename = GameRun.Request<cDollRenameRequest>("DollRename");
+				rename.AttachComponent((uint)menuDoll.ParamInfo.UniqueId, "Alexandrina", false);
+				rename.ReqStart();
+				Assert.False(GameRun.Finish(rename));
+				Assert.Equal(cDollRenameRequest.StateNicknameIsTooLongDoll, rename.State);
+			}
+		}
+
+		// A skill as the skill book's data holds it (the data bundles are not here).
+		static cSkillData Skill(string id, int level)
+		{
+			cSkillData skill = ScriptableObject.CreateInstance<cSkillData>();
+			typeof(cSkillData).GetField("mSkillId", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(skill, id);
+			typeof(cSkillData).GetField("mSkillLevel", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(skill, level);
+			return skill;
+		}
+
+		// Job 4: cScrPassiveSkillSelectConfirm.OpenStaging's refresh with one chosen skill (within
+		// the one place the doll's age gives, so nothing bought): the doll's next generation, one
+		// year older with the same pid and the skill inherited, takes its place as the current doll.
+		[Fact]
+		public void RefreshMakesTheNextGenerationKeepingTheChosenSkill()
+		{
+			using (GameRun run = new GameRun())
+			{
+				NewUser(run);
+				cMenuDollParameterInfo param = cMenuDollManager.GetManager().GetMainDoll().ParamInfo;
+				cDollAlternationInfo info = new cDollAlternationInfo(param.LevelInfo.Level, new cStatusInfo(param.TotalParam),
+					new cRefreshInfo(param).CalcRefreshAfterParameter(), param.DollId, 0, new List<cSkillData> { Skill("SK001", 1) });
+
+				cScrDollAlternation.DollAlternationRequest(info);
+
+				Assert.True(GameRun.RunUntil(() => info.DollUniqueNo != 0), "the refresh did not succeed");
+				UserDollData next = Dolls[info.DollUniqueNo.ToString()];
+				Assert.Equal(1u, next.age);
+				Assert.Equal(param.DollPid, next.dollPid);
+				Assert.Equal(new[] { "SK001.1" }, LitJson.JsonMapper.ToObject<Dictionary<string, Skill.cSkillKey>>(next.inheritSkillKey).Values.Select(k => k.UniqueKey));
+				Assert.Null(Dolls["1"]);
+				Assert.Equal(info.DollUniqueNo, User.currentDollNo);
+			}
+		}
+
+		// Job 5: the rating term as cScrInterimRating fetches it, and the interim rating its
+		// callback builds from it: a new doll is in its first term, at rating level 1.
+		[Fact]
+		public void RatingTermGivesTheInterimRatingOfTheMainDoll()
+		{
+			using (GameRun run = new GameRun())
+			{
+				NewUser(run);
+
+				cGetDollRatingTermRequest script = GameRun.Request<cGetDollRatingTermRequest>("GetDollRatingTerm");
+				script.AttachComponent();
+				script.SilentReqStart(cSceneGroup.Group.Doll, "InterimRating", true);
+				Assert.True(GameRun.Finish(script));
+
+				GetDollRatingTerm.GetDollRatingTermResult result = (GetDollRatingTerm.GetDollRatingTermResult)script.ResponseInfo;
+				cMenuDoll doll = cMenuDollManager.GetManager().GetMainDoll();
+				cInterimRatingInfo rating = new cInterimRatingInfo(new cRatingInfo((int)result.rating_pt, doll.DollData.ratingHistory),
+					result.term, doll.ParamInfo.TurnInfo, result.rating_history);
+				Assert.False(rating.IsFinalRating());
+				Assert.Equal(1u, rating.Term);
+				Assert.Equal(1, rating.RatingInfo.GetLevel());
+			}
+		}
+
+		// Job 6: another user's doll is in the helper list as cScrHelperSelect fetches it; set as
+		// the main doll's helper as cScrHelperConfirm sets it, it comes back from GetDollHelper at
+		// the next load.
+		[Fact]
+		public void OtherUsersDollIsSetAsHelperAndComesBackAtTheNextLoad()
+		{
+			using (GameRun run = new GameRun())
+			{
+				NewUser(run, "Helper", "0");
+				string helperId = SysDataManager.Get<SystemData.CommData>().account.gameuserID.Val;
+				NewUser(run);
+
+				cGetHelperListRequest list = GameRun.Request<cGetHelperListRequest>("GetHelperList");
+				list.AttachComponent(30, cHelperSelectParam.ForceGetFlag);
+				list.ReqStart();
+				Assert.True(GameRun.Finish(list));
+				Assert.Equal(new[] { helperId }, cFriendManager.MakePublicHelperDataList().Select(user => user.gameuserId));
+
+				cUserInfoDetail helper = new cUserInfoDetail(helperId, false, false);
+				uint dollPid = cMenuDollManager.GetManager().GetMainDoll().DollData.dollPid;
+				cSetDollHelperRequest set = GameRun.Request<cSetDollHelperRequest>("SetDollHelper");
+				set.AttachComponent(helper.GameUserId, dollPid, helper.GetSupportPoint());
+				set.SucceededCallback = () => { cMenuDollManager.GetManager().SetHelperDataList(dollPid, helper.GameUserId, set.ResponseInfo as SetDollHelper.SetDollHelperResult); };
+				set.ReqStart();
+				Assert.True(GameRun.Finish(set));
+
+				cLoadingUserDataRequest load = GameRun.Request<cLoadingUserDataRequest>("LoadingUserData");
+				load.AttachComponent();
+				Assert.True(GameRun.Finish(load));
+				GetDollHelper.Helper kept = cMenuDollManager.GetManager().GetMainDollHelperData();
+				Assert.Equal(helperId, kept.helperId);
+				Assert.Equal("Helper", kept.publicUserData.detail.userName);
+				Assert.Equal("doll01", kept.dollSnapshotData.dollDetail.dollId);
+			}
+		}
+
+		// Job 7: cScrSelectMemories saves the main doll in album slot 1; its download
+		// (co_GetAlbumDollSnapshot) gives the snapshot back under the doll's pid and that slot.
+		[Fact]
+		public void AlbumKeepsTheMainDollsSnapshot()
+		{
+			using (GameRun run = new GameRun())
+			{
+				NewUser(run);
+				uint dollPid = cMenuDollManager.GetManager().GetMainDoll().ParamInfo.DollPid;
+
+				cSetAlbumDollSnapshotRequest save = GameRun.Request<cSetAlbumDollSnapshotRequest>("cSetAlbumDollSnapshotRequest");
+				save.AttachComponent(1);
+				save.ReqStart();
+				Assert.True(GameRun.Finish(save));
+
+				bool downloaded = false;
+				System.Collections.IEnumerator download = cGetAlbumDollSnapshotRequest.co_GetAlbumDollSnapshot(() => { downloaded = true; }, null, false);
+				Assert.True(GameRun.RunUntil(() => !download.MoveNext()));
+				Assert.True(downloaded);
+				AlbumDollSnapshot snapshot = ((AlbumDollSnapshotList)SingletonBehaviour<IDBManager>.Instance[eIDBD.album_doll_snapshot]).GetSnapshot(dollPid, 1);
+				Assert.Equal("doll03", snapshot.dollDetail.dollId);
+			}
+		}
+	}
+}
