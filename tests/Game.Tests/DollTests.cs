@@ -206,9 +206,8 @@ namespace Game.Tests
 		}
 
 		// Job 3: cScrDollReName.co_DollRename renames the main doll; its callback keeps the name.
-		// A name past 10 letters gets the wrapper's too-long state.
 		[Fact]
-		public void MainDollIsRenamedAndATooLongNameRefused()
+		public void MainDollIsRenamed()
 		{
 			using (GameRun run = new GameRun())
 			{
@@ -219,12 +218,24 @@ namespace Game.Tests
 				rename.AttachComponent((uint)menuDoll.ParamInfo.UniqueId, "Alice", !cUserDataManager.GetManager().IsFixedAccount());
 				rename.SucceededCallback = () => { menuDoll.ParamInfo.Name = "Alice"; };
 				rename.ReqStart();
+
 				Assert.True(GameRun.Finish(rename));
 				Assert.Equal("Alice", menuDoll.ParamInfo.Name);
+			}
+		}
 
-				rename = GameRun.Request<cDollRenameRequest>("DollRename");
-				rename.AttachComponent((uint)menuDoll.ParamInfo.UniqueId, "Alexandrina", false);
+		// Job 3's error path: a name past 10 letters gets the wrapper's too-long state.
+		[Fact]
+		public void TooLongNameIsRefused()
+		{
+			using (GameRun run = new GameRun())
+			{
+				NewUser(run);
+
+				cDollRenameRequest rename = GameRun.Request<cDollRenameRequest>("DollRename");
+				rename.AttachComponent(1, "Alexandrina", false);
 				rename.ReqStart();
+
 				Assert.False(GameRun.Finish(rename));
 				Assert.Equal(cDollRenameRequest.StateNicknameIsTooLongDoll, rename.State);
 			}
