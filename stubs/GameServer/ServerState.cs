@@ -56,8 +56,8 @@ namespace GameServer
 
 		/// <summary>
 		/// The game data of a new user: the starter doll of the token, the starter parts in the first
-		/// inventory slots, worn by that doll, and the rest from the new-user setting. Null for a token
-		/// that names no starter doll.
+		/// inventory slots, worn by that doll, the presents of the data set in the box, and the rest from
+		/// the new-user setting. Null for a token that names no starter doll.
 		/// </summary>
 		public UserGameData CreateUserGameData(Account account, int doll_token, string user_name, GameData data)
 		{
@@ -99,6 +99,7 @@ namespace GameServer
 				AddParts(game, slot, setting.starterParts[i], data);
 				Wear(doll, slot.slotNo, (ePartsRegionType)(int)data.MasterRow("GetPartsDataList", slot.itemId)["regionType"]);
 			}
+			AddNewUserPresents(game, data);
 
 			account.game = game;
 			return game;
