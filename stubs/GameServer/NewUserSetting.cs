@@ -1,4 +1,6 @@
 // Stand-in of the game's server: what a new user starts with (the "newUser" section of Data/GameData.json).
+using System.Collections.Generic;
+
 namespace GameServer
 {
 	public class NewUserSetting
@@ -19,5 +21,6 @@ namespace GameServer
 		public int inventorySlotMax;
 		public int makeNewDollInventorySlots;
 		public int friendMax;
+		public Dictionary<string, uint> wallet;	// points by type: "free_point" gems, "free_medal" exchange points...
 	}
 }

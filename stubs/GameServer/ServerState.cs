@@ -83,6 +83,7 @@ namespace GameServer
 			common.latestLoginDate = ServerDate.Now();
 			common.recoverBasetime = ServerDate.Now();
 			game.common = common;
+			game.wallet = new Dictionary<string, uint>(setting.wallet);
 
 			UserDoll doll = AddDoll(game, setting.starterDolls[doll_token], data);
 			common.currentDollNo = doll.dollNo;
