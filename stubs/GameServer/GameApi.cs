@@ -205,8 +205,8 @@ namespace GameServer
 		#region User
 
 		/// <summary>
-		/// selected_doll_token, valid_user_name → the user's common data: made for a new user, the
-		/// data it has for one that has it.
+		/// selected_doll_token, valid_user_name → the user's common data (and the wallet as partial
+		/// updates): made for a new user, the data it has for one that has it.
 		/// </summary>
 		private ApiReply CreateUserGameData(ApiRequest request, Account account)
 		{
@@ -226,11 +226,11 @@ namespace GameServer
 					return ApiReply.Error(eApiResultCode.InvalidInitialUserDollParam);
 				}
 			}
-			return ApiReply.Success(JsonMapper.ToJson(account.game.common));
+			return ApiReply.Success(JsonMapper.ToJson(account.game.common), WalletPartial(account.game));
 		}
 
 		/// <summary>
-		/// → the user's common data.
+		/// → the user's common data, and the wallet as partial updates.
 		/// </summary>
 		private ApiReply GetUserData(ApiRequest request, Account account)
 		{
@@ -238,7 +238,7 @@ namespace GameServer
 			{
 				return ApiReply.Error(eApiResultCode.UninitializedUserData);
 			}
-			return ApiReply.Success(JsonMapper.ToJson(account.game.common));
+			return ApiReply.Success(JsonMapper.ToJson(account.game.common), WalletPartial(account.game));
 		}
 
 		/// <summary>
@@ -391,11 +391,19 @@ namespace GameServer
 		#region Payment
 
 		/// <summary>
-		/// → {"productList":[]}: nothing is for sale.
+		/// provider_id → {"productList"}: the gem packs of the data set, none of which is ever sold.
 		/// </summary>
 		private ApiReply GetPaymentProductList(ApiRequest request, Account account)
 		{
-			return ApiReply.Success("{\"productList\":[]}");
+			JsonData products = new JsonData();
+			products.SetJsonType(JsonType.Array);
+			foreach (KeyValuePair<string, JsonData> product in mData.MasterList("GetPaymentProductList"))
+			{
+				products.Add(product.Value);
+			}
+			JsonData reply = new JsonData();
+			reply["productList"] = products;
+			return ApiReply.Success(reply.ToJson());
 		}
 
 		private ApiReply RefusePayment(ApiRequest request, Account account)
