@@ -256,8 +256,9 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// → {"bonus_dash"}: a continue of the round is paid with the price's gems; NotEnoughTheVirtualcoin
-		/// when they are short. Which mission and round it continues is not kept here.
+		/// → {}: a continue of the round is paid with the price's gems; NotEnoughTheVirtualcoin when they
+		/// are short. The round it continues (the reply's mission_id, round_no and bonus_dash) is the
+		/// mission APIs' state, which this file does not keep.
 		/// </summary>
 		private ApiReply BuyGameContinue(ApiRequest request, Account account)
 		{
@@ -267,9 +268,7 @@ namespace GameServer
 			{
 				return ApiReply.Error(paid);
 			}
-			JsonData reply = new JsonData();
-			reply["bonus_dash"] = account.game.common.startEffectAmount;
-			return ApiReply.Success(reply.ToJson(), partial);
+			return ApiReply.Success("{}", partial);
 		}
 
 		#endregion
