@@ -86,13 +86,14 @@ namespace Game.Tests
 			{
 				NewUser(run);
 				Assert.Equal(5, PresentBox.Count(p => !p.received));
+				uint gems = cUserDataManager.GetManager().GetFreeJem();
 
 				TakePresents("P5001", "1001", "1000", "50");
 				LoadPresentBox();
 
 				Assert.Equal(new string[] { "P1001" }, PresentBox.Where(p => !p.received).Select(p => p.present[0].itemId));
 				Assert.Equal(5000, Coins);
-				Assert.Equal(50u, cUserDataManager.GetManager().GetFreeJem());
+				Assert.Equal(gems + 50, cUserDataManager.GetManager().GetFreeJem());
 				Assert.Contains(Inventory.GetDressInfoSimpleList(), p => p.ItemId == "P5001");
 				Assert.Contains(Inventory.GetMaterialInfoList(), m => m.ItemId == "1001");
 			}
