@@ -7,6 +7,7 @@
 using System.Collections.Generic;
 using LitJson;
 using EvviNix.Game.Const;
+using GameSys.Data.IDB;
 
 namespace GameServer
 {
@@ -43,9 +44,12 @@ namespace GameServer
 		/// </summary>
 		private static ApiReply Updated(JsonData data, UserGameData game, params string[] groups)
 		{
-			ApiReply reply = ApiReply.Success((data == null) ? string.Empty : data.ToJson());
-			reply.partial = game.UserDataPartial(groups);
-			return reply;
+			PartialData partial = new PartialData();
+			foreach (string group in groups)
+			{
+				partial.Add(eIDBD.user_data, group, game.common.userId, game.common);
+			}
+			return ApiReply.Success((data == null) ? string.Empty : data.ToJson(), partial);
 		}
 
 		private static JsonData Numbers(List<uint> numbers)

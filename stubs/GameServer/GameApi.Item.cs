@@ -22,13 +22,6 @@ namespace GameServer
 			mSessionApis[eApiInfo.GetPresent] = GetPresent;
 		}
 
-		private static ApiReply ItemReply(JsonData reply, PartialData partial)
-		{
-			ApiReply result = ApiReply.Success(reply.ToJson());
-			result.partial = partial.ToJson();
-			return result;
-		}
-
 		private static InventorySlot FindSlot(UserGameData game, string slot_no)
 		{
 			return game.inventory.Find(slot => slot.slotNo.ToString() == slot_no);
@@ -122,7 +115,7 @@ namespace GameServer
 			partial.Add(eIDBD.user_doll, "appear", doll.userId + "@" + doll.dollNo, doll);
 			JsonData reply = new JsonData();
 			reply.SetJsonType(JsonType.Object);
-			return ItemReply(reply, partial);
+			return ApiReply.Success(reply.ToJson(), partial);
 		}
 
 		/// <summary>
@@ -207,7 +200,7 @@ namespace GameServer
 			reply["boost_details"]["rate"] = 100;
 			PartialData partial = new PartialData();
 			AddCoinUpdate(game, partial);
-			return ItemReply(reply, partial);
+			return ApiReply.Success(reply.ToJson(), partial);
 		}
 
 		/// <summary>
@@ -267,7 +260,7 @@ namespace GameServer
 			reply["edit_parts_no"] = parts.entityNo;
 			PartialData partial = new PartialData();
 			AddCoinUpdate(game, partial);
-			return ItemReply(reply, partial);
+			return ApiReply.Success(reply.ToJson(), partial);
 		}
 
 		/// <summary>
@@ -323,7 +316,7 @@ namespace GameServer
 			reply["result_price_of_gpt"] = 0;
 			PartialData partial = new PartialData();
 			AddCoinUpdate(game, partial);
-			return ItemReply(reply, partial);
+			return ApiReply.Success(reply.ToJson(), partial);
 		}
 
 		/// <summary>
@@ -412,7 +405,7 @@ namespace GameServer
 				reply["presentIds"].Add(id);
 			}
 			reply["status"] = status;
-			return ItemReply(reply, partial);
+			return ApiReply.Success(reply.ToJson(), partial);
 		}
 
 		private void GivePresentItem(UserGameData game, eItemType type, string item_id, uint count, PartialData partial)
@@ -449,13 +442,7 @@ namespace GameServer
 			}
 			if (point_type != null)
 			{
-				uint point;
-				game.wallet.TryGetValue(point_type, out point);
-				game.wallet[point_type] = point + amount;
-				UserWallet wallet = new UserWallet();
-				wallet.pointType = point_type;
-				wallet.point = point + amount;
-				partial.Add(eIDBD.user_wallet, "all", point_type, wallet);
+				SetPoints(game, point_type, game.Points(point_type) + amount, partial);
 			}
 		}
 	}

@@ -402,7 +402,7 @@ namespace GameServer
 					return eApiResultCode.NotEnoughTheGamecoin;
 				}
 				common.gameCoin -= amount;
-				partial.Add(eIDBD.user_data, "coin", common.userId, common);
+				AddCoinUpdate(game, partial);
 				return eApiResultCode.Success;
 			case eItemType.GPT:
 				if (common.gamePoint < amount)
@@ -410,7 +410,7 @@ namespace GameServer
 					return eApiResultCode.NotEnoughTheGamepoint;
 				}
 				common.gamePoint -= amount;
-				partial.Add(eIDBD.user_data, "coin", common.userId, common);
+				AddCoinUpdate(game, partial);
 				return eApiResultCode.Success;
 			case eItemType.FMDL:
 				if (game.Points("free_medal") < amount)
@@ -435,11 +435,11 @@ namespace GameServer
 			{
 			case eItemType.GCN:
 				common.gameCoin += count;
-				partial.Add(eIDBD.user_data, "coin", common.userId, common);
+				AddCoinUpdate(game, partial);
 				return false;
 			case eItemType.GPT:
 				common.gamePoint += count;
-				partial.Add(eIDBD.user_data, "coin", common.userId, common);
+				AddCoinUpdate(game, partial);
 				return false;
 			case eItemType.FCN:
 				SetPoints(game, "free_point", game.Points("free_point") + count, partial);

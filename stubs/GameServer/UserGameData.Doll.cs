@@ -95,23 +95,6 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The common data in the given user_data groups, as IDBManager.ProcessPartialPacketData reads them.
-		/// </summary>
-		public string UserDataPartial(params string[] groups)
-		{
-			JsonData scope = new JsonData();
-			foreach (string group in groups)
-			{
-				scope[group] = new JsonData();
-				scope[group][this.common.userId] = JsonMapper.ToJson(this.common);
-			}
-			JsonData partial = new JsonData();
-			partial["user_data"] = new JsonData();
-			partial["user_data"]["0"] = scope;
-			return partial.ToJson();
-		}
-
-		/// <summary>
 		/// The user as others see it, in the shape of the client's PublicUserData.
 		/// </summary>
 		public JsonData PublicUser(string gameuser_id)

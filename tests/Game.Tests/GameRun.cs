@@ -41,6 +41,8 @@ namespace Game.Tests
 			SingletonFactory<FileManager>.releaseInstance();
 			SingletonFactory<FunctionSwitchInfo>.releaseInstance();
 			ServerAccess.SessionKey = string.Empty;
+			DontDestroyOnLoad.mObjCreated.Clear();
+			ApiModule_CheckTimeSpan.ClearKeyList();
 
 			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 			probe.Start();

@@ -27,13 +27,10 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// A new user in a fresh process (no game-wide object kept yet; the title clears the modules' time
-		/// checks) and the present box as the menu loads it.
+		/// A new user and the present box as the menu loads it.
 		/// </summary>
 		static void NewUser(GameRun run)
 		{
-			DontDestroyOnLoad.mObjCreated.Clear();
-			ApiModule_CheckTimeSpan.ClearKeyList();
 			run.NewUser();
 			LoadPresentBox();
 		}

@@ -51,14 +51,6 @@ namespace Game.Tests
 			get { return cUserDataManager.GetManager(); }
 		}
 
-		// A new user on the run. DontDestroyOnLoad keeps the names of the objects it kept in a static
-		// list, which the tests of one process share: it is emptied first, as a new process has it.
-		static void NewUser(GameRun run)
-		{
-			DontDestroyOnLoad.mObjCreated.Clear();
-			run.NewUser();
-		}
-
 		// The gacha list as cScrGachaList loads it after a draw (forced: its 5-minute cache is the
 		// process's, which the tests share), and its box of group 1 (the single and the eleven-draw).
 		static cGachaInfo LoadGachaBox()
@@ -80,7 +72,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				NewUser(run);
+				run.NewUser();
 				cGachaInfo box = LoadGachaBox();
 				cGetGachaPrizeListReqest prizes = GameRun.Request<cGetGachaPrizeListReqest>("GetGachaPrizeList");
 				prizes.AttachComponent(box.GetGachaId());
@@ -111,7 +103,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				NewUser(run);
+				run.NewUser();
 				uint gachaId, count;
 				LoadGachaBox().GetGachaMainInfo(1, out gachaId, out count);
 				int items = User.GetItemCount();
@@ -138,7 +130,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				NewUser(run);
+				run.NewUser();
 				WaitListener boot = new WaitListener();
 				cScrAgeVerification age = new GameObject("AgeVerification").AddComponent<cScrAgeVerification>();
 				age.SendMessage("ListenSceneBootPhaseWaitMessage", boot);
@@ -183,7 +175,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				NewUser(run);
+				run.NewUser();
 				WaitListener start = new WaitListener();
 				int coins = User.GetCrystal();
 				cShopUtl.ViewMerchandise(1);		// the shop's coin button
@@ -212,7 +204,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				NewUser(run);
+				run.NewUser();
 				ShopConnect shop = new GameObject("Shop").AddComponent<ShopConnect>();
 				ShopListener listener = new ShopListener();
 				shop.SetListener(listener);
@@ -259,7 +251,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				NewUser(run);
+				run.NewUser();
 				cExchangeItemInfoView row = LoadExchangeRow(1);
 
 				row.SendMessage("BuyExchangeItemRequest");
@@ -279,7 +271,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				NewUser(run);
+				run.NewUser();
 				cExchangeItemInfoView row = LoadExchangeRow(2);
 				int coins = User.GetCrystal();
 
