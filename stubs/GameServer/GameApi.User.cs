@@ -58,7 +58,9 @@ namespace GameServer
 			}
 
 			account.game.common.userName = name;
-			return ApiReply.Success(string.Empty, new PartialData().Add(eIDBD.user_data, "name", account.game.common.userId, account.game.common));
+			PartialData updates = new PartialData();
+			updates.Add(eIDBD.user_data, "name", account.game.common.userId, account.game.common);
+			return ApiReply.Success(string.Empty, updates);
 		}
 
 		/// <summary>
@@ -128,7 +130,8 @@ namespace GameServer
 			cInGameDateTimeBaseInfo progress = new cInGameDateTimeBaseInfo(common.ingameProgressTime);
 			progress.AddGameDateTime(new cInGameDateTimeBaseInfo("0.0.0." + cTurnInfo.mDayTurn));
 			common.ingameProgressTime = string.Format("{0}.{1}.{2}.{3}", progress.Year, progress.Month, progress.Week, progress.Day);
-			PartialData updates = new PartialData().Add(eIDBD.user_data, "health", common.userId, common);
+			PartialData updates = new PartialData();
+			updates.Add(eIDBD.user_data, "health", common.userId, common);
 			foreach (UserDoll doll in account.game.dolls.Values)
 			{
 				doll.ageLiveTime += (uint)cTurnInfo.mDayTurn;
@@ -153,7 +156,7 @@ namespace GameServer
 			{
 				return ApiReply.Error(eApiResultCode.InvalidSequenceCode);
 			}
-			return ApiReply.Success(string.Empty, new PartialData().Add(eIDBD.user_sequence, "all", "0.0", account.game.SetUserSequence((uint)eUserSequenceType.EXECUTE_SCENARIO)));
+			return ApiReply.Success(string.Empty, SequenceUpdate(account.game, (uint)eUserSequenceType.EXECUTE_SCENARIO));
 		}
 
 		/// <summary>
@@ -186,7 +189,17 @@ namespace GameServer
 			{
 				return ApiReply.Success(JsonMapper.ToJson(result));
 			}
-			return ApiReply.Success(JsonMapper.ToJson(result), new PartialData().Add(eIDBD.user_sequence, "all", "0.0", account.game.SetUserSequence((uint)eSequenceFinish.ALL)));
+			return ApiReply.Success(JsonMapper.ToJson(result), SequenceUpdate(account.game, (uint)eSequenceFinish.ALL));
+		}
+
+		/// <summary>
+		/// The user's own sequence set to the code, as a data update of user_sequence.
+		/// </summary>
+		private static PartialData SequenceUpdate(UserGameData game, uint code)
+		{
+			PartialData updates = new PartialData();
+			updates.Add(eIDBD.user_sequence, "all", "0.0", game.SetUserSequence(code));
+			return updates;
 		}
 
 		/// <summary>

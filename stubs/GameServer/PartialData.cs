@@ -1,5 +1,8 @@
-// Stand-in of the game's server: the data updates that go with a reply, in the "partial" of the envelope as
-// IDBManager.ProcessPartialPacketData reads them: {"<eIDBD name>":{"1":{"<partial group>":{"<key>":"<entry as JSON text>"}}}}.
+// Stand-in of the game's server: the data updates that go with a reply (the envelope's "partial"), in the form
+// that IDBManager.ProcessPartialPacketData reads: {"<eIDBD name>":{"1":{"<group>":{"<key>":"<entry as JSON text>"}}}}.
+// The tables go out from the last eIDBD to the first: a part's entity before the slot that holds it, the slots
+// before the dolls that wear them, the user's common data last.
+using System.Collections.Generic;
 using LitJson;
 using GameSys.Data.IDB;
 
@@ -7,21 +10,23 @@ namespace GameServer
 {
 	public class PartialData
 	{
-		private JsonData mTables = new JsonData();
-
-		public PartialData()
-		{
-			mTables.SetJsonType(JsonType.Object);
-		}
+		private SortedDictionary<eIDBD, Dictionary<string, Dictionary<string, string>>> mTables
+			= new SortedDictionary<eIDBD, Dictionary<string, Dictionary<string, string>>>(Comparer<eIDBD>.Create((a, b) => b.CompareTo(a)));
 
 		/// <summary>
-		/// The entry of the table under its key, for the fields of the partial group (e.g. "all"); returns this.
+		/// The entry as it is now, under the table's partial group and key (keys of two parts joined by '@').
 		/// </summary>
-		public PartialData Add(eIDBD table, string group, string key, object entry)
+		public void Add(eIDBD table, string group, string key, object entry)
 		{
-			JsonData groups = Child(Child(mTables, table.ToString()), "1");
-			Child(groups, group)[key] = JsonMapper.ToJson(entry);
-			return this;
+			if (!mTables.ContainsKey(table))
+			{
+				mTables[table] = new Dictionary<string, Dictionary<string, string>>();
+			}
+			if (!mTables[table].ContainsKey(group))
+			{
+				mTables[table][group] = new Dictionary<string, string>();
+			}
+			mTables[table][group][key] = JsonMapper.ToJson(entry);
 		}
 
 		/// <summary>
@@ -29,18 +34,18 @@ namespace GameServer
 		/// </summary>
 		public string ToJson()
 		{
-			return (mTables.Count == 0) ? null : mTables.ToJson();
-		}
-
-		private static JsonData Child(JsonData parent, string name)
-		{
-			if (!parent.ContainsKey(name))
+			if (mTables.Count == 0)
 			{
-				JsonData child = new JsonData();
-				child.SetJsonType(JsonType.Object);
-				parent[name] = child;
+				return null;
 			}
-			return parent[name];
+			Dictionary<string, Dictionary<string, Dictionary<string, Dictionary<string, string>>>> root
+				= new Dictionary<string, Dictionary<string, Dictionary<string, Dictionary<string, string>>>>();
+			foreach (KeyValuePair<eIDBD, Dictionary<string, Dictionary<string, string>>> table in mTables)
+			{
+				root[table.Key.ToString()] = new Dictionary<string, Dictionary<string, Dictionary<string, string>>>();
+				root[table.Key.ToString()]["1"] = table.Value;
+			}
+			return JsonMapper.ToJson(root);
 		}
 	}
 }

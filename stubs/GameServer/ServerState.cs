@@ -56,8 +56,8 @@ namespace GameServer
 
 		/// <summary>
 		/// The game data of a new user: the starter doll of the token, the starter parts in the first
-		/// inventory slots, worn by that doll, and the rest from the new-user setting. Null for a token
-		/// that names no starter doll.
+		/// inventory slots, worn by that doll, the presents of the data set in the box, and the rest from
+		/// the new-user setting. Null for a token that names no starter doll.
 		/// </summary>
 		public UserGameData CreateUserGameData(Account account, int doll_token, string user_name, GameData data)
 		{
@@ -83,6 +83,7 @@ namespace GameServer
 			common.latestLoginDate = ServerDate.Now();
 			common.recoverBasetime = ServerDate.Now();
 			game.common = common;
+			game.wallet = new Dictionary<string, uint>(setting.wallet);
 
 			UserDoll doll = AddDoll(game, setting.starterDolls[doll_token], data);
 			common.currentDollNo = doll.dollNo;
@@ -99,12 +100,13 @@ namespace GameServer
 				AddParts(game, slot, setting.starterParts[i], data);
 				Wear(doll, slot.slotNo, (ePartsRegionType)(int)data.MasterRow("GetPartsDataList", slot.itemId)["regionType"]);
 			}
+			AddNewUserPresents(game, data);
 
 			account.game = game;
 			return game;
 		}
 
-		private UserDoll AddDoll(UserGameData game, string doll_id, GameData data)
+		public UserDoll AddDoll(UserGameData game, string doll_id, GameData data)
 		{
 			NewUserSetting setting = data.NewUser;
 			JsonData age = data.AgeDoll(doll_id, 0);
@@ -116,6 +118,7 @@ namespace GameServer
 			doll.dollId = doll_id;
 			doll.level = setting.dollLevel;
 			doll.expLeft = setting.dollExpLeft;
+			doll.expGauge = setting.dollExpLeft;
 			doll.physical = setting.dollPhysical;
 			doll.lifetimeLeft = (age != null) ? (uint)(int)age["lifetime"] : 0;
 			doll.ratingHistory = "[]";
