@@ -164,6 +164,18 @@ namespace Game.Tests
 			}
 		}
 
+		// The present box as cScrMenu's co_RequestPresentList loads it (past its half-hour memory):
+		// the presents of the given message.
+		static int Presents(string message)
+		{
+			ApiModule_CheckTimeSpan.ClearKeyList();
+			cGetPresentBoxDataRequest request = GameRun.Request<cGetPresentBoxDataRequest>("present_request_object");
+			request.AttachComponent();
+			request.ReqStart();
+			Assert.True(GameRun.Finish(request));
+			return ((UserPresentPacketList)SingletonBehaviour<IDBManager>.Instance[eIDBD.arc_present]).Count(p => p.param == message);
+		}
+
 		// cScrMenu's login bonus step: the checker, run until it has finished.
 		static void CheckLoginBonus()
 		{
@@ -174,7 +186,7 @@ namespace Game.Tests
 
 		// The menu's check gets the day's normal and event stamps, the event's kept last for its
 		// screen; checked again the same day (the app restarted, so its five-minute memory is
-		// gone) the server gives none of either.
+		// gone) the server gives none of either. Each prize came to the present box once.
 		[Fact]
 		public void LoginBonusIsGivenOnceADay()
 		{
@@ -182,7 +194,6 @@ namespace Game.Tests
 			{
 				run.NewUser();
 				cTemporaryStorage storage = SingletonFactory<cTemporaryStorage>.getInstance();
-				ApiModule_CheckTimeSpan.ClearKeyList();
 
 				CheckLoginBonus();
 				GetLoginBonus.LoginBonusInfo info = (storage.Load("LoginBonus") as cGetLoginBonus).LoginBonusResult;
@@ -194,6 +205,8 @@ namespace Game.Tests
 				ApiModule_CheckTimeSpan.ClearKeyList();
 				CheckLoginBonus();
 				Assert.Null(storage.Load("LoginBonus"));
+				Assert.Equal(1, Presents("ログインボーナス"));
+				Assert.Equal(1, Presents("イベントログインボーナス"));
 			}
 		}
 
@@ -206,7 +219,8 @@ namespace Game.Tests
 			return script;
 		}
 
-		// The list screen's request gives the running campaign, and a code of it is taken.
+		// The list screen's request gives the running campaign, and a code of it is taken: its
+		// reward comes to the present box.
 		[Fact]
 		public void SerialCodeOfTheListedCampaignIsTaken()
 		{
@@ -221,6 +235,7 @@ namespace Game.Tests
 				Assert.Equal(2099, campaign.expirationDate.Parse().Year);
 
 				Assert.True(GameRun.Finish(SerialCode(campaign.campainCode, "SERIAL000001")));
+				Assert.Equal(1, Presents(campaign.campainName));
 			}
 		}
 
@@ -265,7 +280,8 @@ namespace Game.Tests
 		}
 
 		// The review prompt's yes: cScrMenu's own request of the reward, whose success marks the
-		// prompt as done for good.
+		// prompt as done for good; the reward comes to the present box, and once only, as a
+		// second request (another install) shows.
 		[Fact]
 		public void ReviewRewardMarksTheReviewDone()
 		{
@@ -277,6 +293,11 @@ namespace Game.Tests
 				menu.AddComponent<cScrMenu>().SendMessage("RequestReviewDiamondAPI");
 
 				Assert.True(GameRun.RunUntil(() => SecureSaveData.fileExists("rvpu", SecureSaveData.eTargetDir.Document)), "the review was not marked done");
+				cGetReviewReward again = GameRun.Request<cGetReviewReward>("GetReviewReward");
+				again.AttachComponent();
+				again.ReqStart();
+				Assert.True(GameRun.Finish(again));
+				Assert.Equal(1, Presents("レビュー報酬"));
 			}
 		}
 
