@@ -39,7 +39,7 @@ namespace Game.Tests
 		}
 
 		// A name of spaces only passes the screen's own check; the server refuses it and the
-		// wrapper runs the screen's only-space callback, the name staying as it was.
+		// wrapper runs its only-space callback (the screen's error dialog), the name unchanged.
 		[Fact]
 		public void NameOfSpacesIsRefused()
 		{
@@ -55,16 +55,24 @@ namespace Game.Tests
 			}
 		}
 
+		// A screen's own request coroutine, run on a bare screen object under its group's.
+		static void RunScreen<T>(cSceneGroup.Group group, string scene, string coroutine) where T : cScene
+		{
+			GameObject screen = new GameObject(scene);
+			screen.transform.parent = new GameObject(group.ToString()).transform;
+			screen.AddComponent<T>().StartCoroutine(coroutine);
+		}
+
 		// cScrTransferBeforePre's own request: the transfer id and code kept as the screen keeps them.
 		static SystemData.Comm.TakeoverInfo StartTakeover()
 		{
 			SystemData.Comm.TakeoverInfo takeover = SysDataManager.Get<SystemData.CommData>().takeover;
-			new GameObject("TransferBeforePre").AddComponent<cScrTransferBeforePre>().StartCoroutine("co_StartTakeover");
+			RunScreen<cScrTransferBeforePre>(cSceneGroup.Group.Home, "TransferBeforePre", "co_StartTakeover");
 			Assert.True(GameRun.RunUntil(() => takeover.pass.Val != string.Empty), "no transfer code was kept");
 			return takeover;
 		}
 
-		// As cScrTransferAfter's co_EndTakeover makes it, with its success callback.
+		// As cScrTransferAfter's co_EndTakeover makes it, with the account part of its success callback.
 		static cEndTakeoverRequest EndTakeover(string uid, string code)
 		{
 			cEndTakeoverRequest script = GameRun.Request<cEndTakeoverRequest>("EndTakeover");
@@ -128,14 +136,6 @@ namespace Game.Tests
 				Assert.True(GameRun.RunUntil(() => script.State == cEndTakeoverRequest.StateTakeoverDataNotFound));
 				Assert.Equal("100002", SysDataManager.Get<SystemData.CommData>().account.gameuserID.Val);
 			}
-		}
-
-		// A screen's own request coroutine, run on a bare screen object under its group's.
-		static void RunScreen<T>(cSceneGroup.Group group, string scene, string coroutine) where T : cScene
-		{
-			GameObject screen = new GameObject(scene);
-			screen.transform.parent = new GameObject(group.ToString()).transform;
-			screen.AddComponent<T>().StartCoroutine(coroutine);
 		}
 
 		// The new day that cSequenceManager finds in the user's sequence runs through its three
