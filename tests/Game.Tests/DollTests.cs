@@ -26,21 +26,6 @@ namespace Game.Tests
 			get { return (UserCommonData)SingletonBehaviour<IDBManager>.Instance[eIDBD.user_data]; }
 		}
 
-		// A new user as GameRun makes it, with the character data of the dolls (which the data
-		// bundle holds, not here) in cDollUtl's cache, so that its menu dolls are made.
-		static void NewUser(GameRun run, string name = "Tester", string dollToken = "2")
-		{
-			Dictionary<string, cCharacterData> cache = (Dictionary<string, cCharacterData>)typeof(cDollUtl)
-				.GetField("charaDataCacheDictionary", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-			for (int i = 1; i <= 7; ++i)
-			{
-				cCharacterData data = ScriptableObject.CreateInstance<cCharacterData>();
-				data.DollId = "doll0" + i;
-				cache[data.DollId] = data;
-			}
-			run.NewUser(name, dollToken);
-		}
-
 		// cScrDollChangeMenu.co_CheckChangeDoll for a character the user has no doll of: the new doll's
 		// number as the request gives it back.
 		static uint CreateDoll(int index)
@@ -61,7 +46,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				NewUser(run);
+				run.NewUser();
 
 				uint dollNo = CreateDoll(5);
 
@@ -85,7 +70,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				NewUser(run);
+				run.NewUser();
 				CreateDoll(0);
 				CreateDoll(1);
 
@@ -110,7 +95,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				NewUser(run);
+				run.NewUser();
 
 				cDollEvolutionRequest evolve = GameRun.Request<cDollEvolutionRequest>("DollEvolution");
 				evolve.AttachComponent(1, 1, new uint[0]);
@@ -137,7 +122,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				NewUser(run);
+				run.NewUser();
 				bool level = false, cost = false;
 
 				cDollEvolutionRequest evolve = GameRun.Request<cDollEvolutionRequest>("DollEvolution");
@@ -165,7 +150,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				NewUser(run);
+				run.NewUser();
 				uint other = CreateDoll(0);
 
 				cDollDisposeRequest dispose = GameRun.Request<cDollDisposeRequest>("DollDispose");
@@ -193,7 +178,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				NewUser(run);
+				run.NewUser();
 
 				cDollAbsorptionRequest absorb = GameRun.Request<cDollAbsorptionRequest>("DollAbsorption");
 				absorb.AttachComponent(1, new uint[] { 1 });
@@ -211,7 +196,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				NewUser(run);
+				run.NewUser();
 				cMenuDoll menuDoll = cMenuDollManager.GetManager().GetMainDoll();
 
 				cDollRenameRequest rename = GameRun.Request<cDollRenameRequest>("DollRename");
@@ -230,7 +215,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				NewUser(run);
+				run.NewUser();
 
 				cDollRenameRequest rename = GameRun.Request<cDollRenameRequest>("DollRename");
 				rename.AttachComponent(1, "Alexandrina", false);
@@ -258,7 +243,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				NewUser(run);
+				run.NewUser();
 				cMenuDollParameterInfo param = cMenuDollManager.GetManager().GetMainDoll().ParamInfo;
 				cDollAlternationInfo info = new cDollAlternationInfo(param.LevelInfo.Level, new cStatusInfo(param.TotalParam),
 					new cRefreshInfo(param).CalcRefreshAfterParameter(), param.DollId, 0, new List<cSkillData> { Skill("SK001", 1) });
@@ -282,7 +267,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				NewUser(run);
+				run.NewUser();
 
 				cGetDollRatingTermRequest script = GameRun.Request<cGetDollRatingTermRequest>("GetDollRatingTerm");
 				script.AttachComponent();
@@ -307,9 +292,9 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				NewUser(run, "Helper", "0");
+				run.NewUser("Helper", "0");
 				string helperId = SysDataManager.Get<SystemData.CommData>().account.gameuserID.Val;
-				NewUser(run);
+				run.NewUser();
 
 				cGetHelperListRequest list = GameRun.Request<cGetHelperListRequest>("GetHelperList");
 				list.AttachComponent(30, cHelperSelectParam.ForceGetFlag);
@@ -342,7 +327,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				NewUser(run);
+				run.NewUser();
 				uint dollPid = cMenuDollManager.GetManager().GetMainDoll().ParamInfo.DollPid;
 
 				cSetAlbumDollSnapshotRequest save = GameRun.Request<cSetAlbumDollSnapshotRequest>("cSetAlbumDollSnapshotRequest");
