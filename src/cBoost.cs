@@ -97,9 +97,9 @@ public class cBoost {
 			if (PassedPeak ()) {
 				return MaxSpeed;
 			}
-			return TriangleWave.height(PeakRate, TotalTime, MaxSpeed, ElapsedTime);
+			return TriangleWave.height(GetPeakTime(), TotalTime, MaxSpeed, ElapsedTime);
 		default:
-			return TriangleWave.height(PeakRate, TotalTime, MaxSpeed, ElapsedTime);
+			return TriangleWave.height(GetPeakTime(), TotalTime, MaxSpeed, ElapsedTime);
 
 		}
 	}
