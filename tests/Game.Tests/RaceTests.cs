@@ -1,0 +1,123 @@
+// Issue 18, job 2, the race: its rules that need no scene object, run as the race's classes call them.
+// The race level's own objects (Round, RoundInfo, the paths, the RaceDoll and Timing prefabs) are not
+// written, nor are the data bundle's assets (the parts' models, the skills' and weathers' rows): a test
+// gives the prefab's serialized values and an asset's fields as the engine would load them.
+using System.Collections.Generic;
+using System.Reflection;
+using Race;
+using Skill;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	[Collection(EngineCollection.Name)]
+	public class RaceTests
+	{
+		// A serialized field as the prefab or the asset holds it.
+		static void Set(object target, string name, object value)
+		{
+			target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+		}
+
+		// The user's doll (doll03 wearing the four starter parts) with the status and resists that
+		// UserRaceDollInfo takes from it (its looks, the parts' models, are bundle assets), tired
+		// (physical 62) at tension 70, is handed to a racer as cPlayerManager.CreateRaceDoll does; the
+		// racer's max speed and rain resist come from the prefab's status effects and weather resist.
+		[Fact]
+		public void RacerParametersComeFromTheDollItsPartsItsConditionAndTheWeather()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.NewUser("Tester", "2");
+				int dollNo = (int)cUserDataManager.GetManager().GetMainDollNo();
+				int boost = cUserDataManager.GetManager().GetDashBoost();
+				cRaceDollInfo info = new cRaceDollInfo("doll03", false);
+				info.StatusInfo = cDollUtl.GetDollStatus(dollNo, boost);
+				info.ResistInfo = cDollUtl.GetDollResist(dollNo, boost);
+				info.Physical = 62;
+				info.Tension = 70;
+
+				cRaceDoll doll = new GameObject("RaceDoll1").AddComponent<cRaceDoll>();
+				Set(doll, "mTensionStatusPercent", new cRaceDollStatusInfo(80, 80, 80, 80, 80, 80, 80));
+				Set(doll, "mTensionMin", 40);
+				StatusEffectList effects = new StatusEffectList();
+				effects.Add(new KeyValueStatusEffect { Type = eStatusType.Speed, StatusEffect = new StatusEffect { MaxSpeedPercent = 50 }, WeatherResistPercent = new cResistInfo(0, 20, 0, 0, 0) });
+				Set(doll, "mStatusEffectList", effects);
+				StatusAdjustment rain = new StatusAdjustment();
+				Set(rain, "mId", 2);
+				Set(rain, "mAdjust", 1f);
+				Set(rain, "mStatusSlope", 1f);
+				StatusAdjustmentList resist = new StatusAdjustmentList();
+				Set(resist, "AdjustmentList", new List<StatusAdjustment> { rain });
+				Set(doll, "mWeatherResist", resist);
+
+				doll.SetSide(0);
+				doll.SetAutomatic(info.mbCPU);
+				doll.StatusInfo = info.CalcTensionStatus(info.GetStatusInfo(info.Physical), doll.TensionStatusPercent, doll.TensionMin, info.Tension);
+				doll.ResistInfo = info.ResistInfo;
+
+				// Speed 90 of doll03 and 15 of its parts; 3% off for the condition, then 90% for the tension.
+				Assert.Equal(105, info.StatusInfo.Speed);
+				Assert.Equal(91, doll.StatusInfo.Speed);
+				Assert.Equal(45, doll.CalcTotalStatus(eStatusEffectType.MaxSpeed));
+				// Rain resist 5 of doll03 and 2 of its dress, and a fifth of the speed.
+				Assert.Equal(25f, doll.ResistParameter(2));
+			}
+		}
+
+		// A skill whose condition is a rainy course, added as cRaceDoll.RegisterSkill hands it to the
+		// round's skill check, counts as held all race and fires at the countdown
+		// (cRound.StandbyActiveSkill), its balloon shown for the user; on a sunny course it does not.
+		[Theory]
+		[InlineData(2, true)]
+		[InlineData(1, false)]
+		public void SkillOfARainyCourseFiresOnlyInTheRain(int weatherType, bool fires)
+		{
+			using (GameRun run = new GameRun(false))
+			{
+				cWeatherData weather = ScriptableObject.CreateInstance<cWeatherData>();
+				Set(weather, "weatherType", weatherType);
+				cMapManager map = new GameObject("Cource").AddComponent<cMapManager>();
+				Set(map, "mMapInfo", new cMapInfo { WeatherList = new List<cWeatherData> { weather } });
+
+				new GameObject("RaceDollManager").AddComponent<cPlayerManager>();
+				cSkillCheckBehaviour check = new GameObject("Round").AddComponent<cSkillCheckBehaviour>();
+				Set(check, "GameSkillList", new cActuateSkillList());
+				cPlayerManager.AddSkillCache(ScriptableObject.CreateInstance<cSkillData>(), "SK901", 1);
+				cSkill skill = new cSkill
+				{
+					Id = "SK901",
+					Level = 1,
+					Actor = eActor.user,
+					PossessionType = PossessionSkillList.eSkillType.Inherit,
+					Condition = LitJson.JsonMapper.ToObject<cSkillCondition>("{\"rate\":100,\"cond\":[{\"group\":[{\"type\":11,\"value\":2}]}]}"),
+				};
+				check.AddSkill(skill);
+				List<cSkill> shown = new List<cSkill>();
+				check.SkillEffectsEventHandler = (skills, effect) => shown.AddRange(skills);
+
+				check.ActiveAll();
+				check.ActWeatherSkills();
+				check.ActFullTimeSkills();
+
+				Assert.Equal(fires, shown.Contains(skill));
+			}
+		}
+
+		// The start dash as cRaceDoll.CreateBoost makes it for a dash time of 1.5 s: a 2 s boost that
+		// peaks at 1.5 s, where it gives its whole acceleration and calls its peak.
+		[Fact]
+		public void StartDashPeaksAtItsDashTime()
+		{
+			bool peaked = false;
+			cBoost dash = new cBoost(eBoostType.StartDash, 10f, 2f, 1.5f / 2f, null, () => peaked = true);
+
+			dash.Elapsed(0.75f);
+			Assert.Equal(5f, dash.CalculateBoostSpeed(), 3);
+			dash.Elapsed(0.75f);
+			Assert.True(peaked);
+			Assert.Equal(10f, dash.CalculateBoostSpeed(), 3);
+		}
+	}
+}
