@@ -66,6 +66,33 @@ namespace Game.Tests
 			}
 		}
 
+		// A racer's vital as cRaceDoll.Start makes it from an endurance of 50 with the prefab's
+		// performance table (full speed above 30% of the vital, 40% below, half of that loss felt by
+		// the max speed); run down to a fifth, it tells of its low stamina and loses 30% of its speed.
+		[Fact]
+		public void SpentRacerLosesMaxSpeed()
+		{
+			AdjustVitalPerformance performance = new AdjustVitalPerformance { ReduceVitalPerSec = new StatusEffect { MaxSpeedPercent = 50 } };
+			Set(performance, "mAdjustVital", 1f);
+			Set(performance, "mBaseVital", 100f);
+			Set(performance, "mVitalSlope", 1f);
+			Partition.PartitionList rest = new Partition.PartitionList();
+			rest.Add(new Partition.Partition { Level = 0, Value = 40 });
+			rest.Add(new Partition.Partition { Level = 30, Value = 100 });
+			Set(performance, "mRestVitalAdjustPercent", rest);
+
+			Vital vital = performance.Calculate(50);
+			bool low = false;
+			vital.DecreaseStatus += () => low = true;
+			performance.SetMaxVital(50);
+			performance.SortPartitions();
+			Assert.Equal(100f, performance.Adjust(vital, eStatusEffectType.MaxSpeed));
+
+			vital.Decrease(120f);
+			Assert.True(low);
+			Assert.Equal(70f, performance.Adjust(vital, eStatusEffectType.MaxSpeed));
+		}
+
 		// A skill whose condition is a rainy course, added as cRaceDoll.RegisterSkill hands it to the
 		// round's skill check, counts as held all race and fires at the countdown
 		// (cRound.StandbyActiveSkill), its balloon shown for the user; on a sunny course it does not.
