@@ -6,7 +6,7 @@
 //
 // usage: Start [--port N] [--frames N]
 //   --port    port of the server stand-in on 127.0.0.1 (else GAME_SERVER_PORT, else the one that
-//             the comm config asset names)
+//             the comm config asset names); its bundle host is the asset bundle address
 //   --frames  frames to run (else until the game quits)
 using System;
 using System.Diagnostics;
@@ -18,6 +18,8 @@ public static class Program
 {
 	// The debug config that the boot scene sets on ConfigSelector.
 	const string DebugConfigPath = "CommConfig/_for_Release/DebugCommConfig_Release";
+	// Where the server stand-in hosts the asset bundles.
+	const string BundleHostPath = "/AssetBundle";
 
 	static string sPort;
 
@@ -82,6 +84,11 @@ public static class Program
 					SetSerializedField(config.Comm, "apiServerAddress", "127.0.0.1:" + sPort);
 				UnityEngine.Object.DontDestroyOnLoad(container);
 
+				// The bundle address: the bundle host of the same server, never the fixed host.
+				GameObject urlTarget = new GameObject("UrlTarget");
+				urlTarget.AddComponent<UrlTarget>().AssetBudle = "http://" + config.Comm.ApiServerAddress + BundleHostPath;
+				UnityEngine.Object.DontDestroyOnLoad(urlTarget);
+
 				GameObject scene = new GameObject(cSceneLoader.SceneRootObjectName);
 				scene.AddComponent<cSceneLoader>();
 				UnityEngine.Object.DontDestroyOnLoad(scene);
@@ -89,6 +96,10 @@ public static class Program
 				GameObject menuManager = new GameObject(cMenuManager.mObjName);
 				menuManager.AddComponent<cMenuManager>();
 				UnityEngine.Object.DontDestroyOnLoad(menuManager);
+
+				GameObject sound = new GameObject("SoundController");
+				sound.AddComponent<SoundController>();
+				UnityEngine.Object.DontDestroyOnLoad(sound);
 			}
 			new GameObject("Bootstrap").AddComponent<cBootstrap>();
 		}

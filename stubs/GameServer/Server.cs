@@ -1,7 +1,8 @@
 // Stand-in of the game's server: the HTTP side. It listens on 127.0.0.1 at the given port, takes each form
 // POST that the client's PacketBase sends to any path, and answers in the reply envelope that PacketBase reads:
-// {"result_code":n,"server_time":{"date":"yyyy-MM-dd HH:mm:ss"},"data":"<payload as JSON text>"}.
-// Calls are answered one at a time, in the order they come.
+// {"result_code":n,"server_time":{"date":"yyyy-MM-dd HH:mm:ss"},"data":"<payload as JSON text>"}
+// (with "partial":"<data updates as JSON text>" when the API sends any). A GET under /AssetBundle/ goes
+// to the bundle host. Calls are answered one at a time, in the order they come.
 using System;
 using System.IO;
 using System.Net;
@@ -17,15 +18,17 @@ namespace GameServer
 		private HttpListener mListener;
 		private Thread mThread;
 		private GameApi mApi;
+		private BundleHost mBundles;
 
 		/// <summary>
-		/// A server with the data set that ships with it (Data/GameData.json beside the program).
+		/// A server with the data set that ships with it (Data/GameData.json and Data/Bundles beside the program).
 		/// </summary>
 		public Server(int port)
 		{
-			string data_path = Path.Combine(Path.GetDirectoryName(typeof(Server).Assembly.Location), "Data", "GameData.json");
+			string data_path = Path.Combine(Path.GetDirectoryName(typeof(Server).Assembly.Location), "Data");
 			mPort = port;
-			mApi = new GameApi(new ServerState(), new GameData(data_path), port);
+			mApi = new GameApi(new ServerState(), new GameData(Path.Combine(data_path, "GameData.json")), port);
+			mBundles = new BundleHost(Path.Combine(data_path, "Bundles"));
 		}
 
 		public void Start()
@@ -67,6 +70,15 @@ namespace GameServer
 			HttpListenerResponse response = context.Response;
 			try
 			{
+				string path = context.Request.Url.AbsolutePath;
+				if (context.Request.HttpMethod == "GET" && path.StartsWith(BundleHost.Root))
+				{
+					byte[] file = mBundles.Get(path);
+					Console.WriteLine("GameServer: GET " + path + " -> " + ((file != null) ? 200 : 404));
+					Write(response, (file != null) ? 200 : 404, "application/octet-stream", file ?? new byte[0]);
+					return;
+				}
+
 				string form;
 				using (StreamReader reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
 				{
@@ -84,6 +96,10 @@ namespace GameServer
 				{
 					envelope["data"] = reply.data;
 				}
+				if (reply.partial != null)
+				{
+					envelope["partial"] = reply.partial;
+				}
 				Write(response, 200, envelope.ToJson());
 			}
 			catch (Exception e)
@@ -95,9 +111,13 @@ namespace GameServer
 
 		private static void Write(HttpListenerResponse response, int status, string body)
 		{
-			byte[] bytes = Encoding.UTF8.GetBytes(body);
+			Write(response, status, "application/json; charset=utf-8", Encoding.UTF8.GetBytes(body));
+		}
+
+		private static void Write(HttpListenerResponse response, int status, string type, byte[] bytes)
+		{
 			response.StatusCode = status;
-			response.ContentType = "application/json; charset=utf-8";
+			response.ContentType = type;
 			response.ContentLength64 = bytes.Length;
 			response.OutputStream.Write(bytes, 0, bytes.Length);
 			response.OutputStream.Close();

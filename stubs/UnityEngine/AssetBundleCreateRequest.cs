@@ -1,16 +1,19 @@
-// Stand-in of the Unity engine (UnityEngine.AssetBundleCreateRequest): done at once, with no bundle.
+// Stand-in of the Unity engine (UnityEngine.AssetBundleCreateRequest): done at once, with the bundle of the bytes (null for bytes that are no bundle).
 namespace UnityEngine
 {
 	public class AssetBundleCreateRequest : AsyncOperation
 	{
-		internal AssetBundleCreateRequest()
+		readonly AssetBundle mBundle;
+
+		internal AssetBundleCreateRequest(AssetBundle bundle)
 		{
 			mProgress = 1f;
+			mBundle = bundle;
 		}
 
 		public AssetBundle assetBundle
 		{
-			get { return null; }
+			get { return mBundle; }
 		}
 	}
 }

@@ -1,12 +1,13 @@
 // Stand-in of the Unity engine (UnityEngine.Resources): loads what ships under Engine.ResourcesFolder.
-// A ScriptableObject asset is <path>.json holding its serialized fields (and, for a load that names
-// no type, its class as "m_Script"); a TextAsset is its file (.txt, .xml, .bytes, .json...). Prefabs and
-// scenes are not written and give null; art (textures, audio clips, materials, atlases) gives a blank
-// placeholder of the asked type.
+// A ScriptableObject asset is <path>.json holding its serialized fields, a [Serializable] class in one by
+// its own fields (and, for a load that names no type, its class as "m_Script"); a TextAsset is its file
+// (.txt, .xml, .bytes, .json...). Prefabs and scenes are not written and give null; art (textures, audio
+// clips, materials, atlases) gives a blank placeholder of the asked type.
 using System;
 using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Text;
 using System.Text.Json;
 
 namespace UnityEngine
@@ -23,18 +24,24 @@ namespace UnityEngine
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			string file = FindFile(path);
+			return LoadAsset(Path.GetFileName(path), file, (file != null) ? File.ReadAllBytes(file) : null, systemTypeInstance);
+		}
+
+		// The asset of a file (null: none ships) with its bytes, as the asked type; AssetBundle loads its entries so too.
+		internal static Object LoadAsset(string name, string file, byte[] bytes, Type systemTypeInstance)
+		{
 			if (file != null && file.EndsWith(".json") && systemTypeInstance != typeof(TextAsset))
 			{
-				Object so = LoadScriptableObject(file, systemTypeInstance);
+				Object so = LoadScriptableObject(name, Encoding.UTF8.GetString(bytes), systemTypeInstance);
 				if (so != null)
 					return so;
 			}
 			if (file != null && systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
-				return new TextAsset { name = Path.GetFileName(path), mBytes = File.ReadAllBytes(file) };
+				return new TextAsset { name = name, mBytes = bytes };
 			if (systemTypeInstance == typeof(Object) || systemTypeInstance == typeof(GameObject)
 				|| typeof(ScriptableObject).IsAssignableFrom(systemTypeInstance) || typeof(TextAsset).IsAssignableFrom(systemTypeInstance))
 				return null;
-			return Placeholder(Path.GetFileName(path), systemTypeInstance);
+			return Placeholder(name, systemTypeInstance);
 		}
 
 		public static void UnloadAsset(Object assetToUnload)
@@ -59,9 +66,9 @@ namespace UnityEngine
 		}
 
 		// A new instance of the asked type (or of the class named by "m_Script") with the file's fields.
-		static Object LoadScriptableObject(string file, Type type)
+		static Object LoadScriptableObject(string name, string json, Type type)
 		{
-			using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file)))
+			using (JsonDocument doc = JsonDocument.Parse(json))
 			{
 				JsonElement root = doc.RootElement;
 				JsonElement script;
@@ -70,18 +77,41 @@ namespace UnityEngine
 				if (type == null || !typeof(ScriptableObject).IsAssignableFrom(type))
 					return null;
 				ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
-				so.name = Path.GetFileNameWithoutExtension(file);
-				for (Type t = type; t != typeof(ScriptableObject); t = t.BaseType)
-					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					{
-						JsonElement value;
-						if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsDefined(typeof(NonSerializedAttribute), false)
-							&& !typeof(Object).IsAssignableFrom(f.FieldType) && root.TryGetProperty(f.Name, out value))
-							f.SetValue(so, JsonSerializer.Deserialize(value.GetRawText(), f.FieldType, sJson));
-					}
+				so.name = name;
+				ReadFields(so, root);
 				Engine.SendLifeMessage(so, "OnEnable");
 				return so;
 			}
+		}
+
+		// Sets the serialized fields of the object from the JSON object; a [Serializable] class (or an array of one) by its own fields.
+		static void ReadFields(object target, JsonElement root)
+		{
+			for (Type t = target.GetType(); t != typeof(ScriptableObject) && t != typeof(object); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					JsonElement value;
+					if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsDefined(typeof(NonSerializedAttribute), false)
+						&& !typeof(Object).IsAssignableFrom(f.FieldType) && root.TryGetProperty(f.Name, out value))
+						f.SetValue(target, ReadValue(value, f.FieldType));
+				}
+		}
+
+		static object ReadValue(JsonElement value, Type type)
+		{
+			Type element = type.IsArray ? type.GetElementType() : type;
+			if (!element.IsClass || element == typeof(string) || !element.IsDefined(typeof(SerializableAttribute), false))
+				return JsonSerializer.Deserialize(value.GetRawText(), type, sJson);
+			if (!type.IsArray)
+			{
+				object o = Activator.CreateInstance(type, true);
+				ReadFields(o, value);
+				return o;
+			}
+			Array array = Array.CreateInstance(element, value.GetArrayLength());
+			for (int i = 0; i < array.Length; i++)
+				array.SetValue(ReadValue(value[i], element), i);
+			return array;
 		}
 
 		static Type FindScriptableObjectType(string name)

@@ -34,12 +34,6 @@ namespace UnityEngine
 			mTask = Fetch(url, new FormUrlEncodedContent(form.mFields));
 		}
 
-		WWW(string url, string error)
-		{
-			mUrl = url;
-			mTask = Task.FromResult(new Response { error = error });
-		}
-
 		static async Task<Response> Fetch(string url, HttpContent content)
 		{
 			Response r = new Response();
@@ -113,20 +107,20 @@ namespace UnityEngine
 			get { return Result.headers; }
 		}
 
-		// No asset bundles are served here.
+		// The bundle that the response holds (see AssetBundle), null for any other response.
 		public AssetBundle assetBundle
 		{
-			get { return null; }
+			get { return (isDone && error == null) ? AssetBundle.FromBytes(bytes) : null; }
 		}
 
 		public void Dispose()
 		{
 		}
 
-		// No asset bundle cache or bundles here: the request ends at once with an error.
+		// The engine keeps no bundle cache here (Caching stays empty): the bundle is downloaded each time.
 		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc)
 		{
-			return new WWW(url, "asset bundles are not available");
+			return new WWW(url);
 		}
 
 		public static string EscapeURL(string s)
