@@ -82,6 +82,8 @@ public static class Program
 				config.Debug = (DebugCommConfig)Resources.Load(DebugConfigPath);
 				if (sPort != null)
 					SetSerializedField(config.Comm, "apiServerAddress", "127.0.0.1:" + sPort);
+				// The scenario camera that cScenarioManager (a singleton of this container) finds on it.
+				container.AddComponent<cStagingBaseCamera>();
 				UnityEngine.Object.DontDestroyOnLoad(container);
 
 				// The bundle address: the bundle host of the same server, never the fixed host.

@@ -68,15 +68,48 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// The boot up to the data level, where the data check waits for its scene; then that scene
-		/// and the download view as the Common group's prefab (not written) holds them: their bare
-		/// objects, the view's panels, labels and bar as its start finds them.
+		/// The boot up to the data level, where the data check waits for its scene; then that scene.
 		/// </summary>
 		internal static cScrDataDownloadCheck BootToTheCheckScene(GameRun run)
 		{
-			// The loader's instance of an earlier run's engine is gone with it.
-			typeof(AssetBundleDLFromXML).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			ForgetTheLoader();
 			run.Boot();
+			return OpenCheckScene();
+		}
+
+		/// <summary>
+		/// A new user (its doll chosen by the token), then the data check, then the user data loaded
+		/// again as the login check loads it, now with the data of the downloaded bundles (the start
+		/// checks before the login; GameRun logs in at the data level).
+		/// </summary>
+		internal static void NewUserAfterTheCheck(GameRun run, string dollToken)
+		{
+			ForgetTheLoader();
+			run.NewUser("Tester", dollToken);
+			OpenCheckScene().SceneStartNortifyMessage(null);
+			Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "menu"), "the data check did not end");
+			// The menu level's doll manager (its prefab not written: its bare object).
+			new GameObject(cMenuDollManager.mObjName);
+			cMenuManager.GetManager().CreateMenuDollManager();
+			cLoadingUserDataRequest user = GameRun.Request<cLoadingUserDataRequest>("LoadingUserData");
+			user.AttachComponent();
+			Assert.True(GameRun.Finish(user), "the user data did not load");
+		}
+
+		/// <summary>
+		/// The bundle loader's instance of an earlier run's engine is gone with it.
+		/// </summary>
+		internal static void ForgetTheLoader()
+		{
+			typeof(AssetBundleDLFromXML).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		}
+
+		/// <summary>
+		/// The data check's scene and the download view as the Common group's prefab (not written)
+		/// holds them: their bare objects, the view's panels, labels and bar as its start finds them.
+		/// </summary>
+		internal static cScrDataDownloadCheck OpenCheckScene()
+		{
 			Transform common = new GameObject("Common").transform;
 			common.parent = GameObject.Find(cSceneLoader.SceneRootObjectName).transform;
 			GameObject view = new GameObject("DataDownload");

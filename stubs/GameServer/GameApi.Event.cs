@@ -1,0 +1,99 @@
+// Stand-in of the game's server: the APIs of the events and scenarios. It keeps which events of the user are
+// unlocked and passed as the flags of flags_unique_event (the table that GetUserAchievementData sends), and
+// sends each flag that it sets as a partial update of that table, as the client's UserAchievementDataList
+// reads it.
+using System;
+using LitJson;
+using EvviNix.Game.Const;
+using GameSys.Data.IDB;
+
+namespace GameServer
+{
+	public partial class GameApi
+	{
+		/// <summary>
+		/// The master lists of the events, one of which gives an event's flag number (manageNo); the
+		/// client's lists of date events take theirs from the conditional list as well as the date list.
+		/// </summary>
+		private static readonly string[] cEventLists = { "GetEpisodeScenarioDataList", "GetConditionalScequenceDataList", "GetDateScenarioDataList" };
+
+		partial void RegisterEventJobs()
+		{
+			mSessionApis[eApiInfo.UnlockUniqueScenario] = UnlockUniqueScenario;
+			mSessionApis[eApiInfo.PassedUniqueScenario] = PassedUniqueScenario;
+		}
+
+		/// <summary>
+		/// type, id → nothing: the event's "unlocked" flag is set.
+		/// </summary>
+		private ApiReply UnlockUniqueScenario(ApiRequest request, Account account)
+		{
+			return SetUniqueEventFlag(request, account, 1, string.Empty);
+		}
+
+		/// <summary>
+		/// type, id → {"reward_info":[]}: the event's "viewed" flag is set; AlreadyPassed when it was.
+		/// </summary>
+		private ApiReply PassedUniqueScenario(ApiRequest request, Account account)
+		{
+			return SetUniqueEventFlag(request, account, 2, "{\"reward_info\":[]}");
+		}
+
+		/// <summary>
+		/// Sets the flag of the event of the request in the cluster of its type and the sub-index (1:
+		/// unlocked, 2: viewed), the cluster's flags held 64 to an entry "cluster.block". InvalidParam for
+		/// an event that no list has or another type; AlreadyPassed for a "viewed" flag that is set.
+		/// </summary>
+		private ApiReply SetUniqueEventFlag(ApiRequest request, Account account, int sub, string data)
+		{
+			if (account.game == null)
+			{
+				return ApiReply.Error(eApiResultCode.UninitializedUserData);
+			}
+			int type;
+			JsonData row = null;
+			for (int i = 0; i < cEventLists.Length && row == null; ++i)
+			{
+				row = mData.MasterRow(cEventLists[i], request.Get("id") ?? string.Empty);
+			}
+			// The type (cScenarioManager.eScenarioEventType: progress, conditional, date) names the flags' cluster.
+			if (row == null || !int.TryParse(request.Get("type"), out type) || type < 0 || 2 < type)
+			{
+				return ApiReply.Error(eApiResultCode.InvalidParam);
+			}
+
+			int no = (int)row["manageNo"];
+			string cluster = (type * 10 + sub).ToString();
+			string block = (no / 64).ToString();
+			JsonData table = account.game.tables[eIDBD.flags_unique_event];
+			JsonData entry;
+			if (table.ContainsKey(cluster + "." + block))
+			{
+				entry = table[cluster + "." + block];
+			}
+			else
+			{
+				entry = new JsonData();
+				entry["id"] = cluster;
+				entry["metadata"] = block;
+				entry["count"] = 0L;
+				table[cluster + "." + block] = entry;
+			}
+			long bit = 1L << (no % 64);
+			if (sub == 2 && ((long)entry["count"] & bit) != 0)
+			{
+				return ApiReply.Error(eApiResultCode.AlreadyPassed);
+			}
+			entry["count"] = (long)entry["count"] | bit;
+
+			JsonData partial = new JsonData();
+			partial["flags_unique_event"] = new JsonData();
+			partial["flags_unique_event"]["0"] = new JsonData();
+			partial["flags_unique_event"]["0"]["all"] = new JsonData();
+			partial["flags_unique_event"]["0"]["all"][cluster + "@" + block] = entry.ToJson();
+			ApiReply reply = ApiReply.Success(data);
+			reply.partial = partial.ToJson();
+			return reply;
+		}
+	}
+}
