@@ -86,11 +86,8 @@ namespace GameServer
 			}
 			entry["count"] = (long)entry["count"] | bit;
 
-			JsonData partial = new JsonData();
-			partial["flags_unique_event"] = new JsonData();
-			partial["flags_unique_event"]["0"] = new JsonData();
-			partial["flags_unique_event"]["0"]["all"] = new JsonData();
-			partial["flags_unique_event"]["0"]["all"][cluster + "@" + block] = entry.ToJson();
+			PartialData partial = new PartialData();
+			partial.Add(eIDBD.flags_unique_event, "all", cluster + "@" + block, entry);
 			ApiReply reply = ApiReply.Success(data);
 			reply.partial = partial.ToJson();
 			return reply;
