@@ -58,7 +58,8 @@ public static class Program
 
 	/// <summary>
 	/// Loads the first level, as the engine does; its objects point the comm setting at
-	/// 127.0.0.1:port when a port is given. The level opens at the end of the next frame.
+	/// 127.0.0.1:port when a port is given, and the bundle address at the bundle host of that
+	/// comm address. The level opens at the end of the next frame.
 	/// </summary>
 	public static void LoadBootLevel(string port)
 	{

@@ -2,7 +2,6 @@
 // unlocked and passed as the flags of flags_unique_event (the table that GetUserAchievementData sends), and
 // sends each flag that it sets as a partial update of that table, as the client's UserAchievementDataList
 // reads it.
-using System;
 using LitJson;
 using EvviNix.Game.Const;
 using GameSys.Data.IDB;

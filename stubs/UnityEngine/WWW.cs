@@ -21,6 +21,7 @@ namespace UnityEngine
 
 		readonly string mUrl;
 		readonly Task<Response> mTask;
+		AssetBundle mBundle;
 
 		public WWW(string url)
 		{
@@ -110,7 +111,12 @@ namespace UnityEngine
 		// The bundle that the response holds (see AssetBundle), null for any other response.
 		public AssetBundle assetBundle
 		{
-			get { return (isDone && error == null) ? AssetBundle.FromBytes(bytes) : null; }
+			get
+			{
+				if (mBundle == null && isDone && error == null)
+					mBundle = AssetBundle.FromBytes(bytes);
+				return mBundle;
+			}
 		}
 
 		public void Dispose()

@@ -1,6 +1,5 @@
 // Job 1, the asset download: the data check (cScrDataDownloadCheck and DataDownloadController over
 // AssetBundleDLFromXML) against the server stand-in's bundle host, and the loader's failed download.
-using System;
 using System.IO;
 using System.Reflection;
 using System.Xml;
@@ -12,7 +11,7 @@ namespace Game.Tests
 	[Collection(EngineCollection.Name)]
 	public class EventDownloadTests
 	{
-		// The data level's check, once its scene is open, reads the list, finds both bundles new,
+		// The data level's check, once its scene is open, reads the list, finds its five bundles new,
 		// downloads and caches them, reports the download finished and hands on to the menu level;
 		// the menu's later check finds nothing new.
 		[Fact]
@@ -26,7 +25,8 @@ namespace Game.Tests
 
 				Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "menu"), "the check did not hand on");
 				Assert.True(DataDownloadController.Instance.IsDownloadFinish());
-				foreach (string name in new string[] { "EventData_20010", "Scenario_20010" })
+				Assert.Equal(5, AssetBundleDLFromXML.getAssets().Count);
+				foreach (string name in AssetBundleDLFromXML.getAssets().Keys)
 				{
 					string cache = AssetBundleCacheIO.cacheFilePath(LoaderSetting_Method.getApiPath(name, LoaderSetting.pathType.AssetBundleFromWWW));
 					Assert.True(File.Exists(cache), name + " was not cached");
