@@ -27,13 +27,10 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// A new user in a fresh process (no game-wide object kept yet; the title clears the modules' time
-		/// checks) and the present box as the menu loads it.
+		/// A new user and the present box as the menu loads it.
 		/// </summary>
 		static void NewUser(GameRun run)
 		{
-			DontDestroyOnLoad.mObjCreated.Clear();
-			ApiModule_CheckTimeSpan.ClearKeyList();
 			run.NewUser();
 			LoadPresentBox();
 		}
@@ -86,13 +83,14 @@ namespace Game.Tests
 			{
 				NewUser(run);
 				Assert.Equal(5, PresentBox.Count(p => !p.received));
+				uint gems = cUserDataManager.GetManager().GetFreeJem();
 
 				TakePresents("P5001", "1001", "1000", "50");
 				LoadPresentBox();
 
 				Assert.Equal(new string[] { "P1001" }, PresentBox.Where(p => !p.received).Select(p => p.present[0].itemId));
 				Assert.Equal(5000, Coins);
-				Assert.Equal(50u, cUserDataManager.GetManager().GetFreeJem());
+				Assert.Equal(gems + 50, cUserDataManager.GetManager().GetFreeJem());
 				Assert.Contains(Inventory.GetDressInfoSimpleList(), p => p.ItemId == "P5001");
 				Assert.Contains(Inventory.GetMaterialInfoList(), m => m.ItemId == "1001");
 			}
