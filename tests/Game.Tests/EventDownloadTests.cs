@@ -84,9 +84,6 @@ namespace Game.Tests
 		/// </summary>
 		internal static void NewUserAfterTheCheck(GameRun run, string dollToken)
 		{
-			// A fresh process: no game-wide object kept yet, no time checks of the modules.
-			DontDestroyOnLoad.mObjCreated.Clear();
-			ApiModule_CheckTimeSpan.ClearKeyList();
 			ForgetTheLoader();
 			run.NewUser("Tester", dollToken);
 			OpenCheckScene().SceneStartNortifyMessage(null);

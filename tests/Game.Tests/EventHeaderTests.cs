@@ -12,7 +12,7 @@ namespace Game.Tests
 	[Collection(EngineCollection.Name)]
 	public class EventHeaderTests
 	{
-		// After the login: no gems, the new user's 3000 crystals, the main doll's name (its
+		// After the login: the new user's 20 gems and 3000 crystals, the main doll's name (its
 		// character data), turn and condition, the game's first turn and full stamina (3, the cap of
 		// the recovery rule). After the gift list's 50 gems and a composition paid in crystals, the
 		// header shows both.
@@ -25,7 +25,7 @@ namespace Game.Tests
 				UserDollData doll = ((UserDollDataList)SingletonBehaviour<IDBManager>.Instance[eIDBD.user_doll]).Single();
 
 				cHeaderInfo header = Header();
-				Assert.Equal(0, header.JemNum);
+				Assert.Equal(20, header.JemNum);
 				Assert.Equal(3000, header.CristalNum);
 				Assert.Equal("Doll One", header.DollName);
 				Assert.Equal((int)doll.AgeLiveTime, header.DollTurnInfo.Turn);
@@ -42,7 +42,7 @@ namespace Game.Tests
 				Assert.True(GameRun.Finish(compose));
 
 				header = Header();
-				Assert.Equal(50, header.JemNum);
+				Assert.Equal(70, header.JemNum);
 				Assert.Equal(3000 - (int)body.CompositeCost, header.CristalNum);
 			}
 		}
