@@ -84,7 +84,7 @@ namespace UnityEngine
 			}
 		}
 
-		// Sets the serialized fields of the object from the JSON object; a [Serializable] class (or an array of one) by its own fields.
+		// Sets the serialized fields of the object from the JSON object; a [Serializable] class of the game (or an array of one) by its own fields.
 		static void ReadFields(object target, JsonElement root)
 		{
 			for (Type t = target.GetType(); t != typeof(ScriptableObject) && t != typeof(object); t = t.BaseType)
@@ -100,7 +100,7 @@ namespace UnityEngine
 		static object ReadValue(JsonElement value, Type type)
 		{
 			Type element = type.IsArray ? type.GetElementType() : type;
-			if (!element.IsClass || element == typeof(string) || !element.IsDefined(typeof(SerializableAttribute), false))
+			if (!element.IsClass || element.Assembly == typeof(object).Assembly || !element.IsDefined(typeof(SerializableAttribute), false))
 				return JsonSerializer.Deserialize(value.GetRawText(), type, sJson);
 			if (!type.IsArray)
 			{
