@@ -49,24 +49,6 @@ namespace GameServer
 			return false;
 		}
 
-		/// <summary>
-		/// Empties the slot (it stays in the inventory) and drops its part.
-		/// </summary>
-		private static void EmptySlot(UserGameData game, InventorySlot slot)
-		{
-			if (slot.itemType == "PART")
-			{
-				game.parts.Remove(slot.itemEntityNo.ToString());
-			}
-			slot.itemType = null;
-			slot.itemId = null;
-			slot.expLeft = 0;
-			slot.expGauge = 0;
-			slot.itemEntityNo = 0;
-			slot.locked = false;
-			slot.itemUpdateDate = null;
-		}
-
 		private static void AddCoinUpdate(UserGameData game, PartialData partial)
 		{
 			partial.Add(eIDBD.user_data, "coin", game.common.userId, game.common);
@@ -172,7 +154,7 @@ namespace GameServer
 				exp += (uint)Math.Ceiling(gain);
 				reply["rmv_inv_list"].Add((long)slot.slotNo);
 				reply["rmv_patrs_list"].Add((long)slot.itemEntityNo);
-				EmptySlot(game, slot);
+				game.EmptySlot(slot);
 			}
 			game.common.gameCoin -= coins;
 			base_parts.devotedExp += exp;
@@ -251,7 +233,7 @@ namespace GameServer
 			JsonData reply = new JsonData();
 			reply["rmv_inv_list"] = new JsonData();
 			reply["rmv_inv_list"].Add((long)material_slot.slotNo);
-			EmptySlot(game, material_slot);
+			game.EmptySlot(material_slot);
 			game.common.gameCoin -= coins;
 
 			reply["edit_inv_data"] = JsonMapper.ToJson(dress);
@@ -309,7 +291,7 @@ namespace GameServer
 				{
 					reply["rmv_patrs_list"].Add((long)slot.itemEntityNo);
 				}
-				EmptySlot(game, slot);
+				game.EmptySlot(slot);
 			}
 			game.common.gameCoin += price;
 			reply["result_price_of_gcn"] = price;
