@@ -211,12 +211,38 @@ public class TrainingList : ApiModule_CheckTimeSpan
                 }
                 break;
 
-            // GetMstFlashSkillUnlock posts nothing: arriving here just finishes the chain, and
-            // _GetFlashSkillUnlock_DelegateWithData is never assigned.
             case eMode.GetMstFlashSkillUnlock:
+                ResWait = true;
+                ResSuccess = false;
+                APIPacket.ClearPacket();
+                APIPacket.InitPacket();
+                APIPacket.Delegate = _GetFlashSkillUnlock_DelegateWithData;
+
+                GameSys.Data.IDB.BaseMasterData idbd_fs = SingletonBehaviour<IDBManager>.Instance[MstFlashSkillUnlockIDB] as GameSys.Data.IDB.BaseMasterData;
+                APIPacket.SetParam("version", idbd_fs.DataVersion);
+
+                APIPacket.post<ServerAccess.Result>
+                (
+                    FlashSkillUnlockApiName,
+                    false,
+                    false,
+                    null
+                );
+
+                while (ResWait)
+                {
+                    yield return genDefaultApiResponceWaitObject();
+                }
+
+                if (ResSuccess)
+                {
+                    reqStart((int)eMode.MAX);
+                }
+                break;
+
 			case eMode.MAX:
 				// ResSuccess still holds the value from the previous step, so the freshness key is
-				// renewed only after the unlock step succeeded.
+				// renewed only after the flash skill unlock step succeeded.
 				if(ResSuccess)
 				{
 					UpdateKeepUpKey();

@@ -184,7 +184,7 @@ public class cMenuDollParameterInfo{
 		
 		// キャラデータは更新する必要がない
 		mCharacterData = cDollUtl.GetCharaDataFromCache(dollData.dollId);
-		if (string.IsNullOrEmpty(mDollName)) {
+		if (string.IsNullOrEmpty(mDollName) && mCharacterData != null) {
 			mDollName = mCharacterData.Name;
 		}
 

@@ -248,6 +248,7 @@ public class cScrTrainingResult : cScene
 	private IEnumerator co_TrainingResultRequest()
 	{
 		req_obj = new GameObject("cTrainingResultRequest");
+		req_obj.transform.parent = this.transform;
 		cTrainingResultRequest TrainingResultRequest = req_obj.AddComponent<cTrainingResultRequest>();
 		TrainingResultRequest.SucceededCallback = new Action(DownloadFinishedTrainingResult);
 		TrainingResultRequest.TitleBackCallback = new Action(DownloadErrorTrainingResult);
