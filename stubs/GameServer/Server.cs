@@ -84,6 +84,10 @@ namespace GameServer
 				{
 					envelope["data"] = reply.data;
 				}
+				if (reply.partial != null)
+				{
+					envelope["partial"] = reply.partial;
+				}
 				Write(response, 200, envelope.ToJson());
 			}
 			catch (Exception e)
