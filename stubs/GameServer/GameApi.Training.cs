@@ -123,20 +123,18 @@ namespace GameServer
 			cTurnInfo progress = new cTurnInfo(new cInGameDateTimeBaseInfo(game.common.ingameProgressTime).Turn + (int)training.useTurn);
 			game.common.ingameProgressTime = progress.Year + "." + progress.Month + "." + progress.Week + "." + progress.Day;
 
-			JsonData partial = new JsonData();
-			AddPartial(partial, eIDBD.user_data, "coin", game.common.userId, JsonMapper.ToJson(game.common));
-			AddPartial(partial, eIDBD.user_data, "health", game.common.userId, JsonMapper.ToJson(game.common));
-			AddPartial(partial, eIDBD.user_doll, "health", game.common.userId + "@" + doll.dollNo, JsonMapper.ToJson(doll));
-			AddPartial(partial, eIDBD.user_doll, "bonus", game.common.userId + "@" + doll.dollNo, JsonMapper.ToJson(doll));
+			PartialData partial = new PartialData();
+			partial.Add(eIDBD.user_data, "coin", game.common.userId, game.common);
+			partial.Add(eIDBD.user_data, "health", game.common.userId, game.common);
+			partial.Add(eIDBD.user_doll, "health", game.common.userId + "@" + doll.dollNo, doll);
+			partial.Add(eIDBD.user_doll, "bonus", game.common.userId + "@" + doll.dollNo, doll);
 
 			JsonData reply = new JsonData();
 			reply["success_flg"] = success ? 1 : 2;
 			reply["changed_param"] = changed.ToJson();
 			reply["skill"] = "[]";
 			reply["is_max_status"] = false;
-			ApiReply result = ApiReply.Success(reply.ToJson());
-			result.partial = partial.ToJson();
-			return result;
+			return ApiReply.Success(reply.ToJson(), partial);
 		}
 
 		/// <summary>
@@ -154,7 +152,7 @@ namespace GameServer
 		/// </summary>
 		private ApiReply BuyTrainingEnhance(ApiRequest request, Account account)
 		{
-			foreach (KeyValuePair<string, JsonData> row in mData.MasterRows("GetTrainingList"))
+			foreach (KeyValuePair<string, JsonData> row in mData.MasterList("GetTrainingList"))
 			{
 				if (row.Value["groupId"].ToString() == request.Get("group_id") && row.Value["level"].ToString() == request.Get("next_level"))
 				{
@@ -183,12 +181,10 @@ namespace GameServer
 			account.game.common.gameCoin -= (uint)coin;
 			JsonData flags = account.game.SetFlag(eIDBD.flags_training_unlock, training.manageNo);
 
-			JsonData partial = new JsonData();
-			AddPartial(partial, eIDBD.user_data, "coin", account.game.common.userId, JsonMapper.ToJson(account.game.common));
-			AddPartial(partial, eIDBD.flags_training_unlock, "all", flags["id"] + "@" + flags["metadata"], flags.ToJson());
-			ApiReply reply = ApiReply.Success(string.Empty);
-			reply.partial = partial.ToJson();
-			return reply;
+			PartialData partial = new PartialData();
+			partial.Add(eIDBD.user_data, "coin", account.game.common.userId, account.game.common);
+			partial.Add(eIDBD.flags_training_unlock, "all", flags["id"] + "@" + flags["metadata"], flags);
+			return ApiReply.Success(string.Empty, partial);
 		}
 
 		/// <summary>
@@ -208,25 +204,6 @@ namespace GameServer
 			ConsumeContainer cost = new ConsumeContainer();
 			JsonMapper.ToObject<List<ConsumeStructure>>(consume ?? "[]").ForEach(x => cost.Add(x.GetConsumeInfo()));
 			return cost.getCoinQty();
-		}
-
-		/// <summary>
-		/// An entry of the reply's partial data as IDBManager.ProcessPartialPacketData reads it:
-		/// {"<table>":{"0":{"<group>":{"<key>":"<entry as JSON text>"}}}}.
-		/// </summary>
-		private static void AddPartial(JsonData partial, eIDBD table, string group, string key, string entry_json)
-		{
-			string name = table.ToString();
-			if (!partial.ContainsKey(name))
-			{
-				partial[name] = new JsonData();
-				partial[name]["0"] = new JsonData();
-			}
-			if (!partial[name]["0"].ContainsKey(group))
-			{
-				partial[name]["0"][group] = new JsonData();
-			}
-			partial[name]["0"][group][key] = entry_json;
 		}
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in of the game's server: the training part of the data set, its master lists as rows.
+// Stand-in of the game's server: the training part of the data set, a doll's good training row.
 using LitJson;
 
 namespace GameServer
@@ -6,19 +6,11 @@ namespace GameServer
 	public partial class GameData
 	{
 		/// <summary>
-		/// The rows of a master data list (an object by key, or an array).
-		/// </summary>
-		public JsonData MasterRows(string api_name)
-		{
-			return this.mRoot["master"][api_name]["res_list"];
-		}
-
-		/// <summary>
 		/// The doll's good training row of the training, null if there is none.
 		/// </summary>
 		public JsonData GoodTraining(uint training_id, string doll_id)
 		{
-			foreach (JsonData row in MasterRows("GetGoodTrainingList"))
+			foreach (JsonData row in MasterList("GetGoodTrainingList"))
 			{
 				if ((int)row["id"] == training_id && (string)row["dollId"] == doll_id)
 				{

@@ -39,12 +39,10 @@ namespace Game.Tests
 		static uint Coins { get { return ((UserCommonData)Idb[eIDBD.user_data]).gameCoin; } }
 		static MstTraining Training(uint id) { return ((MstTrainingList)Idb[eIDBD.m_training])[id.ToString()]; }
 
-		// A new user (doll03) with the training list loaded by cScrTraining's boot (the list's
-		// five-minute freshness outlives an engine, so it is cleared first).
+		// A new user (doll03) with the training list loaded by cScrTraining's boot.
 		static void NewUserWithList(GameRun run)
 		{
 			run.NewUser();
-			ApiModule_CheckTimeSpan.ClearKeyList();
 			cScrTraining scene = new GameObject("Training").AddComponent<cScrTraining>();
 			Listener boot = new Listener();
 			scene.StartCoroutine(scene.DownloadData(boot));
