@@ -6,7 +6,7 @@
 //
 // usage: Start [--port N] [--frames N]
 //   --port    port of the server stand-in on 127.0.0.1 (else GAME_SERVER_PORT, else the one that
-//             the comm config asset names)
+//             the comm config asset names); its bundle host is the asset bundle address
 //   --frames  frames to run (else until the game quits)
 using System;
 using System.Diagnostics;
@@ -18,6 +18,8 @@ public static class Program
 {
 	// The debug config that the boot scene sets on ConfigSelector.
 	const string DebugConfigPath = "CommConfig/_for_Release/DebugCommConfig_Release";
+	// Where the server stand-in hosts the asset bundles.
+	const string BundleHostPath = "/AssetBundle";
 
 	static string sPort;
 
@@ -56,7 +58,8 @@ public static class Program
 
 	/// <summary>
 	/// Loads the first level, as the engine does; its objects point the comm setting at
-	/// 127.0.0.1:port when a port is given. The level opens at the end of the next frame.
+	/// 127.0.0.1:port when a port is given, and the bundle address at the bundle host of that
+	/// comm address. The level opens at the end of the next frame.
 	/// </summary>
 	public static void LoadBootLevel(string port)
 	{
@@ -80,7 +83,14 @@ public static class Program
 				config.Debug = (DebugCommConfig)Resources.Load(DebugConfigPath);
 				if (sPort != null)
 					SetSerializedField(config.Comm, "apiServerAddress", "127.0.0.1:" + sPort);
+				// The scenario camera that cScenarioManager (a singleton of this container) finds on it.
+				container.AddComponent<cStagingBaseCamera>();
 				UnityEngine.Object.DontDestroyOnLoad(container);
+
+				// The bundle address: the bundle host of the same server, never the fixed host.
+				GameObject urlTarget = new GameObject("UrlTarget");
+				urlTarget.AddComponent<UrlTarget>().AssetBudle = "http://" + config.Comm.ApiServerAddress + BundleHostPath;
+				UnityEngine.Object.DontDestroyOnLoad(urlTarget);
 
 				GameObject scene = new GameObject(cSceneLoader.SceneRootObjectName);
 				scene.AddComponent<cSceneLoader>();
@@ -89,6 +99,10 @@ public static class Program
 				GameObject menuManager = new GameObject(cMenuManager.mObjName);
 				menuManager.AddComponent<cMenuManager>();
 				UnityEngine.Object.DontDestroyOnLoad(menuManager);
+
+				GameObject sound = new GameObject("SoundController");
+				sound.AddComponent<SoundController>();
+				UnityEngine.Object.DontDestroyOnLoad(sound);
 			}
 			new GameObject("Bootstrap").AddComponent<cBootstrap>();
 		}

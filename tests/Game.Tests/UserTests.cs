@@ -1,0 +1,360 @@
+// The user area's jobs: the name, the account transfer, the daily sequence, the login bonus, serial codes,
+// the review reward and the options, each through its wrapper as its screen or manager makes it.
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using GameSys.Data.IDB;
+using GameSys.Data.IDB.Impl;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	[Collection(EngineCollection.Name)]
+	public class UserTests
+	{
+		static cUserRenameRequest Rename(string name)
+		{
+			// As cScrUserNameRegist's co_UserNameRegist makes it.
+			cUserRenameRequest script = GameRun.Request<cUserRenameRequest>("UserNameRegist");
+			script.AttachComponent(name, !cUserDataManager.GetManager().IsFixedAccount());
+			script.ReqStart();
+			return script;
+		}
+
+		// The profile's name change of a fixed account: the server takes the name and the client's
+		// user data holds it.
+		[Fact]
+		public void RenameMakesTheNameTheUsers()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.NewUser("Tester");
+
+				Assert.True(GameRun.Finish(Rename("Renamed")));
+
+				Assert.Equal("Renamed", cUserDataManager.GetManager().GetUserName());
+				Assert.Equal("Renamed", ((UserCommonData)SingletonBehaviour<IDBManager>.Instance[eIDBD.user_data]).userName);
+			}
+		}
+
+		// A name of spaces only passes the screen's own check; the server refuses it and the
+		// wrapper runs its only-space callback (the screen's error dialog), the name unchanged.
+		[Fact]
+		public void NameOfSpacesIsRefused()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.NewUser("Tester");
+				bool onlySpace = false;
+				cUserRenameRequest script = Rename("   ");
+				script.NicknameIsOnlySpaceCallback = delegate() { onlySpace = true; };
+
+				Assert.True(GameRun.RunUntil(() => onlySpace), "the only-space callback did not run");
+				Assert.Equal("Tester", cUserDataManager.GetManager().GetUserName());
+			}
+		}
+
+		// A screen's own request coroutine, run on a bare screen object under its group's.
+		static void RunScreen<T>(cSceneGroup.Group group, string scene, string coroutine) where T : cScene
+		{
+			GameObject screen = new GameObject(scene);
+			screen.transform.parent = new GameObject(group.ToString()).transform;
+			screen.AddComponent<T>().StartCoroutine(coroutine);
+		}
+
+		// cScrTransferBeforePre's own request: the transfer id and code kept as the screen keeps them.
+		static SystemData.Comm.TakeoverInfo StartTakeover()
+		{
+			SystemData.Comm.TakeoverInfo takeover = SysDataManager.Get<SystemData.CommData>().takeover;
+			RunScreen<cScrTransferBeforePre>(cSceneGroup.Group.Home, "TransferBeforePre", "co_StartTakeover");
+			Assert.True(GameRun.RunUntil(() => takeover.pass.Val != string.Empty), "no transfer code was kept");
+			return takeover;
+		}
+
+		// As cScrTransferAfter's co_EndTakeover makes it, with the account part of its success callback.
+		static cEndTakeoverRequest EndTakeover(string uid, string code)
+		{
+			cEndTakeoverRequest script = GameRun.Request<cEndTakeoverRequest>("EndTakeover");
+			script.ServiceMode = ConnectServiceManager.ServiceMode.ManualON;
+			script.AttachComponent(uid, code);
+			script.SucceededCallback = () => {
+				SystemData.CommData comm = SysDataManager.Get<SystemData.CommData>();
+				string appId = comm.account.appID.Val;
+				string password = comm.account.password.Val;
+				SysDataManager.ClearAcountData();
+				comm = SysDataManager.Get<SystemData.CommData>();
+				comm.account.appID.Val = appId;
+				comm.account.password.Val = password;
+				comm.account.gameuserID.Val = (script.ResponseInfo as EndTakeover.EndTakeoverResult).gameuserId;
+				comm.publicUser.userID.Val = null;
+				SysDataManager.SaveAt<SystemData.CommData>();
+				cMenuDollManager.GetManager().DeleteMenuDollAll();
+			};
+			script.ReqStart();
+			return script;
+		}
+
+		// The id and code that the first install got move another install (with a user of its
+		// own) to the first account: it logs in there with its own password and loads that
+		// account's dolls, as cScrTransferAfter's co_ExeEndTakeover runs it.
+		[Fact]
+		public void TakeoverMovesAnotherInstallToTheAccount()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.NewUser("First", "2");
+				SystemData.Comm.TakeoverInfo takeover = StartTakeover();
+				Assert.NotNull(takeover.GetExpirationDateTime());
+				string uid = takeover.userID.Val, code = takeover.pass.Val;
+				run.NewUser("Second", "0");
+
+				Assert.True(GameRun.Finish(EndTakeover(uid, code)));
+				GameRun.Login();
+				GameRun.LoadMasterData();
+				cLoadingUserDataRequest user = GameRun.Request<cLoadingUserDataRequest>("LoadingUserData");
+				user.AttachComponent();
+				Assert.True(GameRun.Finish(user));
+
+				Assert.Equal("100001", SysDataManager.Get<SystemData.CommData>().account.gameuserID.Val);
+				Assert.Equal("doll03", ((UserDollDataList)SingletonBehaviour<IDBManager>.Instance[eIDBD.user_doll]).Single().dollId);
+			}
+		}
+
+		// A wrong code is refused with TakeoverDataNotFound; the install keeps its own account.
+		[Fact]
+		public void TakeoverWithAWrongCodeIsRefused()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.NewUser("First");
+				string uid = StartTakeover().userID.Val;
+				run.NewUser("Second");
+
+				cEndTakeoverRequest script = EndTakeover(uid, "wrong");
+
+				Assert.True(GameRun.RunUntil(() => script.State == cEndTakeoverRequest.StateTakeoverDataNotFound));
+				Assert.Equal("100002", SysDataManager.Get<SystemData.CommData>().account.gameuserID.Val);
+			}
+		}
+
+		// The new day that cSequenceManager finds in the user's sequence runs through its three
+		// screens' requests: the day advances (the game turn, each doll's turn and life), and the
+		// sequence goes on to the trigger check, the scenarios and its end.
+		[Fact]
+		public void NewDayRunsThroughTheSequence()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.NewUser();
+				cSequenceManager sequence = SingletonBehaviour<cSequenceManager>.Instance;
+				Assert.True(sequence.CheckUserSequence(EvviNix.Game.Const.eUserSequenceType.UPDATE_DAY));
+
+				RunScreen<cScrBrandNewDay>(cSceneGroup.Group.Common, "BrandNewDay", "co_BrandNewDay");
+				Assert.True(GameRun.RunUntil(() => sequence.CheckUserSequence(EvviNix.Game.Const.eUserSequenceType.CHECK_TRIGGER)), "no trigger check followed");
+				Assert.Equal(1, cUserDataManager.GetManager().GetGameDateTimeInfoNowTurn());
+				UserDollData doll = ((UserDollDataList)SingletonBehaviour<IDBManager>.Instance[eIDBD.user_doll]).Single();
+				Assert.Equal(1, new cDollTurnInfo(doll.AgeLiveTime).Turn);
+				Assert.Equal(119u, doll.LifetimeLeft);
+
+				RunScreen<cScrCheckTrigger>(cSceneGroup.Group.Common, "CheckTrigger", "co_CheckTrigger");
+				Assert.True(GameRun.RunUntil(() => sequence.CheckUserSequence(EvviNix.Game.Const.eUserSequenceType.EXECUTE_SCENARIO)), "no scenarios followed");
+				RunScreen<cScrExecuteScenario>(cSceneGroup.Group.Event, "ExecuteScenario", "co_ExecuteScenario");
+				Assert.True(GameRun.RunUntil(() => !sequence.CheckSequence(cSceneLoader.GetContext())), "the sequence did not end");
+			}
+		}
+
+		// The present box as cScrMenu's co_RequestPresentList loads it (past its half-hour memory):
+		// the presents of the given message.
+		static int Presents(string message)
+		{
+			ApiModule_CheckTimeSpan.ClearKeyList();
+			cGetPresentBoxDataRequest request = GameRun.Request<cGetPresentBoxDataRequest>("present_request_object");
+			request.AttachComponent();
+			request.ReqStart();
+			Assert.True(GameRun.Finish(request));
+			return ((UserPresentPacketList)SingletonBehaviour<IDBManager>.Instance[eIDBD.arc_present]).Count(p => p.param == message);
+		}
+
+		// cScrMenu's login bonus step: the checker, run until it has finished.
+		static void CheckLoginBonus()
+		{
+			cLoginBonusCheck check = new GameObject("LoginBonusCheck").AddComponent<cLoginBonusCheck>();
+			check.Init();
+			Assert.True(GameRun.RunUntil(() => check.mbFinishLoginBonus), "the login bonus check did not finish");
+		}
+
+		// The menu's check gets the day's normal and event stamps, the event's kept last for its
+		// screen; checked again the same day (the app restarted, so its five-minute memory is
+		// gone) the server gives none of either. Each prize came to the present box once.
+		[Fact]
+		public void LoginBonusIsGivenOnceADay()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.NewUser();
+				cTemporaryStorage storage = SingletonFactory<cTemporaryStorage>.getInstance();
+
+				CheckLoginBonus();
+				GetLoginBonus.LoginBonusInfo info = (storage.Load("LoginBonus") as cGetLoginBonus).LoginBonusResult;
+				Assert.Equal(2u, info.bonusId);
+				Assert.Equal(1u, info.now_stamp_number);
+				Assert.Equal(2u, info.next_stamp_number);
+
+				storage.Remove("LoginBonus");
+				ApiModule_CheckTimeSpan.ClearKeyList();
+				CheckLoginBonus();
+				Assert.Null(storage.Load("LoginBonus"));
+				Assert.Equal(1, Presents("ログインボーナス"));
+				Assert.Equal(1, Presents("イベントログインボーナス"));
+			}
+		}
+
+		// As cScrSerialCode's co_SerialCodeCheck makes it, for the campaign that the list gave.
+		static cSerialCodeRequest SerialCode(string campaign, string code)
+		{
+			cSerialCodeRequest script = GameRun.Request<cSerialCodeRequest>("SerialCode");
+			script.AttachComponent(campaign, code);
+			script.ReqStart();
+			return script;
+		}
+
+		// The list screen's request gives the running campaign, and a code of it is taken: its
+		// reward comes to the present box.
+		[Fact]
+		public void SerialCodeOfTheListedCampaignIsTaken()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.NewUser();
+				cGetSerialCodeCampaignListRequest list = GameRun.Request<cGetSerialCodeCampaignListRequest>("GetSerialCodeList");
+				list.AttachComponent();
+				list.ReqStart();
+				Assert.True(GameRun.Finish(list));
+				GetSerialCodeCampaignList.SerialCodeInfo campaign = (list.ResponseInfo as GetSerialCodeCampaignList.SerialCodeInfo[]).Single();
+				Assert.Equal(2099, campaign.expirationDate.Parse().Year);
+
+				Assert.True(GameRun.Finish(SerialCode(campaign.campainCode, "SERIAL000001")));
+				Assert.Equal(1, Presents(campaign.campainName));
+			}
+		}
+
+		// A code taken before is refused as used, a code the campaign doesn't have as an error.
+		[Fact]
+		public void UsedOrUnknownSerialCodeIsRefused()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.NewUser();
+				Assert.True(GameRun.Finish(SerialCode("CP001", "SERIAL000001")));
+
+				cSerialCodeRequest used = SerialCode("CP001", "SERIAL000001");
+				Assert.True(GameRun.RunUntil(() => used.State == cSerialCodeRequest.StateSerialCodeUsed));
+				cSerialCodeRequest unknown = SerialCode("CP001", "NOSUCHCODE01");
+				Assert.True(GameRun.RunUntil(() => unknown.State == cSerialCodeRequest.StateSerialCodeError));
+			}
+		}
+
+		// The code of a launch link is sent as cScrMenu sends it and kept as sent; it was taken, so
+		// entered again it is refused as used.
+		[Fact]
+		public void LaunchLinkSerialCodeIsTaken()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.NewUser();
+				PluginInterface.TestLaunchSerialCode = "SERIAL000002";
+				try
+				{
+					SingletonBehaviour<cSequenceManager>.Instance.StartCoroutine(cAutoSerialCode.co_AutoSerialCode(() => {}, () => {}));
+					Assert.True(GameRun.RunUntil(() => cAutoSerialCode.SentSerialCode == "SERIAL000002"), "the code was not sent");
+				}
+				finally
+				{
+					PluginInterface.TestLaunchSerialCode = null;
+				}
+
+				cSerialCodeRequest again = SerialCode("CP001", "SERIAL000002");
+				Assert.True(GameRun.RunUntil(() => again.State == cSerialCodeRequest.StateSerialCodeUsed));
+			}
+		}
+
+		// The review prompt's yes: cScrMenu's own request of the reward, whose success marks the
+		// prompt as done for good; the reward comes to the present box, and once only, as a
+		// second request (another install) shows.
+		[Fact]
+		public void ReviewRewardMarksTheReviewDone()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.NewUser();
+				GameObject menu = new GameObject("Menu");
+				menu.transform.parent = new GameObject(cSceneGroup.Group.Home.ToString()).transform;
+				menu.AddComponent<cScrMenu>().SendMessage("RequestReviewDiamondAPI");
+
+				Assert.True(GameRun.RunUntil(() => SecureSaveData.fileExists("rvpu", SecureSaveData.eTargetDir.Document)), "the review was not marked done");
+				cGetReviewReward again = GameRun.Request<cGetReviewReward>("GetReviewReward");
+				again.AttachComponent();
+				again.ReqStart();
+				Assert.True(GameRun.Finish(again));
+				Assert.Equal(1, Presents("レビュー報酬"));
+			}
+		}
+
+		// The option screen's sliders (wired to cOptionSoundVolume as its prefab wires them) and its
+		// yes: the volumes are kept in OptionInfo and read back after the save data is loaded again.
+		[Fact]
+		public void OptionVolumesAreKeptAcrossARestart()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.Boot();
+				new GameObject("SoundController").AddComponent<SoundController>();
+				GameObject screen = new GameObject("Option");
+				screen.transform.parent = new GameObject(cSceneGroup.Group.Home.ToString()).transform;
+				cScrOption option = screen.AddComponent<cScrOption>();
+				cOptionSoundVolume volume = screen.AddComponent<cOptionSoundVolume>();
+				string[] changes = { "ChangeBgm", "ChangeSe", "ChangeVoice", null };
+				float[] values = { 0.3f, 0.5f, 0f, 0f };
+				for (int i = 0; i < 4; i++)
+				{
+					option.mSliderList[i] = new cScrOption.cSliderObj();
+					option.mSliderList[i].slider = new GameObject("UISlider").AddComponent<UISlider>();
+					if (changes[i] != null)
+						option.mSliderList[i].slider.onChange.Add(new EventDelegate(volume, changes[i]));
+				}
+				Engine.Step();
+				for (int i = 0; i < 4; i++)
+					option.mSliderList[i].slider.value = values[i];
+
+				option.SendMessage("PressYes");
+				Assert.Equal(0, SysDataManager.Load());
+
+				Assert.Equal(0.3f, cScrOption.GetSettingValue(cScrOption.eOptionType.BGM));
+				Assert.Equal(0.5f, cScrOption.GetSettingValue(cScrOption.eOptionType.SE));
+				Assert.Equal(0f, cScrOption.GetSettingValue(cScrOption.eOptionType.VOICE));
+				Assert.Equal(0f, cScrOption.GetSettingValue(cScrOption.eOptionType.PUSH));
+			}
+		}
+
+		// A develop build's client log: what the logger writes goes to the server stand-in, and the
+		// log file is flushed once the server has taken it.
+		[Fact]
+		public void ClientLogReachesTheServer()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.Boot();
+				DebugCommConfig_Develop develop = new DebugCommConfig_Develop();
+				typeof(DebugCommConfig_Develop).GetField("enabledSendClientLog", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(develop, true);
+				SingletonBehaviour<ConfigSelector>.Instance.Debug = develop;
+
+				EvviNix.Logger.Write(EvviNix.Game.Const.eLoggerType.LOGIN, "user", 1);
+				string file = Directory.GetFiles(Application.persistentDataPath, "*.log", SearchOption.AllDirectories).Single();
+				SingletonBehaviour<EvviNix.Logger>.Instance.SendLog();
+
+				Assert.True(GameRun.RunUntil(() => !File.Exists(file)), "the log was not taken");
+			}
+		}
+	}
+}
