@@ -1,5 +1,5 @@
-// Stand-in of the game's server: the outcome of one API call, a result code and the payload that goes into
-// the reply's "data" as JSON text.
+// Stand-in of the game's server: the outcome of one API call, a result code, the payload that goes into
+// the reply's "data" as JSON text and the data updates that go into its "partial".
 using EvviNix.Game.Const;
 
 namespace GameServer
@@ -8,6 +8,7 @@ namespace GameServer
 	{
 		public eApiResultCode code;
 		public string data;
+		public string partial;
 
 		public static ApiReply Success(string data)
 		{

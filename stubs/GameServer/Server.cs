@@ -1,6 +1,7 @@
 // Stand-in of the game's server: the HTTP side. It listens on 127.0.0.1 at the given port, takes each form
 // POST that the client's PacketBase sends to any path, and answers in the reply envelope that PacketBase reads:
-// {"result_code":n,"server_time":{"date":"yyyy-MM-dd HH:mm:ss"},"data":"<payload as JSON text>"}.
+// {"result_code":n,"server_time":{"date":"yyyy-MM-dd HH:mm:ss"},"data":"<payload as JSON text>"}, with
+// "partial":"<data updates as JSON text>" when the call changed data that the client keeps.
 // Calls are answered one at a time, in the order they come.
 using System;
 using System.IO;
@@ -83,6 +84,10 @@ namespace GameServer
 				if (reply.data != null)
 				{
 					envelope["data"] = reply.data;
+				}
+				if (reply.partial != null)
+				{
+					envelope["partial"] = reply.partial;
 				}
 				Write(response, 200, envelope.ToJson());
 			}
