@@ -1,6 +1,6 @@
-// Job 1 of the missions: the lists and rounds (cMissionListRequest, cCategoryRoundDataRequest), entering a
-// mission, starting its round, its result and leaving, through the wrappers as the mission screens and the
-// race make them. The menu doll is not made here (its character data is a bundle asset), so the doll's
+// Jobs 1, 3 and 4 of the missions: the lists and rounds (cMissionListRequest, cCategoryRoundDataRequest),
+// entering a mission, starting its round, its result and leaving, the skills chosen before the race, and
+// the special-event lists, through the wrappers as the mission screens and the race make them. The menu doll is not made here (its character data is a bundle asset), so the doll's
 // number and turn come from the user's doll data, which is what the menu doll reads them from.
 using System.Linq;
 using EvviNix.Game.Const;
@@ -212,6 +212,52 @@ namespace Game.Tests
 				Assert.True(GameRun.RunUntil(() => notEnough));
 				Assert.Equal(cStartRoundRequest.StateNotEnoughEnergy, start.State);
 				Assert.Equal(1u, User.staminaLeft);
+			}
+		}
+
+		// Job 3: a skill put in an empty column (cScrCustomizeSkillList.SetBringSkill, then SetSkillButton)
+		// is kept in the doll's BringingSkillList in SystemData and read back from its file.
+		[Fact]
+		public void ChosenSkillIsKeptInTheSavedSkillData()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.NewUser();
+				BringingSkillList selecting = SystemData.TmpSkillData.FindByDollPid(Doll.dollPid);
+
+				selecting.Swap(null, new Skill.cSkillKey { id = "SK002", lv = 1 });
+				SystemData.TmpSkillData.SaveSkill(selecting);
+				SysDataManager.Get<SystemData.TmpSkillData>().Initialize();
+				Assert.Equal(0, SysDataManager.Load());
+
+				Skill.cSkillKey kept = SystemData.TmpSkillData.FindByDollPid(Doll.dollPid).Keys.Single();
+				Assert.Equal("SK002", kept.id);
+				Assert.Equal(1u, kept.lv);
+			}
+		}
+
+		// Job 4: cScrSpMissionGroupSelect.co_SpMissionListRequest and cScrMissionSelect's special-event
+		// round request fill the special-event tables.
+		[Fact]
+		public void SpecialEventListAndRoundsFillTheirTables()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.NewUser();
+
+				cSpMissionListRequest list = GameRun.Request<cSpMissionListRequest>("cSpMissionListRequest");
+				list.AttachComponent();
+				list.ReqStart();
+				Assert.True(GameRun.Finish(list));
+				cSpCategoryRoundDataRequest rounds = GameRun.Request<cSpCategoryRoundDataRequest>("cSpCategoryRoundDataRequest");
+				rounds.AttachComponent("SP01");
+				rounds.ReqStart();
+				Assert.True(GameRun.Finish(rounds));
+
+				Assert.NotNull(((MstSpMissionCategoryList)Idb[eIDBD.m_sp_mission_category])["SP01"]);
+				Assert.Equal(200, ((MstSpMissionList)Idb[eIDBD.m_sp_mission])["SP01.1"].missionWinGameCoin);
+				Assert.Equal(1u, ((MstSpRoundList)Idb[eIDBD.m_sp_round])["SP01.1.1"].cost);
+				Assert.Equal(0, ((MstRoundList)Idb[eIDBD.m_round]).Count);
 			}
 		}
 	}
