@@ -404,10 +404,34 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The doll as the client reads UserDollSnapshot, the doll's data in its jsonDoll.
+		/// The doll as the client reads UserDollSnapshot: the doll's data in its jsonDoll, the parts it wears
+		/// in its jsonParts (keys starting with "e", the parameter parts).
 		/// </summary>
 		private static JsonData Snapshot(Account account, UserDoll doll, string mission_id)
 		{
+			JsonData parts = new JsonData();
+			parts.SetJsonType(JsonType.Object);
+			uint[] worn = { doll.hairPartsSlot, doll.bodyPartsSlot, doll.armPartsSlot, doll.legPartsSlot, doll.extendPartsSlot_1, doll.extendPartsSlot_2 };
+			for (int i = 0; i < worn.Length; ++i)
+			{
+				InventorySlot slot = account.game.inventory.Find(x => x.slotNo == worn[i] && x.itemType == "PART");
+				if (slot == null)
+				{
+					continue;
+				}
+				PartsEntity entity = account.game.parts[slot.itemEntityNo.ToString()];
+				JsonData container = new JsonData();
+				container["itemType"] = (int)eItemType.PART;
+				container["itemId"] = slot.itemId;
+				container["entity"] = new JsonData();
+				container["entity"]["level"] = entity.level;
+				container["entity"]["lvExpanded"] = entity.lvExpanded;
+				container["entity"]["skillLv"] = entity.skillLv;
+				container["entity"]["skillLv_2"] = entity.skillLv_2;
+				container["entity"]["skillLv_3"] = entity.skillLv_3;
+				parts["e" + i] = container;
+			}
+
 			JsonData detail = new JsonData();
 			detail["dollId"] = doll.dollId;
 			detail["level"] = doll.level;
@@ -425,6 +449,7 @@ namespace GameServer
 			snapshot["missionId"] = mission_id;
 			snapshot["dollNo"] = doll.dollNo;
 			snapshot["jsonDoll"] = detail.ToJson();
+			snapshot["jsonParts"] = parts.ToJson();
 			return snapshot;
 		}
 

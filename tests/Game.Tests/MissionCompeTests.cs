@@ -84,6 +84,7 @@ namespace Game.Tests
 				cCompeUserEnemyInfo enemy = new cCompeUserEnemyInfo(user, doll, rivals.RivalTimeLv[0], 0, 0, rivals.RUNDATA.Ranking);
 				Assert.Equal("Rival", enemy.PlayerName);
 				Assert.Equal("doll05", enemy.DollId);
+				Assert.Equal(4, enemy.Snapshot.GetPartsInfoList().Count);
 				Assert.Equal(1001, rivals.NPC.Single().rival_id);
 				Assert.Equal(100, rivals.NPC.Single().baseStatus.Power);
 			}
