@@ -108,7 +108,7 @@ namespace Game.Tests
 
 				MstRoundList rounds = (MstRoundList)Idb[eIDBD.m_round];
 				Assert.Equal(new[] { "C001.1.1", "C001.1.2" }, rounds.Select(r => r.GetUniqueKey()).OrderBy(k => k));
-				Assert.Equal(2u, rounds["C001.1.2"].cost);
+				Assert.Equal(1u, rounds["C001.1.2"].cost);
 			}
 		}
 
@@ -154,6 +154,33 @@ namespace Game.Tests
 			}
 		}
 
+		// The last round won ends the mission: the user's mission data, as the login check loads it on
+		// the next start, counts the try and the clear and flags the mission in its category.
+		[Fact]
+		public void LastRoundWonClearsTheMission()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.NewUser();
+				Assert.True(GameRun.Finish(Enter("C001.1", eMissionKind.Normal)));
+				Assert.True(GameRun.Finish(StartRound()));
+				Assert.True(GameRun.Finish(Result(true, 41250)));
+				Assert.True(GameRun.Finish(StartRound()));
+
+				cResultRoundRequest result = Result(true, 40100);
+
+				Assert.True(GameRun.Finish(result));
+				Assert.True(((ResultRound.ResultRoundResult)result.ResponseInfo).end);
+				cLoadingUserDataRequest user = GameRun.Request<cLoadingUserDataRequest>("LoadingUserData");
+				user.AttachComponent();
+				Assert.True(GameRun.Finish(user));
+				UserMission mission = ((UserMissionList)Idb[eIDBD.mission_stats])["C001.1"];
+				Assert.Equal(1u, mission.totalTryMission);
+				Assert.Equal(1u, mission.totalClearMission);
+				Assert.Equal(1u, ((UserMissionAchievementList)Idb[eIDBD.mission_achievement])["C001"].missionFlag);
+			}
+		}
+
 		// A lost round gives the consolation coins, and the race leaves the mission (cRound.co_ExitMission).
 		[Fact]
 		public void LostRoundGivesTheLosersCoinsAndTheMissionIsLeft()
@@ -194,8 +221,9 @@ namespace Game.Tests
 			}
 		}
 
-		// The second round costs 2 with 1 stamina left: the server refuses it and the request calls the
-		// screen's not-enough-energy callback, which opens the stamina recovery.
+		// The mission entered again after a lost round: its first round costs 2 with 1 stamina left, the
+		// server refuses it and the request calls the screen's not-enough-energy callback, which opens the
+		// stamina recovery.
 		[Fact]
 		public void RoundCostingMoreThanTheStaminaIsRefused()
 		{
@@ -204,7 +232,8 @@ namespace Game.Tests
 				run.NewUser();
 				Assert.True(GameRun.Finish(Enter("C001.1", eMissionKind.Normal)));
 				Assert.True(GameRun.Finish(StartRound()));
-				Assert.True(GameRun.Finish(Result(true, 41250)));
+				Assert.True(GameRun.Finish(Result(false, 60000)));
+				Assert.True(GameRun.Finish(Enter("C001.1", eMissionKind.Normal)));
 
 				bool notEnough = false;
 				cStartRoundRequest start = StartRound(delegate() { notEnough = true; });
