@@ -175,7 +175,8 @@ namespace GameServer
 		/// vd, doll_no, time (ms), in_skill[], rival_userid, slot → the result of the round started: the
 		/// mission's coins for a win or a loss, its exp and rating for a win, the round marked, the run
 		/// record and a stamp of the mission's sheet for a win, and the mission cleared after its last round
-		/// (end) or the next round (round_no); MissionInvalidContext with no round started.
+		/// (end) or the next round (round_no); MissionInvalidContext with no round started,
+		/// MissionInvalidRequest for a race that the client found changed (change_flg 1).
 		/// </summary>
 		private ApiReply ResultRound(ApiRequest request, Account account)
 		{
@@ -188,6 +189,10 @@ namespace GameServer
 			if (!game.dolls.TryGetValue(request.Get("doll_no") ?? string.Empty, out doll))
 			{
 				return ApiReply.Error(eApiResultCode.InvalidParam);
+			}
+			if (request.Get("change_flg") == "1")
+			{
+				return ApiReply.Error(eApiResultCode.MissionInvalidRequest);
 			}
 
 			int kind = game.enteredKind;
