@@ -18,6 +18,13 @@ namespace GameServer
 			return reply;
 		}
 
+		public static ApiReply Success(string data, PartialData partial)
+		{
+			ApiReply reply = Success(data);
+			reply.partial = partial.ToJson();
+			return reply;
+		}
+
 		public static ApiReply Error(eApiResultCode code)
 		{
 			ApiReply reply = new ApiReply();

@@ -166,15 +166,16 @@ namespace GameServer
 			reply["round_no"] = game.roundNo;
 			reply["eff_amount"] = game.common.startEffectAmount;
 			reply["ck"] = 0;
-			ApiReply result = ApiReply.Success(reply.ToJson());
-			result.partial = MissionPartial(game, null);
-			return result;
+			PartialData partial = new PartialData();
+			partial.Add(eIDBD.user_data, "mission", game.common.userId, game.common);
+			return ApiReply.Success(reply.ToJson(), partial);
 		}
 
 		/// <summary>
 		/// vd, doll_no, time (ms), in_skill[], rival_userid, slot → the result of the round started: the
 		/// mission's coins for a win or a loss, its exp and rating for a win, the round marked, the run
-		/// record and a stamp of the mission's sheet for a win, and the mission cleared after its last round
+		/// record (and a compe time in its category's ranking) and a stamp of the mission's sheet for a win,
+		/// and the mission cleared after its last round
 		/// (end) or the next round (round_no); MissionInvalidContext with no round started,
 		/// MissionInvalidRequest for a race that the client found changed (change_flg 1).
 		/// </summary>
@@ -236,6 +237,10 @@ namespace GameServer
 					reply["new_record"] = true;
 				}
 				record["lv"] = Math.Min((int)record["lv"] + 1, cRunLevelMax);
+				if (kind == (int)eMissionKind.Compe)
+				{
+					mState.RecordRankingTime((string)mission["categoryId"], account, time);
+				}
 				string sheet_id = (string)mission["stampSheetId"];
 				if (!string.IsNullOrEmpty(sheet_id))
 				{
@@ -260,9 +265,10 @@ namespace GameServer
 			reply["run_lv"] = (int)record["lv"];
 			reply["n_rank_time"] = 0;
 
-			ApiReply result = ApiReply.Success(reply.ToJson());
-			result.partial = MissionPartial(game, doll);
-			return result;
+			PartialData partial = new PartialData();
+			partial.Add(eIDBD.user_data, "mission", game.common.userId, game.common);
+			partial.Add(eIDBD.user_doll, "health", doll.userId + "@" + doll.dollNo, doll);
+			return ApiReply.Success(reply.ToJson(), partial);
 		}
 
 		/// <summary>
@@ -342,9 +348,8 @@ namespace GameServer
 				{
 					continue;
 				}
-				UserDoll doll = rival.game.dolls[rival.game.common.currentDollNo.ToString()];
-				users.Add(PublicUser(rival, doll));
-				snapshots.Add(Snapshot(rival, doll, mission_id));
+				users.Add(ServerState.PublicUserData(rival));
+				snapshots.Add(ServerState.DollSnapshot(rival, mission_id));
 				levels.Add(RunLevel(rival, mission_id));
 			}
 			JsonData npcs = new JsonData();
@@ -367,95 +372,18 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The user's record of a mission with its ranking: 1 + the users with a better time, 0 with no time.
+		/// The user's record of a mission; of a compe mission with its ranking: the user's place in the best
+		/// times of its category (the ranking that GetRanking shows), 0 with no time there.
 		/// </summary>
 		private JsonData RunLevel(Account account, string mission_id)
 		{
 			JsonData record = JsonMapper.ToObject(account.game.RunRecord(mission_id).ToJson());
-			int time = (int)record["time"];
-			if (time > 0)
+			JsonData mission = Mission((int)eMissionKind.Compe, mission_id);
+			if (mission != null)
 			{
-				int ranking = 1;
-				foreach (Account other in mState.Accounts)
-				{
-					if (other.game != null && other.game.runRecords.ContainsKey(mission_id))
-					{
-						int other_time = (int)other.game.runRecords[mission_id]["time"];
-						ranking += (other_time > 0 && other_time < time) ? 1 : 0;
-					}
-				}
-				record["rank"] = ranking;
+				record["rank"] = mState.Ranking((string)mission["categoryId"], "ALL").FindIndex(r => r.gameuserId == account.gameuserId) + 1;
 			}
 			return record;
-		}
-
-		/// <summary>
-		/// The user as the client reads PublicUserData, the name and doll in its jsonData.
-		/// </summary>
-		private static JsonData PublicUser(Account account, UserDoll doll)
-		{
-			JsonData detail = new JsonData();
-			detail["userName"] = account.game.common.userName;
-			detail["dollId"] = doll.dollId;
-			detail["rating"] = doll.ratingPoint;
-
-			JsonData user = new JsonData();
-			user["gameuserId"] = account.gameuserId;
-			user["userId"] = account.game.common.userId;
-			user["currentDollNo"] = doll.dollNo;
-			user["jsonData"] = detail.ToJson();
-			user["updateDate"] = JsonMapper.ToObject(JsonMapper.ToJson(ServerDate.Now()));
-			return user;
-		}
-
-		/// <summary>
-		/// The doll as the client reads UserDollSnapshot: the doll's data in its jsonDoll, the parts it wears
-		/// in its jsonParts (keys starting with "e", the parameter parts).
-		/// </summary>
-		private static JsonData Snapshot(Account account, UserDoll doll, string mission_id)
-		{
-			JsonData parts = new JsonData();
-			parts.SetJsonType(JsonType.Object);
-			uint[] worn = { doll.hairPartsSlot, doll.bodyPartsSlot, doll.armPartsSlot, doll.legPartsSlot, doll.extendPartsSlot_1, doll.extendPartsSlot_2 };
-			for (int i = 0; i < worn.Length; ++i)
-			{
-				InventorySlot slot = account.game.inventory.Find(x => x.slotNo == worn[i] && x.itemType == "PART");
-				if (slot == null)
-				{
-					continue;
-				}
-				PartsEntity entity = account.game.parts[slot.itemEntityNo.ToString()];
-				JsonData container = new JsonData();
-				container["itemType"] = (int)eItemType.PART;
-				container["itemId"] = slot.itemId;
-				container["entity"] = new JsonData();
-				container["entity"]["level"] = entity.level;
-				container["entity"]["lvExpanded"] = entity.lvExpanded;
-				container["entity"]["skillLv"] = entity.skillLv;
-				container["entity"]["skillLv_2"] = entity.skillLv_2;
-				container["entity"]["skillLv_3"] = entity.skillLv_3;
-				parts["e" + i] = container;
-			}
-
-			JsonData detail = new JsonData();
-			detail["dollId"] = doll.dollId;
-			detail["level"] = doll.level;
-			detail["age"] = doll.age;
-			detail["biasParamsJson"] = doll.biasParamsJson;
-			detail["growParamsJson"] = doll.growParamsJson;
-			detail["biasResistJson"] = doll.biasResistJson;
-			detail["growResistJson"] = doll.growResistJson;
-			detail["awakeSkillKey"] = doll.awakeSkillKey;
-			detail["inheritSkillKey"] = doll.inheritSkillKey;
-
-			JsonData snapshot = new JsonData();
-			snapshot["no"] = doll.dollPid;
-			snapshot["gameuserId"] = account.gameuserId;
-			snapshot["missionId"] = mission_id;
-			snapshot["dollNo"] = doll.dollNo;
-			snapshot["jsonDoll"] = detail.ToJson();
-			snapshot["jsonParts"] = parts.ToJson();
-			return snapshot;
 		}
 
 		#endregion
@@ -620,29 +548,6 @@ namespace GameServer
 				table[key] = entry;
 			}
 			return table[key];
-		}
-
-		/// <summary>
-		/// The data updates of a mission call: the user's mission data and, when given, the doll's health.
-		/// </summary>
-		private static string MissionPartial(UserGameData game, UserDoll doll)
-		{
-			JsonData partial = new JsonData();
-			partial["user_data"] = PartialScope("mission", game.common.userId, JsonMapper.ToJson(game.common));
-			if (doll != null)
-			{
-				partial["user_doll"] = PartialScope("health", game.common.userId + "@" + doll.dollNo, JsonMapper.ToJson(doll));
-			}
-			return partial.ToJson();
-		}
-
-		private static JsonData PartialScope(string group, string key, string entry_json)
-		{
-			JsonData scope = new JsonData();
-			scope["1"] = new JsonData();
-			scope["1"][group] = new JsonData();
-			scope["1"][group][key] = entry_json;
-			return scope;
 		}
 
 		#endregion

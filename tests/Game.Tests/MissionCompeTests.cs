@@ -36,7 +36,7 @@ namespace Game.Tests
 		{
 			MstCompeMission mission = (MstCompeMission)((MstCompeMissionList)MissionTests.Idb[eIDBD.m_compe_mission])["VS01.1"];
 			cGetRivalListRequest api = GameRun.Request<cGetRivalListRequest>("GetRivalList");
-			api.AttachComponent(missionId, MissionTests.Doll.dollPid, mission.rivalType, mission.npcRatio, mission.npcGroupId);
+			api.AttachComponent(missionId, cDollUtl.GetMainDoll().ParamInfo.DollPid, mission.rivalType, mission.npcRatio, mission.npcGroupId);
 			api.ReqStart();
 			return api;
 		}
@@ -59,8 +59,8 @@ namespace Game.Tests
 				Assert.True(GameRun.Finish(MissionTests.Result(true, 41250)));
 				LoadCompeMissions();
 
-				Assert.True(cGetRunLvRequest.CheckMissionLevel("C001.1", 1));
 				Assert.Equal(1u, cGetRunLvRequest.sRunLevelInfoDict["C001.1"].lv);
+				Assert.True(category.IsOpen());
 			}
 		}
 

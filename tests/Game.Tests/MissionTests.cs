@@ -1,12 +1,11 @@
 // Jobs 1, 3 and 4 of the missions: the lists and rounds (cMissionListRequest, cCategoryRoundDataRequest),
 // entering a mission, starting its round, its result and leaving, the skills chosen before the race, and
-// the special-event lists, through the wrappers as the mission screens and the race make them. The menu doll is not made here (its character data is a bundle asset), so the doll's
-// number and turn come from the user's doll data, which is what the menu doll reads them from.
+// the special-event lists, through the wrappers as the mission screens and the race make them.
 using System.Linq;
 using EvviNix.Game.Const;
 using GameSys.Data.IDB;
 using GameSys.Data.IDB.Impl;
-using PeriodDecision;
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -15,6 +14,20 @@ namespace Game.Tests
 	[Collection(EngineCollection.Name)]
 	public class MissionTests
 	{
+		// The group screen's category filter (cScrMissionGroupSelect's boot list, built from these rows).
+		class CategoryFilter : cMissionCategoryList
+		{
+			public List<MstMissionCategory> Open()
+			{
+				return GetOpenMissionCategoryList(MainDoll.DollPid, 6);
+			}
+		}
+
+		internal static cMenuDollParameterInfo MainDoll
+		{
+			get { return cMenuDollManager.GetManager().GetMainDoll().ParamInfo; }
+		}
+
 		internal static IDBManager Idb
 		{
 			get { return SingletonBehaviour<IDBManager>.Instance; }
@@ -43,7 +56,7 @@ namespace Game.Tests
 		internal static cStartRoundRequest StartRound(System.Action notEnoughEnergy = null)
 		{
 			cStartRoundRequest api = GameRun.Request<cStartRoundRequest>("cStartRoundRequest");
-			api.AttachComponent(cUserDataManager.GetManager().GetMainDollNo(), 0);
+			api.AttachComponent((uint)MainDoll.UniqueId, 0);
 			api.NotEnoughEnergyCallback = notEnoughEnergy;
 			api.ReqStart();
 			return api;
@@ -73,9 +86,8 @@ namespace Game.Tests
 			Assert.True(GameRun.Finish(api));
 		}
 
-		// cScrMissionGroupSelect.co_MissionListRequest: both masters arrive, and PeriodDecision, judging
-		// the categories as cMissionCategoryList.IsOpeningCategory does, keeps the one whose end date has
-		// passed closed.
+		// cScrMissionGroupSelect.co_MissionListRequest: both masters arrive, and the screen's filter (the
+		// period rule of PeriodDecision) keeps the category whose end date has passed closed.
 		[Fact]
 		public void MissionListLoadsTheMastersAndThePeriodRuleClosesTheEndedCategory()
 		{
@@ -88,11 +100,9 @@ namespace Game.Tests
 				api.ReqStart();
 
 				Assert.True(GameRun.Finish(api));
+				Assert.Equal(2, ((MstMissionCategoryList)Idb[eIDBD.m_mission_category]).Count);
 				Assert.Equal(300, ((MstMissionList)Idb[eIDBD.m_mission])["C001.1"].missionWinGameCoin);
-				cCalendarList now = new cCalendarList(nLibAccess.DateTime.AdjustUtcNow,
-					new cGameTurnInfo(cUserDataManager.GetManager().GetGameDateTimeInfoNowTurn()), new cDollTurnInfo(Doll.AgeLiveTime));
-				MstMissionCategoryList categories = (MstMissionCategoryList)Idb[eIDBD.m_mission_category];
-				Assert.Equal(new[] { "C001" }, categories.Where(c => new PeriodDecisionFactory().WithMissionCategory(c).IsInside(now)).Select(c => c.id));
+				Assert.Equal(new[] { "C001" }, new CategoryFilter().Open().Select(c => c.id));
 			}
 		}
 
@@ -252,14 +262,14 @@ namespace Game.Tests
 			using (GameRun run = new GameRun())
 			{
 				run.NewUser();
-				BringingSkillList selecting = SystemData.TmpSkillData.FindByDollPid(Doll.dollPid);
+				BringingSkillList selecting = SystemData.TmpSkillData.FindByDollPid(MainDoll.DollPid);
 
 				selecting.Swap(null, new Skill.cSkillKey { id = "SK002", lv = 1 });
 				SystemData.TmpSkillData.SaveSkill(selecting);
 				SysDataManager.Get<SystemData.TmpSkillData>().Initialize();
 				Assert.Equal(0, SysDataManager.Load());
 
-				Skill.cSkillKey kept = SystemData.TmpSkillData.FindByDollPid(Doll.dollPid).Keys.Single();
+				Skill.cSkillKey kept = SystemData.TmpSkillData.FindByDollPid(MainDoll.DollPid).Keys.Single();
 				Assert.Equal("SK002", kept.id);
 				Assert.Equal(1u, kept.lv);
 			}

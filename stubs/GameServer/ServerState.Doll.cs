@@ -1,4 +1,4 @@
-// Stand-in of the game's server: the accounts that the mission APIs look through (rivals and rankings).
+// Stand-in of the game's server: the accounts as the doll jobs look through them (other users' dolls as helpers).
 using System.Collections.Generic;
 
 namespace GameServer
