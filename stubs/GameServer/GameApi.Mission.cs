@@ -59,7 +59,7 @@ namespace GameServer
 
 			string name = cRoundLists[kind].ToString();
 			JsonData rounds = new JsonData();
-			rounds.SetJsonType(mData.IsArrayList(name) ? JsonType.Array : JsonType.Object);
+			rounds.SetJsonType(mData.MasterList(name).IsArray ? JsonType.Array : JsonType.Object);
 			foreach (JsonData row in mData.MasterRows(name))
 			{
 				if ((string)row["categoryId"] != category_id)

@@ -12,16 +12,11 @@ namespace GameServer
 		/// </summary>
 		public IEnumerable<JsonData> MasterRows(string api_name)
 		{
-			JsonData list = this.mRoot["master"][api_name]["res_list"];
+			JsonData list = MasterList(api_name);
 			for (int i = 0; i < list.Count; ++i)
 			{
 				yield return list[i];
 			}
-		}
-
-		public bool IsArrayList(string api_name)
-		{
-			return this.mRoot["master"][api_name]["res_list"].IsArray;
 		}
 
 		/// <summary>
