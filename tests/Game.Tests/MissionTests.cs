@@ -1,12 +1,11 @@
 // Jobs 1, 3 and 4 of the missions: the lists and rounds (cMissionListRequest, cCategoryRoundDataRequest),
 // entering a mission, starting its round, its result and leaving, the skills chosen before the race, and
 // the special-event lists, through the wrappers as the mission screens and the race make them.
+using System.Collections.Generic;
 using System.Linq;
 using EvviNix.Game.Const;
 using GameSys.Data.IDB;
 using GameSys.Data.IDB.Impl;
-using System.Collections.Generic;
-using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
