@@ -175,9 +175,9 @@ namespace GameServer
 		/// vd, doll_no, time (ms), in_skill[], rival_userid, slot → the result of the round started: the
 		/// mission's coins for a win or a loss, its exp and rating for a win, the round marked, the run
 		/// record (and a compe time in its category's ranking) and a stamp of the mission's sheet for a win,
-		/// and the mission cleared after its last round
-		/// (end) or the next round (round_no); MissionInvalidContext with no round started,
-		/// MissionInvalidRequest for a race that the client found changed (change_flg 1).
+		/// and the mission cleared after its last round (end) or the next round (round_no);
+		/// MissionInvalidContext with no round started, MissionInvalidRequest for a race that the client
+		/// found changed (change_flg 1).
 		/// </summary>
 		private ApiReply ResultRound(ApiRequest request, Account account)
 		{
@@ -228,12 +228,18 @@ namespace GameServer
 			game.roundStarted = false;
 			if (win)
 			{
-				JsonData round = Entry(game.Table(cRoundStats[kind]), mission_id + "." + game.roundNo, "missionId", "roundNo", "dropFlag");
-				round["missionId"] = mission_id;
-				round["roundNo"] = (int)game.roundNo;
+				JsonData rounds = game.Table(cRoundStats[kind]);
+				if (!rounds.ContainsKey(mission_id + "." + game.roundNo))
+				{
+					JsonData round = new JsonData();
+					round["missionId"] = mission_id;
+					round["roundNo"] = (int)game.roundNo;
+					round["dropFlag"] = 0;
+					rounds[mission_id + "." + game.roundNo] = round;
+				}
 				if ((int)record["time"] == 0 || time < (int)record["time"])
 				{
-					record["time"] = (int)time;
+					record["time"] = time;
 					reply["new_record"] = true;
 				}
 				record["lv"] = Math.Min((int)record["lv"] + 1, cRunLevelMax);
