@@ -15,9 +15,9 @@ namespace Game.Tests
 		// After the login: the new user's 20 gems and 3000 crystals, the main doll's name (its
 		// character data), turn and condition, the game's first turn and full stamina (3, the cap of
 		// the recovery rule). After the gift list's 50 gems and a composition paid in crystals, the
-		// header shows both.
+		// header shows both; after a round's cost the stamina recovers by the rule of cUserDataManager.
 		[Fact]
-		public void HeaderShowsTheUsersFiguresAfterTheLoginAndAfterACostPaid()
+		public void HeaderShowsTheUsersFiguresAfterTheLoginAndAfterCostsPaid()
 		{
 			using (GameRun run = new GameRun())
 			{
@@ -44,6 +44,13 @@ namespace Game.Tests
 				header = Header();
 				Assert.Equal(70, header.JemNum);
 				Assert.Equal(3000 - (int)body.CompositeCost, header.CristalNum);
+
+				// A round's cost (2) paid from the stamina, then one recovery time later one point back.
+				Assert.True(GameRun.Finish(MissionTests.Enter("C001.1", EvviNix.Game.Const.eMissionKind.Normal)));
+				Assert.True(GameRun.Finish(MissionTests.StartRound()));
+				Assert.Equal(cUserDataManager.STAMINA_MAX - 2, Header().Energy);
+				nLibAccess.DateTime.AdjustUtcNow = nLibAccess.DateTime.AdjustUtcNow.AddSeconds(cUserDataManager.RECOVERY_TIME);
+				Assert.Equal(cUserDataManager.STAMINA_MAX - 1, Header().Energy);
 			}
 		}
 
