@@ -1,5 +1,6 @@
 // Issue 19, ranking and ranking rewards: GetRanking as the ranking screen asks for it, and GetRankingReward as
 // the home menu asks for it, with its 30-minute cache.
+using System.Linq;
 using Xunit;
 
 namespace Game.Tests
@@ -7,18 +8,28 @@ namespace Game.Tests
 	[Collection(EngineCollection.Name)]
 	public class RankingTests
 	{
+		// A compe round won as the race reports it (the mission entered, the round started, its result).
+		static void WinCompeRound(uint time)
+		{
+			Assert.True(GameRun.Finish(MissionTests.Enter("VS01.1", EvviNix.Game.Const.eMissionKind.Compe)));
+			Assert.True(GameRun.Finish(MissionTests.StartRound()));
+			Assert.True(GameRun.Finish(MissionTests.Result(true, time)));
+		}
+
 		// The ranking of the compe category that the mission screens left (cScrRanking.RankingListRequest, all
-		// dolls, from the top): no user has a time there yet, so the list is empty and the user's own row is
-		// unranked; the result is kept for the profile's way back.
+		// dolls, from the top) after Alice and then Bob won its round: Bob's faster time first, Alice second,
+		// and Bob's own row in first place; the result is kept for the profile's way back.
 		[Fact]
-		public void RankingWithoutTimesLeavesTheUserUnranked()
+		public void RankingOrdersTheUsersByTheirTimes()
 		{
 			using (GameRun run = new GameRun())
 			{
 				run.NewUser("Alice", "0");
+				WinCompeRound(40000);
 				run.NewUser("Bob", "2");
+				WinCompeRound(38500);
 				string gameUserId = SysDataManager.Get<SystemData.CommData>().account.gameuserID.Val;
-				cMissionManager.SaveMissionCache(new cMissionInfoCache { CategoryId = "1" });
+				cMissionManager.SaveMissionCache(new cMissionInfoCache { CategoryId = "VS01" });
 
 				cGetRankingRequest request = GameRun.Request<cGetRankingRequest>("cGetRankingRequest");
 				request.AttachComponent("ALL", true, 0, cMissionManager.LoadMissionCache().CategoryId);
@@ -27,14 +38,12 @@ namespace Game.Tests
 
 				RankingResultData result = (RankingResultData)request.ResponseInfo;
 				Assert.Same(result, SingletonFactory<cTemporaryStorage>.getInstance().Load("ranking"));
-				Assert.Empty(result.RANKING.ranking_list);
-				Assert.Equal(0, result.RANKING.max_page);
+				Assert.Equal(new[] { "Bob", "Alice" }, result.RANKING.ranking_list.Select(r => r.name));
+				Assert.Equal(new[] { 1, 2 }, result.RANKING.ranking_list.Select(r => r.rank));
 				RankingData own = result.RANKING.user_ranking;
 				Assert.True(own.is_user);
 				Assert.Equal(gameUserId, own.user_id);
-				Assert.Equal("Bob", own.name);
-				Assert.Equal(-1, own.rank);
-				Assert.Equal(-1, own.score);
+				Assert.Equal(1, own.rank);
 			}
 		}
 
