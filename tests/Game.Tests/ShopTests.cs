@@ -168,10 +168,11 @@ namespace Game.Tests
 			}
 		}
 
-		// Two gem-shop screens as they run (their cost dialog's yes is Decide): a coin pack chosen from
-		// the merchandise list (1000 coins for 10 gems), then the box extension (5 slots for 1 gem).
+		// Three gem-shop screens as they run (their cost dialog's yes is Decide): a coin pack chosen from
+		// the merchandise list (1000 coins for 10 gems), the box extension (5 slots for 1 gem), and after a
+		// round's cost the stamina recovery (full stamina for 1 gem).
 		[Fact]
-		public void GemShopPaysGemsForACoinPackAndTheBox()
+		public void GemShopPaysGemsForACoinPackTheBoxAndTheStamina()
 		{
 			using (GameRun run = new GameRun())
 			{
@@ -193,6 +194,15 @@ namespace Game.Tests
 				box.SendMessage("Decide");
 				Assert.True(GameRun.RunUntil(() => User.GetInventoryLimit() == slots + 5), "the box did not grow");
 				Assert.Equal(9, User.GetJem());
+
+				Assert.True(GameRun.Finish(MissionTests.Enter("C001.1", eMissionKind.Normal)));
+				Assert.True(GameRun.Finish(MissionTests.StartRound()));
+				cScrRecoverStamina stamina = new GameObject("ShopRecoverStamina").AddComponent<cScrRecoverStamina>();
+				stamina.transform.parent = new GameObject(cSceneGroup.Group.Shop.ToString()).transform;		// its group's prefab
+				stamina.SendMessage("SceneStartNortifyMessage", start);
+				stamina.SendMessage("Decide");
+				Assert.True(GameRun.RunUntil(() => User.GetStaminaNow() == cUserDataManager.STAMINA_MAX), "the stamina was not recovered");
+				Assert.Equal(8, User.GetJem());
 			}
 		}
 
