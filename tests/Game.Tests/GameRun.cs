@@ -136,9 +136,10 @@ namespace Game.Tests
 		/// data, the user's game data with the doll chosen in the tutorial (CreateUserGameData, as the
 		/// account fix runs it) and the user data loaded (as the login check loads it). Called again, it
 		/// makes another account on the same server and leaves the client logged in to that one.
+		/// With nameScreen, the name is the one that the tutorial's name screen (run there) keeps.
 		/// Returns the user's id.
 		/// </summary>
-		public string NewUser(string name = "Tester", string dollToken = "2")
+		public string NewUser(string name = "Tester", string dollToken = "2", Action nameScreen = null)
 		{
 			SystemData.CommData comm;
 			if (Application.loadedLevelName != D.eUnityScene.data.ToString())
@@ -166,7 +167,10 @@ namespace Game.Tests
 			cMenuManager.GetManager().CreateMenuDollManager();
 			// What the tutorial's doll choice keeps.
 			comm.tutorial.dollID.Val = dollToken;
-			comm.tutorial.userName.Val = name;
+			if (nameScreen != null)
+				nameScreen();
+			else
+				comm.tutorial.userName.Val = name;
 
 			cUserInitializationRequest init = Request<cUserInitializationRequest>("UserInitialize");
 			init.AttachComponent();

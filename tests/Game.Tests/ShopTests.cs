@@ -124,7 +124,7 @@ namespace Game.Tests
 		// The age check as its screen boots it: the month's purchases (none) and the limits by age come
 		// from the server, and the 16-19 button takes that band's limit. Then the gem screen loads the
 		// products, and buying one is refused when the purchase is announced (PaymentTransaction):
-		// the store is never asked and the gems stay as they were.
+		// the screen's error dialog runs, the store is never asked and the gems stay as they were.
 		[Fact]
 		public void AgeCheckGivesTheLimitAndAGemPurchaseEndsUnpaid()
 		{
@@ -155,7 +155,7 @@ namespace Game.Tests
 					cNotificationPurchaseStartRequest start = GameObject.Find("NotificationPurchaseStart").GetComponent<cNotificationPurchaseStartRequest>();
 					cNotificationPurchaseStartRequest.ServerErrorDelegate screenError = start.ServerErrorCallback;
 					bool refused = false;
-					start.ServerErrorCallback = () => { refused = true; screenError(); };
+					start.ServerErrorCallback = () => { screenError(); refused = true; };
 
 					Assert.True(GameRun.RunUntil(() => refused), "the purchase was not refused");
 					Assert.False(PluginInterface.IsPurchaseLastError(), "the store was asked");

@@ -13,54 +13,77 @@ namespace Game.Tests
 	[Collection(EngineCollection.Name)]
 	public class UserTests
 	{
-		static cUserRenameRequest Rename(string name)
+		// The name screen's input, as its prefab holds it under the UI root; the root is kept across
+		// levels, as the boot scene keeps it, for the scene loader to find at its start.
+		static UIInput NameInput()
 		{
-			// As cScrUserNameRegist's co_UserNameRegist makes it.
-			cUserRenameRequest script = GameRun.Request<cUserRenameRequest>("UserNameRegist");
-			script.AttachComponent(name, !cUserDataManager.GetManager().IsFixedAccount());
-			script.ReqStart();
-			return script;
+			Transform parent = new GameObject(cSceneLoader.UIRootName).transform;
+			Object.DontDestroyOnLoad(parent.gameObject);
+			foreach (string name in "Camera/Anchor/Panel/Common/common05/Anchor(center)/center_scale/cmn_window01/cmn_input".Split('/'))
+			{
+				Transform child = new GameObject(name).transform;
+				child.parent = parent;
+				parent = child;
+			}
+			return parent.gameObject.AddComponent<UIInput>();
 		}
 
-		// The profile's name change of a fixed account: the server takes the name and the client's
-		// user data holds it.
+		// The name typed and cScrUserNameRegist's own request, as its shutdown starts it after its OK.
+		static cUserRenameRequest RegistName(UIInput input, string name)
+		{
+			input.value = name;
+			RunScreen<cScrUserNameRegist>(cSceneGroup.Group.Common, "UserNameRegist", "co_UserNameRegist", new WaitListener());
+			return (cUserRenameRequest)Object.FindObjectOfType(typeof(cUserRenameRequest));
+		}
+
+		// The tutorial's name, on a provisional account: the screen's request checks it and its
+		// success keeps it, and the account fix makes the user with it. Then, the account fixed,
+		// the same screen makes a new name the user's.
 		[Fact]
-		public void RenameMakesTheNameTheUsers()
+		public void NameScreenNamesTheNewUserAndRenamesIt()
 		{
 			using (GameRun run = new GameRun())
 			{
-				run.NewUser("Tester");
+				UIInput input = NameInput();
+				run.NewUser(nameScreen: delegate()
+				{
+					RegistName(input, "Named");
+					Assert.True(GameRun.RunUntil(() => SysDataManager.Get<SystemData.CommData>().tutorial.userName.Val == "Named"), "the name was not kept");
+				});
+				Assert.Equal("Named", ((UserCommonData)SingletonBehaviour<IDBManager>.Instance[eIDBD.user_data]).userName);
 
-				Assert.True(GameRun.Finish(Rename("Renamed")));
+				RegistName(input, "Renamed");
 
-				Assert.Equal("Renamed", cUserDataManager.GetManager().GetUserName());
+				Assert.True(GameRun.RunUntil(() => cUserDataManager.GetManager().GetUserName() == "Renamed"), "the name did not change");
 				Assert.Equal("Renamed", ((UserCommonData)SingletonBehaviour<IDBManager>.Instance[eIDBD.user_data]).userName);
 			}
 		}
 
 		// A name of spaces only passes the screen's own check; the server refuses it and the
-		// wrapper runs its only-space callback (the screen's error dialog), the name unchanged.
+		// screen's only-space callback (its error dialog) runs through, the name unchanged.
 		[Fact]
 		public void NameOfSpacesIsRefused()
 		{
 			using (GameRun run = new GameRun())
 			{
+				UIInput input = NameInput();
 				run.NewUser("Tester");
 				bool onlySpace = false;
-				cUserRenameRequest script = Rename("   ");
-				script.NicknameIsOnlySpaceCallback = delegate() { onlySpace = true; };
+				cUserRenameRequest script = RegistName(input, "   ");
+				System.Action screenError = script.NicknameIsOnlySpaceCallback;
+				script.NicknameIsOnlySpaceCallback = delegate() { screenError(); onlySpace = true; };
 
-				Assert.True(GameRun.RunUntil(() => onlySpace), "the only-space callback did not run");
+				Assert.True(GameRun.RunUntil(() => onlySpace), "the only-space callback did not run through");
 				Assert.Equal("Tester", cUserDataManager.GetManager().GetUserName());
 			}
 		}
 
 		// A screen's own request coroutine, run on a bare screen object under its group's.
-		static void RunScreen<T>(cSceneGroup.Group group, string scene, string coroutine) where T : cScene
+		static void RunScreen<T>(cSceneGroup.Group group, string scene, string coroutine, object value = null) where T : cScene
 		{
 			GameObject screen = new GameObject(scene);
 			screen.transform.parent = new GameObject(group.ToString()).transform;
-			screen.AddComponent<T>().StartCoroutine(coroutine);
+			screen.AddComponent<T>().StartCoroutine(coroutine, value);
 		}
 
 		// cScrTransferBeforePre's own request: the transfer id and code kept as the screen keeps them.
