@@ -12,7 +12,7 @@ namespace Game.Tests
 	[Collection(EngineCollection.Name)]
 	public class EventHeaderTests
 	{
-		// After the login: the new user's 20 gems and 3000 crystals, the main doll's name (its
+		// After the login: the new user's 20 gems and 3000 crystals, the main doll's name (doll02's
 		// character data), turn and condition, the game's first turn and full stamina (3, the cap of
 		// the recovery rule). After the gift list's 50 gems and a composition paid in crystals, the
 		// header shows both; after a round's cost the stamina recovers by the rule of cUserDataManager.
@@ -21,13 +21,13 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				EventDownloadTests.NewUserAfterTheCheck(run, "0");
+				EventDownloadTests.NewUserAfterTheCheck(run, "1");
 				UserDollData doll = ((UserDollDataList)SingletonBehaviour<IDBManager>.Instance[eIDBD.user_doll]).Single();
 
 				cHeaderInfo header = Header();
 				Assert.Equal(20, header.JemNum);
 				Assert.Equal(3000, header.CristalNum);
-				Assert.Equal("Doll One", header.DollName);
+				Assert.Equal("Doll Two", header.DollName);
 				Assert.Equal((int)doll.AgeLiveTime, header.DollTurnInfo.Turn);
 				Assert.Equal((int)doll.Physical, header.ConditionInfo.Condition);
 				Assert.Equal(0, header.GameTurnInfo.Turn);

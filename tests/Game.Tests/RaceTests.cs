@@ -20,23 +20,23 @@ namespace Game.Tests
 			target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
 		}
 
-		// The user's doll (doll03 wearing the four starter parts) with the status and resists that
-		// UserRaceDollInfo takes from it (its looks, the parts' models, are bundle assets), tired
-		// (physical 62) at tension 70, is handed to a racer as cPlayerManager.CreateRaceDoll does; the
-		// racer's max speed and rain resist come from the prefab's status effects and weather resist.
+		// The user's doll (doll03 wearing the four starter parts, with the data bundle's character data and
+		// parts rows) made a race doll as the round's screens make it (UserRaceDollInfo) and handed to a racer
+		// as cPlayerManager.CreateRaceDoll does: its name, its looks (the parts' models), its status and resists
+		// from the doll and its parts; at full condition and its tension the racer's status is set by the
+		// prefab's tension table, and its max speed and rain resist come from the prefab's status effects and
+		// weather resist.
 		[Fact]
 		public void RacerParametersComeFromTheDollItsPartsItsConditionAndTheWeather()
 		{
 			using (GameRun run = new GameRun())
 			{
-				run.NewUser("Tester", "2");
-				int dollNo = (int)cUserDataManager.GetManager().GetMainDollNo();
-				int boost = cUserDataManager.GetManager().GetDashBoost();
-				cRaceDollInfo info = new cRaceDollInfo("doll03", false);
-				info.StatusInfo = cDollUtl.GetDollStatus(dollNo, boost);
-				info.ResistInfo = cDollUtl.GetDollResist(dollNo, boost);
-				info.Physical = 62;
-				info.Tension = 70;
+				EventDownloadTests.NewUserAfterTheCheck(run, "2");
+				UserRaceDollInfo info = new UserRaceDollInfo(cMenuDollManager.GetManager().GetMainDoll().ParamInfo);
+				Assert.Equal("Doll Three", info.Name);
+				Assert.Equal(new int[] { 1001, 2001, 3001, 4001 }, new int[] { info.mAppear.m_body, info.mAppear.m_arms, info.mAppear.m_legs, info.mAppear.m_hair });
+				Assert.Equal(100, info.Physical);
+				Assert.Equal(50, info.Tension);
 
 				cRaceDoll doll = new GameObject("RaceDoll1").AddComponent<cRaceDoll>();
 				Set(doll, "mTensionStatusPercent", new cRaceDollStatusInfo(80, 80, 80, 80, 80, 80, 80));
@@ -57,12 +57,14 @@ namespace Game.Tests
 				doll.StatusInfo = info.CalcTensionStatus(info.GetStatusInfo(info.Physical), doll.TensionStatusPercent, doll.TensionMin, info.Tension);
 				doll.ResistInfo = info.ResistInfo;
 
-				// Speed 90 of doll03 and 15 of its parts; 3% off for the condition, then 90% for the tension.
+				// Speed 90 of doll03 and 15 of its parts; no cut at full condition (3% when tired, at 62), then 83%
+				// for the tension.
 				Assert.Equal(105, info.StatusInfo.Speed);
-				Assert.Equal(91, doll.StatusInfo.Speed);
-				Assert.Equal(45, doll.CalcTotalStatus(eStatusEffectType.MaxSpeed));
+				Assert.Equal(102, info.GetStatusInfo(62).Speed);
+				Assert.Equal(87, doll.StatusInfo.Speed);
+				Assert.Equal(43, doll.CalcTotalStatus(eStatusEffectType.MaxSpeed));
 				// Rain resist 5 of doll03 and 2 of its dress, and a fifth of the speed.
-				Assert.Equal(25f, doll.ResistParameter(2));
+				Assert.Equal(24f, doll.ResistParameter(2));
 			}
 		}
 
