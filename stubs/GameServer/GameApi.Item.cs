@@ -1,6 +1,7 @@
 // Stand-in of the game's server: the item jobs: dress-up (DollEquipmentPartsChange), dress composition
 // (PartsComposition), dress enhancement (PartsAbsorption), selling (SellItem) and the present box
-// (GetPresentBoxData, GetPresent). Each reply comes from the request and the user's inventory, parts, dolls,
+// (GetPresentBoxData, GetPresent), and the materials that go with the parts list of the master data load
+// (GetPartsDataList). Each reply comes from the request and the user's inventory, parts, dolls,
 // coins, wallet and presents; what changes on the user's side goes with it as data updates (PartialData).
 using System;
 using System.Collections.Generic;
@@ -20,6 +21,23 @@ namespace GameServer
 			mSessionApis[eApiInfo.SellItem] = SellItem;
 			mSessionApis[eApiInfo.GetPresentBoxData] = GetPresentBoxData;
 			mSessionApis[eApiInfo.GetPresent] = GetPresent;
+			mSessionApis[eApiInfo.GetPartsDataList] = GetPartsDataList;
+		}
+
+		/// <summary>
+		/// version → the parts list as GetMasterDataList gives it, with the data set's materials (MstMaterial
+		/// rows by no) as data updates of m_material: no master API of the client posts for them.
+		/// </summary>
+		private ApiReply GetPartsDataList(ApiRequest request, Account account)
+		{
+			ApiReply reply = GetMasterDataList(request, account);
+			PartialData partial = new PartialData();
+			foreach (KeyValuePair<string, JsonData> material in mData.Materials)
+			{
+				partial.Add(eIDBD.m_material, "all", material.Key, material.Value);
+			}
+			reply.partial = partial.ToJson();
+			return reply;
 		}
 
 		private static InventorySlot FindSlot(UserGameData game, string slot_no)
@@ -186,7 +204,7 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// slot_no (a body, arms or legs part), slots (a dress material, PPRM) → the material is merged into
+		/// slot_no (a body, arms or legs part), slots (a dress material, absorbed type PPRM) → the material is merged into
 		/// the part's first free material place and leaves the inventory; coins pay 5000 × its rarity.
 		/// InvalidChoiceStuffForComposit for any other pair, NotEnoughTheFreeMaterialSlot when the part has no
 		/// place left (one a rarity, opened at levels 1, 30, 40, 50, 60), NotEnoughTheGamecoin when the coins
@@ -203,7 +221,7 @@ namespace GameServer
 			PartsEntity parts = SlotParts(game, dress);
 			InventorySlot material_slot = FindSlot(game, request.Get("slots"));
 			JsonData material = (material_slot != null && material_slot.itemType == "MTRL") ? mData.Material(material_slot.itemId) : null;
-			if (parts == null || material == null || (string)material["absorbedType"] != "PPRM"
+			if (parts == null || material == null || (int)material["absorbedType"] != (int)eMaterialAbsorbedType.PPRM
 				|| (int)mData.MasterRow("GetPartsDataList", dress.itemId)["regionType"] > (int)ePartsRegionType.LEGS)
 			{
 				return ApiReply.Error(eApiResultCode.InvalidChoiceStuffForComposit);

@@ -7,12 +7,21 @@ namespace GameServer
 	public partial class GameData
 	{
 		/// <summary>
-		/// The material of an item id ("no", "absorbedType", "rarity", "salesPrice"), null if there is none.
+		/// The material of an item id (an MstMaterial row: "no", "absorbedType", "rarity", the bonuses,
+		/// "salesPrice"...), null if there is none.
 		/// </summary>
 		public JsonData Material(string item_id)
 		{
 			JsonData list = this.mRoot["materials"];
 			return (item_id != null && list.ContainsKey(item_id)) ? list[item_id] : null;
+		}
+
+		/// <summary>
+		/// The materials by item id.
+		/// </summary>
+		public JsonData Materials
+		{
+			get { return this.mRoot["materials"]; }
 		}
 
 		/// <summary>

@@ -4,6 +4,7 @@
 // bundle of 17 body parts).
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using EvviNix.Game.Const;
 using GameSys.Data.IDB;
 using GameSys.Data.IDB.Impl;
@@ -16,6 +17,7 @@ namespace Game.Tests
 	public class ItemTests
 	{
 		const uint BodySlot = 1;		// the starter body part, worn by the doll
+		const uint LegsSlot = 3;		// the starter legs part, worn by the doll
 
 		static cInvItem Inventory { get { return cInvItem.GetManager(); } }
 
@@ -63,6 +65,19 @@ namespace Game.Tests
 			request.ReqStart();
 			Assert.True(GameRun.Finish(request));
 			return request;
+		}
+
+		/// <summary>
+		/// A screen's private member, called or read as the screen itself does.
+		/// </summary>
+		static object Call(object screen, string name)
+		{
+			return screen.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(screen, null);
+		}
+
+		static object Field(object screen, string name)
+		{
+			return screen.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screen);
 		}
 
 		static cPartsCompositionRequest Compose(uint baseSlot, uint stuffSlot)
@@ -147,25 +162,34 @@ namespace Game.Tests
 			}
 		}
 
-		// The ribbon fed to the worn body part: the body part reaches the level that the screen predicts, the
-		// ribbon is gone and the coins paid the part's composite cost.
+		// The ribbon fed to the worn legs part as the composition screen sends it, with the base and the stuff as
+		// its select screens keep them: the screen's exp (no bonus: another part of another region, told by the
+		// parts rows of the data bundle) and cost predict the level that the server gives and the coins it takes,
+		// and the ribbon is gone.
 		[Fact]
 		public void CompositionFeedsTheStuffToTheBasePart()
 		{
 			using (GameRun run = new GameRun())
 			{
-				NewUser(run);
+				EventDownloadTests.NewUserAfterTheCheck(run, "2");
+				LoadPresentBox();
 				TakePresents("P5001");
-				cPartsInfo body = (cPartsInfo)Inventory.GetItemInfo(BodySlot);
 				cPartsInfo ribbon = Inventory.GetDressInfoSimpleList(cDressType.eDressType.Ribbon).Single();
-				int level = body.PredictLevel((int)ribbon.CompositeExp);
+				SingletonFactory<cTemporaryStorage>.getInstance().Save(Common.Game.Const.eTemporaryStorage.COMPOSITE_BASE_DRESS, LegsSlot);
+				SingletonFactory<cTemporaryStorage>.getInstance().Save("SelectItemList", new List<cItemInfo> { ribbon });
+				cScrDressComposition screen = new GameObject("DressComposition").AddComponent<cScrDressComposition>();
+				Call(screen, "InitBaseDressDetail");
+				Call(screen, "InitDressDetailList");
+				Call(screen, "CalcParameter");
+				int level = ((cPartsInfo)Field(screen, "mBaseDress")).PredictLevel((int)(uint)Field(screen, "mExpNum"));
 
-				Assert.True(Compose(BodySlot, ribbon.SlotNo).IsSucceeded());
+				Call(screen, "Decide");
+				Assert.True(GameRun.RunUntil(() => GameObject.Find("PartsComposition") == null), "the composition did not end");
 
-				Assert.Equal(10, level);
-				Assert.Equal((uint)level, ((cPartsInfo)Inventory.GetItemInfo(BodySlot)).Level);
+				Assert.Equal(120u, (uint)Field(screen, "mExpNum"));
+				Assert.Equal((uint)level, ((cPartsInfo)Inventory.GetItemInfo(LegsSlot)).Level);
 				Assert.Null(Inventory.GetItemInfo(ribbon.SlotNo));
-				Assert.Equal(3000 - (int)body.CompositeCost, Coins);
+				Assert.Equal(3000 - (int)(uint)Field(screen, "mNeedCrystalNum"), Coins);
 			}
 		}
 
@@ -189,8 +213,9 @@ namespace Game.Tests
 			}
 		}
 
-		// The chip is merged into the body part (one material place at rarity 1) and leaves the inventory; the
-		// coins pay 5000 for its rarity.
+		// The chip that the enhancement's material screen offers (the one it doesn't mark, by its master row) is
+		// merged into the body part (one material place at rarity 1), adds its speed to the part and leaves the
+		// inventory; the coins pay the cost that the screen shows, 5000 for its rarity.
 		[Fact]
 		public void EnhancementMergesTheChipIntoTheDress()
 		{
@@ -198,37 +223,47 @@ namespace Game.Tests
 			{
 				NewUser(run);
 				TakePresents("1001", "1000");
-				cMaterialInfo chip = Inventory.GetMaterialInfoList().Single();
+				cInvScrollInfoView list = new GameObject("ScrollView").AddComponent<cInvScrollInfoView>();
+				cScrDressEnhanceSelectMaterial select = new GameObject("DressEnhanceSelectMaterial").AddComponent<cScrDressEnhanceSelectMaterial>();
+				typeof(cScrItemSelectBase).GetField("mScrollInfoView", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(select, list);
+				Call(select, "InitNotSelectedButton");
+				cMaterialInfo chip = list.GetAllItemList().OfType<cMaterialInfo>().Single(m => !m.isNotSelected());
 				uint chipNo = chip.ItemNo;
+				uint speed = ((cPartsInfo)Inventory.GetItemInfo(BodySlot)).SPD + chip.SPD;
+				int cost = chip.DressEnhanceCost();
 
 				Assert.True(Enhance(BodySlot, chip.SlotNo).IsSucceeded());
 
-				Assert.Equal(new uint[] { chipNo }, ((cPartsInfo)Inventory.GetItemInfo(BodySlot)).GetMaterials());
-				Assert.False(((cPartsInfo)Inventory.GetItemInfo(BodySlot)).CanAddMaterial());
+				cPartsInfo body = (cPartsInfo)Inventory.GetItemInfo(BodySlot);
+				Assert.Equal(new uint[] { chipNo }, body.GetMaterials());
+				Assert.Equal(speed, body.SPD);
+				Assert.False(body.CanAddMaterial());
 				Assert.Null(Inventory.GetItemInfo(chip.SlotNo));
-				Assert.Equal(0, Coins);
+				Assert.Equal(5000 - cost, Coins);
 			}
 		}
 
-		// The ribbon sold as the sale screen sends its selection: the slot and the part are gone and the coins
-		// gained its sales price.
+		// The ribbon and the chip sold as the sale screen sends its selection: the slots and the part are gone and
+		// the coins gained the price that the screen shows, the sales prices of the part row and the material row.
 		[Fact]
 		public void SellingTurnsThePartIntoCoins()
 		{
 			using (GameRun run = new GameRun())
 			{
 				NewUser(run);
-				TakePresents("P5001");
+				TakePresents("P5001", "1001");
 				cPartsInfo ribbon = Inventory.GetDressInfoSimpleList(cDressType.eDressType.Ribbon).Single();
+				cMaterialInfo chip = Inventory.GetMaterialInfoList().Single();
 
 				cSellItemRequest request = GameRun.Request<cSellItemRequest>("SellItem");
-				request.AttachComponent(new uint[] { ribbon.SlotNo });
+				request.AttachComponent(new uint[] { ribbon.SlotNo, chip.SlotNo });
 				request.ReqStart();
 				Assert.True(GameRun.Finish(request));
 
 				Assert.Null(Inventory.GetItemInfo(ribbon.SlotNo));
+				Assert.Null(Inventory.GetItemInfo(chip.SlotNo));
 				Assert.Null(((UserPartsEntities)SingletonBehaviour<IDBManager>.Instance[eIDBD.parts_entity])[ribbon.EntityNo.ToString()]);
-				Assert.Equal(3000 + (int)ribbon.SalesPrice, Coins);
+				Assert.Equal(3000 + (int)ribbon.SalesPrice + (int)chip.SalesPrice, Coins);
 			}
 		}
 

@@ -11,6 +11,19 @@ namespace GameSys.Data.IDB.Impl
 
         // IDBD_Dataパスのタグ
         public override eIDBD getADBDataTag() { return eIDBD.m_material; }
+
+        // A data update names its row by one key, the material's no.
+        public override int needPartialDataKeysNum() { return 1; }
+
+        /// <summary>
+        /// The payload is a whole row; it replaces the row of its no, or is added.
+        /// </summary>
+        public override bool applyPartialUpdate(string partial_group_name, string payload_json, params string[] data_keys)
+        {
+            MstMaterial material = JsonMapper.ToObject<MstMaterial>(payload_json);
+            this[material.GetUniqueKey()] = material;
+            return true;
+        }
     }
 
 
