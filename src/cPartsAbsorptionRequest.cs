@@ -30,22 +30,24 @@ public class cPartsAbsorptionRequest
     }
 
 
-	/// <summary>
-	/// The cost, bad-parameter and full-material handlers have empty bodies, so these results leave
-	/// State and callbacks untouched.
-	/// </summary>
 	public void INotEnoughCost(EvviNix.Game.Const.eApiResultCode err_code)
 	{
+		ResultCode = err_code;
+		Error(err_code);
 	}
 
 
 	public void IHasInvalidBadChoiceParams(EvviNix.Game.Const.eApiResultCode err_code)
 	{
+		ResultCode = err_code;
+		Error(err_code);
 	}
 
 
 	public void IMaterialSlotsWareFull(EvviNix.Game.Const.eApiResultCode err_code)
 	{
+		ResultCode = err_code;
+		Error(err_code);
 	}
 
 

@@ -243,6 +243,30 @@ namespace Game.Tests
 			}
 		}
 
+		// The chip without the coins for it: NotEnoughTheGamecoin reaches the wrapper, which keeps the code and
+		// starts its error; the chip and the coins stay.
+		[Fact]
+		public void EnhancementWithoutTheCoinsStartsTheError()
+		{
+			using (GameRun run = new GameRun())
+			{
+				NewUser(run);
+				TakePresents("1001");
+				cMaterialInfo chip = Inventory.GetMaterialInfoList().Single();
+				bool errorStarted = false;
+
+				cPartsAbsorptionRequest request = GameRun.Request<cPartsAbsorptionRequest>("DressEnhance");
+				request.AttachComponent(BodySlot, chip.SlotNo);
+				request.ErrorStartCallback = delegate() { errorStarted = true; };
+				request.ReqStart();
+
+				Assert.True(GameRun.RunUntil(() => errorStarted), "the error did not start");
+				Assert.Equal(eApiResultCode.NotEnoughTheGamecoin, request.ResultCode);
+				Assert.NotNull(Inventory.GetItemInfo(chip.SlotNo));
+				Assert.Equal(3000, Coins);
+			}
+		}
+
 		// The ribbon and the chip sold as the sale screen sends its selection: the slots and the part are gone and
 		// the coins gained the price that the screen shows, the sales prices of the part row and the material row.
 		[Fact]
