@@ -103,6 +103,9 @@ public static class Program
 				GameObject sound = new GameObject("SoundController");
 				sound.AddComponent<SoundController>();
 				UnityEngine.Object.DontDestroyOnLoad(sound);
+
+				// The ad tracker that the screens' TrackEvent calls run on (it keeps itself on load).
+				new GameObject("TapjoyContentController").AddComponent<TapjoyContentController>();
 			}
 			new GameObject("Bootstrap").AddComponent<cBootstrap>();
 		}
