@@ -268,6 +268,24 @@ namespace GameServer
 				parts.Add(slot.itemEntityNo);
 				game.EmptySlot(slot);
 			}
+			Dictionary<string, uint> levels = GainExp(doll, exp);
+
+			JsonData reply = new JsonData();
+			reply["edit_data"] = JsonMapper.ToJson(doll);
+			reply["edit_no"] = doll.dollNo;
+			reply["rmv_inv_list"] = Numbers(slots);
+			reply["rmv_patrs_list"] = Numbers(parts);
+			reply["lv_map"] = JsonMapper.ToObject(JsonMapper.ToJson(levels));
+			return Updated(reply, game, "coin");
+		}
+
+		/// <summary>
+		/// The exp given to the doll: each time it fills the exp left to the next level, the doll reaches that
+		/// level (up to its age's level cap) and the next one is as far; the levels reached, by level, as the
+		/// client's lv_map reads them.
+		/// </summary>
+		private Dictionary<string, uint> GainExp(UserDoll doll, uint exp)
+		{
 			JsonData age = mData.AgeDoll(doll.dollId, doll.age) ?? mData.AgeDoll(doll.dollId, 0);
 			uint level_cap = (uint)(int)age["levelCap"];
 			uint span = mData.NewUser.dollExpLeft;
@@ -284,14 +302,7 @@ namespace GameServer
 			{
 				doll.expLeft -= exp;
 			}
-
-			JsonData reply = new JsonData();
-			reply["edit_data"] = JsonMapper.ToJson(doll);
-			reply["edit_no"] = doll.dollNo;
-			reply["rmv_inv_list"] = Numbers(slots);
-			reply["rmv_patrs_list"] = Numbers(parts);
-			reply["lv_map"] = JsonMapper.ToObject(JsonMapper.ToJson(levels));
-			return Updated(reply, game, "coin");
+			return levels;
 		}
 
 		/// <summary>

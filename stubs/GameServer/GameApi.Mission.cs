@@ -7,6 +7,7 @@ using System.Globalization;
 using LitJson;
 using EvviNix.Game.Const;
 using GameSys.Data.IDB;
+using GameSys.Data.IDB.Impl;
 
 namespace GameServer
 {
@@ -160,6 +161,7 @@ namespace GameServer
 				return ApiReply.Error(eApiResultCode.MissionCostNotEnoughTheEng);
 			}
 			game.roundStarted = true;
+			game.retryCount = 0;
 
 			JsonData reply = new JsonData();
 			reply["mission_id"] = game.enteredMissionId;
@@ -173,9 +175,11 @@ namespace GameServer
 
 		/// <summary>
 		/// vd, doll_no, time (ms), in_skill[], rival_userid, slot → the result of the round started: the
-		/// mission's coins for a win or a loss, its exp and rating for a win, the round marked, the run
-		/// record (and a compe time in its category's ranking) and a stamp of the mission's sheet for a win,
-		/// and the mission cleared after its last round (end) or the next round (round_no);
+		/// mission's coins for a win or a loss, its exp (the levels the doll reached in lv_map) and rating for
+		/// a win, the continues bought for the round (retry_count), the round marked, the run record (and a
+		/// compe time in its category's ranking), the medals of a compe round and a stamp of the mission's
+		/// sheet for a win, the user's place in the compe ranking (rank), and
+		/// the mission cleared after its last round (end) or the next round (round_no);
 		/// MissionInvalidContext with no round started, MissionInvalidRequest for a race that the client
 		/// found changed (change_flg 1).
 		/// </summary>
@@ -205,29 +209,37 @@ namespace GameServer
 			uint exp = win ? (uint)(int)mission["missionWinGamePoint"] : 0u;
 			uint rating = win ? (uint)(int)mission["missionWinRatingPoint"] : 0u;
 			game.common.gameCoin += coin;
-			doll.expLeft -= Math.Min(exp, doll.expLeft);
+			Dictionary<string, uint> levels = GainExp(doll, exp);
 			doll.ratingPoint += rating;
 
 			JsonData reply = new JsonData();
 			reply["vd"] = win;
-			reply["retry_count"] = 0;
+			reply["retry_count"] = game.retryCount;
 			reply["new_record"] = false;
 			reply["game_coin"] = coin;
 			reply["game_point"] = 0;
 			reply["result_exp"] = exp;
 			reply["rating_pt"] = rating;
-			reply["rank"] = 0;
+			reply["lv_map"] = JsonMapper.ToObject(JsonMapper.ToJson(levels));
 			reply["mission_id"] = mission_id;
 			reply["sheet_id"] = (string)mission["stampSheetId"];
 			reply["befor_stamp_num"] = 0;
 			reply["after_stamp_num"] = 0;
+			reply["game_medal"] = 0;
+			reply["rank_medal"] = 0;
+			reply["enemy_medal"] = 0;
 
 			JsonData record = game.RunRecord(mission_id);
 			reply["old_run_lv"] = (int)record["lv"];
 			bool end = false;
 			game.roundStarted = false;
+			PartialData partial = new PartialData();
 			if (win)
 			{
+				if (kind == (int)eMissionKind.Compe)
+				{
+					CompeMedals(account, mission_id, (int)record["lv"], request.Get("rival_userid"), reply, partial);
+				}
 				JsonData rounds = game.Table(cRoundStats[kind]);
 				if (!rounds.ContainsKey(mission_id + "." + game.roundNo))
 				{
@@ -269,9 +281,10 @@ namespace GameServer
 			reply["end"] = end;
 			reply["round_no"] = game.roundNo;
 			reply["run_lv"] = (int)record["lv"];
+			reply["rank"] = RunLevel(account, mission_id)["rank"];
+			// A level is won with a round, not with a time: no time leads to the next one.
 			reply["n_rank_time"] = 0;
 
-			PartialData partial = new PartialData();
 			partial.Add(eIDBD.user_data, "mission", game.common.userId, game.common);
 			partial.Add(eIDBD.user_doll, "health", doll.userId + "@" + doll.dollNo, doll);
 			return ApiReply.Success(reply.ToJson(), partial);
@@ -375,6 +388,37 @@ namespace GameServer
 			reply["NPC"] = npcs;
 			reply["RUNDATA"] = RunLevel(account, mission_id);
 			return ApiReply.Success(reply.ToJson());
+		}
+
+		/// <summary>
+		/// The medals of a won compe round, as the compe screens tell them: the rival's (enemy_medal: a computer
+		/// rival's acquire_point, the mission's acquirePoint for another user or none, twice that for a user
+		/// whose place in the ranking is ahead of the user's, as cCompeUserEnemyInfo's bonus says), the rank
+		/// bonus on them (rank_medal: the mission's acquireLevelPoint percent at the user's run level, as
+		/// cCompeMissionInfo reads it) and both together (game_medal), which go to the wallet's exchange points.
+		/// </summary>
+		private void CompeMedals(Account account, string mission_id, int level, string rival_id, JsonData reply, PartialData partial)
+		{
+			MstCompeMission mst = JsonMapper.ToObject<MstCompeMission>(Mission((int)eMissionKind.Compe, mission_id).ToJson());
+			mst.DeserializeAcquireLevelPointContainer();
+			uint medals = (uint)mst.acquirePoint;
+			foreach (JsonData npc in mData.RivalNpcs)
+			{
+				if ((int)npc["group_id"] + "@" + (int)npc["rival_id"] == rival_id)
+				{
+					medals = (uint)(int)npc["acquire_point"];
+				}
+			}
+			Account rival = mState.FindAccount(rival_id);
+			if (rival != null && rival.game != null && (int)RunLevel(rival, mission_id)["rank"] < (int)RunLevel(account, mission_id)["rank"])
+			{
+				medals *= 2;
+			}
+			uint bonus = medals * (uint)mst.GetAcquireLevelPoint(level) / 100;
+			reply["enemy_medal"] = medals;
+			reply["rank_medal"] = bonus;
+			reply["game_medal"] = medals + bonus;
+			SetPoints(account.game, "free_medal", account.game.Points("free_medal") + medals + bonus, partial);
 		}
 
 		/// <summary>

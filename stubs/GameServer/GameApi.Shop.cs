@@ -256,18 +256,23 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// → {}: a continue of the round is paid with the price's gems; NotEnoughTheVirtualcoin when they
-		/// are short. The round it continues (the reply's mission_id, round_no and bonus_dash) is the
-		/// mission APIs' state, which this file does not keep.
+		/// → {}: a continue of the round started is paid with the price's gems and counted for its result
+		/// (retry_count); MissionInvalidContext with no round started, NotEnoughTheVirtualcoin when the gems
+		/// are short.
 		/// </summary>
 		private ApiReply BuyGameContinue(ApiRequest request, Account account)
 		{
+			if (!account.game.roundStarted)
+			{
+				return ApiReply.Error(eApiResultCode.MissionInvalidContext);
+			}
 			PartialData partial = new PartialData();
 			eApiResultCode paid = Pay(account.game, eItemType.FCN, (uint)(int)mData.ShopPrice("BuyGameContinue")["gems"], partial);
 			if (paid != eApiResultCode.Success)
 			{
 				return ApiReply.Error(paid);
 			}
+			account.game.retryCount++;
 			return ApiReply.Success("{}", partial);
 		}
 

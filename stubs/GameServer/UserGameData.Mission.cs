@@ -1,5 +1,6 @@
-// Stand-in of the game's server: what one user's missions keep: the mission entered and its round, the
-// stamina that rounds cost, the records of each mission's runs and the stamps of each stamp sheet.
+// Stand-in of the game's server: what one user's missions keep: the mission entered and its round (and the
+// continues bought for it), the stamina that rounds cost, the records of each mission's runs and the stamps
+// of each stamp sheet.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -14,6 +15,7 @@ namespace GameServer
 		public string enteredMissionId;
 		public uint roundNo;					// the round to start, or the one started
 		public bool roundStarted;
+		public uint retryCount;					// the continues bought for the round started
 		public Dictionary<string, JsonData> runRecords = new Dictionary<string, JsonData>();	// cRunLevelInfo by missionId
 		public Dictionary<string, uint> stamps = new Dictionary<string, uint>();				// by stamp sheet id
 

@@ -91,8 +91,10 @@ namespace Game.Tests
 		}
 
 		// The compe rounds (cScrMissionSelect.co_CompeCategoryRoundDataRequest) arrive, and a won compe round
-		// records its time and raises the level: the player's record that the matching screen reads
-		// (RUNDATA) then shows it, as cScrCompeMissionSelectAfter's cCompeRecordInfo.
+		// records its time, places the user in the ranking and raises the level: the player's record that
+		// the matching screen reads (RUNDATA) then shows it, as cScrCompeMissionSelectAfter's cCompeRecordInfo.
+		// Each win brings the mission's 100 medals to the exchange points, the third (at level 2, rank F)
+		// with its rank bonus of 5%.
 		[Fact]
 		public void CompeResultUpdatesTheRecord()
 		{
@@ -114,12 +116,28 @@ namespace Game.Tests
 				ResultRound.ResultRoundResult info = (ResultRound.ResultRoundResult)result.ResponseInfo;
 				Assert.True(info.new_record);
 				Assert.Equal(1u, info.RunLevel);
+				Assert.Equal(1u, info.rank);
+				Assert.Equal(100u, info.EnemyMedal);
+				Assert.Equal(0u, info.RankMedal);
+				Assert.Equal(100u, info.GameMedal);
 				cGetRivalListRequest rivals = GetRivals("VS01.1");
 				Assert.True(GameRun.Finish(rivals));
 				cCompeRecordInfo record = new cCompeRecordInfo(((GetRivalList.RivalListResult)rivals.ResponseInfo).RUNDATA, 0, 0);
 				Assert.Equal(38.5f, record.BestTime, 3);
 				Assert.Equal(cRunLevelInfo.eRank.G, record.GetNowRank());
 				Assert.Equal(1, record.Ranking);
+
+				for (int round = 2; round <= 3; ++round)
+				{
+					Assert.True(GameRun.Finish(MissionTests.Enter("VS01.1", eMissionKind.Compe)));
+					Assert.True(GameRun.Finish(MissionTests.StartRound()));
+					result = MissionTests.Result(true, 39000);
+					Assert.True(GameRun.Finish(result));
+				}
+				info = (ResultRound.ResultRoundResult)result.ResponseInfo;
+				Assert.Equal(5u, info.RankMedal);
+				Assert.Equal(105u, info.GameMedal);
+				Assert.Equal(30 + 100 + 100 + 105, cUserDataManager.GetManager().GetMedal());
 			}
 		}
 

@@ -157,14 +157,15 @@ namespace Game.Tests
 				Assert.False(info.end);
 				Assert.Equal(2u, info.round_no);
 				Assert.Equal(3300u, User.gameCoin);
-				Assert.Equal(60u, Doll.expLeft);
+				Assert.Equal(40u, Doll.expLeft);
 				LoadRounds("C001");
 				Assert.NotNull(((UserRoundList)Idb[eIDBD.round_stats])["C001.1.1"]);
 			}
 		}
 
-		// The last round won ends the mission: the user's mission data, as the login check loads it on
-		// the next start, counts the try and the clear and flags the mission in its category.
+		// The last round won ends the mission: its exp (60 with 40 left to the next level) takes the doll
+		// to level 2 (lv_map) with 80 left to level 3, and the user's mission data, as the login check loads
+		// it on the next start, counts the try and the clear and flags the mission in its category.
 		[Fact]
 		public void LastRoundWonClearsTheMission()
 		{
@@ -179,7 +180,11 @@ namespace Game.Tests
 				cResultRoundRequest result = Result(true, 40100);
 
 				Assert.True(GameRun.Finish(result));
-				Assert.True(((ResultRound.ResultRoundResult)result.ResponseInfo).end);
+				ResultRound.ResultRoundResult info = (ResultRound.ResultRoundResult)result.ResponseInfo;
+				Assert.True(info.end);
+				Assert.Equal(new[] { "2" }, info.lv_map.Keys);
+				Assert.Equal(2u, Doll.level);
+				Assert.Equal(80u, Doll.expLeft);
 				cLoadingUserDataRequest user = GameRun.Request<cLoadingUserDataRequest>("LoadingUserData");
 				user.AttachComponent();
 				Assert.True(GameRun.Finish(user));

@@ -168,11 +168,12 @@ namespace Game.Tests
 			}
 		}
 
-		// Three gem-shop screens as they run (their cost dialog's yes is Decide): a coin pack chosen from
+		// Four gem-shop screens as they run (their cost dialog's yes is Decide): a coin pack chosen from
 		// the merchandise list (1000 coins for 10 gems), the box extension (5 slots for 1 gem), and after a
-		// round's cost the stamina recovery (full stamina for 1 gem).
+		// round's cost the stamina recovery (full stamina for 1 gem) and a continue of the round (1 gem),
+		// which its result counts.
 		[Fact]
-		public void GemShopPaysGemsForACoinPackTheBoxAndTheStamina()
+		public void GemShopPaysGemsForACoinPackTheBoxTheStaminaAndAContinue()
 		{
 			using (GameRun run = new GameRun())
 			{
@@ -203,6 +204,15 @@ namespace Game.Tests
 				stamina.SendMessage("Decide");
 				Assert.True(GameRun.RunUntil(() => User.GetStaminaNow() == cUserDataManager.STAMINA_MAX), "the stamina was not recovered");
 				Assert.Equal(8, User.GetJem());
+
+				cScrRoundContinue retry = new GameObject("RoundContinue").AddComponent<cScrRoundContinue>();
+				retry.transform.parent = new GameObject(cSceneGroup.Group.Mission.ToString()).transform;
+				retry.SendMessage("SceneStartNortifyMessage", start);
+				retry.SendMessage("Decide");
+				Assert.True(GameRun.RunUntil(() => User.GetJem() == 7), "the continue was not bought");
+				cResultRoundRequest result = MissionTests.Result(false, 60000);
+				Assert.True(GameRun.Finish(result));
+				Assert.Equal(1u, ((ResultRound.ResultRoundResult)result.ResponseInfo).retry_count);
 			}
 		}
 
@@ -254,23 +264,36 @@ namespace Game.Tests
 			return view;
 		}
 
-		// A part for 20 exchange points, from its row (its cost dialog's yes calls the request): the
-		// points are paid, the part is in the inventory and the item's count is 1.
+		// The exchange of an item from its row (its cost dialog's yes calls the request).
+		static cBuyExchangeItemRequest Exchange(uint itemId)
+		{
+			LoadExchangeRow(itemId).SendMessage("BuyExchangeItemRequest");
+			return GameObject.Find("BuyExchangeItemRequest").GetComponent<cBuyExchangeItemRequest>();
+		}
+
+		// A part for 20 exchange points: the points are paid, the part is in the inventory and the item's
+		// count is 1. The 10 points left and the 100 medals of a won compe round then pay for 5000 coins
+		// (100 points).
 		[Fact]
 		public void ExchangePaysThePointsAndGivesTheItem()
 		{
 			using (GameRun run = new GameRun())
 			{
 				run.NewUser();
-				cExchangeItemInfoView row = LoadExchangeRow(1);
 
-				row.SendMessage("BuyExchangeItemRequest");
-				cBuyExchangeItemRequest buy = GameObject.Find("BuyExchangeItemRequest").GetComponent<cBuyExchangeItemRequest>();
-				Assert.True(GameRun.Finish(buy), "the exchange failed");
+				Assert.True(GameRun.Finish(Exchange(1)), "the exchange failed");
 
 				Assert.Equal(10, User.GetMedal());
 				Assert.Contains((UserInventory)Idb[eIDBD.user_inventory], slot => slot.itemId == "P5001");
 				Assert.Equal(1u, ((UserExchangeItemList)Idb[eIDBD.user_exchange_item])["1"].exchangeCnt);
+
+				Assert.True(GameRun.Finish(MissionTests.Enter("VS01.1", eMissionKind.Compe)));
+				Assert.True(GameRun.Finish(MissionTests.StartRound()));
+				Assert.True(GameRun.Finish(MissionTests.Result(true, 38500)));
+				int coins = User.GetCrystal();
+				Assert.True(GameRun.Finish(Exchange(2)), "the second exchange failed");
+				Assert.Equal(10, User.GetMedal());
+				Assert.Equal(coins + 5000, User.GetCrystal());
 			}
 		}
 
@@ -282,11 +305,9 @@ namespace Game.Tests
 			using (GameRun run = new GameRun())
 			{
 				run.NewUser();
-				cExchangeItemInfoView row = LoadExchangeRow(2);
 				int coins = User.GetCrystal();
 
-				row.SendMessage("BuyExchangeItemRequest");
-				cBuyExchangeItemRequest buy = GameObject.Find("BuyExchangeItemRequest").GetComponent<cBuyExchangeItemRequest>();
+				cBuyExchangeItemRequest buy = Exchange(2);
 				Assert.True(GameRun.RunUntil(() => buy.ResultCode == eApiResultCode.WalletNotEnough), "the exchange was not refused");
 
 				Assert.False(buy.IsSucceeded());
