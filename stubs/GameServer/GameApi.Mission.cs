@@ -178,7 +178,7 @@ namespace GameServer
 		/// mission's coins for a win or a loss, its exp (the levels the doll reached in lv_map) and rating for
 		/// a win, the continues bought for the round (retry_count), the round marked, the run record (and a
 		/// compe time in its category's ranking), the medals of a compe round and a stamp of the mission's
-		/// sheet for a win, the user's place in the compe ranking (rank), and
+		/// sheet (and the prizes at that stamp) for a win, the user's place in the compe ranking (rank), and
 		/// the mission cleared after its last round (end) or the next round (round_no);
 		/// MissionInvalidContext with no round started, MissionInvalidRequest for a race that the client
 		/// found changed (change_flg 1).
@@ -266,6 +266,13 @@ namespace GameServer
 					game.stamps.TryGetValue(sheet_id, out stamps);
 					reply["befor_stamp_num"] = stamps;
 					reply["after_stamp_num"] = game.stamps[sheet_id] = stamps + 1;
+					foreach (JsonData prize in mData.StampSheet(sheet_id) ?? JsonMapper.ToObject("[]"))
+					{
+						if ((int)prize["stamp_num"] == stamps + 1 && (string)prize["payload_type"] == "ITEM")
+						{
+							GiveReward(game, (string)prize["reward_payload"], "Stamp");
+						}
+					}
 				}
 
 				end = RoundCount(kind, mission_id) <= game.roundNo;

@@ -9,7 +9,8 @@ namespace Game.Tests
 	public class MissionStampTests
 	{
 		// A won round of C001.1 stamps its sheet S001 once: the sheet shows the stamp and its prizes
-		// (two at the third stamp), and the category's preview points at that next prize.
+		// (two at the third stamp), the prize at the first stamp is in the present box, and the
+		// category's preview points at that next prize.
 		[Fact]
 		public void WonRoundStampsTheMissionsSheet()
 		{
@@ -34,6 +35,7 @@ namespace Game.Tests
 				Assert.Equal(1, sheets.GetStampCount("S001"));
 				Assert.Equal(3, sheets.GetData("S001").Blocks);
 				Assert.Equal(2, sheets.GetData("S001").Get(3).Count);
+				Assert.Equal(1, UserTests.Presents("Stamp"));
 				Assert.Equal(1, previewResult);
 				oMissionStampPreviewInfo1 next = previews.Get("C001").Get(1);
 				Assert.Equal(3, next.Index);

@@ -166,7 +166,7 @@ namespace Game.Tests
 
 		// The present box as cScrMenu's co_RequestPresentList loads it (past its half-hour memory):
 		// the presents of the given message.
-		static int Presents(string message)
+		internal static int Presents(string message)
 		{
 			ApiModule_CheckTimeSpan.ClearKeyList();
 			cGetPresentBoxDataRequest request = GameRun.Request<cGetPresentBoxDataRequest>("present_request_object");
