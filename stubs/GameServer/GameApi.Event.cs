@@ -1,7 +1,8 @@
 // Stand-in of the game's server: the APIs of the events and scenarios. It keeps which events of the user are
 // unlocked and passed as the flags of flags_unique_event (the table that GetUserAchievementData sends), and
 // sends each flag that it sets as a partial update of that table, as the client's UserAchievementDataList
-// reads it.
+// reads it. An event passed gives its rewards of the data set.
+using System.Collections.Generic;
 using LitJson;
 using EvviNix.Game.Const;
 using GameSys.Data.IDB;
@@ -27,23 +28,25 @@ namespace GameServer
 		/// </summary>
 		private ApiReply UnlockUniqueScenario(ApiRequest request, Account account)
 		{
-			return SetUniqueEventFlag(request, account, 1, string.Empty);
+			return SetUniqueEventFlag(request, account, 1);
 		}
 
 		/// <summary>
-		/// type, id → {"reward_info":[]}: the event's "viewed" flag is set; AlreadyPassed when it was.
+		/// type, id → {"reward_info":[...]}: the event's "viewed" flag is set and its rewards put in the present
+		/// box; AlreadyPassed when it was.
 		/// </summary>
 		private ApiReply PassedUniqueScenario(ApiRequest request, Account account)
 		{
-			return SetUniqueEventFlag(request, account, 2, "{\"reward_info\":[]}");
+			return SetUniqueEventFlag(request, account, 2);
 		}
 
 		/// <summary>
 		/// Sets the flag of the event of the request in the cluster of its type and the sub-index (1:
-		/// unlocked, 2: viewed), the cluster's flags held 64 to an entry "cluster.block". InvalidParam for
-		/// an event that no list has or another type; AlreadyPassed for a "viewed" flag that is set.
+		/// unlocked, 2: viewed, which gives the event's rewards), the cluster's flags held 64 to an entry
+		/// "cluster.block". InvalidParam for an event that no list has or another type; AlreadyPassed for a
+		/// "viewed" flag that is set.
 		/// </summary>
-		private ApiReply SetUniqueEventFlag(ApiRequest request, Account account, int sub, string data)
+		private ApiReply SetUniqueEventFlag(ApiRequest request, Account account, int sub)
 		{
 			if (account.game == null)
 			{
@@ -84,10 +87,15 @@ namespace GameServer
 				return ApiReply.Error(eApiResultCode.AlreadyPassed);
 			}
 			entry["count"] = (long)entry["count"] | bit;
+			JsonData rewards = JsonMapper.ToObject("{\"reward_info\":[]}");
+			foreach (string reward in (sub == 2) ? mData.EventRewards(request.Get("id")) : new List<string>())
+			{
+				rewards["reward_info"].Add(GiveReward(account.game, reward, "Event"));
+			}
 
 			PartialData partial = new PartialData();
 			partial.Add(eIDBD.flags_unique_event, "all", cluster + "@" + block, entry);
-			ApiReply reply = ApiReply.Success(data);
+			ApiReply reply = ApiReply.Success((sub == 2) ? rewards.ToJson() : string.Empty);
 			reply.partial = partial.ToJson();
 			return reply;
 		}

@@ -1,5 +1,5 @@
-// Stand-in of the game's server: the rewards that go to the present box (a stamp sheet's prizes), told as the
-// client's cRewardDetail reads them.
+// Stand-in of the game's server: the rewards that go to the present box (a stamp sheet's prizes, an event's
+// rewards), told as the client's cRewardDetail reads them.
 using LitJson;
 using EvviNix.Game.Const;
 

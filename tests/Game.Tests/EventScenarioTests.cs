@@ -14,8 +14,9 @@ namespace Game.Tests
 	{
 		const cScenarioManager.eScenarioEventType Date = cScenarioManager.eScenarioEventType.Date;
 
-		// The main doll's date event is unlocked, loaded and decoded into its steps, reported passed,
-		// and the flags that the next list reads show it unlocked and no longer new.
+		// The main doll's date event is unlocked, loaded and decoded into its steps, reported passed as
+		// the scenario manager's end reports it, which brings the event's reward (300 coins) into the
+		// present box, and the flags that the next list reads show it unlocked and no longer new.
 		[Fact]
 		public void DateEventIsUnlockedLoadedDecodedAndPassed()
 		{
@@ -38,16 +39,21 @@ namespace Game.Tests
 				cScnSeqViewBase[] steps = GameObject.Find("ScenarioPlayer").GetComponents<cScnSeqViewBase>();
 				Assert.Equal(new[] { typeof(cScnSeqBgmView), typeof(cScnSeqEndView), typeof(cScnSeqTextView) }, steps.Select(s => s.GetType()));
 
-				cPassedUniqueScenarioRequest passed = Pass(date);
+				manager.StartCoroutine("co_EndScenarioPost");
+				cPassedUniqueScenarioRequest passed = GameObject.Find("PassedUniqueScenario").GetComponent<cPassedUniqueScenarioRequest>();
 				Assert.True(GameRun.Finish(passed));
-				Assert.Empty(((PassedUniqueScenario.PassedUniqueScenarioResult)passed.ResponseInfo).reward_info);
+				cRewardDetail reward = ((PassedUniqueScenario.PassedUniqueScenarioResult)passed.ResponseInfo).reward_info.Single();
+				Assert.Equal(300u, reward.Item.ItemNum);
+				Assert.True(reward.toPresent);
+				Assert.Equal(1, UserTests.Presents("Event"));
 				Assert.True(flags.CheckFlag_DateUnlock((int)date.manageNo));
 				Assert.True(flags.CheckFlag_DateView((int)date.manageNo));
 			}
 		}
 
 		// A pass that the server has counted already: AlreadyPassed reaches the wrapper's own callback
-		// and state, as the scenario manager's end takes it (no reward), and is no success.
+		// and state, as the scenario manager's end takes it (no reward), and is no success; the event's
+		// reward was given once.
 		[Fact]
 		public void SecondPassOfAnEventIsAlreadyPassed()
 		{
@@ -63,6 +69,7 @@ namespace Game.Tests
 				Assert.False(GameRun.Finish(again));
 				Assert.True(already);
 				Assert.Equal(cPassedUniqueScenarioRequest.StateAlreadyPassed, again.State);
+				Assert.Equal(1, UserTests.Presents("Event"));
 			}
 		}
 
