@@ -423,7 +423,8 @@ namespace GameServer
 
 		/// <summary>
 		/// → the current doll's rating term: the term of its rating (one each 14 days of its age, 0 once its life
-		/// is over: the final rating), its rating points and history, no rewards, and the bonus its next
+		/// is over: the final rating), its rating points, the grades of its past terms (its rating history, also
+		/// a data update of the doll) and the rewards that the last of them brought, and the bonus its next
 		/// generation's age row brings.
 		/// </summary>
 		private ApiReply GetDollRatingTerm(ApiRequest request, Account account)
@@ -433,15 +434,24 @@ namespace GameServer
 			{
 				return ApiReply.Error(eApiResultCode.InactiveUserDoll);
 			}
+			CloseRatingTerms(account.game, doll);
+			JsonData history = JsonMapper.ToObject(doll.ratingHistory);
+			JsonData rewards = JsonMapper.ToObject("[]");
+			foreach (string reward in (history.Count > 1) ? mData.RatingRewards((int)history[history.Count - 1] + 1) : new List<string>())
+			{
+				rewards.Add(RewardDetail(reward));
+			}
 			JsonData next = mData.AgeDoll(doll.dollId, doll.age + 1);
 			JsonData reply = new JsonData();
 			reply["term"] = (doll.lifetimeLeft == 0) ? 0 : doll.ageLiveTime / 14 + 1;
 			reply["rating_pt"] = doll.ratingPoint;
-			reply["reward_info"] = JsonMapper.ToObject("[]");
-			reply["rating_history"] = JsonMapper.ToObject(doll.ratingHistory ?? "[]");
+			reply["reward_info"] = rewards;
+			reply["rating_history"] = history;
 			reply["next_params_bonus"] = (next == null) ? "{}" : (string)next["biasParamsJson"];
 			reply["next_resist_bonus"] = (next == null) ? "{}" : (string)next["biasResistJson"];
-			return ApiReply.Success(reply.ToJson());
+			PartialData partial = new PartialData();
+			partial.Add(eIDBD.user_doll, "health", doll.userId + "@" + doll.dollNo, doll);
+			return ApiReply.Success(reply.ToJson(), partial);
 		}
 
 		#endregion

@@ -210,6 +210,7 @@ namespace GameServer
 			uint rating = win ? (uint)(int)mission["missionWinRatingPoint"] : 0u;
 			game.common.gameCoin += coin;
 			Dictionary<string, uint> levels = GainExp(doll, exp);
+			CloseRatingTerms(game, doll);
 			doll.ratingPoint += rating;
 
 			JsonData reply = new JsonData();

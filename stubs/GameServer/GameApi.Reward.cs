@@ -1,5 +1,7 @@
 // Stand-in of the game's server: the rewards that go to the present box (a stamp sheet's prizes, an event's
-// rewards), told as the client's cRewardDetail reads them.
+// rewards, a rating term's rewards), told as the client's cRewardDetail reads them, and the rating history
+// of a doll's terms that the rating term's rewards follow.
+using System.Collections.Generic;
 using LitJson;
 using EvviNix.Game.Const;
 
@@ -27,6 +29,37 @@ namespace GameServer
 			reward["from"] = 0;
 			reward["toPresent"] = true;
 			return reward;
+		}
+
+		/// <summary>
+		/// The doll's rating history brought up to date, as cRatingInfo and the rating screens read it: entry t
+		/// the grade (the rating level less one) that term t (each 14 turns of its life, cDollTurnInfo's
+		/// rating count) ended at, entry 0 the final grade, that of the term its life ends in. The rating
+		/// changes only with a round's result, which brings the history up to date first, so each term that
+		/// ended since ended at the rating as it is; each such term's rewards go to the present box.
+		/// </summary>
+		private void CloseRatingTerms(UserGameData game, UserDoll doll)
+		{
+			List<uint> history = JsonMapper.ToObject<List<uint>>(string.IsNullOrEmpty(doll.ratingHistory) ? "[]" : doll.ratingHistory);
+			int level = new cRatingInfo((int)doll.ratingPoint, null).GetLevel();
+			int ended = new cDollTurnInfo(doll.ageLiveTime).GetRatingDispNum() + ((doll.lifetimeLeft == 0) ? 1 : 0);
+			if (history.Count == 0)
+			{
+				history.Add(0);
+			}
+			while (history.Count <= ended)
+			{
+				history.Add((uint)level - 1);
+				if (doll.lifetimeLeft == 0)
+				{
+					history[0] = (uint)level - 1;
+				}
+				foreach (string reward in mData.RatingRewards(level))
+				{
+					GiveReward(game, reward, "Rating");
+				}
+			}
+			doll.ratingHistory = JsonMapper.ToJson(history);
 		}
 	}
 }

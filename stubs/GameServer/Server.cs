@@ -21,13 +21,20 @@ namespace GameServer
 		private BundleHost mBundles;
 
 		/// <summary>
+		/// What the server keeps of its users, through which a test sets up what no request reaches in a
+		/// test's time (a doll's weeks of age).
+		/// </summary>
+		public ServerState State { get; private set; }
+
+		/// <summary>
 		/// A server with the data set that ships with it (Data/GameData.json and Data/Bundles beside the program).
 		/// </summary>
 		public Server(int port)
 		{
 			string data_path = Path.Combine(Path.GetDirectoryName(typeof(Server).Assembly.Location), "Data");
 			mPort = port;
-			mApi = new GameApi(new ServerState(), new GameData(Path.Combine(data_path, "GameData.json")), port);
+			State = new ServerState();
+			mApi = new GameApi(State, new GameData(Path.Combine(data_path, "GameData.json")), port);
 			mBundles = new BundleHost(Path.Combine(data_path, "Bundles"));
 		}
 

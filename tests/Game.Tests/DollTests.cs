@@ -260,27 +260,48 @@ namespace Game.Tests
 			}
 		}
 
-		// Job 5: the rating term as cScrInterimRating fetches it, and the interim rating its
-		// callback builds from it: a new doll is in its first term, at rating level 1.
+		// Job 5: the rating term as cScrInterimRating fetches it before it opens, and the interim rating
+		// and rewards its callback keeps: after a round won in the first term (rating 10, level 1) and two
+		// weeks of age, the doll is in its second term, the first ended at grade 0 (level 1) and brought
+		// the data set's rewards of level 1 (100 coins and 10 points) into the present box.
 		[Fact]
-		public void RatingTermGivesTheInterimRatingOfTheMainDoll()
+		public void RatingTermGivesThePastTermsAndTheirRewards()
 		{
 			using (GameRun run = new GameRun())
 			{
 				run.NewUser();
+				Assert.True(GameRun.Finish(MissionTests.Enter("C001.1", eMissionKind.Normal)));
+				Assert.True(GameRun.Finish(MissionTests.StartRound()));
+				Assert.True(GameRun.Finish(MissionTests.Result(true, 41250)));
+				// Two weeks of age (14 turns, as no request ages a doll that far in a test's time).
+				run.ServerState.FindAccount(SysDataManager.Get<SystemData.CommData>().account.gameuserID.Val).game.CurrentDoll.ageLiveTime = 14;
 
-				cGetDollRatingTermRequest script = GameRun.Request<cGetDollRatingTermRequest>("GetDollRatingTerm");
-				script.AttachComponent();
-				script.SilentReqStart(cSceneGroup.Group.Doll, "InterimRating", true);
-				Assert.True(GameRun.Finish(script));
+				// cScrInterimRating.ChangeScene pools the screen's preload, the screen (its bare object) runs
+				// its preload request, and its callback runs as the scene loader runs the pooled one: it keeps
+				// the rating and its rewards, and its last step, the UI camera of the UI root (a prefab not
+				// written), fails.
+				cScrInterimRating.ChangeScene();
+				GameObject screen = new GameObject("InterimRating");
+				screen.transform.parent = new GameObject(cSceneGroup.Group.Doll.ToString()).transform;
+				screen.AddComponent<cScrInterimRating>().ListenPreloadSceneWaitMessage(new WaitListener());
+				cSceneLoader.SceneChangeContext context = cSceneLoader.GetPoolContext(cSceneGroup.Group.Doll, "InterimRating");
+				Assert.True(GameRun.RunUntil(() => context.CallBack != null), "the rating term did not load");
+				try
+				{
+					context.CallBack();
+				}
+				catch (NullReferenceException)
+				{
+				}
+				cSceneLoader.PoolContextList.Remove(context);
 
-				GetDollRatingTerm.GetDollRatingTermResult result = (GetDollRatingTerm.GetDollRatingTermResult)script.ResponseInfo;
-				cMenuDoll doll = cMenuDollManager.GetManager().GetMainDoll();
-				cInterimRatingInfo rating = new cInterimRatingInfo(new cRatingInfo((int)result.rating_pt, doll.DollData.ratingHistory),
-					result.term, doll.ParamInfo.TurnInfo, result.rating_history);
-				Assert.False(rating.IsFinalRating());
-				Assert.Equal(1u, rating.Term);
-				Assert.Equal(1, rating.RatingInfo.GetLevel());
+				cRatingRewardInfo reward = (cRatingRewardInfo)SingletonFactory<cTemporaryStorage>.getInstance().Load(Common.Game.Const.eTemporaryStorage.RATING_REWARD);
+				Assert.False(reward.RatingInfo.IsFinalRating());
+				Assert.Equal(2u, reward.RatingInfo.Term);
+				Assert.Equal(new uint[] { 0, 0 }, reward.RatingInfo.SeasonHistory);
+				Assert.Equal(new[] { 0, 0 }, reward.RatingInfo.RatingInfo.GetRatingHistory());
+				Assert.Equal(new[] { 100u, 10u }, reward.RewardList.Select(r => r.Item.ItemNum));
+				Assert.Equal(2, UserTests.Presents("Rating"));
 			}
 		}
 

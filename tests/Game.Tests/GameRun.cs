@@ -56,6 +56,14 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>
+		/// The users that the server stand-in keeps.
+		/// </summary>
+		public GameServer.ServerState ServerState
+		{
+			get { return mServer.State; }
+		}
+
 		public void Dispose()
 		{
 			Engine.Reset();
