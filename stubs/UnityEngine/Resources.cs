@@ -4,6 +4,7 @@
 // (.txt, .xml, .bytes, .json...). Prefabs and scenes are not written and give null; art (textures, audio
 // clips, materials, atlases) gives a blank placeholder of the asked type.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -84,7 +85,7 @@ namespace UnityEngine
 			}
 		}
 
-		// Sets the serialized fields of the object from the JSON object; a [Serializable] class of the game (or an array of one) by its own fields.
+		// Sets the serialized fields of the object from the JSON object; a [Serializable] class of the game (or an array or list of one) by its own fields.
 		static void ReadFields(object target, JsonElement root)
 		{
 			for (Type t = target.GetType(); t != typeof(ScriptableObject) && t != typeof(object); t = t.BaseType)
@@ -99,10 +100,11 @@ namespace UnityEngine
 
 		static object ReadValue(JsonElement value, Type type)
 		{
-			Type element = type.IsArray ? type.GetElementType() : type;
+			bool list = type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>);
+			Type element = type.IsArray ? type.GetElementType() : list ? type.GetGenericArguments()[0] : type;
 			if (!element.IsClass || element.Assembly == typeof(object).Assembly || !element.IsDefined(typeof(SerializableAttribute), false))
 				return JsonSerializer.Deserialize(value.GetRawText(), type, sJson);
-			if (!type.IsArray)
+			if (!type.IsArray && !list)
 			{
 				object o = Activator.CreateInstance(type, true);
 				ReadFields(o, value);
@@ -111,7 +113,7 @@ namespace UnityEngine
 			Array array = Array.CreateInstance(element, value.GetArrayLength());
 			for (int i = 0; i < array.Length; i++)
 				array.SetValue(ReadValue(value[i], element), i);
-			return array;
+			return list ? Activator.CreateInstance(type, array) : array;
 		}
 
 		static Type FindScriptableObjectType(string name)

@@ -4,7 +4,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using EvviNix.Game.Const;
 using GameSys.Data.IDB;
 using GameSys.Data.IDB.Impl;
@@ -226,37 +225,40 @@ namespace Game.Tests
 			}
 		}
 
-		// A skill as the skill book's data holds it (the data bundles are not here).
-		static cSkillData Skill(string id, int level)
-		{
-			cSkillData skill = ScriptableObject.CreateInstance<cSkillData>();
-			typeof(cSkillData).GetField("mSkillId", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(skill, id);
-			typeof(cSkillData).GetField("mSkillLevel", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(skill, level);
-			return skill;
-		}
-
-		// Job 4: cScrPassiveSkillSelectConfirm.OpenStaging's refresh with one chosen skill (within
-		// the one place the doll's age gives, so nothing bought): the doll's next generation, one
-		// year older with the same pid and the skill inherited, takes its place as the current doll.
+		// Job 4: the refresh as its screens run it. Two skills chosen in the doll's BringingSkillList, their
+		// skill book rows kept as cScrPassiveSkillSelect.SetBringSkill keeps them; the confirm screen (its
+		// prefab not written: its bare objects) takes them in SetSkillButton, and its decide button
+		// (CheckEnoughCost, then OpenStaging) buys the place beyond the one that the doll's age gives for
+		// 1000 coins. The next generation, one year older with the same pid and both skills inherited,
+		// takes the doll's place as the current doll.
 		[Fact]
-		public void RefreshMakesTheNextGenerationKeepingTheChosenSkill()
+		public void RefreshBuysThePlaceBeyondTheAgesAndKeepsTheChosenSkills()
 		{
 			using (GameRun run = new GameRun())
 			{
-				run.NewUser();
+				GameRun.MakeUIRoot();
+				EventDownloadTests.NewUserAfterTheCheck(run, "0");
 				cMenuDollParameterInfo param = cMenuDollManager.GetManager().GetMainDoll().ParamInfo;
-				cDollAlternationInfo info = new cDollAlternationInfo(param.LevelInfo.Level, new cStatusInfo(param.TotalParam),
-					new cRefreshInfo(param).CalcRefreshAfterParameter(), param.DollId, 0, new List<cSkillData> { Skill("SK001", 1) });
+				BringingSkillList selecting = new BringingSkillList(param.DollPid);
+				selecting.Swap(null, new Skill.cSkillKey { id = "SK001", lv = 1 });
+				selecting.Swap(null, new Skill.cSkillKey { id = "SK003", lv = 1 });
+				cTemporaryStorage.getInstance().Save(Common.Game.Const.eTemporaryStorage.SELECT_SKILL_LIST, selecting.GetSkillDataList());
 
-				cScrDollAlternation.DollAlternationRequest(info);
+				cScrPassiveSkillSelectConfirm confirm = new GameObject("PassiveSkillSelectListConfirm").AddComponent<cScrPassiveSkillSelectConfirm>();
+				confirm.mGUIObjectNames = new string[] { "Doll/PassiveSkillSelectListConfirm" };
+				GameRun.UIObject(confirm, "/Anchor(center)/right_slide/cmn_window01/UIPanel");
+				confirm.SendMessage("SetSkillButton");
+				confirm.SendMessage("CheckEnoughCost");
 
-				Assert.True(GameRun.RunUntil(() => info.DollUniqueNo != 0), "the refresh did not succeed");
-				UserDollData next = Dolls[info.DollUniqueNo.ToString()];
+				cDollAlternationRequest request = GameObject.Find("DollAlternation").GetComponent<cDollAlternationRequest>();
+				Assert.True(GameRun.Finish(request), "the refresh did not succeed");
+				UserDollData next = Dolls.Single();
 				Assert.Equal(1u, next.age);
 				Assert.Equal(param.DollPid, next.dollPid);
-				Assert.Equal(new[] { "SK001.1" }, LitJson.JsonMapper.ToObject<Dictionary<string, Skill.cSkillKey>>(next.inheritSkillKey).Values.Select(k => k.UniqueKey));
-				Assert.Null(Dolls["1"]);
-				Assert.Equal(info.DollUniqueNo, User.currentDollNo);
+				Assert.Equal(1u, next.inheritBuyCount);
+				Assert.Equal(new[] { "SK001.1", "SK003.1" }, LitJson.JsonMapper.ToObject<Dictionary<string, Skill.cSkillKey>>(next.inheritSkillKey).Values.Select(k => k.UniqueKey));
+				Assert.Equal(next.dollNo, User.currentDollNo);
+				Assert.Equal(2000u, User.gameCoin);
 			}
 		}
 

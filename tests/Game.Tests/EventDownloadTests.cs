@@ -11,7 +11,7 @@ namespace Game.Tests
 	[Collection(EngineCollection.Name)]
 	public class EventDownloadTests
 	{
-		// The data level's check, once its scene is open, reads the list, finds its five bundles new,
+		// The data level's check, once its scene is open, reads the list, finds its six bundles new,
 		// downloads and caches them, reports the download finished and hands on to the menu level;
 		// the menu's later check finds nothing new.
 		[Fact]
@@ -25,7 +25,7 @@ namespace Game.Tests
 
 				Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "menu"), "the check did not hand on");
 				Assert.True(DataDownloadController.Instance.IsDownloadFinish());
-				Assert.Equal(5, AssetBundleDLFromXML.getAssets().Count);
+				Assert.Equal(6, AssetBundleDLFromXML.getAssets().Count);
 				foreach (string name in AssetBundleDLFromXML.getAssets().Keys)
 				{
 					string cache = AssetBundleCacheIO.cacheFilePath(LoaderSetting_Method.getApiPath(name, LoaderSetting.pathType.AssetBundleFromWWW));

@@ -95,6 +95,40 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// The UI root that the scene loader finds at its start (the UI_2D prefab, not written: its bare
+		/// object with the panel that the screens' UI hangs under), kept across levels; made before the boot.
+		/// </summary>
+		public static void MakeUIRoot()
+		{
+			GameObject root = new GameObject(cSceneLoader.UIRootName);
+			UIObject(root.transform, "Camera/Anchor/Panel");
+			UnityEngine.Object.DontDestroyOnLoad(root);
+		}
+
+		/// <summary>
+		/// The bare object at a path of a screen's UI (its prefab not written) where its FindUIObject looks.
+		/// </summary>
+		public static GameObject UIObject(cScene screen, string path)
+		{
+			return UIObject(GameObject.Find(cSceneLoader.UIRootName).transform, "Camera/Anchor/Panel/" + screen.mGUIObjectNames[0] + path);
+		}
+
+		static GameObject UIObject(Transform parent, string path)
+		{
+			foreach (string name in path.Split(new char[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+			{
+				Transform child = parent.Find(name);
+				if (child == null)
+				{
+					child = new GameObject(name).transform;
+					child.parent = parent;
+				}
+				parent = child;
+			}
+			return parent.gameObject;
+		}
+
+		/// <summary>
 		/// A request wrapper as the login check makes it, on its own object.
 		/// </summary>
 		public static T Request<T>(string name) where T : Component
