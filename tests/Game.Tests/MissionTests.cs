@@ -3,9 +3,11 @@
 // the special-event lists, through the wrappers as the mission screens and the race make them.
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using EvviNix.Game.Const;
 using GameSys.Data.IDB;
 using GameSys.Data.IDB.Impl;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -13,15 +15,6 @@ namespace Game.Tests
 	[Collection(EngineCollection.Name)]
 	public class MissionTests
 	{
-		// The group screen's category filter (cScrMissionGroupSelect's boot list, built from these rows).
-		class CategoryFilter : cMissionCategoryList
-		{
-			public List<MstMissionCategory> Open()
-			{
-				return GetOpenMissionCategoryList(MainDoll.DollPid, 6);
-			}
-		}
-
 		internal static cMenuDollParameterInfo MainDoll
 		{
 			get { return cMenuDollManager.GetManager().GetMainDoll().ParamInfo; }
@@ -85,23 +78,30 @@ namespace Game.Tests
 			Assert.True(GameRun.Finish(api));
 		}
 
-		// cScrMissionGroupSelect.co_MissionListRequest: both masters arrive, and the screen's filter (the
-		// period rule of PeriodDecision) keeps the category whose end date has passed closed.
+		// cScrMissionGroupSelect as it boots and starts (its prefab not written: its bare object): its mission
+		// list request brings both masters, and the categories that it builds its buttons from hold the open
+		// one with its name from the category rows; the period rule of PeriodDecision keeps the category whose
+		// end date has passed closed.
 		[Fact]
-		public void MissionListLoadsTheMastersAndThePeriodRuleClosesTheEndedCategory()
+		public void MissionScreenBuildsTheOpenCategoryFromTheMastersAndTheCategoryRows()
 		{
 			using (GameRun run = new GameRun())
 			{
-				run.NewUser();
+				EventDownloadTests.NewUserAfterTheCheck(run, "0");
+				GameObject.Find(cAtlasManager.mObjName).AddComponent<cAtlasManager>();		// the menu prefab's
+				cScrMissionGroupSelect screen = new GameObject("MissionSelect").AddComponent<cScrMissionGroupSelect>();
+				screen.mGUIObjectNames = new string[] { "Mission/mission01" };
+				WaitListener listener = new WaitListener();
+				screen.SendMessage("ListenSceneBootPhaseWaitMessage", listener);
+				Assert.True(GameRun.RunUntil(() => listener.TaskCount == 0), "the mission list did not load");
 
-				cMissionListRequest api = GameRun.Request<cMissionListRequest>("cMissionListRequest");
-				api.AttachComponent();
-				api.ReqStart();
+				screen.SendMessage("ListenSceneStartingWaitMessage", listener);
 
-				Assert.True(GameRun.Finish(api));
 				Assert.Equal(2, ((MstMissionCategoryList)Idb[eIDBD.m_mission_category]).Count);
 				Assert.Equal(300, ((MstMissionList)Idb[eIDBD.m_mission])["C001.1"].missionWinGameCoin);
-				Assert.Equal(new[] { "C001" }, new CategoryFilter().Open().Select(c => c.id));
+				List<cMissionCategoryInfo> categories = (List<cMissionCategoryInfo>)typeof(cScrMissionGroupSelect).GetField("mCategoryList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(screen);
+				Assert.Equal(new[] { "C001" }, categories.Select(c => c.CategoryId));
+				Assert.Equal("First Steps", categories[0].MissionCategoryName);
 			}
 		}
 
@@ -121,17 +121,38 @@ namespace Game.Tests
 			}
 		}
 
-		// A mission entered, its first round starts and its cost (2) is paid from the stamina (3).
+		// The category chosen (cMissionManager.SetMissionCategory, as the group screen's button sets it) and its
+		// rounds loaded, the mission screen enters the mission and keeps its first round's rows
+		// (cScrMissionSelect.StartRoundBefore); the skill list that the round's screen opens (cCustomSkillUtl.ViewCustomSkill; its prefab not
+		// written: its bare objects) checks the round's cost (2) against the stamina (3) at its start button
+		// and starts the round, whose cost the server takes.
 		[Fact]
 		public void StartingTheRoundOfTheEnteredMissionPaysItsCost()
 		{
 			using (GameRun run = new GameRun())
 			{
-				run.NewUser();
+				GameRun.MakeUIRoot();
+				EventDownloadTests.NewUserAfterTheCheck(run, "0");
+				System.Collections.IEnumerator category = cMissionManager.SetMissionCategory("C001", eMissionKind.Normal, cMissionCategoryInfo.eSectionType.Normal, 0);
+				while (category.MoveNext()) ;
+				LoadRounds("C001");
+				cScrMissionSelect missions = new GameObject("MissionSelect").AddComponent<cScrMissionSelect>();
+				typeof(cScrMissionSelect).GetMethod("StartRoundBefore", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(missions, new object[] { "C001.1", eMissionKind.Normal, 2 });
+				Assert.True(GameRun.RunUntil(() => cMissionManager.LoadMissionCache() != null && cMissionManager.LoadMissionCache().RoundNo == 1), "the mission was not entered");
+				cCustomSkillUtl.ViewCustomSkill(new cScene.cChangeScene(cSceneGroup.Group.Mission, "RoundBefore"));
 
-				Assert.True(GameRun.Finish(Enter("C001.1", eMissionKind.Normal)));
-				cStartRoundRequest start = StartRound();
+				cScrCustomizeSkillList skills = new GameObject("CustomSkillList").AddComponent<cScrCustomizeSkillList>();
+				cScrBackButton back = skills.gameObject.AddComponent<cScrBackButton>();
+				back.mGUIObjectNames = new string[] { "Common/common08" };
+				back.mBackScene = new cScene.cChangeScene(cSceneGroup.Group.Mission, "RoundBefore");
+				skills.mGUIObjectNames = new string[] { "Mission/CustomSkillList" };
+				GameRun.UIObject(skills, "/Anchor(center)/center_scale");
+				WaitListener listener = new WaitListener();
+				skills.SendMessage("ListenSceneBootPhaseWaitMessage", listener);
+				skills.SendMessage("SceneStartNortifyMessage", listener);
+				skills.SendMessage("OnClickDecideButton");
 
+				cStartRoundRequest start = GameObject.Find("cStartRoundRequest").GetComponent<cStartRoundRequest>();
 				Assert.True(GameRun.Finish(start));
 				Assert.Equal(1u, ((StartRound.StartRoundResult)start.ResponseInfo).round_no);
 				Assert.Equal(1u, User.staminaLeft);
