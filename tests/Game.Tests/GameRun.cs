@@ -6,6 +6,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -100,6 +101,34 @@ namespace Game.Tests
 		public static T Request<T>(string name) where T : Component
 		{
 			return new GameObject(name).AddComponent<T>();
+		}
+
+		/// <summary>
+		/// The bare object at the path under the UI root's panel (where cScene.FindUIObject looks), made
+		/// with its parents; the UI root (the UI_2D prefab, not written) is made once and given to the
+		/// scene loader as the one it would have found at its start.
+		/// </summary>
+		public static GameObject UIObject(string path)
+		{
+			cSceneLoader loader = cSceneLoader.GetMan();
+			if (loader.GetGUIRoot() == null)
+			{
+				GameObject root = new GameObject(cSceneLoader.UIRootName);
+				UnityEngine.Object.DontDestroyOnLoad(root);
+				typeof(cSceneLoader).GetField("mGUI", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(loader, root);
+			}
+			Transform parent = loader.GetGUIRoot().transform;
+			foreach (string name in ("Camera/Anchor/Panel/" + path).Split('/'))
+			{
+				Transform child = parent.Find(name);
+				if (child == null)
+				{
+					child = new GameObject(name).transform;
+					child.parent = parent;
+				}
+				parent = child;
+			}
+			return parent.gameObject;
 		}
 
 		/// <summary>

@@ -72,51 +72,49 @@ namespace Game.Tests
 			return takeover;
 		}
 
-		// As cScrTransferAfter's co_EndTakeover makes it, with the account part of its success callback.
-		static cEndTakeoverRequest EndTakeover(string uid, string code)
+		// cScrTransferAfter as it runs on the bare objects of its prefab (its two inputs under the UI root):
+		// the id and code typed, its Decide button, and the scene's shutdown, which runs co_ExeEndTakeover
+		// (login, EndTakeover, login, master data, user data) to its end.
+		static void TransferAfter(string uid, string code)
 		{
-			cEndTakeoverRequest script = GameRun.Request<cEndTakeoverRequest>("EndTakeover");
-			script.ServiceMode = ConnectServiceManager.ServiceMode.ManualON;
-			script.AttachComponent(uid, code);
-			script.SucceededCallback = () => {
-				SystemData.CommData comm = SysDataManager.Get<SystemData.CommData>();
-				string appId = comm.account.appID.Val;
-				string password = comm.account.password.Val;
-				SysDataManager.ClearAcountData();
-				comm = SysDataManager.Get<SystemData.CommData>();
-				comm.account.appID.Val = appId;
-				comm.account.password.Val = password;
-				comm.account.gameuserID.Val = (script.ResponseInfo as EndTakeover.EndTakeoverResult).gameuserId;
-				comm.publicUser.userID.Val = null;
-				SysDataManager.SaveAt<SystemData.CommData>();
-				cMenuDollManager.GetManager().DeleteMenuDollAll();
-			};
-			script.ReqStart();
-			return script;
+			const string window = "Home/transfer04/Anchor(center)/center_scale/cmn_window01/";
+			UIInput id = GameRun.UIObject(window + "cmn_input01").AddComponent<UIInput>();
+			UIInput pass = GameRun.UIObject(window + "cmn_input02").AddComponent<UIInput>();
+			GameObject screen = new GameObject("TransferAfter");
+			screen.transform.parent = new GameObject(cSceneGroup.Group.Home.ToString()).transform;
+			WaitListener listener = new WaitListener();
+			screen.AddComponent<cScrTransferAfter>().SceneStartNortifyMessage(listener);
+			id.value = uid;
+			pass.value = code;
+
+			screen.SendMessage("Decide");
+			screen.SendMessage("ListenSceneShutdownWaitMessage", listener);
+			Assert.True(GameRun.RunUntil(() => listener.TaskCount == 0), "the takeover did not end");
 		}
 
 		// The id and code that the first install got move another install (with a user of its
-		// own) to the first account: it logs in there with its own password and loads that
-		// account's dolls, as cScrTransferAfter's co_ExeEndTakeover runs it.
+		// own) to the first account: it logs in there with its own password, and the user data
+		// load brings that account's user (the public user id kept again, so the account is fixed)
+		// and its dolls.
 		[Fact]
 		public void TakeoverMovesAnotherInstallToTheAccount()
 		{
 			using (GameRun run = new GameRun())
 			{
-				run.NewUser("First", "2");
+				string first = run.NewUser("First", "2");
 				SystemData.Comm.TakeoverInfo takeover = StartTakeover();
 				Assert.NotNull(takeover.GetExpirationDateTime());
 				string uid = takeover.userID.Val, code = takeover.pass.Val;
 				run.NewUser("Second", "0");
+				takeover.userID.Val = takeover.pass.Val = string.Empty;		// another install has issued none
 
-				Assert.True(GameRun.Finish(EndTakeover(uid, code)));
-				GameRun.Login();
-				GameRun.LoadMasterData();
-				cLoadingUserDataRequest user = GameRun.Request<cLoadingUserDataRequest>("LoadingUserData");
-				user.AttachComponent();
-				Assert.True(GameRun.Finish(user));
+				TransferAfter(uid, code);
 
 				Assert.Equal("100001", SysDataManager.Get<SystemData.CommData>().account.gameuserID.Val);
+				Assert.Equal(first, ((UserCommonData)SingletonBehaviour<IDBManager>.Instance[eIDBD.user_data]).userId);
+				Assert.Equal("First", cUserDataManager.GetManager().GetUserName());
+				Assert.Equal(first, SysDataManager.Get<SystemData.CommData>().publicUser.userID.Val);
+				Assert.True(cUserDataManager.GetManager().IsFixedAccount());
 				Assert.Equal("doll03", ((UserDollDataList)SingletonBehaviour<IDBManager>.Instance[eIDBD.user_doll]).Single().dollId);
 			}
 		}
@@ -131,7 +129,11 @@ namespace Game.Tests
 				string uid = StartTakeover().userID.Val;
 				run.NewUser("Second");
 
-				cEndTakeoverRequest script = EndTakeover(uid, "wrong");
+				// As cScrTransferAfter's co_EndTakeover makes it.
+				cEndTakeoverRequest script = GameRun.Request<cEndTakeoverRequest>("EndTakeover");
+				script.ServiceMode = ConnectServiceManager.ServiceMode.ManualON;
+				script.AttachComponent(uid, "wrong");
+				script.ReqStart();
 
 				Assert.True(GameRun.RunUntil(() => script.State == cEndTakeoverRequest.StateTakeoverDataNotFound));
 				Assert.Equal("100002", SysDataManager.Get<SystemData.CommData>().account.gameuserID.Val);
