@@ -6,6 +6,8 @@ using System.Collections.Generic;
 using System.Globalization;
 using LitJson;
 using EvviNix.Game.Const;
+using GameSys.Data.IDB;
+using GameSys.Data.IDB.Impl;
 
 namespace GameServer
 {
@@ -111,9 +113,11 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// friend_id (a gameuserId) → a request from the user to that one. SnsInvalidFriendRequest for no such
-		/// other user, SnsStatusFriend/SnsStatusRequest/SnsStatusWaiting when the two are tied already, SnsMaxValue
-		/// or SnsMaxValueTarget when the user's or the other's friends are at the limit.
+		/// friend_id (a gameuserId) → a request from the user to that one, and the user's friend signal marked (an
+		/// update_signal "mark" of "friend"), so that the next GetFriendList fetches the list that holds it.
+		/// SnsInvalidFriendRequest for no such other user, SnsStatusFriend/SnsStatusRequest/SnsStatusWaiting when
+		/// the two are tied already, SnsMaxValue or SnsMaxValueTarget when the user's or the other's friends are at
+		/// the limit.
 		/// </summary>
 		private ApiReply RequestFriend(ApiRequest request, Account account)
 		{
@@ -141,7 +145,11 @@ namespace GameServer
 				return ApiReply.Error(eApiResultCode.SnsMaxValueTarget);
 			}
 			ServerState.Tie(account, other, eFriendStatus.Request, eFriendStatus.Waiting);
-			return ApiReply.Success(string.Empty);
+			PartialData partial = new PartialData();
+			DataUpdateSignals.PayloadJson signal = new DataUpdateSignals.PayloadJson();
+			signal.sigid = DataUpdateSignals.SIG_ID_FRIEND;
+			partial.Add(eIDBD.update_signal, "mark", signal.sigid, signal);
+			return ApiReply.Success(string.Empty, partial);
 		}
 
 		/// <summary>

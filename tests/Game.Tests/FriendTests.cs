@@ -140,7 +140,8 @@ namespace Game.Tests
 			}
 		}
 
-		// Bob asks Alice: Bob's list holds Alice as asked, Alice's holds Bob as asking, with his name and doll.
+		// Bob asks Alice after his friend menu got his list: his list, asked for again within its 300 s, holds
+		// Alice as asked (the reply marked the friend signal), Alice's holds Bob as asking, with his name and doll.
 		[Fact]
 		public void RequestShowsOnBothUsersLists()
 		{
@@ -148,6 +149,7 @@ namespace Game.Tests
 			{
 				Player alice = new Player(run, "Alice", "0");
 				Player bob = new Player(run, "Bob", "2");
+				Assert.Empty(FriendList(eFriendStatus.Request));
 
 				Assert.Equal(cAPIModuleRequest<RequestFriend>.StateSuccess, RequestFriend(alice));
 
