@@ -244,9 +244,10 @@ namespace GameServer
 
 		/// <summary>
 		/// name, doll_id ("ALL" or a doll), page, is_from_top → {"RANKING":{"user_ranking","ranking_list","max_page",
-		/// "current_page","count"},"RUNLV":{}}: a page of the ranking's best times, fastest first, the rows in the
+		/// "current_page","count"},"RUNLV"}: a page of the ranking's best times, fastest first, the rows in the
 		/// short form that RankingData.Restruct reads; the page asked for from the top, else the user's own page.
-		/// The user's own row has rank and time -1 when the user has no time there.
+		/// The user's own row has rank and time -1 when the user has no time there. RUNLV holds the run level of
+		/// each user of the page by gameuserId.
 		/// </summary>
 		private ApiReply GetRanking(ApiRequest request, Account account)
 		{
@@ -270,9 +271,13 @@ namespace GameServer
 
 			JsonData list = new JsonData();
 			list.SetJsonType(JsonType.Array);
+			JsonData run_levels = new JsonData();
+			run_levels.SetJsonType(JsonType.Object);
 			for (int i = page * cRankingPageSize; i < ranking.Count && i < (page + 1) * cRankingPageSize; ++i)
 			{
-				list.Add(RankingRow(mState.FindAccount(ranking[i].gameuserId), ranking[i].dollId, i + 1, ranking[i].time, i == place));
+				Account user = mState.FindAccount(ranking[i].gameuserId);
+				list.Add(RankingRow(user, ranking[i].dollId, i + 1, ranking[i].time, i == place));
+				run_levels[user.gameuserId] = RankingRunLevel(user, request.Get("name"));
 			}
 
 			JsonData rows = new JsonData();
@@ -283,9 +288,25 @@ namespace GameServer
 			rows["count"] = ranking.Count;
 			JsonData reply = new JsonData();
 			reply["RANKING"] = rows;
-			reply["RUNLV"] = new JsonData();
-			reply["RUNLV"].SetJsonType(JsonType.Object);
+			reply["RUNLV"] = run_levels;
 			return ApiReply.Success(reply.ToJson());
+		}
+
+		/// <summary>
+		/// The user's run level in the ranking: the highest of the user's records on the compe missions of the
+		/// ranking's category.
+		/// </summary>
+		private int RankingRunLevel(Account user, string name)
+		{
+			int level = 0;
+			foreach (JsonData mission in mData.MasterRows(eApiInfo.GetMissionCompeDataList.ToString()))
+			{
+				if ((string)mission["categoryId"] == name)
+				{
+					level = Math.Max(level, (int)user.game.RunRecord(name + "." + (int)mission["missionNo"])["lv"]);
+				}
+			}
+			return level;
 		}
 
 		private static JsonData RankingRow(Account user, string doll_id, int rank, int time, bool is_user)

@@ -17,8 +17,9 @@ namespace Game.Tests
 		}
 
 		// The ranking of the compe category that the mission screens left (cScrRanking.RankingListRequest, all
-		// dolls, from the top) after Alice and then Bob won its round: Bob's faster time first, Alice second,
-		// and Bob's own row in first place; the result is kept for the profile's way back.
+		// dolls, from the top) after Alice won its round once and Bob twice: Bob's faster time first, Alice
+		// second, each with the run level of the wins, and Bob's own row in first place; the result is kept for
+		// the profile's way back.
 		[Fact]
 		public void RankingOrdersTheUsersByTheirTimes()
 		{
@@ -26,7 +27,9 @@ namespace Game.Tests
 			{
 				run.NewUser("Alice", "0");
 				WinCompeRound(40000);
+				string alice = SysDataManager.Get<SystemData.CommData>().account.gameuserID.Val;
 				run.NewUser("Bob", "2");
+				WinCompeRound(39000);
 				WinCompeRound(38500);
 				string gameUserId = SysDataManager.Get<SystemData.CommData>().account.gameuserID.Val;
 				cMissionManager.SaveMissionCache(new cMissionInfoCache { CategoryId = "VS01" });
@@ -40,6 +43,8 @@ namespace Game.Tests
 				Assert.Same(result, SingletonFactory<cTemporaryStorage>.getInstance().Load("ranking"));
 				Assert.Equal(new[] { "Bob", "Alice" }, result.RANKING.ranking_list.Select(r => r.name));
 				Assert.Equal(new[] { 1, 2 }, result.RANKING.ranking_list.Select(r => r.rank));
+				Assert.Equal(2u, result.RUNLV[gameUserId]);
+				Assert.Equal(1u, result.RUNLV[alice]);
 				RankingData own = result.RANKING.user_ranking;
 				Assert.True(own.is_user);
 				Assert.Equal(gameUserId, own.user_id);
