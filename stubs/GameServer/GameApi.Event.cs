@@ -87,6 +87,10 @@ namespace GameServer
 
 			PartialData partial = new PartialData();
 			partial.Add(eIDBD.flags_unique_event, "all", cluster + "@" + block, entry);
+			if (sub == 2)
+			{
+				MeetTrainingConditions(account.game, partial);
+			}
 			ApiReply reply = ApiReply.Success(data);
 			reply.partial = partial.ToJson();
 			return reply;

@@ -243,6 +243,7 @@ namespace GameServer
 					reply["new_record"] = true;
 				}
 				record["lv"] = Math.Min((int)record["lv"] + 1, cRunLevelMax);
+				game.roundsWon++;
 				if (kind == (int)eMissionKind.Compe)
 				{
 					mState.RecordRankingTime((string)mission["categoryId"], account, time);
@@ -274,6 +275,7 @@ namespace GameServer
 			PartialData partial = new PartialData();
 			partial.Add(eIDBD.user_data, "mission", game.common.userId, game.common);
 			partial.Add(eIDBD.user_doll, "health", doll.userId + "@" + doll.dollNo, doll);
+			MeetTrainingConditions(game, partial);
 			return ApiReply.Success(reply.ToJson(), partial);
 		}
 

@@ -3,7 +3,9 @@
 // training bonus (up to the doll's age cap) unless it fails by its failure ratio, and moves the in-game
 // time and the doll's turn on by its turns and the doll's life down. An unlock or an enhance pays its coin
 // cost and sets the training's (for an enhance: the next level's) bit in the user's unlock flags. The
-// changed user data, doll and flags go back as partial data.
+// changed user data, doll and flags go back as partial data. A training's condition flag (the bit of its
+// manageNo in flags_training, which the payment dialogs read) is set by the reply that meets its unlock
+// row's condition: a round won (Race: the rounds won reach its value) or an event passed (DateEvent).
 using System;
 using System.Collections.Generic;
 using LitJson;
@@ -185,6 +187,41 @@ namespace GameServer
 			partial.Add(eIDBD.user_data, "coin", account.game.common.userId, account.game.common);
 			partial.Add(eIDBD.flags_training_unlock, "all", flags["id"] + "@" + flags["metadata"], flags);
 			return ApiReply.Success(string.Empty, partial);
+		}
+
+		/// <summary>
+		/// Sets the condition flag of each training whose unlock row's condition the user meets now and
+		/// adds it to the partial data: Race, the rounds won reach the row's value; DateEvent, the date
+		/// event of the row's value is passed (its "viewed" flag is set).
+		/// </summary>
+		private void MeetTrainingConditions(UserGameData game, PartialData partial)
+		{
+			foreach (JsonData row in mData.MasterRows("GetTrainingUnlockList"))
+			{
+				MstTraining training = Training(row["trainingId"].ToString());
+				string value = row["conditionValue"].ToString();
+				bool met = false;
+				switch ((eTrainingConditionType)(int)row["conditionType"])
+				{
+				case eTrainingConditionType.Race:
+					met = game.roundsWon >= uint.Parse(value);
+					break;
+				case eTrainingConditionType.DateEvent:
+					JsonData scenario = null;
+					for (int i = 0; i < cEventLists.Length && scenario == null; ++i)
+					{
+						scenario = mData.MasterRow(cEventLists[i], value);
+					}
+					string cluster = ((int)cScenarioManager.eScenarioEventType.Date * 10 + 2).ToString();
+					met = scenario != null && game.HasFlag(eIDBD.flags_unique_event, cluster, (uint)(int)scenario["manageNo"]);
+					break;
+				}
+				if (training != null && met && !game.HasFlag(eIDBD.flags_training, training.manageNo))
+				{
+					JsonData flags = game.SetFlag(eIDBD.flags_training, training.manageNo);
+					partial.Add(eIDBD.flags_training, "all", flags["id"] + "@" + flags["metadata"], flags);
+				}
+			}
 		}
 
 		/// <summary>

@@ -1,6 +1,7 @@
 // The training jobs: the list (cTrainingListRequest as the training scene makes it), a training
-// (cTrainingResultRequest as the result scene makes it), and the unlock and enhance payments (as the
-// two payment dialogs make them), against the server stand-in.
+// (cTrainingResultRequest as the result scene makes it), and the unlock and enhance payments (through
+// the two payment dialogs once a round won or an event passed meets the condition), against the server
+// stand-in.
 using System.Linq;
 using Common.Game.Const;
 using EvviNix.Game.Const;
@@ -92,6 +93,29 @@ namespace Game.Tests
 			return script;
 		}
 
+		// A payment dialog as it starts, on the bare objects of its prefab (its YES button under the UI
+		// root); the YES button, which its start wired and shows only when the condition flag is set.
+		static UIButton PaymentDialog<T>() where T : cScene
+		{
+			const string window = "Training/TrainingPayment";
+			UIButton yes = GameRun.UIObject(window + "/Anchor(center)/center_scale/cmn_button07(yes)").AddComponent<UIButton>();
+			T dialog = new GameObject(typeof(T).Name).AddComponent<T>();
+			dialog.mGUIObjectNames = new string[] { window };
+			dialog.ListenSceneBootPhaseWaitMessage(new Listener());
+			dialog.SceneStartNortifyMessage(new Listener());
+			return yes;
+		}
+
+		static bool ConditionMet(uint id)
+		{
+			return ((UserAchievementTrainingDataList)Idb[eIDBD.flags_training]).CheckFlag((int)Training(id).manageNo);
+		}
+
+		static bool Unlocked(uint id)
+		{
+			return ((UserAchievementTrainingUnlockDataList)Idb[eIDBD.flags_training_unlock]).CheckFlag((int)Training(id).manageNo);
+		}
+
 		// Whether the training is open now, as the training detail lists it.
 		static bool IsOpening(uint id)
 		{
@@ -112,7 +136,7 @@ namespace Game.Tests
 				Assert.Equal(100, Training(2).consumeContainer.getCoinQty());
 				Assert.Equal(1500, Training(5).unlockConsumeContainer.getCoinQty());
 				Assert.Equal(2u, ((MstGoodTrainingList)Idb[eIDBD.m_good_training]).GetGoodTraining(2, "doll03").speed);
-				Assert.Equal(2, ((MstTrainingUnlockList)Idb[eIDBD.m_training_unlock]).Count);
+				Assert.Equal(4, ((MstTrainingUnlockList)Idb[eIDBD.m_training_unlock]).Count);
 				Assert.Equal(1, ((MstFlashSkillUnlockList)Idb[eIDBD.m_flash_skill_unlock]).Count);
 				Assert.True(IsOpening(2));
 				Assert.False(IsOpening(7));
@@ -169,17 +193,28 @@ namespace Game.Tests
 			}
 		}
 
-		// Unlocking Rhythm pays 1000 coins and sets its unlock flag, and then it can be taken.
+		// Passing its date event (as the scenario manager's end reports it) meets Rhythm's condition: its
+		// unlock dialog shows YES, which pays 1000 coins and sets its unlock flag, and then it can be taken.
 		[Fact]
 		public void AnUnlockPaysItsCostAndOpensTheTraining()
 		{
 			using (GameRun run = new GameRun())
 			{
 				NewUserWithList(run);
+				Assert.False(ConditionMet(8));
+				cPassedUniqueScenarioRequest passed = GameRun.Request<cPassedUniqueScenarioRequest>("PassedUniqueScenario");
+				passed.AttachComponent((int)cScenarioManager.eScenarioEventType.Date, 3001001);
+				passed.ReqStart();
+				Assert.True(GameRun.Finish(passed));
+				Assert.True(ConditionMet(8));
 
-				Assert.True(GameRun.Finish(Unlock(8)), "the unlock failed");
+				SingletonFactory<cTemporaryStorage>.getInstance(false).Save(eTemporaryStorage.TRAINING_ID, 8u);
+				UIButton yes = PaymentDialog<cScrTrainingUnlockDialog>();
+				Assert.True(yes.isEnabled);
+				yes.OnClick();
+
+				Assert.True(GameRun.RunUntil(() => Unlocked(8)), "the unlock was not bought");
 				Assert.Equal(2000u, Coins);
-				Assert.True(((UserAchievementTrainingUnlockDataList)Idb[eIDBD.flags_training_unlock]).CheckFlag(8));
 				Assert.True(GameRun.Finish(Train(8, ResultScene())), "the unlocked training failed");
 			}
 		}
@@ -203,18 +238,34 @@ namespace Game.Tests
 			}
 		}
 
-		// Enhancing Weights from level 1 pays level 2's 1500 coins and sets level 2's unlock flag,
-		// which the next listing reads as that level raised.
+		// Rounds won meet the conditions by their count: the first Ballet's (one win), the second Weights
+		// level 2's (two wins). Then Weights' enhance dialog shows YES, which pays level 2's 1500 coins and
+		// sets level 2's unlock flag, which the next listing reads as that level raised.
 		[Fact]
 		public void AnEnhancePaysTheNextLevelsCostAndRaisesIt()
 		{
 			using (GameRun run = new GameRun())
 			{
 				NewUserWithList(run);
+				Assert.True(GameRun.Finish(MissionTests.Enter("C001.1", eMissionKind.Normal)));
+				Assert.True(GameRun.Finish(MissionTests.StartRound()));
+				Assert.True(GameRun.Finish(MissionTests.Result(true, 40000)));
+				Assert.True(ConditionMet(3));
+				Assert.False(ConditionMet(5));
+				Assert.True(GameRun.Finish(MissionTests.StartRound()));
+				Assert.True(GameRun.Finish(MissionTests.Result(true, 40000)));
+				Assert.True(ConditionMet(5));
+				Assert.False(ConditionMet(6));
+				uint coins = Coins;
 
-				Assert.True(GameRun.Finish(Enhance(Training(4))), "the enhance failed");
-				Assert.Equal(1500u, Coins);
-				Assert.True(((UserAchievementTrainingUnlockDataList)Idb[eIDBD.flags_training_unlock]).CheckFlag(5));
+				SingletonFactory<cTemporaryStorage>.getInstance(false).Save(eTemporaryStorage.TRAINING_NEXT_LEVEL, Training(4).level + 1);
+				SingletonFactory<cTemporaryStorage>.getInstance(false).Save(eTemporaryStorage.TRAINING_GROUP_ID, Training(4).groupId);
+				UIButton yes = PaymentDialog<cScrTrainingEnhanceDialog>();
+				Assert.True(yes.isEnabled);
+				yes.OnClick();
+
+				Assert.True(GameRun.RunUntil(() => Unlocked(5)), "the enhance was not bought");
+				Assert.Equal(coins - 1500, Coins);
 			}
 		}
 
