@@ -236,7 +236,6 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				GameRun.MakeUIRoot();
 				EventDownloadTests.NewUserAfterTheCheck(run, "0");
 				cMenuDollParameterInfo param = cMenuDollManager.GetManager().GetMainDoll().ParamInfo;
 				BringingSkillList selecting = new BringingSkillList(param.DollPid);
@@ -246,7 +245,7 @@ namespace Game.Tests
 
 				cScrPassiveSkillSelectConfirm confirm = new GameObject("PassiveSkillSelectListConfirm").AddComponent<cScrPassiveSkillSelectConfirm>();
 				confirm.mGUIObjectNames = new string[] { "Doll/PassiveSkillSelectListConfirm" };
-				GameRun.UIObject(confirm, "/Anchor(center)/right_slide/cmn_window01/UIPanel");
+				GameRun.UIObject(confirm.mGUIObjectNames[0] + "/Anchor(center)/right_slide/cmn_window01/UIPanel");
 				confirm.SendMessage("SetSkillButton");
 				confirm.SendMessage("CheckEnoughCost");
 

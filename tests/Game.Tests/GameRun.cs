@@ -6,7 +6,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -99,42 +98,11 @@ namespace Game.Tests
 		/// </summary>
 		public void Boot()
 		{
+			// The UI root (the UI_2D prefab, not written: its bare object), kept across levels, for the
+			// scene loader to find at its start.
+			UnityEngine.Object.DontDestroyOnLoad(new GameObject(cSceneLoader.UIRootName));
 			Program.LoadBootLevel(Port.ToString());
 			Assert.True(RunUntil(() => Application.loadedLevelName == D.eUnityScene.data.ToString()), "the data level did not open");
-		}
-
-		/// <summary>
-		/// The UI root that the scene loader finds at its start (the UI_2D prefab, not written: its bare
-		/// object with the panel that the screens' UI hangs under), kept across levels; made before the boot.
-		/// </summary>
-		public static void MakeUIRoot()
-		{
-			GameObject root = new GameObject(cSceneLoader.UIRootName);
-			UIObject(root.transform, "Camera/Anchor/Panel");
-			UnityEngine.Object.DontDestroyOnLoad(root);
-		}
-
-		/// <summary>
-		/// The bare object at a path of a screen's UI (its prefab not written) where its FindUIObject looks.
-		/// </summary>
-		public static GameObject UIObject(cScene screen, string path)
-		{
-			return UIObject(GameObject.Find(cSceneLoader.UIRootName).transform, "Camera/Anchor/Panel/" + screen.mGUIObjectNames[0] + path);
-		}
-
-		static GameObject UIObject(Transform parent, string path)
-		{
-			foreach (string name in path.Split(new char[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
-			{
-				Transform child = parent.Find(name);
-				if (child == null)
-				{
-					child = new GameObject(name).transform;
-					child.parent = parent;
-				}
-				parent = child;
-			}
-			return parent.gameObject;
 		}
 
 		/// <summary>
@@ -147,19 +115,11 @@ namespace Game.Tests
 
 		/// <summary>
 		/// The bare object at the path under the UI root's panel (where cScene.FindUIObject looks), made
-		/// with its parents; the UI root (the UI_2D prefab, not written) is made once and given to the
-		/// scene loader as the one it would have found at its start.
+		/// with its parents under the UI root that the boot made.
 		/// </summary>
 		public static GameObject UIObject(string path)
 		{
-			cSceneLoader loader = cSceneLoader.GetMan();
-			if (loader.GetGUIRoot() == null)
-			{
-				GameObject root = new GameObject(cSceneLoader.UIRootName);
-				UnityEngine.Object.DontDestroyOnLoad(root);
-				typeof(cSceneLoader).GetField("mGUI", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(loader, root);
-			}
-			Transform parent = loader.GetGUIRoot().transform;
+			Transform parent = GameObject.Find(cSceneLoader.UIRootName).transform;
 			foreach (string name in ("Camera/Anchor/Panel/" + path).Split('/'))
 			{
 				Transform child = parent.Find(name);

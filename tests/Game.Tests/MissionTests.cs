@@ -131,7 +131,6 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				GameRun.MakeUIRoot();
 				EventDownloadTests.NewUserAfterTheCheck(run, "0");
 				System.Collections.IEnumerator category = cMissionManager.SetMissionCategory("C001", eMissionKind.Normal, cMissionCategoryInfo.eSectionType.Normal, 0);
 				while (category.MoveNext()) ;
@@ -146,7 +145,7 @@ namespace Game.Tests
 				back.mGUIObjectNames = new string[] { "Common/common08" };
 				back.mBackScene = new cScene.cChangeScene(cSceneGroup.Group.Mission, "RoundBefore");
 				skills.mGUIObjectNames = new string[] { "Mission/CustomSkillList" };
-				GameRun.UIObject(skills, "/Anchor(center)/center_scale");
+				GameRun.UIObject(skills.mGUIObjectNames[0] + "/Anchor(center)/center_scale");
 				WaitListener listener = new WaitListener();
 				skills.SendMessage("ListenSceneBootPhaseWaitMessage", listener);
 				skills.SendMessage("SceneStartNortifyMessage", listener);

@@ -13,25 +13,11 @@ namespace Game.Tests
 	[Collection(EngineCollection.Name)]
 	public class UserTests
 	{
-		// The name screen's input, as its prefab holds it under the UI root; the root is kept across
-		// levels, as the boot scene keeps it, for the scene loader to find at its start.
-		static UIInput NameInput()
-		{
-			Transform parent = new GameObject(cSceneLoader.UIRootName).transform;
-			Object.DontDestroyOnLoad(parent.gameObject);
-			foreach (string name in "Camera/Anchor/Panel/Common/common05/Anchor(center)/center_scale/cmn_window01/cmn_input".Split('/'))
-			{
-				Transform child = new GameObject(name).transform;
-				child.parent = parent;
-				parent = child;
-			}
-			return parent.gameObject.AddComponent<UIInput>();
-		}
-
 		// The name typed and cScrUserNameRegist's own request, as its shutdown starts it after its OK.
-		static cUserRenameRequest RegistName(UIInput input, string name)
+		static cUserRenameRequest RegistName(string name)
 		{
-			input.value = name;
+			GameObject field = GameRun.UIObject("Common/common05/Anchor(center)/center_scale/cmn_window01/cmn_input");
+			(field.GetComponent<UIInput>() ?? field.AddComponent<UIInput>()).value = name;
 			RunScreen<cScrUserNameRegist>(cSceneGroup.Group.Common, "UserNameRegist", "co_UserNameRegist", new WaitListener());
 			return (cUserRenameRequest)Object.FindObjectOfType(typeof(cUserRenameRequest));
 		}
@@ -44,15 +30,14 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				UIInput input = NameInput();
 				run.NewUser(nameScreen: delegate()
 				{
-					RegistName(input, "Named");
+					RegistName("Named");
 					Assert.True(GameRun.RunUntil(() => SysDataManager.Get<SystemData.CommData>().tutorial.userName.Val == "Named"), "the name was not kept");
 				});
 				Assert.Equal("Named", ((UserCommonData)SingletonBehaviour<IDBManager>.Instance[eIDBD.user_data]).userName);
 
-				RegistName(input, "Renamed");
+				RegistName("Renamed");
 
 				Assert.True(GameRun.RunUntil(() => cUserDataManager.GetManager().GetUserName() == "Renamed"), "the name did not change");
 				Assert.Equal("Renamed", ((UserCommonData)SingletonBehaviour<IDBManager>.Instance[eIDBD.user_data]).userName);
@@ -66,10 +51,9 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				UIInput input = NameInput();
 				run.NewUser("Tester");
 				bool onlySpace = false;
-				cUserRenameRequest script = RegistName(input, "   ");
+				cUserRenameRequest script = RegistName("   ");
 				System.Action screenError = script.NicknameIsOnlySpaceCallback;
 				script.NicknameIsOnlySpaceCallback = delegate() { screenError(); onlySpace = true; };
 
