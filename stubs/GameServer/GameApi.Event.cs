@@ -41,6 +41,19 @@ namespace GameServer
 		}
 
 		/// <summary>
+		/// The event's row of the first list that has it, null for none.
+		/// </summary>
+		private JsonData EventRow(string id)
+		{
+			JsonData row = null;
+			for (int i = 0; i < cEventLists.Length && row == null; ++i)
+			{
+				row = mData.MasterRow(cEventLists[i], id);
+			}
+			return row;
+		}
+
+		/// <summary>
 		/// Sets the flag of the event of the request in the cluster of its type and the sub-index (1:
 		/// unlocked, 2: viewed, which gives the event's rewards), the cluster's flags held 64 to an entry
 		/// "cluster.block". InvalidParam for an event that no list has or another type; AlreadyPassed for a
@@ -53,11 +66,7 @@ namespace GameServer
 				return ApiReply.Error(eApiResultCode.UninitializedUserData);
 			}
 			int type;
-			JsonData row = null;
-			for (int i = 0; i < cEventLists.Length && row == null; ++i)
-			{
-				row = mData.MasterRow(cEventLists[i], request.Get("id") ?? string.Empty);
-			}
+			JsonData row = EventRow(request.Get("id") ?? string.Empty);
 			// The type (cScenarioManager.eScenarioEventType: progress, conditional, date) names the flags' cluster.
 			if (row == null || !int.TryParse(request.Get("type"), out type) || type < 0 || 2 < type)
 			{

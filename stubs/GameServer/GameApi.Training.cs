@@ -207,11 +207,7 @@ namespace GameServer
 					met = game.roundsWon >= uint.Parse(value);
 					break;
 				case eTrainingConditionType.DateEvent:
-					JsonData scenario = null;
-					for (int i = 0; i < cEventLists.Length && scenario == null; ++i)
-					{
-						scenario = mData.MasterRow(cEventLists[i], value);
-					}
+					JsonData scenario = EventRow(value);
 					string cluster = ((int)cScenarioManager.eScenarioEventType.Date * 10 + 2).ToString();
 					met = scenario != null && game.HasFlag(eIDBD.flags_unique_event, cluster, (uint)(int)scenario["manageNo"]);
 					break;
