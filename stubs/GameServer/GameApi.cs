@@ -244,8 +244,9 @@ namespace GameServer
 		/// <summary>
 		/// → {"headers","mst_age_dolls","inventory_slot_max","make_new_doll_inventory_slots","friend_max"}:
 		/// the headers of the user's dolls by dollNo and the age rows of those dolls, as JSON text. As the
-		/// first reply of the user data load, it brings the user's common data too (all of it, as a partial
-		/// update): after an account transfer the client takes the account's user, and its public id, from it.
+		/// first reply of the user data load, it brings the user's common data and wallet too (as partial
+		/// updates): after an account transfer the client takes the account's user, its public id, gems and
+		/// medals from it.
 		/// </summary>
 		private ApiReply GetUserDollsHeaderList(ApiRequest request, Account account)
 		{
@@ -268,7 +269,7 @@ namespace GameServer
 			reply["inventory_slot_max"] = mData.NewUser.inventorySlotMax;
 			reply["make_new_doll_inventory_slots"] = mData.NewUser.makeNewDollInventorySlots;
 			reply["friend_max"] = mData.NewUser.friendMax;
-			PartialData partial = new PartialData();
+			PartialData partial = WalletPartial(account.game);
 			partial.Add(eIDBD.user_data, "all", account.game.common.userId, account.game.common);
 			return ApiReply.Success(reply.ToJson(), partial);
 		}

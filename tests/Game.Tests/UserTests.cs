@@ -101,14 +101,18 @@ namespace Game.Tests
 
 		// The id and code that the first install got move another install (with a user of its
 		// own) to the first account: it logs in there with its own password, and the user data
-		// load brings that account's user (the public user id kept again, so the account is fixed)
-		// and its dolls.
+		// load brings that account's user (the public user id kept again, so the account is fixed),
+		// its wallet (a gem paid for a box extension there) and its dolls.
 		[Fact]
 		public void TakeoverMovesAnotherInstallToTheAccount()
 		{
 			using (GameRun run = new GameRun())
 			{
 				string first = run.NewUser("First", "2");
+				cScrExtendBox box = new GameObject("ExtendBox").AddComponent<cScrExtendBox>();
+				box.SendMessage("SceneStartNortifyMessage", new WaitListener());
+				box.SendMessage("Decide");
+				Assert.True(GameRun.RunUntil(() => cUserDataManager.GetManager().GetJem() == 19), "the box extension was not paid");
 				SystemData.Comm.TakeoverInfo takeover = StartTakeover();
 				Assert.NotNull(takeover.GetExpirationDateTime());
 				string uid = takeover.userID.Val, code = takeover.pass.Val;
@@ -122,6 +126,7 @@ namespace Game.Tests
 				Assert.Equal("First", cUserDataManager.GetManager().GetUserName());
 				Assert.Equal(first, SysDataManager.Get<SystemData.CommData>().publicUser.userID.Val);
 				Assert.True(cUserDataManager.GetManager().IsFixedAccount());
+				Assert.Equal(19, cUserDataManager.GetManager().GetJem());
 				Assert.Equal("doll03", ((UserDollDataList)SingletonBehaviour<IDBManager>.Instance[eIDBD.user_doll]).Single().dollId);
 			}
 		}
