@@ -425,7 +425,8 @@ namespace GameServer
 		/// → the current doll's rating term: the term of its rating (one each 14 days of its age, 0 once its life
 		/// is over: the final rating), its rating points, the grades of its past terms (its rating history, also
 		/// a data update of the doll) and the rewards that the last of them brought, and the bonus its next
-		/// generation's age row brings.
+		/// generation's age row brings. The doll's sequence is finished (a data update of user_sequence), so
+		/// the sequence manager moves on.
 		/// </summary>
 		private ApiReply GetDollRatingTerm(ApiRequest request, Account account)
 		{
@@ -443,7 +444,7 @@ namespace GameServer
 			}
 			JsonData next = mData.AgeDoll(doll.dollId, doll.age + 1);
 			JsonData reply = new JsonData();
-			reply["term"] = (doll.lifetimeLeft == 0) ? 0 : doll.ageLiveTime / 14 + 1;
+			reply["term"] = RatingTerm(doll);
 			reply["rating_pt"] = doll.ratingPoint;
 			reply["reward_info"] = rewards;
 			reply["rating_history"] = history;
@@ -451,6 +452,7 @@ namespace GameServer
 			reply["next_resist_bonus"] = (next == null) ? "{}" : (string)next["biasResistJson"];
 			PartialData partial = new PartialData();
 			partial.Add(eIDBD.user_doll, "health", doll.userId + "@" + doll.dollNo, doll);
+			SetDollSequence(account.game, doll, (uint)eSequenceFinish.ALL, partial);
 			return ApiReply.Success(reply.ToJson(), partial);
 		}
 

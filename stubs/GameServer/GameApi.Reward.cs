@@ -1,9 +1,13 @@
 // Stand-in of the game's server: the rewards that go to the present box (a stamp sheet's prizes, an event's
-// rewards, a rating term's rewards), told as the client's cRewardDetail reads them, and the rating history
-// of a doll's terms that the rating term's rewards follow.
+// rewards, a rating term's rewards), told as the client's cRewardDetail reads them, the rating history
+// of a doll's terms that the rating term's rewards follow, and the turns of a doll's life, whose new term
+// or end queues the doll's rating sequence (RATING_INTERIM), which the rating term's fetch finishes.
+using System;
 using System.Collections.Generic;
 using LitJson;
 using EvviNix.Game.Const;
+using GameSys.Data.IDB;
+using GameSys.Data.IDB.Impl;
 
 namespace GameServer
 {
@@ -60,6 +64,40 @@ namespace GameServer
 				}
 			}
 			doll.ratingHistory = JsonMapper.ToJson(history);
+		}
+
+		/// <summary>
+		/// The doll's rating term as GetDollRatingTerm tells it: term t + 1 in the turns of its life that
+		/// cDollTurnInfo counts as rating t (each 14 turns), 0 once its life is over (the final rating).
+		/// </summary>
+		private static uint RatingTerm(UserDoll doll)
+		{
+			return (doll.lifetimeLeft == 0) ? 0 : (uint)new cDollTurnInfo(doll.ageLiveTime).GetRatingDispNum() + 1;
+		}
+
+		/// <summary>
+		/// The doll lives the turns and has the life less; when that moves it into another term (a new
+		/// one, or the final rating as its life ends), RATING_INTERIM becomes its sequence, added to the
+		/// data updates.
+		/// </summary>
+		private static void PassDollTurns(UserGameData game, UserDoll doll, uint turns, uint life, PartialData partial)
+		{
+			uint term = RatingTerm(doll);
+			doll.ageLiveTime += turns;
+			doll.lifetimeLeft -= Math.Min(doll.lifetimeLeft, life);
+			if (RatingTerm(doll) != term)
+			{
+				SetDollSequence(game, doll, (uint)eDollSequenceType.RATING_INTERIM, partial);
+			}
+		}
+
+		/// <summary>
+		/// The doll's own sequence (user_sequence's entry "1." and its pid) set to the code, added to the data updates.
+		/// </summary>
+		private static void SetDollSequence(UserGameData game, UserDoll doll, uint code, PartialData partial)
+		{
+			UserSequence sequence = game.SetSequence(eSequenceType.DOLL, doll.dollPid.ToString(), code);
+			partial.Add(eIDBD.user_sequence, "all", sequence.GetUniqueKey(), sequence);
 		}
 	}
 }

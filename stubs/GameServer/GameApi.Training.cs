@@ -6,6 +6,7 @@
 // changed user data, doll and flags go back as partial data. A training's condition flag (the bit of its
 // manageNo in flags_training, which the payment dialogs read) is set by the reply that meets its unlock
 // row's condition: a round won (Race: the rounds won reach its value) or an event passed (DateEvent).
+// Turns that move the doll into another rating term queue its rating sequence (see PassDollTurns).
 using System;
 using System.Collections.Generic;
 using LitJson;
@@ -120,12 +121,11 @@ namespace GameServer
 			}
 			game.common.gameCoin -= (uint)coin;
 			doll.physical -= (uint)training.costPhysical;
-			doll.ageLiveTime += training.useTurn;
-			doll.lifetimeLeft -= Math.Min(doll.lifetimeLeft, training.lifeTimeFluctuation);
+			PartialData partial = new PartialData();
+			PassDollTurns(game, doll, training.useTurn, training.lifeTimeFluctuation, partial);
 			cTurnInfo progress = new cTurnInfo(new cInGameDateTimeBaseInfo(game.common.ingameProgressTime).Turn + (int)training.useTurn);
 			game.common.ingameProgressTime = progress.Year + "." + progress.Month + "." + progress.Week + "." + progress.Day;
 
-			PartialData partial = new PartialData();
 			partial.Add(eIDBD.user_data, "coin", game.common.userId, game.common);
 			partial.Add(eIDBD.user_data, "health", game.common.userId, game.common);
 			partial.Add(eIDBD.user_doll, "health", game.common.userId + "@" + doll.dollNo, doll);

@@ -111,8 +111,8 @@ namespace GameServer
 
 		/// <summary>
 		/// → "": the pending UPDATE_DAY done: the in-game day advances a day turn (ingameProgressTime), each
-		/// doll lives a turn more and has a turn of life less, and CHECK_TRIGGER follows; data updates of
-		/// user_data, user_doll and user_sequence. InvalidSequenceCode when no new day is pending.
+		/// doll lives a turn more and has a turn of life less (see PassDollTurns), and CHECK_TRIGGER follows;
+		/// data updates of user_data, user_doll and user_sequence. InvalidSequenceCode when no new day is pending.
 		/// </summary>
 		private ApiReply StartUpBrandNewDay(ApiRequest request, Account account)
 		{
@@ -134,8 +134,7 @@ namespace GameServer
 			updates.Add(eIDBD.user_data, "health", common.userId, common);
 			foreach (UserDoll doll in account.game.dolls.Values)
 			{
-				doll.ageLiveTime += (uint)cTurnInfo.mDayTurn;
-				doll.lifetimeLeft -= Math.Min(doll.lifetimeLeft, (uint)cTurnInfo.mDayTurn);
+				PassDollTurns(account.game, doll, (uint)cTurnInfo.mDayTurn, (uint)cTurnInfo.mDayTurn, updates);
 				updates.Add(eIDBD.user_doll, "health", common.userId + "@" + doll.dollNo, doll);
 			}
 			updates.Add(eIDBD.user_sequence, "all", "0.0", account.game.SetUserSequence((uint)eUserSequenceType.CHECK_TRIGGER));

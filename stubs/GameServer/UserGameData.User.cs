@@ -1,6 +1,6 @@
 // Stand-in of the game's server: the user area's state of one user: the day of its last brand-new day, its
-// own sequence (the entry "0.0" of its user_sequence table), the stamps of its login bonuses, the serial
-// codes it has used and whether it has had the review reward.
+// sequences (its own, the entry "0.0" of its user_sequence table, and its dolls'), the stamps of its login
+// bonuses, the serial codes it has used and whether it has had the review reward.
 using System;
 using System.Collections.Generic;
 using LitJson;
@@ -32,9 +32,18 @@ namespace GameServer
 		/// </summary>
 		public UserSequence SetUserSequence(uint code)
 		{
+			return SetSequence(eSequenceType.USER, "0", code);
+		}
+
+		/// <summary>
+		/// The sequence of the type and subtype (a doll's pid, "0" for the user's own) set to the code; the
+		/// entry as the client reads it.
+		/// </summary>
+		public UserSequence SetSequence(eSequenceType type, string subtype, uint code)
+		{
 			UserSequence sequence = new UserSequence();
-			sequence.type = (uint)eSequenceType.USER;
-			sequence.subtype = "0";
+			sequence.type = (uint)type;
+			sequence.subtype = subtype;
 			sequence.code = code;
 			this.tables[eIDBD.user_sequence][sequence.GetUniqueKey()] = JsonMapper.ToObject(JsonMapper.ToJson(sequence));
 			return sequence;

@@ -306,6 +306,42 @@ namespace Game.Tests
 			}
 		}
 
+		// Issue 29: a training that takes the doll from the last turn of its first term into its second
+		// queues its RATING_INTERIM; the sequence manager, started as the menu's start starts it, plays the
+		// rating's event (its window, a screen not written: its bare object under the scene loader, opens
+		// and closes) and pools the interim rating, whose own fetch of the rating term finishes the entry.
+		[Fact]
+		public void TermEndingTrainingQueuesTheInterimRatingThatItsFetchFinishes()
+		{
+			using (GameRun run = new GameRun())
+			{
+				TrainingTests.NewUserWithList(run);
+				run.ServerState.FindAccount(SysDataManager.Get<SystemData.CommData>().account.gameuserID.Val).game.CurrentDoll.ageLiveTime = 13;
+				Assert.True(GameRun.Finish(TrainingTests.Train(2, TrainingTests.ResultScene())), "the training failed");
+				cSequenceManager sequence = SingletonBehaviour<cSequenceManager>.Instance;
+				Assert.True(sequence.CheckDollSequence(eDollSequenceType.RATING_INTERIM));
+
+				cSceneLoader.GetMan().StartScene(cSceneGroup.Group.Home, "Menu", true);
+				sequence.StartAction(0f);
+				Assert.True(GameRun.RunUntil(() => cScenarioManager.Instance.Playing), "the rating's event did not start");
+				Transform events = new GameObject(cSceneGroup.Group.Event.ToString()).transform;
+				events.parent = cSceneLoader.GetMan().transform;
+				GameObject window = new GameObject("EventWindow");
+				window.transform.parent = events;
+				Engine.Step();
+				window.SetActive(false);
+				Assert.True(GameRun.RunUntil(() => cSceneLoader.GetPoolContext(cSceneGroup.Group.Doll, "InterimRating") != null), "the interim rating was not pooled");
+
+				GameObject screen = new GameObject("InterimRating");
+				screen.transform.parent = new GameObject(cSceneGroup.Group.Doll.ToString()).transform;
+				screen.AddComponent<cScrInterimRating>().ListenPreloadSceneWaitMessage(new WaitListener());
+				UserSequenceList sequences = (UserSequenceList)SingletonBehaviour<IDBManager>.Instance[eIDBD.user_sequence];
+				string key = "1." + cDollUtl.GetMainDoll().ParamInfo.DollPid;
+				Assert.True(GameRun.RunUntil(() => sequences[key].code == (uint)eSequenceFinish.ALL), "the rating sequence was not finished");
+				Assert.False(sequence.CheckDollSequence(eDollSequenceType.RATING_INTERIM));
+			}
+		}
+
 		// Job 6: another user's doll is in the helper list as cScrHelperSelect fetches it; set as
 		// the main doll's helper as cScrHelperConfirm sets it, it comes back from GetDollHelper at
 		// the next load.

@@ -41,7 +41,7 @@ namespace Game.Tests
 		static MstTraining Training(uint id) { return ((MstTrainingList)Idb[eIDBD.m_training])[id.ToString()]; }
 
 		// A new user (doll03) with the training list loaded by cScrTraining's boot.
-		static void NewUserWithList(GameRun run)
+		internal static void NewUserWithList(GameRun run)
 		{
 			run.NewUser();
 			cScrTraining scene = new GameObject("Training").AddComponent<cScrTraining>();
@@ -52,7 +52,7 @@ namespace Game.Tests
 
 		// The training as its row stores it and the result scene's start requests it; seen gets the
 		// result before the scene does.
-		static cTrainingResultRequest Train(uint id, cScrTrainingResult scene, System.Action<TrainingResult.TrainingApiResult> seen = null)
+		internal static cTrainingResultRequest Train(uint id, cScrTrainingResult scene, System.Action<TrainingResult.TrainingApiResult> seen = null)
 		{
 			SingletonFactory<cTemporaryStorage>.getInstance(false).Save(eTemporaryStorage.TRAINING_ID, id);
 			scene.StartCoroutine(scene.DownloadData(new Listener()));
@@ -61,7 +61,7 @@ namespace Game.Tests
 			return request;
 		}
 
-		static cScrTrainingResult ResultScene()
+		internal static cScrTrainingResult ResultScene()
 		{
 			return new GameObject("TrainingResult").AddComponent<cScrTrainingResult>();
 		}
