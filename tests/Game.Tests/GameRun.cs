@@ -43,6 +43,7 @@ namespace Game.Tests
 			ServerAccess.SessionKey = string.Empty;
 			DontDestroyOnLoad.mObjCreated.Clear();
 			ApiModule_CheckTimeSpan.ClearKeyList();
+			cSceneLoader.PoolContextList.Clear();
 			nLibAccess.DateTime.AdjustUtcNow = DateTime.UtcNow;
 
 			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
