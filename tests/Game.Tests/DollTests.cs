@@ -294,7 +294,6 @@ namespace Game.Tests
 				catch (NullReferenceException)
 				{
 				}
-				cSceneLoader.PoolContextList.Remove(context);
 
 				cRatingRewardInfo reward = (cRatingRewardInfo)SingletonFactory<cTemporaryStorage>.getInstance().Load(Common.Game.Const.eTemporaryStorage.RATING_REWARD);
 				Assert.False(reward.RatingInfo.IsFinalRating());
