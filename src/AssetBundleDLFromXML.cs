@@ -126,6 +126,8 @@ public class AssetBundleDLFromXML : MonoBehaviour {
 	static public void UnloadAll(bool bl = false, bool mustUnload = false, Action cbUnloadFinished = null) {
 		if (getAssets().Count > 0 && instance != null) {
 			instance.StartCoroutine(instance._Unload (getAssets().Select(c => c.Key).ToArray(), bl, mustUnload, cbUnloadFinished));
+		} else if (cbUnloadFinished != null) {
+			cbUnloadFinished();
 		}
 	}
 	
@@ -378,11 +380,12 @@ public class AssetBundleDLFromXML : MonoBehaviour {
 					};
 					Action finish = () => {
 						Debug.Log("4.loaded  {0}, {1}", hundle.name, hundle.version);
-						// The history is updated before the result is checked, so a failed
-						// download is still recorded with the catalog version.
-						setToLoadList(key, hundle);
 						hundle.assetbundle = loader.data;
 						hundle.isError = (loader.data == null);
+						// The history is updated only after the result is checked, so a failed
+						// download is not recorded with the catalog version.
+						if (!hundle.isError)
+							setToLoadList(key, hundle);
 
 						if (hundle.postAction != null)
 							hundle.postAction(hundle);
