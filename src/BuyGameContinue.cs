@@ -66,10 +66,10 @@ public class BuyGameContinue : ApiModuleBase
 				// 通信に失敗
 				APIPacket.currentResultDump();
 				this.SendMessage(eMessageHandler.IHasFatalErrorCode.ToString(), eApiResultCode.CommResponseDecodeFailed);
+				break;
 			}
 
-            // Set even when parsing failed, in which case null is stored after the fatal-error
-            // message.
+            // Set only when parsing succeeded.
             this.Res_BuyGameContinueResult = result;
             this.ResSuccess = true;
 		} break;
