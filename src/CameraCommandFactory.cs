@@ -816,9 +816,9 @@ public class CameraCommandFactory : SingletonFactory<CameraCommandFactory>
                 return false;
             }
 
-            // float.Parse throws on malformed text instead of returning false, and uses the
-            // current culture's decimal separator.
-            goalBlentWeight = float.Parse(_param_list[1]); //目標重は更新毎の処理なんで、ここでは退避させる
+            // float.Parse throws on malformed text instead of returning false, and reads the
+            // decimal separator as '.' regardless of the current culture.
+            goalBlentWeight = float.Parse(_param_list[1], System.Globalization.CultureInfo.InvariantCulture); //目標重は更新毎の処理なんで、ここでは退避させる
 
 
             //補間情報の取得
