@@ -30,13 +30,14 @@ public class ClientLogNotification : ApiModuleBase {
 	public uint Req_SubType { get; set; }
 
 	/// <summary>
-	/// ResSuccess is not reset before posting; a value left from an earlier run carries over.
+	/// ResSuccess is reset before posting, so each run reports only its own result.
 	/// </summary>
 	protected override IEnumerator CoMain() {
 		// Execute main process by mode
 		switch ((eMode)Mode) {
 		case eMode.ClientLogNotification:
 			ResWait = true;
+			ResSuccess = false;
 
 			APIPacket.ClearPacket();
 			APIPacket.InitPacket();
