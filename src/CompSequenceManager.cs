@@ -476,6 +476,7 @@ public class CompSequenceManager : MonoBehaviour
 			// nextOrder is used as an index into order_list, which holds orders in first-seen
 			// sos_list order, not sorted. A jump only happens when the step actually ran; a
 			// skipped step never jumps.
+			StopCoroutine("IsTotalFinished");
 			this.current_order = sos.nextOrder;
 			yield break;
 		}
