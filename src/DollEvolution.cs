@@ -157,6 +157,9 @@ public class DollEvolution : ApiModuleBase
                             break;
                         }
                     }
+                    if(!all_ok){
+                        break;
+                    }
                 }
 
                 if(instantiation_result.rmv_patrs_list != null && instantiation_result.rmv_patrs_list.Length > 0){
@@ -171,6 +174,9 @@ public class DollEvolution : ApiModuleBase
                         if(!all_ok){
                             break;
                         }
+                    }
+                    if(!all_ok){
+                        break;
                     }
                 }
 
