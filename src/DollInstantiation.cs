@@ -140,6 +140,9 @@ public class DollInstantiation : ApiModuleBase
                         }
                     }
 
+                    if(!all_ok){
+                        break;
+                    }
                 }
 
                 if(instantiation_result.rmv_patrs_list != null && instantiation_result.rmv_patrs_list.Length > 0){
@@ -154,6 +157,10 @@ public class DollInstantiation : ApiModuleBase
                         if(!all_ok){
                             break;
                         }
+                    }
+
+                    if(!all_ok){
+                        break;
                     }
                 }
 
