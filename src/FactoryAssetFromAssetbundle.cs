@@ -17,7 +17,7 @@ public class FactoryAssetFromAssetBundle<T> where T : class {
 
 	/// <summary>
 	/// result is passed by value, so the assignment at the end does not reach the caller; the value
-	/// is read from the loader instead.
+	/// is read from the loader and yielded as the last item instead.
 	/// </summary>
 	public static IEnumerator Load (string bundlename, string prefabname, T result) {
 
@@ -32,6 +32,7 @@ public class FactoryAssetFromAssetBundle<T> where T : class {
 		}
 
 		result = loader.LoadAsyncResult as T;
+		yield return result;
 
 	}
 	
