@@ -279,7 +279,10 @@ public class FileHandle
 			byte[] ary = ms.ToArray();
 			PackUtility.cryptXOR( ary, 0, ary.Length, cryptBaseValue );
 
-			write( ary, 0, 0 );
+			if( 0 > write( ary, 0, 0 ) )
+			{
+				return false;
+			}
 		}
 		return true;
 	}
