@@ -139,6 +139,7 @@ public class GachaMain : ApiModuleBase {
 				{
 					APIPacket.currentResultDump();
 					this.gameObject.SendMessage( eMessageHandler.IHasFatalErrorCode.ToString(), EvviNix.Game.Const.eApiResultCode.CommResponseDecodeFailed );
+					break;
 				}
 				
 				// ここでレスポンスデータを保存する
