@@ -54,18 +54,22 @@ namespace GameSys.Data.IDB.Impl {
 			}
 
 			var payClass = JsonMapper.ToObject<AlbumDollSnapshot>(payload_json);
-			// A group name must exist in both parent and child tables, since both loops below
-			// index them directly.
+			// A group name must exist in the parent or child table; each loop below runs only
+			// for a table that defines it.
 			if(!AlbumDollSnapshot._partialGroups.ContainsKey(partial_group_name) && !UserDollSnapshot._partialGroups.ContainsKey(partial_group_name)) {
 				Debug.LogError("Received PartialGroup-Key is NotFound!! : " + partial_group_name);
 				return false;
 			}
 			// Parent fields are copied first, then the album-only fields dollPid and slot.
-			foreach(var subkey in UserDollSnapshot._partialGroups[partial_group_name]) {
-				UserDollSnapshot._partialActions[subkey]((UserDollSnapshot)ent, (UserDollSnapshot)payClass);
+			if(UserDollSnapshot._partialGroups.ContainsKey(partial_group_name)) {
+				foreach(var subkey in UserDollSnapshot._partialGroups[partial_group_name]) {
+					UserDollSnapshot._partialActions[subkey]((UserDollSnapshot)ent, (UserDollSnapshot)payClass);
+				}
 			}
-			foreach(var subkey in AlbumDollSnapshot._partialGroups[partial_group_name]) {
-				AlbumDollSnapshot._partialActions[subkey](ent, payClass);
+			if(AlbumDollSnapshot._partialGroups.ContainsKey(partial_group_name)) {
+				foreach(var subkey in AlbumDollSnapshot._partialGroups[partial_group_name]) {
+					AlbumDollSnapshot._partialActions[subkey](ent, payClass);
+				}
 			}
 
 			// New entries are stored under the key built from the payload, e.g. dollPid 5 and slot
