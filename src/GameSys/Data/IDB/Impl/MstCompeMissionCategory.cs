@@ -82,13 +82,14 @@ namespace GameSys.Data.IDB.Impl {
 				return false;
 			}
 			
-			// Parse runs before the null check, so the end date is needed even though the check
-			// below tests for null.
-			DateTime endDate = scheduledEndDate.Parse();
-			// addDays moves the end later, keeping the competition open that many extra days.
-			endDate = endDate.AddDays(addDays);
-			if (scheduledEndDate != null && now >= endDate) {
-				return false;
+			// Parse runs only after the null check, so a category with no end date stays open.
+			if (scheduledEndDate != null) {
+				DateTime endDate = scheduledEndDate.Parse();
+				// addDays moves the end later, keeping the competition open that many extra days.
+				endDate = endDate.AddDays(addDays);
+				if (now >= endDate) {
+					return false;
+				}
 			}
 			
 			//大会間隔チェック
