@@ -46,8 +46,8 @@ namespace GameSys.Data.IDB {
 		/// </summary>
 		protected void ClearVersion() {
 			version = null;
-			foreach (var it in patchVersionList) {
-				patchVersionList[it.Key] = null;
+			foreach (var key in new List<string>(patchVersionList.Keys)) {
+				patchVersionList[key] = null;
 			}
 		}
 
