@@ -68,8 +68,8 @@ public class GetApiEndPoint : ApiModuleBase
 
 	protected override IEnumerator CoMain()
 	{
-        // A stored endpoint is reused without a request. Req_ForceGet is not checked here.
-        if (!string.IsNullOrEmpty(SingletonBehaviour<ServerEndPoint>.Instance.ApiEndPoint))
+        // A stored endpoint is reused without a request unless Req_ForceGet is set.
+        if (!this.Req_ForceGet && !string.IsNullOrEmpty(SingletonBehaviour<ServerEndPoint>.Instance.ApiEndPoint))
         {
             base.gameObject.SendMessage(GetApiEndPoint.eMessageHandler.IGetApiEndPointSucceeded.ToString());
             yield break;
