@@ -102,6 +102,7 @@ public class GetCompeStampSheet : ApiModuleBase
                 if (stampPrizeResult == null) {
                     APIPacket.currentResultDump();
                     gameObject.SendMessage (eMessageHandler.IHasFatalErrorCode.ToString(), eApiResultCode.CommResponseDecodeFailed);
+                    break;
                 }
 
                 Res_StampSheet = stampPrizeResult;
