@@ -135,6 +135,7 @@ public class GetDollRatingTerm : ApiModuleBase
                 if (rankingterm_result == null) {
                     APIPacket.currentResultDump();
                     gameObject.SendMessage (eMessageHandler.IHasFatalErrorCode.ToString(), eApiResultCode.CommResponseDecodeFailed);
+                    break;
                 }
 
                 Res_RatingResult = rankingterm_result;
