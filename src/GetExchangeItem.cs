@@ -107,7 +107,16 @@ public class GetExchangeItem : ApiModuleBase
                 
                 // A null result here, for example from an empty body, is treated as success
                 // without touching local data.
-                get_data = JsonMapper.ToObject<ExchangeItemResult>(result_data);
+                try
+                {
+                    get_data = JsonMapper.ToObject<ExchangeItemResult>(result_data);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogError("_GetExchangeItem_DelegateWithData " + e.Message);
+                    this.gameObject.SendMessage(eMessageHandler.IHasNeedContinueCode.ToString(), (eMode)Mode, SendMessageOptions.RequireReceiver);
+                    break;
+                }
                 
                 if (get_data != null)
                 {
