@@ -152,6 +152,7 @@ public class GetFriendRequest : ApiModule_CheckTimeSpan
                 {
                     APIPacket.currentResultDump();
                     gameObject.SendMessage( eMessageHandler.IHasFatalErrorCode.ToString(), EvviNix.Game.Const.eApiResultCode.CommResponseDecodeFailed, SendMessageOptions.DontRequireReceiver );
+                    break;
                 }
 
                 Res_LoginBonusInfo = result;
