@@ -197,10 +197,10 @@ public class GetGachaPrizeList : ApiModuleBase
 				// 通信に失敗
 				APIPacket.currentResultDump();
 				SendMessage(eMessageHandler.IHasFatalErrorCode.ToString(), eApiResultCode.CommResponseDecodeFailed);
+				break;
 			}
 			
-			// This runs even when parsing failed, in which case it stores null after the
-			// fatal-error message has gone out.
+			// This runs only when parsing succeeded.
 			Res_GachaDetailInfo = gdi;
 			
 			ResSuccess = true;
