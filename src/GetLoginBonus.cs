@@ -106,9 +106,10 @@ public class GetLoginBonus : ApiModule_CheckTimeSpan
 				// 通信に失敗
 				APIPacket.currentResultDump();
 				SendMessage(eMessageHandler.IHasFatalErrorCode.ToString(), eApiResultCode.CommResponseDecodeFailed);
+				break;
 			}
 			
-			// Set even when null, after the fatal-error message has been sent.
+			// Set only once the data has parsed.
 			this.Res_LoginBonusInfo = lbi;
 
 			// Success, no bonus, all-claimed and already-claimed all restart the five-minute
