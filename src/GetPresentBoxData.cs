@@ -111,7 +111,7 @@ public class GetPresentBoxData : ApiModule_CheckTimeSpan
 		switch (result_code) {
 		case eApiResultCode.Success:
 			// A body that cannot be stored is treated as retryable, not fatal.
-			if (SingletonBehaviour<IDBManager>.Instance.ProcessResultData(eIDBD.arc_present, result_data, false))
+			if (SingletonBehaviour<IDBManager>.Instance.ProcessResultData(PresentIDB, result_data, false))
 			{
 				ResSuccess = true;
 			}
