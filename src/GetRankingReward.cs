@@ -48,8 +48,9 @@ public class GetRankingReward : ApiModule_CheckTimeSpan
 			switch (error_mode)
 			{
 			case eMode.GetRankingReward:
-				// ResSuccess is not reset here, so a true value left from an earlier run carries
-				// over if this request fails.
+				// ResSuccess is reset here, so a true value left from an earlier run does not
+				// carry over if this request fails.
+				ResSuccess = false;
 				ResWait = true;
 				APIPacket.ClearPacket();
 				APIPacket.InitPacket();
