@@ -199,21 +199,21 @@ public class GetRivalList : ApiModuleBase
 						break;
 					}
 						
-                    // These loops assume all three arrays are present whenever the body is not
-                    // empty; a missing array would throw here.
-                    foreach ( PublicUserData pud in result.RivalPublicUserData )
+                    // Any of the three arrays may be absent from the body; a missing array is
+                    // treated as empty.
+                    foreach ( PublicUserData pud in result.RivalPublicUserData ?? new PublicUserData[0] )
                     {
                         pud.DeserializePublicUserDataContainer();
                     }
 						
-                    foreach ( UserDollSnapshot uds in result.RivalUserMaxSnapshot ) 
+                    foreach ( UserDollSnapshot uds in result.RivalUserMaxSnapshot ?? new UserDollSnapshot[0] ) 
                     {
                         uds.DeserializeAllContainer();                              
                     }
                     
                     // Both the status and the resist JSON must be decoded before the result is
                     // published.
-                    foreach ( NPCResult npc in result.NPC )
+                    foreach ( NPCResult npc in result.NPC ?? new NPCResult[0] )
                     {
                         npc.DeserializeBiasParamsContainer();
                         npc.DeserializeBiasResistContainer();
