@@ -41,13 +41,14 @@ public class GetSerialCodeCampaignList : ApiModuleBase {
 	public SerialCodeInfo[] Res_SerialCodeList { get; set; }
 
 	/// <summary>
-	/// ResSuccess is not reset before posting, so a value from an earlier run persists.
+	/// ResSuccess is reset before posting, so a value from an earlier run does not persist.
 	/// </summary>
 	protected override IEnumerator CoMain() {
 		// Execute main process by mode
 		switch ((eMode)Mode) {
 		case eMode.GetSerialCodeCampaignList:
 			ResWait = true;
+			ResSuccess = false;
 			
 			APIPacket.ClearPacket();
 			APIPacket.InitPacket();
