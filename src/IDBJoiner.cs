@@ -8,8 +8,7 @@ using System.Reflection;
 public class IDBJoiner<P, T> : Singleton<IDBJoiner<P, T>> where T : class, ISKLEntry
 {
     /// <summary>
-    /// Maps each table to a lookup keyed by one property; the first property asked for a table is
-    /// the one cached for it.
+    /// Maps each table and property name pair to a lookup keyed by that property.
     /// </summary>
     Dictionary<object, Dictionary<P, T>> _entitys;
 
@@ -27,9 +26,9 @@ public class IDBJoiner<P, T> : Singleton<IDBJoiner<P, T>> where T : class, ISKLE
     /// <returns>プロパティの値をキーにした、引数で指定がされた型のエンティティの辞書</returns>
     public Dictionary<P, T> getEntityByProp(eIDBD idbl, string prop)
     {
-        // The cache key is the table alone, so a later call on the same table with a different
-        // prop still gets the first dictionary.
-        if (! _entitys.ContainsKey(idbl))
+        // The cache key is the table together with the property name.
+        var key = new KeyValuePair<eIDBD, string>(idbl, prop);
+        if (! _entitys.ContainsKey(key))
         {
             var getter = new Info<P, T>(prop);
             var dept = new Dictionary<P, T>();
@@ -42,12 +41,12 @@ public class IDBJoiner<P, T> : Singleton<IDBJoiner<P, T>> where T : class, ISKLE
                 // default(P) and a second row throws.
                 dept.Add(getter.GetValue(i), i);
             }
-            _entitys.Add(idbl, dept);
+            _entitys.Add(key, dept);
             return dept;
         }
         else
         {
-            return _entitys[idbl];
+            return _entitys[key];
         }
     }
 
@@ -60,7 +59,7 @@ public class IDBJoiner<P, T> : Singleton<IDBJoiner<P, T>> where T : class, ISKLE
     /// <returns>引数で指定されたプロパティの値と一致したエンティティ</returns>
     public T getEntity(eIDBD idbl, string prop, P uk)
     {
-        // Builds the lookup on first use for this table.
+        // Builds the lookup on first use for this table and property.
         var dct = getEntityByProp(idbl, prop);
         if (dct.ContainsKey(uk))
         {
