@@ -47,7 +47,8 @@ public abstract class ILoadAssetBundleUser : ILoadStreamUser
 		Debug.LogError("AssetBundle.Www.Error : {0}", message);
 		this.error = message;
 
-		// Only one error dialog at a time; the dialog's OK reloads after one second.
+		// Only one error dialog at a time; the dialog's OK reloads after one second, and a load
+		// that fails while it is open reloads once it closes.
 		if(!cScrCommon.IsActiveErrorDialogOK()){
 			var title = "ダウンロード失敗";
 			var msg = "データのダウンロードに\n失敗しました。\n\nリトライします。\n\n※通信環境が安定した状態で\nお試しください。";
@@ -56,8 +57,17 @@ public abstract class ILoadAssetBundleUser : ILoadStreamUser
 				Invoke("Reload",1f);
 			});
 			DataDownloadController.Instance.DownloadCheckUISetActive(false);
+		} else {
+			StartCoroutine(reloadAfterDialog());
 		}
 		base.OnError(message);
+	}
+
+	private System.Collections.IEnumerator reloadAfterDialog(){
+		while(cScrCommon.IsActiveErrorDialogOK()){
+			yield return null;
+		}
+		Invoke("Reload",1f);
 	}
 
 	public override void OnLoad()
