@@ -20,7 +20,7 @@ public class LoadXmlStream : ILoadStreamingAssets{
 	}
 	protected override void ExecuteAction<T>(System.Action<T> callback, WWW www)
 	{
-		// A null www is parsed as an empty string, and doc.Load would throw on that empty input.
-		this.ExecuteAction(callback,www==null?string.Empty:www.text);
+		// A null www is passed on as a null string, which yields an empty XmlDocument.
+		this.ExecuteAction(callback,www==null?null:www.text);
 	}
 }
