@@ -217,7 +217,7 @@ public abstract class ILoadStreamingAssets
                 
                 // Post fields and response headers are gathered only on failure, to attach request
                 // details to the error message.
-                if( wwwfactory.form_collection.Count > 0 )
+                if( wwwfactory.form_collection != null && wwwfactory.form_collection.Count > 0 )
                     postmessage = string.Join( "\n, ", wwwfactory.form_collection.Select(c=>string.Format(" {0}={1}",c.Key,c.Value) ).ToArray() );
                 if( wwwResult.responseHeaders.Count > 0 )
                     httpheader = string.Join( "\n, ", wwwResult.responseHeaders.Select(c=>string.Format(" {0}={1}",c.Key,c.Value) ).ToArray() );
