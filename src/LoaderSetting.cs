@@ -401,7 +401,7 @@ public class LoaderSetting_Method
         }
 
         //nullは値省略と見做し、プロジェクト独自の文字に変更
-        responseText = responseText.Replace(":null", ":\\\"" + JSON_NULL_PARAM + "\\\"");
+        responseText = responseText.Replace(":null", ":\"" + JSON_NULL_PARAM + "\"");
 
         //{1:1}という項目がWebview経由での通信で存在するためこれだけ除外する
         responseText = responseText.Replace("{\"1\":\"1\"}", "\"1,1\"");
