@@ -309,6 +309,7 @@ namespace ParamEffect
 				break;
 			}
 			
+			bool wasPlaying = this.Playing;
 			dolls.ForEach(
 					(cRaceDoll v) => 
 					{
@@ -321,6 +322,7 @@ namespace ParamEffect
 							adjustPercent = v.ResistParameter(this.Id);
 							adjustPercent = 100f - Mathf.Clamp(adjustPercent, 0f, 100f);
 						}
+						this.Playing = wasPlaying;
 						Act(v, adjustPercent);
 					} 
 			);
