@@ -2,8 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Follows constObj, easing rotation by rotApply and snapping fully when the dominant "mot_" clip
-/// changes.
+/// Follows constObj, easing position by the tran*Apply weights and rotation by rotApply, and
+/// snapping fully when the dominant "mot_" clip changes.
 /// </summary>
 public class ParentConstraint : MonoBehaviour
 {
@@ -88,8 +88,8 @@ public class ParentConstraint : MonoBehaviour
 			flag2 = false;
 		}
 		float t = (!flag2) ? 1f : this.rotApply;
-		// Position keeps its current value; only rotation is eased.
-		base.transform.position = this.fromTrans;
+		// Position eases per axis by its apply weight; rotation is eased by rotApply.
+		base.transform.position = new Vector3(Mathf.Lerp(this.fromTrans.x, this.toTrans.x, (!flag2) ? 1f : this.tranXApply), Mathf.Lerp(this.fromTrans.y, this.toTrans.y, (!flag2) ? 1f : this.tranYApply), Mathf.Lerp(this.fromTrans.z, this.toTrans.z, (!flag2) ? 1f : this.tranZApply));
 		base.transform.rotation = Quaternion.Slerp(this.fromRot, this.toRot, t);
 	}
 }
