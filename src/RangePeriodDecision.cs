@@ -38,7 +38,7 @@ public class RangePeriodDecision : IPeriodDecision
     }
     public bool IsInside()
     {
-        return IsInside(null);
+        return IsInside(new cCalendarDateTime(nLibAccess.DateTime.AdjustUtcNow));
     }
 
     /// <summary>
