@@ -287,7 +287,7 @@ public class ResultRound : ApiModuleBase
                     this.gameObject.SendMessage(eMessageHandler.IHasFatalErrorCode.ToString(), EvviNix.Game.Const.eApiResultCode.CommResponseDecodeFailed, SendMessageOptions.DontRequireReceiver);
                 }
                 this.Res_ResultRoundResult = responce;
-                this.ResSuccess = true;
+                this.ResSuccess = (responce != null);
                 break;
             case EvviNix.Game.Const.eApiResultCode.MissionInvalidRequest:
                 APIPacket.currentResultDump();
