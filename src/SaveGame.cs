@@ -113,9 +113,9 @@ public class SaveGame {
 			}
 		} else {
 			for(int i=0; i<16; i++){
-				// i%Length is always less than Length, so this test is always false and every
-				// shorter key becomes sixteen "0" characters.
-				base16Key += (encryptkey.Length > 0 && (int)i%encryptkey.Length >= encryptkey.Length)
+				// Shorter keys keep their characters in order and are padded with "0" characters
+				// up to 16.
+				base16Key += (encryptkey.Length > 0 && (int)i < encryptkey.Length)
 								? encryptkey.Substring((int)i%encryptkey.Length, 1)
 								: "0";
 			}
