@@ -52,6 +52,7 @@ public class ShopConnect : MonoBehaviour
 	private IMessageHandler	mListener;
 	private eMode			mMode;
 	private int				mRetry;
+	private Dictionary<string, object>	mQuery;
 	
 
 	private eApiInfo     mTraceApi;
@@ -105,10 +106,11 @@ public class ShopConnect : MonoBehaviour
 			code = ApiCodeUtility.GetErrorCode(mTraceApi, mTraceResult);
 		}
 		
-		// Mode and retry count are copied before Clear, because Clear resets them and a retry
-		// needs both.
+		// Mode, retry count and query are copied before Clear, because Clear resets the first two
+		// and a retry needs all three.
 		eMode	mode = mMode;
 		int		retry = mRetry;
+		Dictionary<string, object> query = mQuery;
 		Clear();
 		
 		switch(resultCode)
@@ -128,10 +130,10 @@ public class ShopConnect : MonoBehaviour
 				{
 					// Post succeeds here because Clear has just reset mMode, so the counter is
 					// restored only after the new request starts.
-					if (Post(mode))
+					if (Post(mode, query))
 					{
-						// The parameters of the first request are not passed again, so a retry
-						// posts without a query.
+						// The parameters of the first request are passed again, so a retry
+						// posts the same query.
 						mRetry = retry + 1;
 					}
 					else
@@ -288,6 +290,7 @@ public class ShopConnect : MonoBehaviour
 		// The mode is recorded even for modes that post nothing, which keeps later Posts rejected
 		// until Clear runs.
 		mMode = api;
+		mQuery = query;
 			
 		return true;
 	}
