@@ -133,7 +133,7 @@ public class StartRound : ApiModuleBase
                     this.gameObject.SendMessage(eMessageHandler.IHasFatalErrorCode.ToString(), EvviNix.Game.Const.eApiResultCode.CommResponseDecodeFailed, SendMessageOptions.DontRequireReceiver);
                 }
                 this.Res_StartRoundResult = responce;
-                this.ResSuccess = true;
+                this.ResSuccess = (responce != null);
                 break;
             // Not enough play stamina goes to INotEnoughEnergy, not to the fatal path.
             case EvviNix.Game.Const.eApiResultCode.MissionCostNotEnoughTheEng:
