@@ -363,9 +363,9 @@ namespace SystemData.Comm
             firstSubScenario.Val = eOpen.End.ToString();
             firstTrainingUnlock.Val = eOpen.End.ToString();
             firstRareTraining.Val = eOpen.End.ToString();   // 天才トレーニング
-            // The self-introduction field is a bit set stored as decimal text. This is a literal
-            // number, not a mask with every bit set.
-            selfIntroduction.Val = 1111111.ToString();
+            // The self-introduction field is a bit set stored as decimal text. This is a mask
+            // with every bit set.
+            selfIntroduction.Val = uint.MaxValue.ToString();
         }
         #endregion
 
