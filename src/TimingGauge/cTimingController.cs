@@ -286,6 +286,11 @@ namespace TimingGauge
 		// Update is called once per frame
 		void Update()
 		{
+			if (TimingPatternData == null)
+			{
+				return;
+			}
+
 			// Pointer enable states are refreshed before visibility and before passed pointers are
 			// rated. That way a tap in this frame sees the current state.
 			cTimingPointer[] pointerList = GetComponentsInChildren<cTimingPointer>();
@@ -856,6 +861,8 @@ namespace TimingGauge
 				// フィーバータイムの自動評価を停止する
 				gameObject.SendMessage("StopAutoEvaluate", null, SendMessageOptions.DontRequireReceiver);
 			}
+
+			TimingPatternData = null;
 		}
 
 		public void OnPress()
