@@ -25,7 +25,7 @@ namespace TimingGauge
 			// Turning tap on also re-enables the controller component, so it resumes updating even
 			// if it was paused.
 			Controller.EnabledTap = enabled;
-			Controller.enabled = true;
+			if( enabled ) Controller.enabled = true;
 		}
 
 		/// 移動可能の有無
