@@ -127,9 +127,10 @@ public class TrainingResult : ApiModule_CheckTimeSpan
 			{
 				Debug.LogException(e);
 				Debug.LogError("Data parse error in TrainingResult");
+				new_api_result = null;
 			}
-			// If parsing fails, a fatal error is sent, but ResSuccess is still set to true below,
-			// so the success messages also follow with a null api_result.
+			// If parsing fails, a fatal error is sent and ResSuccess stays false below,
+			// so no success message follows.
 			if(new_api_result == null)
 			{
 				APIPacket.currentResultDump();
@@ -137,7 +138,7 @@ public class TrainingResult : ApiModule_CheckTimeSpan
 			}
 			this.api_result = new_api_result;
 
-			ResSuccess = true;
+			ResSuccess = new_api_result != null;
 			break;
 
 		case eApiResultCode.DbReadFailed:
