@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 using EvviNix.Game.Const;
@@ -19,8 +20,8 @@ public class cBannerInfo{
 		
 		// The start and end must match exactly "yyyy/MM/dd HH:mm:ss"; any other format throws a
 		// FormatException and aborts construction.
-		this.mStartDate = DateTime.ParseExact( start, "yyyy/MM/dd HH:mm:ss", null);
-		this.mEndDate = DateTime.ParseExact( end, "yyyy/MM/dd HH:mm:ss", null);
+		this.mStartDate = DateTime.ParseExact( start, "yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture);
+		this.mEndDate = DateTime.ParseExact( end, "yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture);
 	}
 	
 	/// <summary>
