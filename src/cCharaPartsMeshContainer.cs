@@ -42,15 +42,29 @@ public class cCharaPartsMeshContainer
 			Object.DestroyImmediate(go);
 			return null;
 		}
-		// Stores a Transform from the clone, which is destroyed below, so this reference will not
-		// point to a live object after the method returns.
-		ret._boneHierarchyObjects=s_smr.rootBone;
+		// Stores the source prefab's Transform that matches the clone's root bone, since the clone
+		// is destroyed below.
+		ret._boneHierarchyObjects=FindSourceCounterpart(go.transform,s_smr.rootBone,_go.transform);
 		ret._indexOrderedBoneNames=new string[s_smr.bones.Length];
 		for(int i=0,iS=s_smr.bones.Length;i<iS;i++){
 			ret._indexOrderedBoneNames[i]=s_smr.bones[i].name;
 		}
 		Object.DestroyImmediate(go);
 		return ret;
+	}
+	
+	private static Transform FindSourceCounterpart(Transform cloneRoot,Transform target,Transform sourceRoot)
+	{
+		string path="";
+		Transform t=target;
+		while(t!=null && t!=cloneRoot){
+			path=(path.Length==0)?t.name:t.name+"/"+path;
+			t=t.parent;
+		}
+		if(t==null){
+			return target;
+		}
+		return (path.Length==0)?sourceRoot:sourceRoot.Find(path);
 	}
 	
 	public static void AppendForCombinSourceContainerList(
