@@ -1413,52 +1413,52 @@ public class cCharacter : MonoBehaviour
 	public void evMouthDelight2(float fTime)			    { Facial(5, 9, 0, fTime, false); }
 	public void evMouthDelight2Open(float fTime)		    { Facial(5, 9, 1, fTime, false); }
 	public void evMouthDelight2Close(float fTime)		    { Facial(5, 9, 2, fTime, false); }
-	public void evMouthFrustration(float fTime)			    { Facial(5, 10, fTime); }
+	public void evMouthFrustration(float fTime)			    { Facial(5, 10, 0, fTime, false); }
 	public void evMouthFrustrationOpen(float fTime)		    { Facial(5, 10, 1, fTime, false); }
 	public void evMouthFrustrationClose(float fTime)	    { Facial(5, 10, 2, fTime, false); }
-	public void evMouthSurprise2(float fTime)			    { Facial(5, 11, fTime); }
+	public void evMouthSurprise2(float fTime)			    { Facial(5, 11, 0, fTime, false); }
 	public void evMouthSurprise2Open(float fTime)		    { Facial(5, 11, 1, fTime, false); }
 	public void evMouthSurprise2Close(float fTime)		    { Facial(5, 11, 2, fTime, false); }
-	public void evMouthAngry2(float fTime)				    { Facial(5, 12, fTime); }
+	public void evMouthAngry2(float fTime)				    { Facial(5, 12, 0, fTime, false); }
 	public void evMouthAngry2Open(float fTime)			    { Facial(5, 12, 1, fTime, false); }
 	public void evMouthAngry2Close(float fTime)			    { Facial(5, 12, 2, fTime, false); }
-	public void evMouthBitter(float fTime)				    { Facial(5, 13, fTime); }
+	public void evMouthBitter(float fTime)				    { Facial(5, 13, 0, fTime, false); }
 	public void evMouthBitterOpen(float fTime)			    { Facial(5, 13, 1, fTime, false); }
 	public void evMouthBitterClose(float fTime)			    { Facial(5, 13, 2, fTime, false); }
-	public void evMouthTear(float fTime)				    { Facial(5, 14, fTime); }
+	public void evMouthTear(float fTime)				    { Facial(5, 14, 0, fTime, false); }
 	public void evMouthTearOpen(float fTime)			    { Facial(5, 14, 1, fTime, false); }
 	public void evMouthTearClose(float fTime)			    { Facial(5, 14, 2, fTime, false); }
-	public void evMouthShock(float fTime)				    { Facial(5, 15, fTime); }
+	public void evMouthShock(float fTime)				    { Facial(5, 15, 0, fTime, false); }
 	public void evMouthShockOpen(float fTime)			    { Facial(5, 15, 1, fTime, false); }
 	public void evMouthShockClose(float fTime)			    { Facial(5, 15, 2, fTime, false); }
-	public void evMouthPinch(float fTime)				    { Facial(5, 16, fTime); }
+	public void evMouthPinch(float fTime)				    { Facial(5, 16, 0, fTime, false); }
 	public void evMouthPinchOpen(float fTime)			    { Facial(5, 16, 1, fTime, false); }
 	public void evMouthPinchClose(float fTime)			    { Facial(5, 16, 2, fTime, false); }
-	public void evMouthProudly(float fTime)				    { Facial(5, 17, fTime); }
+	public void evMouthProudly(float fTime)				    { Facial(5, 17, 0, fTime, false); }
 	public void evMouthProudlyOpen(float fTime)			    { Facial(5, 17, 1, fTime, false); }
 	public void evMouthProudlyClose(float fTime)		    { Facial(5, 17, 2, fTime, false); }
-	public void evMouthGleeful(float fTime)				    { Facial(5, 18, fTime); }
+	public void evMouthGleeful(float fTime)				    { Facial(5, 18, 0, fTime, false); }
 	public void evMouthGleefulOpen(float fTime)			    { Facial(5, 18, 1, fTime, false); }
 	public void evMouthGleefulClose(float fTime)		    { Facial(5, 18, 2, fTime, false); }
-	public void evMouthDrain(float fTime)				    { Facial(5, 19, fTime); }
+	public void evMouthDrain(float fTime)				    { Facial(5, 19, 0, fTime, false); }
 	public void evMouthDrainOpen(float fTime)			    { Facial(5, 19, 1, fTime, false); }
 	public void evMouthDrainClose(float fTime)			    { Facial(5, 19, 2, fTime, false); }
-	public void evMouthDazed(float fTime)				    { Facial(5, 20, fTime); }
+	public void evMouthDazed(float fTime)				    { Facial(5, 20, 0, fTime, false); }
 	public void evMouthDazedOpen(float fTime)			    { Facial(5, 20, 1, fTime, false); }
 	public void evMouthDazedClose(float fTime)			    { Facial(5, 20, 2, fTime, false); }
-	public void evMouthExt01(float fTime)				    { Facial(5, 21, fTime); }
+	public void evMouthExt01(float fTime)				    { Facial(5, 21, 0, fTime, false); }
 	public void evMouthExt01Open(float fTime)			    { Facial(5, 21, 1, fTime, false); }
 	public void evMouthExt01Close(float fTime)			    { Facial(5, 21, 2, fTime, false); }
-	public void evMouthExt02(float fTime)				    { Facial(5, 22, fTime); }
+	public void evMouthExt02(float fTime)				    { Facial(5, 22, 0, fTime, false); }
 	public void evMouthExt02Open(float fTime)			    { Facial(5, 22, 1, fTime, false); }
 	public void evMouthExt02Close(float fTime)			    { Facial(5, 22, 2, fTime, false); }
-	public void evMouthExt03(float fTime)				    { Facial(5, 23, fTime); }
+	public void evMouthExt03(float fTime)				    { Facial(5, 23, 0, fTime, false); }
 	public void evMouthExt03Open(float fTime)			    { Facial(5, 23, 1, fTime, false); }
 	public void evMouthExt03Close(float fTime)			    { Facial(5, 23, 2, fTime, false); }
-	public void evMouthExt04(float fTime)				    { Facial(5, 24, fTime); }
+	public void evMouthExt04(float fTime)				    { Facial(5, 24, 0, fTime, false); }
 	public void evMouthExt04Open(float fTime)			    { Facial(5, 24, 1, fTime, false); }
 	public void evMouthExt04Close(float fTime)			    { Facial(5, 24, 2, fTime, false); }
-	public void evMouthExt05(float fTime)				    { Facial(5, 25, fTime); }
+	public void evMouthExt05(float fTime)				    { Facial(5, 25, 0, fTime, false); }
 	public void evMouthExt05Open(float fTime)			    { Facial(5, 25, 1, fTime, false); }
 	public void evMouthExt05Close(float fTime)			    { Facial(5, 25, 2, fTime, false); }
 
