@@ -592,8 +592,11 @@ public class cChrTexMan
 
         tex = cLoader.load(strChrName, strFileName);
 
+        if (null == tex)
+            return null;
+
         // Returns a copy so that destroying it in RemoveTex leaves the bundle asset intact; a null
-        // load is not checked here, unlike the wet version.
+        // load returns null, as the wet version does.
         return UnityEngine.Object.Instantiate(tex) as Texture2D;
     }
 
