@@ -187,7 +187,7 @@ internal static class cCompeUtl
 		MstMission mstData = cCompeUtl.GetEnterMission(categoryId);
 		// Returns null when no mission can be entered or the list holds no match; GetEnterMission
 		// returning null also makes mstData null here.
-		cMissionInfo mission = list.Find(x => x.MissionId == mstData.missionId);
+		cMissionInfo mission = (mstData == null) ? null : list.Find(x => x.MissionId == mstData.missionId);
 		return mission as cCompeMissionInfo;
 	}
 
