@@ -70,12 +70,12 @@ cEventSkillFor1Parts4View   m_skills4 = null;
 	 */
 	void DisplayExclusive( eType type0 )
 	{
-		// Flags combine as bits, so BreakLimit|SkillLevelUp equals Both (0x3); here each badge
-		// shows for its own bit, and the combined object is always hidden.
+		// Flags combine as bits, so BreakLimit|SkillLevelUp equals Both (0x3); here only the
+		// object matching the whole value is shown.
 		int type = (int)type0;
-		bool bBreakLimit = ( ( type & (int)eType.BreakLimit ) != 0x0 );
-		bool bSkill = ( ( type & (int)eType.SkillLevelUp ) != 0x0 );
-		bool bBoth = false;
+		bool bBreakLimit = ( type == (int)eType.BreakLimit );
+		bool bSkill = ( type == (int)eType.SkillLevelUp );
+		bool bBoth = ( type == (int)eType.Both );
 
 		if ( m_breakLimit != null ) {
 			m_breakLimit.SetActive(bBreakLimit);
