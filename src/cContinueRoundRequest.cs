@@ -48,8 +48,8 @@ public class cContinueRoundRequest : cAPIModuleRequest<BuyGameContinue>, BuyGame
 	public void IHasMissionInvalidContext( eApiResultCode err_code )
 	{
 		Debug.Log("********************** MISSION INVALID CONTEXT ************************");
-		// Closing the dialog runs ErrorDecideCallback, not MissionInvalidContext.
-		SetDialog(new ErrorDialogInfo(eDialogType.OK, "ConnectError", GetAPIInfo(), err_code, null, ErrorDecideCallback));
+		// Closing the dialog runs MissionInvalidContext.
+		SetDialog(new ErrorDialogInfo(eDialogType.OK, "ConnectError", GetAPIInfo(), err_code, null, MissionInvalidContext));
 	}
 	private void MissionInvalidContext()
 	{
