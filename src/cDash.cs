@@ -57,8 +57,8 @@ public class cDash : MonoBehaviour {
     //----------------------------------
     public bool CanDash() {
         if(IsDash())                    return false;
-        // Only one activation is allowed per SetDash, whatever value max has.
-        if(mChargeCount >= 1)         return false;
+        // Up to max activations are allowed per SetDash.
+        if(mChargeCount >= mDashNum)  return false;
         if(mTotalTime <= 0)             return false;
 
         return true;
