@@ -301,9 +301,9 @@ public class cDollStaging : MonoBehaviour
 		}
 		else
 		{
-			// A clip played once counts as running until its time reaches its length, even if it
-			// is clamped or stopped.
-			return state.time < state.length;
+			// A clip played once counts as running while it is playing and its time has not
+			// reached its length, even if it is clamped.
+			return anim.IsPlaying(mPlayingAnimationName) && state.time < state.length;
 		}
 	}
 
@@ -312,12 +312,13 @@ public class cDollStaging : MonoBehaviour
 	/// </summary>
 	private void InitStaging()
 	{
-		// An out-of-range index falls back to 0 here only; Start and AddCameraClipEvents still
-		// index mPlayStaging directly.
+		// An out-of-range index falls back to 0, and mPlayStaging is set to match so Start and
+		// AddCameraClipEvents use the same entry.
 		int stageIndex = mPlayStaging;
 		if (stageIndex < 0 || stageIndex >= mStagingInfoList.Length)
 		{
 			stageIndex = 0;
+			mPlayStaging = stageIndex;
 		}
 
 		cStagingInfo info = mStagingInfoList[stageIndex];
@@ -408,6 +409,10 @@ public class cDollStaging : MonoBehaviour
 		List<AnimationClip> camCilpList = ExtractAnimation(mStagingInfoList[mPlayStaging].charaAnimationIds[0]);
 		
 		int length = camCilpList.Count;
+		if (length == 0)
+		{
+			return;
+		}
 		for (int i = 0; i < length; i++)
 		{
 			string baseClipName = camCilpList[i].name;
@@ -424,7 +429,6 @@ public class cDollStaging : MonoBehaviour
 			AddNextCameraAnimationEvent(anim.GetClip(baseClipName), nextClipName);
 		}
 		
-		// Indexing [0] assumes at least one camera clip was found; an empty list throws here.
 		AnimationClip clip = anim.GetClip(camCilpList[0].name);
 		if (clip != null)
 		{
