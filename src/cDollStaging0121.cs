@@ -301,18 +301,19 @@ public class cDollStaging0121 : MonoBehaviour
 
         // For non-looping clips, playback counts as finished once the state time reaches the clip
         // length.
-        return animState.time < animState.length;
+        return anim.IsPlaying(mPlayingAnimationName) && animState.time < animState.length;
     }
 
 	private void InitStaging()
 	{
 		int playStaging = this.mPlayStaging;
-		// An out-of-range index falls back to 0 here only; AddCameraClipEvents, UIScenes and
-		// PlaySoundAll still index with mPlayStaging directly.
+		// An out-of-range index falls back to 0, and mPlayStaging is set to match so
+		// AddCameraClipEvents, UIScenes and PlaySoundAll use the same entry.
 		if (playStaging < 0 ||
 			playStaging >= this.mStagingInfoList.Length)
 		{
 			playStaging = 0;
+			this.mPlayStaging = playStaging;
 		}
 
 		cStagingInfo info = this.mStagingInfoList[playStaging];
@@ -414,6 +415,10 @@ public class cDollStaging0121 : MonoBehaviour
         }
 
 		// アニメーション再生対象の設定
+		if (count == 0)
+		{
+			return;
+		}
 		AnimationClip clip = anim.GetClip(camclips[0].name);
         if (clip != null)
         {
