@@ -14,6 +14,7 @@ public class cDramaManager : MonoBehaviour
 	private bool mbDone = false;
 	private IEnumerator	mDrama = null;
 	private string mDramaTitle;
+	private string mCoroutineName = string.Empty;
 	private bool mbNextAnimation;		// trueでアニメーションが完了した
 
 	/// <summary>
@@ -67,6 +68,7 @@ public class cDramaManager : MonoBehaviour
 	{
 		StopDrama();
 		mDramaTitle = dramaTitle;
+		mCoroutineName = dramaTitle;
 		// StartCoroutine by name only finds a method with exactly this name, and only a coroutine
 		// started by name can be stopped by StopDrama's StopCoroutine(string).
 		StartCoroutine( mDramaTitle );
@@ -90,7 +92,7 @@ public class cDramaManager : MonoBehaviour
 	{
 		// StopCoroutine(string) only stops coroutines started by name; the dramas driven by Update
 		// through StartDrama(IEnumerator) are not stopped here.
-		StopCoroutine( mDramaTitle );
+		StopCoroutine( mCoroutineName );
 	}
 
 	/// <summary>
@@ -101,10 +103,11 @@ public class cDramaManager : MonoBehaviour
 		// ドラマスキップ
 		if( mbEnabledSkip )
 		{
-			// When skip is enabled, a touch marks the drama done and drops the stepped enumerator,
-			// but a coroutine started by name keeps running.
+			// When skip is enabled, a touch marks the drama done, drops the stepped enumerator
+			// and stops a coroutine started by name.
 			if( cUtl.CheckTouch() )
 			{
+				StopDrama();
 				mbDone = true;
 				mDrama = null;
 			}
