@@ -157,7 +157,7 @@ public class cDressInfoView : cItemButtonInfoView {
 
     /// <summary>
     /// Fills up to three skill buttons under root0 and returns how many skills were present. Slots
-    /// with no skill are still activated, then the grid is laid out again.
+    /// with no skill are hidden, then the grid is laid out again.
     /// </summary>
     public static int SetEventSkills(GameObject root0, cItemInfo item0)
     {
@@ -183,10 +183,11 @@ public class cDressInfoView : cItemButtonInfoView {
             }
             if (skl[i] == null)
             {
-                obj.SetActive(true);
+                obj.SetActive(false);
             }
             else
             {
+                obj.SetActive(true);
                 SetEventName1(obj, skl[i]);
                 cntSkill++;
             }
