@@ -34,6 +34,7 @@ public class cDressInfoViewDetail2 : cDressInfoViewDetail {
             else
             {
                 sT = (nCode == 0) ? string.Empty : cText.get(nCode);
+                m_growType.transform.parent.gameObject.SetActive(true);
                 cNguiUtl.SetLabel(m_growType, sT);
             }
         }
@@ -47,6 +48,7 @@ public class cDressInfoViewDetail2 : cDressInfoViewDetail {
             else
             {
                 sT = (nCode == 0) ? string.Empty : cText.get(nCode);
+                m_paramMaxType.transform.parent.gameObject.SetActive(true);
                 cNguiUtl.SetLabel(m_paramMaxType, sT);
             }
         }
