@@ -606,6 +606,7 @@ public class cDressInfoViewSimple : cDressInfoView
 		{
 			// 必須の名前 ☐
 			case "":
+			case "mask":
 			{
 				// Empty key hides the icon while keeping the "equip" root active.
 				goSprite.SetActive(false);
