@@ -151,6 +151,7 @@ public class cEventSkillWindowInfoView: MonoBehaviour
 			GameObject goPanel = uiCreator.CreateEventSkillPanelSimple (evInfo, uigrid.transform);
 			if (goPanel == null) {
 				Debug.LogError ("no-panel. i:" + i);
+				continue;
 			}
 			// A zero-padded index such as "_00002" keeps the sorted grid in creation order up to
 			// 99999 panels.
