@@ -24,7 +24,14 @@ public class cExchangeItemInfo
 	public cItemInfo ItemInfo{ get{ return(mMstItem == null) ? null : mMstItem.itemInfo; } }
 	
 	// 交換個数
-	public uint ExchangeCount{  get{ return (mUserItem == null) ? 0 : mUserItem.exchangeCnt; } }
+	public uint ExchangeCount{  get{ mUserItem = GetUserItem(); return (mUserItem == null) ? 0 : mUserItem.exchangeCnt; } }
+
+	private GameSys.Data.IDB.Impl.UserExchangeItem GetUserItem()
+	{
+		if( mMstItem == null ) return mUserItem;
+		var userItemList = SingletonBehaviour<IDBManager>.Instance[GameSys.Data.IDB.eIDBD.user_exchange_item] as GameSys.Data.IDB.Impl.UserExchangeItemList;
+		return userItemList[mMstItem.GetUniqueKey()];
+	}
 	// 交換上限数
 	public uint ExchangeLimit{ get{ return (mMstItem == null) ? 0 : mMstItem.exchangeLimit; } }
 
