@@ -57,8 +57,9 @@ public class cFriendManager
         cTemporaryStorage storage = SingletonFactory<cTemporaryStorage>.getInstance();
         if (storage != null)
         {
-            // Nothing has been saved, this unboxing of null throws instead of giving false.
-            cancel = (bool)storage.Load(Common.Game.Const.eTemporaryStorage.FRIEND_CANCEL);
+            // When nothing has been saved, the flag stays false.
+            object obj = storage.Load(Common.Game.Const.eTemporaryStorage.FRIEND_CANCEL);
+            if (obj != null) cancel = (bool)obj;
         }
         return cancel;
     }
