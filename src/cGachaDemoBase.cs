@@ -116,6 +116,7 @@ public class cGachaDemoBase : MonoBehaviour
 
 		m_itemType = val.itemType;
 		m_strItemId = val.itemId;
+		int.TryParse(m_strItemId, out m_nItemId);
 		m_boolNew = val.newFlag;
 
 		m_current = cItemInfoFactory.Create(m_itemType, m_strItemId, 1);
