@@ -236,21 +236,23 @@ public class cGachaStaging : MonoBehaviour {
 	void InitStaging()
 	{
 		int staging = mPlayStaging;
-	    // An out-of-range index falls back to 0 here only; Start and the other methods still index
-	    // with mPlayStaging as it stands.
+	    // An out-of-range index falls back to 0, and mPlayStaging is set to match so Start and the
+	    // other methods use the same entry.
 	    if( staging < 0 || staging >= mStagingInfoList.Length )
 		{
 			staging = 0;
+			mPlayStaging = staging;
 		}
 		
 		
 	    cStagingInfo info = mStagingInfoList[staging];
 		int animCount = info.charaAnimationIds.Length;
-	    // Ids 10, 20, 30 give the links 10→20 and 20→30; the last id gets no link of its own.
+	    // Ids 10, 20, 30 give the links 10→20 and 20→30; the last id links to an empty name.
 	    for( int i = 0; i < animCount; ++i )
 		{
 			if( (i+1) >= animCount )
 			{
+				mCharaAnimationList.Add(new CharaAnimationLink(cChrMot.MakeName(info.charaAnimationIds[i], 0), string.Empty));
 				continue;
 			}
 			string animName = cChrMot.MakeName(info.charaAnimationIds[i], 0);
@@ -258,8 +260,7 @@ public class cGachaStaging : MonoBehaviour {
 			CharaAnimationLink link = new CharaAnimationLink(animName, nextAnimName);
 			mCharaAnimationList.Add(link);
 		}
-		// This needs at least two motion ids, because a single id builds no link and the list
-		// stays empty.
+		// The first link holds the first motion id, even when there is only one.
 		mPlayingAnimationName = mCharaAnimationList[0].nowAnimName;
 		
 		CreateCamera();
@@ -314,6 +315,10 @@ public class cGachaStaging : MonoBehaviour {
 	    List<AnimationClip> animClips = ExtractAnimation(mStagingInfoList[mPlayStaging].charaAnimationIds[0]);
 
 		int count = animClips.Count;
+		if( count == 0 )
+		{
+			return;
+		}
 		for( int i = 0; i < count; ++i )
 		{
 			string nowName = animClips[i].name;
