@@ -46,7 +46,7 @@ public class cInGameDateTimeInfo : cInGameDateTimeBaseInfo {
 				DayOfWeek.Saturday, };
 			// The weekday cycles over seven days, so zero-based day 0 is Sunday and day 6 is
 			// Saturday.
-			int	no = base.Day % temp.Length;
+			int	no = ((base.Day % temp.Length) + temp.Length) % temp.Length;
 			return temp[no];
 		}
 	}
@@ -61,7 +61,7 @@ public class cInGameDateTimeInfo : cInGameDateTimeBaseInfo {
 					DayOfWeek.Thursday,
 					DayOfWeek.Friday,
 					DayOfWeek.Saturday, };
-			int	no = base.Day % temp.Length;
+			int	no = ((base.Day % temp.Length) + temp.Length) % temp.Length;
 			return cText.get("time_unit_text."+ temp[no]);
 	} }
 
