@@ -243,97 +243,69 @@ public class cInfoViewButtonCreator : MonoBehaviour
 	public void UnloadAll()
 	{
 		// リソースを解放する
-		Resources.UnloadAsset( mGiftMailInfoObject );
-		// Each field is nulled after unloading, so every Create method that checks its template
-		// returns null instead of instantiating a released asset.
+		// Each field is nulled and the assets no longer used are unloaded at the end, so every
+		// Create method that checks its template returns null instead of instantiating a released asset.
 		mGiftMailInfoObject	= null;
 
-		Resources.UnloadAsset( mNoticeInfoObject );
 		mNoticeInfoObject	= null;
 		
-		Resources.UnloadAsset( mHelpInfoObject );
 		mHelpInfoObject		= null;
 		
-		Resources.UnloadAsset( mDressInfoObject );
 		mDressInfoObject	= null;
 		
-		Resources.UnloadAsset( mDressEmptyObject );
 		mDressEmptyObject	= null;
 
-		Resources.UnloadAsset( mDressInfoDetailObject );
 		mDressInfoDetailObject = null;
 		
-		Resources.UnloadAsset( mMaterialInfoObject );
 		mMaterialInfoObject	= null;
 
-		Resources.UnloadAsset( mMaterialInfoDetailObject );
 		mMaterialInfoDetailObject = null;
 		
-		Resources.UnloadAsset( mSelectButtonLargeObject );
 		mSelectButtonLargeObject = null;
 		
-		Resources.UnloadAsset( mSelectButtonSmallObject );
 		mSelectButtonSmallObject = null;
 		
 		
 		
-		Resources.UnloadAsset( mBannerButtonObject );
 		mBannerButtonObject	= null;
 		
 		
-		Resources.UnloadAsset( mMissionCategoryObject );
 		mMissionCategoryObject	= null;
 		
-		Resources.UnloadAsset( mMissionObject );
 		mMissionObject			= null;
 
-		Resources.UnloadAsset( mMissionExObject );
 		mMissionExObject		= null;
 		
-		Resources.UnloadAsset( mMissionMonthObject );
 		mMissionMonthObject		= null;
 		
-		Resources.UnloadAsset( mExMissionCategoryObject );
 		mExMissionCategoryObject = null;
 		
 		
-		Resources.UnloadAsset( mSubmenuObject );
 		mSubmenuObject = null;
 
-		Resources.UnloadAsset( mUserInfoObject );
 		mUserInfoObject = null;
 		
 		
-		Resources.UnloadAsset( mTrainigInfoObject );
 		mTrainigInfoObject = null;
 
-		Resources.UnloadAsset( mRareTrainigInfoObject );
 		mRareTrainigInfoObject = null;
 
-		Resources.UnloadAsset( mSkillInfoObject );
 		mSkillInfoObject		= null;
 
-		Resources.UnloadAsset( mSkillEmptyObject );
 		mSkillEmptyObject		= null;
 
-		Resources.UnloadAsset( mScenarioSelectInfoObject );
 		mScenarioSelectInfoObject = null;
 		
 		
-		Resources.UnloadAsset( mSubEventInfoObject );
 		mSubEventInfoObject		= null;
 
-		Resources.UnloadAsset( mDateEventInfoObject );
 		mDateEventInfoObject	= null;
 
-		Resources.UnloadAsset( mExchangeItemInfoObject );
 		mExchangeItemInfoObject = null;
 
 		
-		Resources.UnloadAsset( mUnequipDressObject );
 		mUnequipDressObject = null;
 
-		// The array slots are set to null here without a call to UnloadAsset.
 		if(mProgressEventInfoObject != null)
 		{
 			for(int i = 0; i < mProgressEventInfoObject.Length; i++)
@@ -351,6 +323,8 @@ public class cInfoViewButtonCreator : MonoBehaviour
 			}
 			mCompeEnemyInfoObject = null;
 		}
+
+		Resources.UnloadUnusedAssets();
 	}
 	
 	
