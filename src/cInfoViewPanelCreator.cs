@@ -105,107 +105,79 @@ public class cInfoViewPanelCreator : MonoBehaviour
 	}
 
     /// <summary>
-    /// Each template is unloaded and its field set to null. Templates are loaded only in Awake, so
-    /// after this call every Create method that checks its template returns null.
+    /// Each template's field is set to null, then the assets no longer used are unloaded. Templates
+    /// are loaded only in Awake, so after this call every Create method that checks its template
+    /// returns null.
     /// </summary>
     public void UnloadAll()
     {
-        Resources.UnloadAsset(mDollResultInfoObject);
         mDollResultInfoObject = null;
 
-        Resources.UnloadAsset(mDollCreateResultInfoObject);
         mDollCreateResultInfoObject = null;
 
-        Resources.UnloadAsset(mDressInfoObject);
         mDressInfoObject = null;
 
-        Resources.UnloadAsset(mDressInfoDetailObject);
         mDressInfoDetailObject = null;
 
-        Resources.UnloadAsset(mMaterialActiveInfoObject);
         mMaterialActiveInfoObject = null;
 
-        Resources.UnloadAsset(mMaterialInactiveInfoObject);
         mMaterialInactiveInfoObject = null;
 
-        Resources.UnloadAsset(mMaterialInfoDetailObject);
         mMaterialInfoDetailObject = null;
 
-        Resources.UnloadAsset(mDollImageObject);
         mDollImageObject = null;
 
-        Resources.UnloadAsset(mRoundPanelInfoObject);
         mRoundPanelInfoObject = null;
 
-        Resources.UnloadAsset(mGeneralPanelInfoObject);
         mGeneralPanelInfoObject = null;
 
-        Resources.UnloadAsset(mTutorialSlideObject);
         mTutorialSlideObject = null;
 
-        Resources.UnloadAsset(mRoundRecordInfoObject);
         mRoundRecordInfoObject = null;
 
-        Resources.UnloadAsset(mItemInfoObject);
         mItemInfoObject = null;
 
-        Resources.UnloadAsset(mItemBoxInfoObject );
         mItemBoxInfoObject = null;
 
-        Resources.UnloadAsset(mGiftItemInfoObject);
         mGiftItemInfoObject = null;
 
-        Resources.UnloadAsset(mEventSkillInfoObject);
         mEventSkillInfoObject = null;
 
-        Resources.UnloadAsset(mEventSkillInfoDetailObject);
         mEventSkillInfoDetailObject = null;
 
-        Resources.UnloadAsset(mPassiveSkillInfoObject);
         mPassiveSkillInfoObject = null;
 
-        Resources.UnloadAsset(mPassiveSkillTweenInfoObject);
         mPassiveSkillTweenInfoObject = null;
 
-        Resources.UnloadAsset(mSkillPanelButtonObject);
         mSkillPanelButtonObject = null;
 
-        Resources.UnloadAsset(mSpeakPanelInfoObject);
         mSpeakPanelInfoObject = null;
 
-        Resources.UnloadAsset(mRankingInfoObject);
         mRankingInfoObject = null;
 
-        Resources.UnloadAsset(mDetailInfoObj_DressParts);
         mDetailInfoObj_DressParts = null;
 
-        Resources.UnloadAsset(mDetailInfoObj_HairsParts);
         mDetailInfoObj_HairsParts = null;		
 
-        Resources.UnloadAsset(mDetailInfoObj_Material);
         mDetailInfoObj_Material = null;
 
-        Resources.UnloadAsset(mDetailInfoObj_Chip);
         mDetailInfoObj_Chip = null;
 
-        Resources.UnloadAsset(mDressIconObject);
         mDressIconObject = null;
 
-        Resources.UnloadAsset(mTutorialHelp00Object);
         mTutorialHelp00Object = null;
 
-        Resources.UnloadAsset(mTutorialHelp01Object);
         mTutorialHelp01Object = null;
 
-        Resources.UnloadAsset(mTutorialHelp02Object);
         mTutorialHelp02Object = null;
 
-        Resources.UnloadAsset(mCharacterAffectionObject);
         mCharacterAffectionObject = null;
 
-        Resources.UnloadAsset(mAlbumPageObject);
         mAlbumPageObject = null;
+
+        Resources.UnloadUnusedAssets();
     }
+
 	
 	#endregion
 	
