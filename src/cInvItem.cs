@@ -147,6 +147,10 @@ public class cInvItem : MonoBehaviour
 
 		// id has slot
 		UserInventory userInventory = GetUserInventory();
+		if (userInventory == null)
+		{
+			return;
+		}
 		foreach (var inventorySlot in userInventory)
 		{
 			if (inventorySlot == null)
