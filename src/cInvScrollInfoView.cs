@@ -407,8 +407,8 @@ public class cInvScrollInfoView : cScrollInfoView {
 			infoView.SetPushable(!cfgEquippedPartsCannotPush);
 		}
 		// 上限の確認処理
-		bool bBadgeBreakLimit = cPartsUtl.CheckBreakLimit(BaseDress, info);
-		bool bBadgeSkillLevelUp = cPartsUtl.CheckSkillLevelUp(BaseDress, info);
+		bool bBadgeBreakLimit = cfgCheckBaseDressBreakLimit && cPartsUtl.CheckBreakLimit(BaseDress, info);
+		bool bBadgeSkillLevelUp = cfgCheckBaseDressSkillLevelUp && cPartsUtl.CheckSkillLevelUp(BaseDress, info);
 		infoView.SetBadgeBreakLimit(bBadgeBreakLimit);
 		infoView.SetBadgeSkillLevelUp(bBadgeSkillLevelUp);
 
