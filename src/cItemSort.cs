@@ -67,9 +67,8 @@ public class cItemSort
         System.Text.StringBuilder buf = new System.Text.StringBuilder();
         buf.Append(GetItemTypeStr(info.ItemType, bAscend));
         buf.Append("_");
-        // Dress type is always built with bAscend true, so it keeps the raw enum value whatever
-        // order the caller asked for.
-        buf.Append(GetDressTypeStr(info, true));
+        // Dress type follows the order the caller asked for, like item type and rarity.
+        buf.Append(GetDressTypeStr(info, bAscend));
         buf.Append("_");
         buf.Append(GetRarityStr(info.Rarity, bAscend));
         buf.Append("_" + "item");
