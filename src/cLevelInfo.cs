@@ -175,12 +175,12 @@ public class cLevelInfo
 
         // The base is 0, not the current exp. The timer is started at mExp / mTargetExp so the
         // lerp resumes where the gauge stands. Example: exp 30 toward 60 starts at ratio 0.5. A
-        // target of 0 divides by zero.
+        // target of 0 starts at ratio 0.
         mBaseExp = 0;
 
         float x1 = mExp;
         float x2 = mTargetExp;
-        mTimer = x1 / x2;
+        mTimer = (x2 > 0f) ? x1 / x2 : 0f;
     }
 
     public void AddExp(int addExp, float targetTimer)
@@ -199,7 +199,7 @@ public class cLevelInfo
 
         float x1 = mExp;
         float x2 = mTargetExp;
-        mTimer = x1 / x2;
+        mTimer = (x2 > 0f) ? x1 / x2 * mTargetTimer : 0f;
     }
 
     /// <summary>
