@@ -612,6 +612,9 @@ public class cMapManager : MonoBehaviour {
 			if (trans == null) {
 				continue;
 			}
+			if (trans.gameObject.renderer == null) {
+				continue;
+			}
 			trans.gameObject.renderer.enabled = visible;
 		}
 		if (startLineEffect != null) {
