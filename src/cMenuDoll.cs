@@ -37,7 +37,7 @@ public class cMenuDoll
         cMenuDollStatusInfo statusInfo = new cMenuDollStatusInfo((int)mstDoll.GetPower(), (int)mstDoll.GetSpeed(), (int)mstDoll.GetTechnique(),
             (int)mstDoll.GetStamina(), (int)mstDoll.GetMental(), (int)mstDoll.GetHeat(), (int)mstDoll.GetGaugeSpeed() );
 
-        cLevelInfo levelInfo = new cLevelInfo(1, 100, 0, 0);
+        cLevelInfo levelInfo = new cLevelInfo(level, 100, 0, 0);
 
         // A null or empty array is replaced by six empty slots. A non-empty array is passed on as
         // given, whatever its length.
