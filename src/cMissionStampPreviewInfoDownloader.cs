@@ -18,6 +18,9 @@ public class cMissionStampPreviewInfoDownloader : SingletonBehaviour<cMissionSta
 	//実行中チェック用.
 	private bool m_calling = false;
 
+	//実行中のカテゴリID.
+	private string m_callingCtgId = null;
+
 	//通信終了チェック用.
 	private bool m_apiEnd = false;
 
@@ -52,6 +55,13 @@ public class cMissionStampPreviewInfoDownloader : SingletonBehaviour<cMissionSta
 		// An empty category ID is ignored and the callback is never called.
 		if (string.IsNullOrEmpty(strCtgId)) return;
 
+		//別カテゴリを実行中ならば終了を待ってから要求.
+		if (m_calling && m_callingCtgId != strCtgId)
+		{
+			StartCoroutine(co_WaitAndDownload(strCtgId, cbApiEnd));
+			return;
+		}
+
 		//コールバック登録
 		m_callback = cbApiEnd;
 
@@ -66,8 +76,8 @@ public class cMissionStampPreviewInfoDownloader : SingletonBehaviour<cMissionSta
 		//もし実行中ならば戻る.
 		if (m_calling) return;
 
-		// A call made while a request is running only replaces m_callback, so just the last
-		// registered callback receives the running request's result.
+		// A call for the same category made while its request is running only replaces m_callback,
+		// so just the last registered callback receives the running request's result.
 		StartCoroutine(co_GetMissionStampPreviewInfo(strCtgId));
 		return;
 	}
@@ -78,6 +88,7 @@ public class cMissionStampPreviewInfoDownloader : SingletonBehaviour<cMissionSta
 		int nResult = 1;
 
 		m_calling = true;
+		m_callingCtgId = strCtgId;
 		m_apiEnd = false;
 
 		GameObject apiRequest = new GameObject("apireqMissionStampPreviewInfo");
@@ -115,6 +126,13 @@ public class cMissionStampPreviewInfoDownloader : SingletonBehaviour<cMissionSta
 		m_calling = false;
 
 		if (m_callback != null) m_callback(nResult);
+	}
+
+	//実行中の要求の終了を待ってから要求.
+	private IEnumerator co_WaitAndDownload(string strCtgId, Action<int> cbApiEnd)
+	{
+		while (m_calling) { yield return null; }
+		Download(strCtgId, cbApiEnd);
 	}
 
 	public bool isApiEnd()
