@@ -84,10 +84,11 @@ public class cMisteryBoxScrollView : cScrollInfoView
         yield return new WaitForSeconds(delay);
 
         // A false result means there is no first box or view, so the chain stops and
-        // IsEndAnimation stays false until a skip.
+        // IsEndAnimation becomes true.
         if (!PlayMisteryBoxDropAnimation(mOpeningBoxIdx))
         {
             // 演出不要。
+            EnabledSkipMisteryBoxAnimation = false;
         }
     }
 
