@@ -253,7 +253,7 @@ public class cPartsInfo : cItemInfo {
         }
         // A reference match short-circuits, which avoids calling Equals on a null entity or param
         // when both sides are null.
-        if (mPartsEntity != src0.mPartsEntity && !mPartsEntity.Equals(src0.mPartsEntity)) {
+        if (mPartsEntity != src0.mPartsEntity && (mPartsEntity == null || !mPartsEntity.Equals(src0.mPartsEntity))) {
             flag = false;
         }
         if (mParam != src0.mParam && !mParam.Equals(src0.mParam)) {
