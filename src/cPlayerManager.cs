@@ -205,13 +205,15 @@ public class cPlayerManager : MonoBehaviour {
 		if( doll != null ){
 			doll.SetSide( side );
 			doll.SetAutomatic( aIsCpu );
-			// dollInfo is read here without a null check, even though the code above allows a null
-			// dollInfo.
-			doll.StatusInfo = dollInfo.CalcTensionStatus( dollInfo.GetStatusInfo(dollInfo.Physical), doll.TensionStatusPercent, doll.TensionMin, dollInfo.Tension);
-			doll.ResistInfo = dollInfo.ResistInfo;
+			// dollInfo may be null, as the code above allows; its values are applied only when
+			// present.
+			if( dollInfo != null ){
+				doll.StatusInfo = dollInfo.CalcTensionStatus( dollInfo.GetStatusInfo(dollInfo.Physical), doll.TensionStatusPercent, doll.TensionMin, dollInfo.Tension);
+				doll.ResistInfo = dollInfo.ResistInfo;
 	
-			doll.Tension = dollInfo.Tension;
-			doll.Physical = dollInfo.Physical;
+				doll.Tension = dollInfo.Tension;
+				doll.Physical = dollInfo.Physical;
+			}
 			doll.LoadTimingPrefab();
 			doll.LoadModel( aAppear );
 			// side must be 0 or 1; GetOffsetPosition indexes a two-entry table.
