@@ -707,7 +707,7 @@ public class cRaceDoll : MonoBehaviour
 
         // Vital drains by the distance moved this frame. It is skipped while the timer's DeltaTime
         // is 0.
-        if (CanChangeVital())
+        if (EnabledDecreaseVital && CanChangeVital())
         {
             mVital = mVital.Decrease(mVitalParamter.Calculate(speedOneFrame));
         }
