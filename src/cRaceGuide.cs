@@ -146,9 +146,11 @@ public class cRaceGuide : MonoBehaviour
 			cCameraManager.GetManager().SetOverHeat();
 		}
 		else {
-			// Uses re without a null check, unlike the branch above, so the manager must exist
-			// when leaving overheat.
-			re.RemoveGroup(cRaceEffect.Group.Alert);
+			// Uses re only when the manager exists, like the branch above; the camera returns
+			// to normal either way when leaving overheat.
+			if (re != null) {
+				re.RemoveGroup(cRaceEffect.Group.Alert);
+			}
 			cCameraManager.GetManager().SetNormalCamera();
 		}
 	}
