@@ -17,9 +17,9 @@ public class cRewardDetail {
 
 	public cItemInfo Item {
 		get {
-			// Each getter passes an empty string rather than null when the payload type does not
-			// match. The Deserialize helpers only build a default object for null, so an empty
-			// string still goes through the JSON parser.
+			// This getter and the BaseParams, PersonParams and FlagReg getters pass an empty string
+			// rather than null when the payload type does not match. The Deserialize helpers only
+			// build a default object for null, so an empty string still goes through the JSON parser.
 			string json = (rpType == EvviNix.Game.Const.eRewardPayloadType.ITEM) ? rpJson : string.Empty;
 			ItemContainer container = ItemContainer.DeserializeItemContainer(json);
 			return container.GetItemInfo();
@@ -28,7 +28,7 @@ public class cRewardDetail {
 
 	public cSkillData Skill {
 		get {
-			string json = (rpType == EvviNix.Game.Const.eRewardPayloadType.SKILL) ? rpJson : string.Empty;
+			string json = (rpType == EvviNix.Game.Const.eRewardPayloadType.SKILL) ? rpJson : null;
 			SkillContainer container = SkillContainer.DeserializeSkillContainer(json);
 			return container.GetSkillData();
 		}
@@ -36,7 +36,7 @@ public class cRewardDetail {
 
 	public cStatusInfo ParamsBias {
 		get {
-			string json = (rpType == EvviNix.Game.Const.eRewardPayloadType.PARAMS_BIAS) ? rpJson : string.Empty;
+			string json = (rpType == EvviNix.Game.Const.eRewardPayloadType.PARAMS_BIAS) ? rpJson : null;
 			ParamsContainer container = ParamsContainer.DeserializeParamsContainer(json);
 			return container.GetStatusInfo();
 		}
@@ -44,7 +44,7 @@ public class cRewardDetail {
 
 	public cStatusInfo ParamsGrow {
 		get {
-			string json = (rpType == EvviNix.Game.Const.eRewardPayloadType.PARAMS_GROW) ? rpJson : string.Empty;
+			string json = (rpType == EvviNix.Game.Const.eRewardPayloadType.PARAMS_GROW) ? rpJson : null;
 			ParamsContainer container = ParamsContainer.DeserializeParamsContainer(json);
 			return container.GetStatusInfo();
 		}
@@ -52,7 +52,7 @@ public class cRewardDetail {
 
 	public cResistInfo RegistBias {
 		get {
-			string json = (rpType == EvviNix.Game.Const.eRewardPayloadType.REGIST_BIAS) ? rpJson : string.Empty;
+			string json = (rpType == EvviNix.Game.Const.eRewardPayloadType.REGIST_BIAS) ? rpJson : null;
 			ResistContainer container = ResistContainer.DeserializeResistContainer(json);
 			return container.GetResistInfo();
 		}
@@ -60,7 +60,7 @@ public class cRewardDetail {
 
 	public cResistInfo RegistGrow {
 		get {
-			string json = (rpType == EvviNix.Game.Const.eRewardPayloadType.REGIST_GROW) ? rpJson : string.Empty;
+			string json = (rpType == EvviNix.Game.Const.eRewardPayloadType.REGIST_GROW) ? rpJson : null;
 			ResistContainer container = ResistContainer.DeserializeResistContainer(json);
 			return container.GetResistInfo();
 		}
