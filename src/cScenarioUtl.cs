@@ -8,13 +8,22 @@ public class cScenarioUtl
 {
 	private const string PushMessageTextKey = "signale_dialog";
 
+	private static bool s_unlockStoryRunning;
+
 	public static void ShowUnlockStorySequence()
 	{
 		cSceneLoader loader = cSceneLoader.GetMan();
-		// Stopping any running copy first keeps two sequences from showing dialogs over each
-		// other.
-		loader.StopCoroutine("co_ShowUnlockStorySequence");
-		loader.StartCoroutine(co_ShowUnlockStorySequence());
+		// A call made while a sequence runs starts none, so two sequences never show dialogs
+		// over each other; a signal the running one has passed stays marked for a later run.
+		if (s_unlockStoryRunning) { return; }
+		loader.StartCoroutine(co_RunUnlockStorySequence());
+	}
+
+	private static IEnumerator co_RunUnlockStorySequence()
+	{
+		s_unlockStoryRunning = true;
+		yield return cSceneLoader.GetMan().StartCoroutine(co_ShowUnlockStorySequence());
+		s_unlockStoryRunning = false;
 	}
 
 	public static IEnumerator co_ShowUnlockStorySequence()
