@@ -69,7 +69,7 @@ public class cScnSeqCharInitView : cScnSeqChar1View
 		if (this.mCharaObj != null) {
 			int	childCnt	= this.mCharaObj.transform.childCount;
 			if (childCnt > 0) {
-				for (int i = 0 ; i < childCnt ; i++) {
+				for (int i = childCnt - 1 ; i >= 0 ; i--) {
 					Transform	childTrans	= this.mCharaObj.transform.GetChild(i);
 					cCharacter	chara		= childTrans.GetComponentInChildren<cCharacter>();
 					if (chara != null) {
