@@ -59,9 +59,9 @@ public class cScnSeqCharMoveView : cScnSeqChar1View
 					// quarter of mMovePos.
 					float	rate	= time / mDuration;
 					chara.transform.localPosition	= new Vector3(mMovePos.x * rate, mMovePos.y * rate, mMovePos.z * rate);
-					// Time advances by the fixed step each rendered frame, so the real length of
-					// the move depends on frame rate.
-					time	+= Time.fixedDeltaTime;
+					// Time advances by the rendered frame's delta, so the real length of
+					// the move matches the duration.
+					time	+= Time.deltaTime;
 					yield return null;
 				}
 
