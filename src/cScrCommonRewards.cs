@@ -522,10 +522,11 @@ public class cScrCommonRewards : cScene
 
 		if (m_boolStatWindow) {
 			cMenuDoll info = cMenuDollManager.GetManager().GetMainDoll();
-			if (info == null) return;
-			cPartsParam pp = info.ParamInfo.TotalParam;
-			cStatusInfo cstatus = new cStatusInfo(pp);
-			SetParams(cstatus, m_rewards.Params);
+			if (info != null) {
+				cPartsParam pp = info.ParamInfo.TotalParam;
+				cStatusInfo cstatus = new cStatusInfo(pp);
+				SetParams(cstatus, m_rewards.Params);
+			}
 		}
 
 		// メッセージ設定
