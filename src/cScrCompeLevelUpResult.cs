@@ -80,8 +80,12 @@ public class cScrCompeLevelUpResult : cScene
 		//アニメーションオブジェクト
 		GameObject menuRoot = FindUIObject(mGUIObjectNames[0] + "/Anchor(center)/center_scale/cmn_window01");
 
-		// Both the cache and its result info are dereferenced here without a null check, despite
-		// the null guard a few lines above.
+		// Without the cache or its result info there is nothing to show.
+		if (null == roundResultInfo)
+		{
+			return;
+		}
+
 		uint beforeLv = missionCache.UserRunLevelInfo.Level;
 		uint afterLv = roundResultInfo.RunLevel;
 
