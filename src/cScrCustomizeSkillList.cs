@@ -358,8 +358,8 @@ public class cScrCustomizeSkillList : cScrSkillSelect
 	/// </summary>
 	private void OnClickDecideButton() 
 	{
-		// Re-entry guard. It is cleared only in Init, in End, or when the start request is
-		// destroyed without success, so a double tap cannot send two start requests.
+		// Re-entry guard. It is cleared only in Init, in End, when stamina is short, or when the
+		// start request is destroyed without success, so a double tap cannot send two start requests.
 		if( this.PlayingDecideButton)
 		{
 			return;
@@ -391,6 +391,7 @@ public class cScrCustomizeSkillList : cScrSkillSelect
 				if( cUserDataManager.GetManager().GetStaminaNow() < roundCost )
 				{
 					// 足りない
+					this.PlayingDecideButton = false;
 					NotEnoughEnergy();
 				}else{
 					cMenuDoll dollA = GetDoll();
@@ -937,6 +938,7 @@ public class cScrCustomizeSkillList : cScrSkillSelect
 				continue;
 			}
 			cSkillData v = GetSkillData( skill.Id, ( int )skill.Level );
+			if( v == null ) continue;
 			notSelectedSkills.Add( v );
 		}
 
