@@ -234,8 +234,8 @@ public class cScrDialogNorticeBase : cScene
     }
 
     /// <summary>
-    /// Unlike the message and image builders, this neither positions the object nor moves posY,
-    /// though it takes posY by reference.
+    /// Like the message and image builders, this positions the object at posY and lowers posY by
+    /// its height plus padding.
     /// </summary>
     protected void CreateGroup(UnityEngine.Object baseObj,
                                string text,
@@ -260,6 +260,10 @@ public class cScrDialogNorticeBase : cScene
             // A 180-degree turn around Y mirrors the sprite horizontally.
             infoSprite.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
         }
+
+        infoObj.transform.localPosition = new Vector3(0f, posY);
+
+        posY -= Mathf.Max(infoLabel.height, infoSprite.height) + mBodyPadding;
     }
 
     private void SetAtlas(UIAtlas atlas, GameObject obj)
