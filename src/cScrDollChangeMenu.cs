@@ -594,6 +594,7 @@ public class cScrDollChangeMenu : cScrDollMenuBase {
                 cScrDedicatedLoading.StartScene();
                 listener.Exit(this);
                 yield return null;
+                yield break;
             }
 
 
