@@ -554,6 +554,8 @@ hDbg = null;
 		// Stopping the level animation here keeps AddExpEnd from firing after a skip, so
 		// ShowLimitBreak is started only once on this path.
 		mLevelInfo.Stop();
+		// サウンドを終了させる
+		SoundController.Instance.StopSFX(SoundController.SfxSituation.DressAddExp);
 
 		// ステータス情報
 		mAfterParam.Status.SetStatus(itemInfo.Param);
