@@ -288,11 +288,11 @@ public class cScrDressEnhanceMain : cScene
 	}
 
     /// <summary>
-    /// This goes straight to the request; OpenConfirm is not called on this path.
+    /// This opens the confirmation dialog; the request is sent from its callback.
     /// </summary>
     private void Decide()
     {
-        callbackConfirm();
+        OpenConfirm();
     }
 
     private void OpenDressSelect()
