@@ -82,7 +82,7 @@ public partial class cScrDressSelect : cScrDollMenuBase {
 			{ // ボタンが一つ目ならば
 				sCallButtonName = m_right_slides[ m_nDressUpMode ].name + "/" + sCallButtonName;
 			}
-			cButtonUtl.AddButtonEvent( be.buttonName , this , be.methodName );
+			cButtonUtl.AddButtonEvent( sCallButtonName , this , be.methodName );
 			++i;
 		}
 		
