@@ -84,6 +84,7 @@ public class cScrEventSkillList : cScene
             if (panel == null)
             {
                 Debug.LogError("no-panel. i:" + i);
+                continue;
             }
 
             Debug.Log("ctg:{0} pnt:{1}", evt.ctg, evt.pnt);
