@@ -92,7 +92,8 @@ public class cScrFevertimeStampTop : cScene
 		//存在しなかったら処理しない
 		if( com == null )
 		{
-			// Returning here skips listener.Exit, so the boot phase keeps waiting.
+			// Release the wait before returning so the boot phase can continue.
+			listener.Exit( this );
 			yield break;
 		}
 
