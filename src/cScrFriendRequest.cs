@@ -57,6 +57,19 @@ public class cScrFriendRequest : cScene
 		registry.inGlobal += new IDBManager.OnIDBDataChangedNortify(OnFriendUpdateDelegate);
 	}
 
+	private void OnDestroy()
+	{
+		// This hides cScene's OnDestroy, so the UI list is destroyed here as there.
+		this.DestroyUIList();
+		// IDBフレンド更新の購読を解除 (at quit the IDBManager may be gone already)
+		if (SingletonBehaviour<IDBManager>.Instance == null)
+		{
+			return;
+		}
+		IDBManager.OnIDBDataChangedEventRegistry registry = SingletonBehaviour<IDBManager>.Instance.GetDataChangedEventRegistry(GameSys.Data.IDB.eIDBD.public_friend_data);
+		registry.inGlobal -= new IDBManager.OnIDBDataChangedNortify(OnFriendUpdateDelegate);
+	}
+
 	/// <summary>
 	/// IDBフレンド更新通知
 	/// </summary>
