@@ -378,9 +378,9 @@ public class cScrMenu : cScene
 		cMenuDoll doll = (dm==null) ? null : dm.GetMainDoll();
 		cDollTurnInfo turn0 = (doll==null) ? null : doll.ParamInfo.TurnInfo;
 
-		// turn0 is dereferenced without a null check, so a missing doll manager or main doll
-		// throws here even though the lines above tolerate null.
-		if( turn0.Turn == 0 && SingletonBehaviour<cTutorial>.Instance.IsEnd())
+		// turn0 is null when the doll manager or main doll is missing; the new-season check is
+		// then skipped.
+		if( turn0 != null && turn0.Turn == 0 && SingletonBehaviour<cTutorial>.Instance.IsEnd())
 		{
 			// The new-season banner is only queued when returning to home, not on the first boot
 			// of this scene, and both NewSeason and Evaluate date changes queue it.
