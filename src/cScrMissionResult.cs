@@ -197,7 +197,7 @@ public class cScrMissionResult : cScene
 
             // Competition results always add a stamp when the count rose and a sheet is set. Other
             // missions need the Extra section type as well.
-            if( cache.MissionType == eMissionKind.Compe )
+            if( cache != null && cache.MissionType == eMissionKind.Compe )
             {
                 if( cache.ResultInfo.befor_stamp_num < cache.ResultInfo.after_stamp_num &&
                     string.IsNullOrEmpty( cache.ResultInfo.sheet_id ) == false )
@@ -207,7 +207,7 @@ public class cScrMissionResult : cScene
                     ActionQueue.Enqueue( ShowFevertimeStamp );
                 }
             }
-            else
+            else if( cache != null )
             {
                 if( cache.SectionType == cMissionCategoryInfo.eSectionType.Extra &&
                     cache.ResultInfo.befor_stamp_num < cache.ResultInfo.after_stamp_num &&
@@ -939,7 +939,7 @@ public class cScrMissionResult : cScene
         }
 
         cMissionInfoCache cache = cMissionManager.LoadMissionCache();
-        if (cache.MissionType != eMissionKind.Compe) {
+        if (cache == null || cache.MissionType != eMissionKind.Compe) {
             cScrEyeCatch.StartScene();
         }
 
