@@ -88,9 +88,9 @@ public class cScrMissionSelect : cScene {
                 {
                     string strBundle = MakeBundleName(cd.BgId, weatherData.SituationId);
                     string[] strKeys = new string[] { strBundle };
-                    // bLoaded is shared by every iteration and is never reset to false after the
-                    // first completion. From the second bundle on, the wait loop exits at once and
-                    // does not wait for that load.
+                    // bLoaded is shared by every iteration and is reset to false before each
+                    // request, so the wait loop waits for every load.
+                    bLoaded = false;
                     AssetBundleDLFromXML.LoadFromKeys(strKeys, () =>
                     {
                         bLoaded = true;
