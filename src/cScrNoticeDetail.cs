@@ -61,11 +61,12 @@ public class cScrNoticeDetail : cScene
 		
 		view.SetHeader(data.Title, data.DateTime);
 		view.SetBanner("event_image02");
-		// The body must hold at least four "[br]"-separated parts; with fewer, indexing bodyArr[3]
-		// throws. For example "a[br]b[br]c[br]d" gives four paragraphs; any parts past the fourth
+		// The body holds up to four "[br]"-separated parts; missing parts are shown empty.
+		// For example "a[br]b[br]c[br]d" gives four paragraphs; any parts past the fourth
 		// are dropped.
 		string[] bodyArr = data.Body.Split(new string[] { "[br]" }, StringSplitOptions.None);
-		view.SetBody(data.SubTitle, bodyArr[0], bodyArr[1], bodyArr[2], bodyArr[3]);
+		if (bodyArr.Length < 4) Array.Resize(ref bodyArr, 4);
+		view.SetBody(data.SubTitle, bodyArr[0] ?? "", bodyArr[1] ?? "", bodyArr[2] ?? "", bodyArr[3] ?? "");
 	}
 
 	/// <summary>
