@@ -93,12 +93,8 @@ public class cScrOpening : cScene {
 		InitScroll();
 
 		mbSplashFinish = false;
-		
-		ChangeUIActive(mRootObjectName + mGuiObjectSplash, false);
 
-		// EndOpening runs right away here, so the story panel is hidden and the title shown as
-		// soon as the scene starts.
-		EndOpening();
+		// The splash and the story panel, shown at boot, stay until OnFinishTween and EndOpening.
 	}
 
 	public override void ListenSceneEndingWaitMessage(IWaitListener listener)
