@@ -126,6 +126,7 @@ public class cScrPassiveSkillSelect : cScrSkillSelect{
         // counts are drawn.
         SetSkillButton();
         SetTitleBody();
+        SetCount();
         SetRefreshCount();
 
         // トゥイーン再生
@@ -307,6 +308,7 @@ public class cScrPassiveSkillSelect : cScrSkillSelect{
         this.SkillDataList = this.SelectingSkills.GetSkillDataList();
         cTemporaryStorage.getInstance().Save(eTemporaryStorage.SELECT_SKILL_LIST, this.SkillDataList);
         this.SetSkillButton();
+        this.SetCount();
     }
     protected override int GetSelectableScenarioNum()
     {
