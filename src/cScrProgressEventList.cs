@@ -460,9 +460,8 @@ public class cScrProgressEventList : cScrEventList
             // The condition text key is built from the event id, for example
             // "event_list_condition.12".
             string cond_text = cText.get("event_list_condition." + scn_ev.EvtId.ToString());
-            // The progress button receives the episode id, while the sub and date buttons receive
-            // manageNo.
-            GameObject obj = CreateProgressButton(scn_ev, (int)episode.id, bNew, bUnlock, bUnlockOK, cond_text, dollNo);
+            // The progress, sub and date buttons all receive manageNo.
+            GameObject obj = CreateProgressButton(scn_ev, manageNo, bNew, bUnlock, bUnlockOK, cond_text, dollNo);
             infoView.AddScrollObject(obj, true);
         }
     }
@@ -523,6 +522,7 @@ public class cScrProgressEventList : cScrEventList
 
         foreach (GameSys.Data.IDB.Impl.MstDateScenarioData date in dateList)
         {
+            if (!IsDateVisible(date, eventFlagList)) continue;
             idx++;
             if (idx > pageMin)
             {
@@ -532,7 +532,7 @@ public class cScrProgressEventList : cScrEventList
                 if (!SetDateButton(infoView, date, eventFlagList))
                 {
                     // Because skipped dates never count, a page fills with up to ten visible
-                    // dates. GetListMax still counts every date, though.
+                    // dates. GetListMax counts only visible dates as well.
                     idx--;
                     continue;
                 }
@@ -586,6 +586,12 @@ public class cScrProgressEventList : cScrEventList
         }
 
         return true;
+    }
+
+    private bool IsDateVisible(GameSys.Data.IDB.Impl.MstDateScenarioData date, GameSys.Data.IDB.Impl.UserAchievementUniqueEventDataList eventFlagList)
+    {
+        int manageNo = (int)date.manageNo;
+        return eventFlagList.CheckFlag_DateUnlock(manageNo) || eventFlagList.CheckFlag_DateUnlockOK(manageNo);
     }
 
 
@@ -712,8 +718,8 @@ public class cScrProgressEventList : cScrEventList
             if( man.MenuEventType == cScenarioManager.eScenarioEventType.Progress )
             {
                 GameSys.Data.IDB.Impl.MstEpisodeScenarioDataList list = SingletonBehaviour<IDBManager>.Instance[GameSys.Data.IDB.eIDBD.m_episode_scenario_data] as GameSys.Data.IDB.Impl.MstEpisodeScenarioDataList;
-                // Progress counts use only the main doll's episodes. Conditional and date counts
-                // use the whole list.
+                // Progress counts use only the main doll's episodes. Conditional counts use the
+                // whole list, and date counts only unlocked or unlockable dates.
                 string dollId = cMenuDollManager.GetManager().GetMainDoll().ParamInfo.DollId;
                 int count = 0;
                 foreach (GameSys.Data.IDB.Impl.MstEpisodeScenarioData data in list)
@@ -732,7 +738,14 @@ public class cScrProgressEventList : cScrEventList
             else if( man.MenuEventType == cScenarioManager.eScenarioEventType.Date )
             { 
                 GameSys.Data.IDB.Impl.MstDateScenarioDataList date_list = SingletonBehaviour<IDBManager>.Instance[GameSys.Data.IDB.eIDBD.m_date_scenario_data] as GameSys.Data.IDB.Impl.MstDateScenarioDataList;
-                max = date_list.Count;
+                GameSys.Data.IDB.Impl.UserAchievementUniqueEventDataList eventFlagList = SingletonBehaviour<IDBManager>.Instance[GameSys.Data.IDB.eIDBD.flags_unique_event] as GameSys.Data.IDB.Impl.UserAchievementUniqueEventDataList;
+                int count = 0;
+                foreach (GameSys.Data.IDB.Impl.MstDateScenarioData data in date_list)
+                {
+                    if (IsDateVisible(data, eventFlagList))
+                        count++;
+                }
+                max = count;
             }
         }
 
