@@ -34,7 +34,7 @@ public class cScrRanking : cScene
 			mRootObj = FindUIObject(mGUIObjectNames[0]);
 			mRankingView = cGameObjectUtl.AddComponentOnce<cRankingScrollInfoView>(cGameObjectUtl.FindInChildren(mRootObj, "Scroll View"));
 			mRankingView.DeleteScrollObjectAll(false);
-			mRankingView.PageChangeAction = delegate { RankingListRequest(mCurrentDollId, mRankingView.Page, true); };
+			mRankingView.PageChangeAction = delegate { RankingListRequest(mCurrentDollId, mRankingView.Page, mbIsFromTop); };
 			
 			StartCoroutine(DownloadData(listener));
 		}
@@ -46,7 +46,7 @@ public class cScrRanking : cScene
 			mRankingView.DeleteScrollObjectAll(false);
 
             // ページが変わると、通信をするように設定
-			mRankingView.PageChangeAction = delegate { RankingListRequest(mCurrentDollId, mRankingView.Page, true); };
+			mRankingView.PageChangeAction = delegate { RankingListRequest(mCurrentDollId, mRankingView.Page, mbIsFromTop); };
 			
             // 省略すれば、直前の通信結果を使う
 			SucceededCallBack(mResult);
