@@ -406,7 +406,7 @@ public class cScrRoundBefore : cScrDollMenuBase
 
 		detail.RoundNum = cache.GetRoundNum();
 		detail.CourseLength = roundInfo == null ? 0:roundInfo.CourseLength;
-		detail.CourseData = roundInfo.CourseData;
+		detail.CourseData = roundInfo == null ? null : roundInfo.CourseData;
 
 		return detail;
 	}
