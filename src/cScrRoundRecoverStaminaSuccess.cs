@@ -14,10 +14,10 @@ public class cScrRoundRecoverStaminaSuccess : cScene
 	{
 		base.SceneStartNortifyMessage(listener);
 
-		// Unlike the other result dialogs, the cost is subtracted from the current gems here, so
-		// the numbers are right only if the balance has not yet been updated.
-		int before_jem = cShopBase.GetJemNum();
-		int after_jem  = cShopBase.GetJemNum() - cShopBase.GetRecoverNeedJemNum();
+		// The balance has already been updated when this dialog opens, so the cost is
+		// added back to the current gems to get the previous balance.
+		int before_jem = cShopBase.GetJemNum() + cShopBase.GetRecoverNeedJemNum();
+		int after_jem  = cShopBase.GetJemNum();
 
 		string[] texts = cMenuTextManager.GetManager().GetMenuTexts("RoundRecoverStaminaSuccess");
 		string title = texts[1];
