@@ -160,8 +160,8 @@ public class cScrStampPopupView : cScene
 
 		if (stampSheetInfoDownloader == null)
 		{
-			// Exits before listener.Enter is matched by Exit? No: Enter already ran, so this path
-			// never calls Exit.
+			// Enter already ran, so this path calls Exit before leaving.
+			listener.Exit(this);
 			yield break;
 		}
 		// 初期化
