@@ -50,6 +50,8 @@ public class cSkillScrollInfoView : cScrollInfoView
 
 		// Page window: with 50 per page and 120 skills, page 2 starts at 100 and takes 120 - 100 =
 		// 20 items. Earlier pages take the full 50.
+		int lastPage = ( skillList.Count - 1 ) / mPageSkillMax;
+		if ( mPage > lastPage ) { mPage = Math.Max( lastPage, 0 ); }
 		int startIndex = mPage * mPageSkillMax;
 		int sum        = startIndex + mPageSkillMax >= skillList.Count ? 
 						 skillList.Count - startIndex : mPageSkillMax;
@@ -281,11 +283,11 @@ public class cSkillScrollInfoView : cScrollInfoView
 				//未解放の間はボタンを無効化
 				UIButton inButton = ignLockTrans.GetComponentInChildren<UIButton>();
 				// Only the button inside the lock layer is switched off. The select callback is
-				// still attached to the outer object below.
+				// attached to the outer object below only while the frame is unlocked.
 				inButton.enabled = false;
 			}
 
-			cButtonUtl.AddButtonEvent( obj, selectCallback );
+			if( !bLock ) cButtonUtl.AddButtonEvent( obj, selectCallback );
 			AddScrollObject( obj, true );
 		}
 
@@ -435,7 +437,7 @@ public class cSkillScrollInfoView : cScrollInfoView
 			return;
 		}
 
-		int maxPage = ( mSkillList.Count - 1 ) / mPageSkillMax;
+		int maxPage = mSkillList != null ? ( mSkillList.Count - 1 ) / mPageSkillMax : 0;
 
 		// Both numbers are padded to width 2, so page 1 of 3 shows as " 1/ 3".
 		pageLabel.text = string.Format( "{0,2}/{1,2}", page + 1, maxPage + 1 );
