@@ -8,9 +8,9 @@ public class cSkillStar
 	/// <summary>ポイントから 星の数 を求める</summary>
 	private static int[] c_rating = { 2, 4, 6, 8, 10, 12, 14, 16 };
 	/// <summary>
-	/// Points are used directly as the star count.
+	/// The star count is the number of thresholds in c_rating that the points reach.
 	/// </summary>
-	public static int GetStar( int nPnt ) { return nPnt; }
+	public static int GetStar( int nPnt ) { int n = 0; while( n < c_rating.Length && c_rating[n] <= nPnt ) n++; return n; }
 	/// <summary>その星までの最大閾値</summary>
 	/// <returns>ポイント最大値。上位がなければ-1</returns>
 	public static int GetMaxThreshold( int nStar )
