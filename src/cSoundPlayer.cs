@@ -378,7 +378,7 @@ public class cSoundPlayer
 			    if (bPause)
 			        data.Value.Pause();
 			    else
-			        data.Value.Play();
+			        data.Value.UnPause();
 			}
 		}
     }

@@ -6,6 +6,7 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		bool mPlaying;
+		bool mPaused;
 
 		public AudioSource()
 		{
@@ -31,11 +32,19 @@ namespace UnityEngine
 		public void Stop()
 		{
 			mPlaying = false;
+			mPaused = false;
 		}
 
 		public void Pause()
 		{
+			mPaused = mPlaying;
 			mPlaying = false;
+		}
+
+		public void UnPause()
+		{
+			mPlaying = mPlaying || mPaused;
+			mPaused = false;
 		}
 
 		// Would play the clip once at the point, from an object of its own.
