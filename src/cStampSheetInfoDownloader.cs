@@ -35,11 +35,28 @@ public class cStampSheetInfoDownloader : SingletonBehaviour<cStampSheetInfoDownl
 			if(cbApiEnd != null) cbApiEnd(1);
 			return;
 		}
-		// A second request made while a download is running is dropped, and its callback is not
-		// called.
-		if(m_calling) return;		// 呼び出し中は呼ばない
+		// 呼び出し中は終了を待ってから要求
+		if(m_calling)
+		{
+			StartCoroutine(co_WaitAndDownload(strSheetId,cbApiEnd));
+			return;
+		}
 		// APIで取ってくる
-		StartCoroutine(co_GetStampSheetInfo(strSheetId));
+		StartCoroutine(co_GetStampSheetInfoWithCallback(strSheetId,cbApiEnd));
+	}
+
+	// API終了後にコールバックを呼ぶ
+	private IEnumerator co_GetStampSheetInfoWithCallback(string strSheetId,System.Action<int> cbApiEnd)
+	{
+		yield return StartCoroutine(co_GetStampSheetInfo(strSheetId));
+		if(cbApiEnd != null) cbApiEnd(isCached(strSheetId) ? 1 : 0);
+	}
+
+	// 実行中の要求の終了を待ってから要求
+	private IEnumerator co_WaitAndDownload(string strSheetId,System.Action<int> cbApiEnd)
+	{
+		while(m_calling) { yield return null; }
+		Download(strSheetId,cbApiEnd);
 	}
 
 	// API叩いて取ってくる
