@@ -30,6 +30,7 @@ public class cStartComicPageManager : MonoBehaviour {
 		GameObject page = factory_bg.load( bundle_name, asset_name );
 		if (page == null) {
 			Debug.LogError ("no StartComic-data." + strPageName);
+			return null;
 		}
 
 		page = Instantiate( page ) as GameObject;
@@ -46,6 +47,11 @@ public class cStartComicPageManager : MonoBehaviour {
 
 	private void DisplayPage(int nPageNum){
 		GameObject page = LoadPage(nPageNum);
+		if (page == null) {
+			m_currentPage = nPageNum;
+			onFinished();
+			return;
+		}
 		cGameObjectUtl.SetParent( page, m_pageRoot, false );
 		m_pagePrefabs[nPageNum] = page;
 
