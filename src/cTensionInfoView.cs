@@ -147,6 +147,10 @@ public class cTensionInfoView : MonoBehaviour
 		}
 
 		// 前回のテンションを記憶
+		if (startRate > 1f)
+		{
+			startRate -= 2.0f;
+		}
 		mOldTensionRate = GetWaveRate(startRate);
 	}
 
