@@ -56,7 +56,7 @@ public class cText
 		string[] aLines = txt.text.Split( new char[]{'\n'} );
 		
 		foreach(string strBuf in aLines) {
-			strLine = strBuf.Trim();
+			strLine = strBuf.Trim( new char[] {' ', '\r', '\n'} );
 			if ( strLine == string.Empty ) {
 				continue;
 			}
