@@ -419,7 +419,7 @@ public class cTrainingResultInfoView : MonoBehaviour
 	//NO.414
 	private IEnumerator WaitFlushing()
 	{
-		while (cSceneLoader.CheckApiFinished())
+		while (!cSceneLoader.CheckApiFinished())
 		{
 			yield return null;
 		}
