@@ -103,10 +103,10 @@ public class cTurnInfo
 	/// </summary>
 	public string MakePeriodText()
 	{
-		// The day of the month is built from week and day; for the base class turn 30 gives week 0
-		// and day 2, so "0年1ヶ月2日". In cGameTurnInfo the overrides make it week 2 and day 3, so
-		// 2*7+3 = 17.
-		return string.Format("{0}年{1}ヶ月{2}日", this.Year, this.Month, this.Week*mWeekTurn+this.Day);
+		// The day of the month is built from the zero-based week and Day; for the base class turn 30
+		// gives week 0 and day 2, so "0年1ヶ月2日". In cGameTurnInfo the Day override makes it day 3,
+		// so 0*7+3 = 3.
+		return string.Format("{0}年{1}ヶ月{2}日", this.Year, this.Month, ((this.mTurn % mMonthTurn) / mWeekTurn)*mWeekTurn+this.Day);
 	}
 
 }
