@@ -732,10 +732,9 @@ public class cUserDataManager : MonoBehaviour
 		{
 			return 0;
 		}
-		// Full stamina shows no countdown. This reads the previous mStaminaInfo, because
-		// SetStaminaInfo computes the countdown before replacing it.
-		if (mStaminaInfo != null &&
-			mStaminaInfo.Stamina == mStaminaInfo.StaminaMax)
+		// Full stamina shows no countdown. This reads the current stamina, not the previous
+		// mStaminaInfo snapshot.
+		if (GetStaminaNow() == GetStaminaMax())
 		{
 			return 0;
 		}
