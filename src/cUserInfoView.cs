@@ -118,6 +118,9 @@ public class cUserInfoView : MonoBehaviour
 			bool active = ( i0 == (int)type );
 			for( int j0 = 0 ; j0 < ButtonList[i0].Length ; ++j0 ){
 				string str = ButtonNames[(int)ButtonList[i0][j0]];
+				if( str == null ){
+					continue;
+				}
 				Transform tm = this.transform.FindChild( str );
 				if( tm == null ){
 					continue;
@@ -134,6 +137,9 @@ public class cUserInfoView : MonoBehaviour
 	public void SetButtonAction( eButtonActionType type, MonoBehaviour target, string methodName ){
 		// Uses the ButtonType set by SetViewType, so SetViewType must be called first.
 		string str = ButtonNames[(int)ButtonList[(int)ButtonType][(int)type]];
+		if( str == null ){
+			return;
+		}
 		Transform tm = this.transform.FindChild( str );
 		if( tm == null ){
 			return;
@@ -263,6 +269,7 @@ public class cUserInfoView : MonoBehaviour
 			return;
 		}
 		
+		TransformUtl.SetActive( transSpriteIcon, true );
 		cDressTypeInfoView view = transSpriteIcon.GetComponent<cDressTypeInfoView>();
 		if (view != null) {
 			view.SetTypeInfo (info);
