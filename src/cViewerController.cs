@@ -470,10 +470,14 @@ public class cViewerController : MonoBehaviour
 	/// </summary>
 	private void UpdateEmotion() {
 		bool start = false;
-		if( mTap )
+		if( mTap && ( mModelHead == null || mModelWaist == null || mModelHip == null ) )
 		{
-			// Taps reach this point only after Buildup has created all three colliders. Otherwise
-			// these lines throw.
+			// Without all three colliders a tap counts as a miss.
+			mHeart	= false;
+		}
+		else if( mTap )
+		{
+			// Taps reach this point only after Buildup has created all three colliders.
 			mModelHead.enabled = true;
 			mModelWaist.enabled = true;
 			mModelHip.enabled = true;
