@@ -89,11 +89,11 @@ public class ParameterTypeList
 	/// </param>
 	public bool Exists(string name)
 	{
-		if (string.IsNullOrEmpty(name))
+		if (string.IsNullOrEmpty(name) || this.TypeList == null)
 		{
 			return false;
 		}
-		// TypeList is not null-checked here, unlike in the other methods.
+		// TypeList is null-checked here, as in the other methods.
 		return TypeList.Exists(
 			(ParameterType v) =>
 			{
