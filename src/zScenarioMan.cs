@@ -67,9 +67,10 @@ cScenarioMan
 			else
 			{
 				Debug.LogError( "null:"+ classname );
+				continue;
 			}
 
-			// If the type lookup failed, tType is null and this throws.
+			// Sequences whose type lookup failed are skipped above, so tType is set here.
 			System.Reflection.PropertyInfo[] pi = tType.GetProperties();
 			if( pi == null )
 			{
@@ -100,9 +101,9 @@ cScenarioMan
 							pt.SetValue( Seq, ( string )js[p.Name], null );
 							break;
 						case "Single"   :
-							// LitJson stores JSON numbers with a fraction as double, so the value
-							// is unboxed as double before narrowing to float.
-							pt.SetValue( Seq, ( float )( double )js[p.Name], null );
+							// LitJson stores JSON numbers with a fraction as double and whole numbers
+							// as int or long, so the value is unboxed by its stored kind before narrowing to float.
+							pt.SetValue( Seq, js[p.Name].IsDouble ? ( float )( double )js[p.Name] : js[p.Name].IsLong ? ( float )( long )js[p.Name] : ( float )( int )js[p.Name], null );
 							break;
 							// enum も int の型でキャストすれば変換できるみたい
 						case "eSeqClassType":
@@ -120,8 +121,7 @@ cScenarioMan
 					}
 				}
 			}
-			// If instance creation failed, Seq still holds the previous sequence and is added
-			// again.
+			// Each sequence whose class was found is added to the list.
 			SeqList.Add( Seq );
 		}
 		scenario.Seqs= SeqList.ToArray();
