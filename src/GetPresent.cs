@@ -164,12 +164,11 @@ public class GetPresent : ApiModuleBase
 				Debug.LogError( "Data parse error in GetPresent" );
 			}
 			
-			// Apart from the fatal message, processing continues: ResSuccess is still set, so
-			// CoMain also sends the success message with a null result.
 			if (result_get_present == null)
 			{
 				APIPacket.currentResultDump();
 				this.gameObject.SendMessage( eMessageHandler.IHasFatalErrorCode.ToString(), eApiResultCode.CommResponseDecodeFailed );
+				break;
 			}
 			
 			Res_ResultGetPresent = result_get_present;
