@@ -334,11 +334,15 @@ public abstract class SecureSaveData
 			return false;
 		}
 		PackUtility.cryptXOR(temp, 0, data.Length, CRYPT_KEY);
-		file.write(HEADER_STR);
+		bool written = 0 <= file.write(HEADER_STR);
 
 		byte[] hash = md5Provider.ComputeHash(temp);
-		file.write(hash);
-		file.write(temp);
+		if (!written || 0 > file.write(hash) || 0 > file.write(temp))
+		{
+			//ファイルを閉じる.
+			file.close();
+			return false;
+		}
 
 		file.endOfFile();
 
