@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 
 
@@ -165,7 +166,7 @@ public abstract class CameraCommandBase
                     break;
                 case 'F' :
                     float tmp_f;
-                    is_validate = (null != param_string) && float.TryParse(param_string, out tmp_f);
+                    is_validate = (null != param_string) && float.TryParse(param_string, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out tmp_f);
                     break;
                 case 'S' :
                     is_validate = (null != param_string);
@@ -208,7 +209,7 @@ public abstract class CameraCommandBase
         }
         
         float ftmp;
-        return float.TryParse(_param, out ftmp);
+        return float.TryParse(_param, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out ftmp);
     }
 
     public static float parseTParam(string _param)
@@ -219,7 +220,7 @@ public abstract class CameraCommandBase
             return int.Parse(_param.Substring(0, _param.Length-1))/60.0f; 
         }
         
-        return float.Parse(_param);
+        return float.Parse(_param, CultureInfo.InvariantCulture);
     }
 
     /// <summary>
@@ -241,7 +242,7 @@ public abstract class CameraCommandBase
         float[] floatArgs = buf.Length <= 1 ? null : new float[buf.Length - 1];
         for(int i=1; i<buf.Length; ++i)
         {
-            if( false==float.TryParse(buf[i], out floatArgs[i-1]) )
+            if( false==float.TryParse(buf[i], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out floatArgs[i-1]) )
             {
                 Debug.Log("float型に変換できない引数がありました");
                 _m_name = null;
