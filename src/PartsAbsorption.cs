@@ -135,9 +135,11 @@ public class PartsAbsorption : ApiModuleBase
 							break;
 						}
 					}
+					if(!isSuccess)
+					{
+						break;
+					}
 				}
-				// This is set even after a removal failure. The caller can then get both
-				// IHasNeedContinueCode and IPartsAbsorptionSucceeded.
 				ResSuccess = true;
 			}
 			break;	
