@@ -127,7 +127,7 @@ public class PartsComposition : ApiModuleBase
 			else
 			{
 				// Inventory removals run before parts removals. A failed removal requests a retry
-				// and ends that loop only.
+				// and ends the processing.
 				if(evb.rmv_inv_list !=null && evb.rmv_inv_list.Length >0 )
 				{
 					bool isSuccess = true;
@@ -144,9 +144,11 @@ public class PartsComposition : ApiModuleBase
 							break;
 						}
 					}
+					if(!isSuccess)
+					{
+						break;
+					}
 				}
-				// This loop runs even if an inventory removal failed above, because each loop has
-				// its own isSuccess.
 				if(evb.rmv_patrs_list !=null && evb.rmv_patrs_list.Length >0 )
 				{
 					bool isSuccess = true;
@@ -162,6 +164,10 @@ public class PartsComposition : ApiModuleBase
 						{
 							break;
 						}
+					}
+					if(!isSuccess)
+					{
+						break;
 					}
 				}
 				// The whole parsed response, including lv_map and boost_details, is handed to the
