@@ -74,9 +74,6 @@ public class GetFriendList : ApiModule_CheckTimeSpan
 	/// </summary>
 	public virtual EvviNix.Game.Const.eApiInfo ApiName { get { return EvviNix.Game.Const.eApiInfo.GetFriendList; } }
 
-	/// <summary>
-	/// Req_ForceGet is not read anywhere in this flow.
-	/// </summary>
 	public bool Req_ForceGet { get; set; }
 
 	protected override IEnumerator CoMain()
@@ -84,7 +81,7 @@ public class GetFriendList : ApiModule_CheckTimeSpan
 		GameSys.Data.IDB.Impl.DataUpdateSignals signal = IDBManager.Instance[GameSys.Data.IDB.eIDBD.update_signal] as GameSys.Data.IDB.Impl.DataUpdateSignals;
 
 		// 通信を行いたいか -> keepup内部でフラグがたっていたら通信する
-		if ((Mode == 0) && (!signal.checkSignal("friend")) && IsKeepUp()){
+		if ((Mode == 0) && !Req_ForceGet && (!signal.checkSignal("friend")) && IsKeepUp()){
 			// 通信周期内に走っている場合にはスキップする
 			gameObject.SendMessage(eMessageHandler.IGetFriendListSucceeded.ToString(), SendMessageOptions.RequireReceiver);
 			// The cached skip still reports success, so callers handle both paths the same way.
