@@ -238,9 +238,8 @@ namespace GameSys.Data.IDB.Impl
                 if (nt < scheduledBeginDate.Parse()) return false;
             }
 
-            // The end date is parsed before the null check below, so this line runs even when
-            // scheduledEndDate is null.
-            var edate = scheduledEndDate.Parse();
+            // A null end date means no upper bound; edate is then not read by the check below.
+            var edate = scheduledEndDate == null ? System.DateTime.MinValue : scheduledEndDate.Parse();
             if (missionNo == endMissionNo)
             {
                 // Only the mission whose number equals endMissionNo gets the extra days added to
