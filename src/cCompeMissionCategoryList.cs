@@ -56,7 +56,8 @@ public class cCompeMissionCategoryList : cMissionCategoryList
 
 				// For the default mission, dates from the mission data are used only as a signal:
 				// equal dates mean "not entered", which keeps both at the default value; different
-				// dates switch to the category's scheduled begin and end.
+				// dates switch to the category's scheduled begin and end, and a category with no end
+				// keeps the default end.
 				if ((long)entryMission.missionNo == MstCompeMission.defaultMissionNo)
 				{
 					// mission_data.beginDate が未入力（Productionではnullになっているのが望ましい）の場合は開催期間内となるようにmission_data.endDate も0で塗る
@@ -64,7 +65,7 @@ public class cCompeMissionCategoryList : cMissionCategoryList
 
 					bool timeFlag = beginDate.CompareTo(endDate) != 0;
 					beginDate = timeFlag ? category.scheduledBeginDate.Parse() : new System.DateTime();
-					endDate = timeFlag ? category.scheduledEndDate.Parse() : new System.DateTime();
+					endDate = timeFlag && category.scheduledEndDate != null ? category.scheduledEndDate.Parse() : new System.DateTime();
 				}
 			}
 		}
