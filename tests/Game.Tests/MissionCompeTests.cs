@@ -159,5 +159,24 @@ namespace Game.Tests
 				Assert.Equal(eApiResultCode.InvalidParam, api.ResultCode);
 			}
 		}
+
+		// A compe category whose end date is not set has no end: the compe screen's category list
+		// (cScrMissionGroupSelect with the compe list and no section filter) is built, and the category
+		// counts as started.
+		[Fact]
+		public void ACompeCategoryWithoutAnEndDateHasStarted()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.NewUser();
+				LoadCompeMissions();
+				MstCompeMissionCategory category = (MstCompeMissionCategory)((MstCompeMissionCategoryList)MissionTests.Idb[eIDBD.m_compe_mission_category])["VS01"];
+				category.scheduledEndDate = null;
+
+				cMissionCategoryFactory.Create(eMissionKind.Compe).GetCategoryListOrderByDesc((int)(MissionTests.User.missionUnlockedOrder + 10u), cDollUtl.GetMainDoll().ParamInfo.DollPid, 6, null);
+
+				Assert.True(category.IsStart());
+			}
+		}
 	}
 }
