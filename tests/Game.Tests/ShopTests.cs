@@ -297,6 +297,26 @@ namespace Game.Tests
 			}
 		}
 
+		// The first exchange of an item that the user never took: the row, refreshed from its info on
+		// success, counts it (1 of the limit 1), though the user's record of it came with the refresh.
+		[Fact]
+		public void RowCountsTheFirstExchangeOfAnItem()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.NewUser();
+				cExchangeItemInfoView row = LoadExchangeRow(1);
+				GameObject count = new GameObject("cmn_font(ExchangeNum)");
+				count.transform.parent = row.transform;
+				UILabel label = count.AddComponent<UILabel>();
+
+				row.SendMessage("BuyExchangeItemRequest");
+				Assert.True(GameRun.Finish(GameObject.Find("BuyExchangeItemRequest").GetComponent<cBuyExchangeItemRequest>()), "the exchange failed");
+
+				Assert.Equal("1/1", label.text);
+			}
+		}
+
 		// 5000 coins for 100 exchange points, more than the user has: the request ends in its error
 		// with WalletNotEnough, and the points and coins stay.
 		[Fact]
