@@ -44,6 +44,27 @@ namespace Game.Tests
 			}
 		}
 
+		// The mission select screen asks for a second category while the first one's preview is still on
+		// its way: each screen's callback hears of its own request, and the second category's preview is there.
+		[Fact]
+		public void SecondCategoryIsFetchedAfterTheFirst()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.NewUser();
+				int first = -1;
+				int second = -1;
+				cMissionStampPreviewInfoDownloader previews = cMissionStampPreviewInfoDownloader.Instance;
+				previews.Download("C001", delegate(int end) { first = end; });
+				previews.Download("C002", delegate(int end) { second = end; });
+				Assert.True(GameRun.RunUntil(() => first >= 0 && second >= 0));
+
+				Assert.Equal(1, first);
+				Assert.Equal(1, second);
+				Assert.NotNull(previews.Get("C002"));
+			}
+		}
+
 		// A sheet or a category that the server doesn't know: each request ends in its invalid
 		// parameter state.
 		[Fact]
