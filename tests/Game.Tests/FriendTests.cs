@@ -298,5 +298,28 @@ namespace Game.Tests
 				Assert.Equal(cFriendReleaseRequest.StateSnsDataNotFound, Release(friend));
 			}
 		}
+
+		// The request and list screens (cScrFriendRequest, cScrFriendList; their prefabs not written: their bare
+		// objects) closed and destroyed no longer hear of the friend data: Bob's list, fetched after his request,
+		// ends and holds Alice.
+		[Fact]
+		public void ClosedFriendScreensNoLongerHearOfTheFriendData()
+		{
+			using (GameRun run = new GameRun())
+			{
+				Player alice = new Player(run, "Alice", "0");
+				new Player(run, "Bob", "2");
+				UnityEngine.GameObject requests = new UnityEngine.GameObject("FriendRequest");
+				requests.AddComponent<cScrFriendRequest>();
+				UnityEngine.GameObject friends = new UnityEngine.GameObject("FriendList");
+				friends.AddComponent<cScrFriendList>();
+				UnityEngine.Object.Destroy(requests);
+				UnityEngine.Object.Destroy(friends);
+				Assert.True(GameRun.RunUntil(() => requests == null && friends == null));
+
+				Assert.Equal(cAPIModuleRequest<RequestFriend>.StateSuccess, RequestFriend(alice));
+				Assert.Equal(alice.GameUserId, FriendList(eFriendStatus.Request).Single().GameUserId);
+			}
+		}
 	}
 }
