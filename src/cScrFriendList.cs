@@ -32,6 +32,19 @@ public class cScrFriendList : cScene
 		reg.inGlobal += this.OnFriendUpdateDelegate;
 	}
 
+	private void OnDestroy()
+	{
+		// This hides cScene's OnDestroy, so the UI list is destroyed here as there.
+		this.DestroyUIList();
+		// At quit the IDBManager may be gone already.
+		if (IDBManager.Instance == null)
+		{
+			return;
+		}
+		IDBManager.OnIDBDataChangedEventRegistry reg = IDBManager.Instance.GetDataChangedEventRegistry(eIDBD.public_friend_data);
+		reg.inGlobal -= this.OnFriendUpdateDelegate;
+	}
+
 	/// <summary>
 	/// Any friend data change rebuilds the list and redraws the current page.
 	/// </summary>
