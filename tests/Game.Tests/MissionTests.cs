@@ -159,6 +159,53 @@ namespace Game.Tests
 			}
 		}
 
+		// The skill list's start button with too little stamina (1 for the round's 2, after a lost round) opens
+		// the stamina recovery and sends nothing; the stamina bought back there (cScrRoundRecoverStamina, its
+		// yes), the same start button starts the round.
+		[Fact]
+		public void StartButtonStartsTheRoundAfterTheStaminaIsRecovered()
+		{
+			using (GameRun run = new GameRun())
+			{
+				EventDownloadTests.NewUserAfterTheCheck(run, "0");
+				Assert.True(GameRun.Finish(Enter("C001.1", eMissionKind.Normal)));
+				cStartRoundRequest spent = StartRound();
+				Assert.True(GameRun.Finish(spent));
+				Object.Destroy(spent.gameObject);
+				Assert.True(GameRun.Finish(Result(false, 60000)));
+				System.Collections.IEnumerator category = cMissionManager.SetMissionCategory("C001", eMissionKind.Normal, cMissionCategoryInfo.eSectionType.Normal, 0);
+				while (category.MoveNext()) ;
+				LoadRounds("C001");
+				cScrMissionSelect missions = new GameObject("MissionSelect").AddComponent<cScrMissionSelect>();
+				typeof(cScrMissionSelect).GetMethod("StartRoundBefore", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(missions, new object[] { "C001.1", eMissionKind.Normal, 2 });
+				Assert.True(GameRun.RunUntil(() => cMissionManager.LoadMissionCache() != null && cMissionManager.LoadMissionCache().RoundNo == 1), "the mission was not entered");
+				cCustomSkillUtl.ViewCustomSkill(new cScene.cChangeScene(cSceneGroup.Group.Mission, "RoundBefore"));
+				cScrCustomizeSkillList skills = new GameObject("CustomSkillList").AddComponent<cScrCustomizeSkillList>();
+				cScrBackButton back = skills.gameObject.AddComponent<cScrBackButton>();
+				back.mGUIObjectNames = new string[] { "Common/common08" };
+				back.mBackScene = new cScene.cChangeScene(cSceneGroup.Group.Mission, "RoundBefore");
+				skills.mGUIObjectNames = new string[] { "Mission/CustomSkillList" };
+				GameRun.UIObject(skills.mGUIObjectNames[0] + "/Anchor(center)/center_scale");
+				WaitListener listener = new WaitListener();
+				skills.SendMessage("ListenSceneBootPhaseWaitMessage", listener);
+				skills.SendMessage("SceneStartNortifyMessage", listener);
+
+				skills.SendMessage("OnClickDecideButton");
+				Assert.Null(GameObject.Find("cStartRoundRequest"));
+				cScrRoundRecoverStamina recover = new GameObject("RoundRecoverStamina").AddComponent<cScrRoundRecoverStamina>();
+				recover.transform.parent = new GameObject(cSceneGroup.Group.Mission.ToString()).transform;
+				recover.SendMessage("SceneStartNortifyMessage", listener);
+				recover.SendMessage("Decide");
+				Assert.True(GameRun.RunUntil(() => cUserDataManager.GetManager().GetStaminaNow() == cUserDataManager.STAMINA_MAX), "the stamina was not recovered");
+				skills.SendMessage("OnClickDecideButton");
+
+				GameObject started = GameObject.Find("cStartRoundRequest");
+				Assert.NotNull(started);
+				Assert.True(GameRun.Finish(started.GetComponent<cStartRoundRequest>()));
+				Assert.Equal(cUserDataManager.STAMINA_MAX - 2, cUserDataManager.GetManager().GetStaminaNow());
+			}
+		}
+
 		// A won round gives the mission's coins and exp and moves on to its next round, which the
 		// category's round records then show as won.
 		[Fact]
