@@ -42,7 +42,7 @@ public class cRoundInfoViewDetail : cRoundInfoView
         SetDollParameter(info.DollDict);
         
         cRoundBeforeCourseInfoView courseView = new cRoundBeforeCourseInfoView();
-        courseView.SetCourseInfo(new cCourseInfo(info.CourseData));
+        if (info.CourseData != null) courseView.SetCourseInfo(new cCourseInfo(info.CourseData));
 
         Transform BoostRoot = transform.FindChild(cBoostRootObjectName);
         if (BoostRoot != null)
