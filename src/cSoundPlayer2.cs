@@ -283,7 +283,7 @@ public bool SkipSameSw
             if (bPause)
                 aso.Pause();
             else
-                aso.Play();
+                aso.UnPause();
         }
     }
 
