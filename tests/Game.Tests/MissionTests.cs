@@ -370,5 +370,23 @@ namespace Game.Tests
 				Assert.Equal(0, ((MstRoundList)Idb[eIDBD.m_round]).Count);
 			}
 		}
+
+		// The header's stamina after a round's cost was paid from full stamina: the user data's change
+		// refreshes cUserDataManager's stamina info (SetStaminaInfo), which now counts down to the next point.
+		[Fact]
+		public void PaidRoundStartsTheStaminaCountdown()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.NewUser();
+				Assert.Equal(cUserDataManager.STAMINA_MAX, cUserDataManager.GetManager().GetStaminaInfo().Stamina);
+				Assert.True(GameRun.Finish(Enter("C001.1", eMissionKind.Normal)));
+				Assert.True(GameRun.Finish(StartRound()));
+
+				cStaminaInfo stamina = cUserDataManager.GetManager().GetStaminaInfo();
+				Assert.True(stamina.Stamina < stamina.StaminaMax);
+				Assert.InRange(stamina.Second, 1, cUserDataManager.RECOVERY_TIME);
+			}
+		}
 	}
 }
