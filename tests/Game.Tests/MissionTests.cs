@@ -132,23 +132,8 @@ namespace Game.Tests
 			using (GameRun run = new GameRun())
 			{
 				EventDownloadTests.NewUserAfterTheCheck(run, "0");
-				System.Collections.IEnumerator category = cMissionManager.SetMissionCategory("C001", eMissionKind.Normal, cMissionCategoryInfo.eSectionType.Normal, 0);
-				while (category.MoveNext()) ;
-				LoadRounds("C001");
-				cScrMissionSelect missions = new GameObject("MissionSelect").AddComponent<cScrMissionSelect>();
-				typeof(cScrMissionSelect).GetMethod("StartRoundBefore", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(missions, new object[] { "C001.1", eMissionKind.Normal, 2 });
-				Assert.True(GameRun.RunUntil(() => cMissionManager.LoadMissionCache() != null && cMissionManager.LoadMissionCache().RoundNo == 1), "the mission was not entered");
-				cCustomSkillUtl.ViewCustomSkill(new cScene.cChangeScene(cSceneGroup.Group.Mission, "RoundBefore"));
-
-				cScrCustomizeSkillList skills = new GameObject("CustomSkillList").AddComponent<cScrCustomizeSkillList>();
-				cScrBackButton back = skills.gameObject.AddComponent<cScrBackButton>();
-				back.mGUIObjectNames = new string[] { "Common/common08" };
-				back.mBackScene = new cScene.cChangeScene(cSceneGroup.Group.Mission, "RoundBefore");
-				skills.mGUIObjectNames = new string[] { "Mission/CustomSkillList" };
-				GameRun.UIObject(skills.mGUIObjectNames[0] + "/Anchor(center)/center_scale");
 				WaitListener listener = new WaitListener();
-				skills.SendMessage("ListenSceneBootPhaseWaitMessage", listener);
-				skills.SendMessage("SceneStartNortifyMessage", listener);
+				cScrCustomizeSkillList skills = OpenSkillList(listener);
 				skills.SendMessage("OnClickDecideButton");
 
 				cStartRoundRequest start = GameObject.Find("cStartRoundRequest").GetComponent<cStartRoundRequest>();
@@ -173,22 +158,8 @@ namespace Game.Tests
 				Assert.True(GameRun.Finish(spent));
 				Object.Destroy(spent.gameObject);
 				Assert.True(GameRun.Finish(Result(false, 60000)));
-				System.Collections.IEnumerator category = cMissionManager.SetMissionCategory("C001", eMissionKind.Normal, cMissionCategoryInfo.eSectionType.Normal, 0);
-				while (category.MoveNext()) ;
-				LoadRounds("C001");
-				cScrMissionSelect missions = new GameObject("MissionSelect").AddComponent<cScrMissionSelect>();
-				typeof(cScrMissionSelect).GetMethod("StartRoundBefore", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(missions, new object[] { "C001.1", eMissionKind.Normal, 2 });
-				Assert.True(GameRun.RunUntil(() => cMissionManager.LoadMissionCache() != null && cMissionManager.LoadMissionCache().RoundNo == 1), "the mission was not entered");
-				cCustomSkillUtl.ViewCustomSkill(new cScene.cChangeScene(cSceneGroup.Group.Mission, "RoundBefore"));
-				cScrCustomizeSkillList skills = new GameObject("CustomSkillList").AddComponent<cScrCustomizeSkillList>();
-				cScrBackButton back = skills.gameObject.AddComponent<cScrBackButton>();
-				back.mGUIObjectNames = new string[] { "Common/common08" };
-				back.mBackScene = new cScene.cChangeScene(cSceneGroup.Group.Mission, "RoundBefore");
-				skills.mGUIObjectNames = new string[] { "Mission/CustomSkillList" };
-				GameRun.UIObject(skills.mGUIObjectNames[0] + "/Anchor(center)/center_scale");
 				WaitListener listener = new WaitListener();
-				skills.SendMessage("ListenSceneBootPhaseWaitMessage", listener);
-				skills.SendMessage("SceneStartNortifyMessage", listener);
+				cScrCustomizeSkillList skills = OpenSkillList(listener);
 
 				skills.SendMessage("OnClickDecideButton");
 				Assert.Null(GameObject.Find("cStartRoundRequest"));
@@ -204,6 +175,28 @@ namespace Game.Tests
 				Assert.True(GameRun.Finish(started.GetComponent<cStartRoundRequest>()));
 				Assert.Equal(cUserDataManager.STAMINA_MAX - 2, cUserDataManager.GetManager().GetStaminaNow());
 			}
+		}
+
+		// The category chosen (as the group screen's button sets it) and its rounds loaded, the mission screen
+		// enters C001.1 and the round's screen opens the skill list (its prefab not written: its bare objects).
+		static cScrCustomizeSkillList OpenSkillList(WaitListener listener)
+		{
+			System.Collections.IEnumerator category = cMissionManager.SetMissionCategory("C001", eMissionKind.Normal, cMissionCategoryInfo.eSectionType.Normal, 0);
+			while (category.MoveNext()) ;
+			LoadRounds("C001");
+			cScrMissionSelect missions = new GameObject("MissionSelect").AddComponent<cScrMissionSelect>();
+			typeof(cScrMissionSelect).GetMethod("StartRoundBefore", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(missions, new object[] { "C001.1", eMissionKind.Normal, 2 });
+			Assert.True(GameRun.RunUntil(() => cMissionManager.LoadMissionCache() != null && cMissionManager.LoadMissionCache().RoundNo == 1), "the mission was not entered");
+			cCustomSkillUtl.ViewCustomSkill(new cScene.cChangeScene(cSceneGroup.Group.Mission, "RoundBefore"));
+			cScrCustomizeSkillList skills = new GameObject("CustomSkillList").AddComponent<cScrCustomizeSkillList>();
+			cScrBackButton back = skills.gameObject.AddComponent<cScrBackButton>();
+			back.mGUIObjectNames = new string[] { "Common/common08" };
+			back.mBackScene = new cScene.cChangeScene(cSceneGroup.Group.Mission, "RoundBefore");
+			skills.mGUIObjectNames = new string[] { "Mission/CustomSkillList" };
+			GameRun.UIObject(skills.mGUIObjectNames[0] + "/Anchor(center)/center_scale");
+			skills.SendMessage("ListenSceneBootPhaseWaitMessage", listener);
+			skills.SendMessage("SceneStartNortifyMessage", listener);
+			return skills;
 		}
 
 		// A won round gives the mission's coins and exp and moves on to its next round, which the
