@@ -132,23 +132,8 @@ namespace Game.Tests
 			using (GameRun run = new GameRun())
 			{
 				EventDownloadTests.NewUserAfterTheCheck(run, "0");
-				System.Collections.IEnumerator category = cMissionManager.SetMissionCategory("C001", eMissionKind.Normal, cMissionCategoryInfo.eSectionType.Normal, 0);
-				while (category.MoveNext()) ;
-				LoadRounds("C001");
-				cScrMissionSelect missions = new GameObject("MissionSelect").AddComponent<cScrMissionSelect>();
-				typeof(cScrMissionSelect).GetMethod("StartRoundBefore", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(missions, new object[] { "C001.1", eMissionKind.Normal, 2 });
-				Assert.True(GameRun.RunUntil(() => cMissionManager.LoadMissionCache() != null && cMissionManager.LoadMissionCache().RoundNo == 1), "the mission was not entered");
-				cCustomSkillUtl.ViewCustomSkill(new cScene.cChangeScene(cSceneGroup.Group.Mission, "RoundBefore"));
-
-				cScrCustomizeSkillList skills = new GameObject("CustomSkillList").AddComponent<cScrCustomizeSkillList>();
-				cScrBackButton back = skills.gameObject.AddComponent<cScrBackButton>();
-				back.mGUIObjectNames = new string[] { "Common/common08" };
-				back.mBackScene = new cScene.cChangeScene(cSceneGroup.Group.Mission, "RoundBefore");
-				skills.mGUIObjectNames = new string[] { "Mission/CustomSkillList" };
-				GameRun.UIObject(skills.mGUIObjectNames[0] + "/Anchor(center)/center_scale");
 				WaitListener listener = new WaitListener();
-				skills.SendMessage("ListenSceneBootPhaseWaitMessage", listener);
-				skills.SendMessage("SceneStartNortifyMessage", listener);
+				cScrCustomizeSkillList skills = OpenSkillList(listener);
 				skills.SendMessage("OnClickDecideButton");
 
 				cStartRoundRequest start = GameObject.Find("cStartRoundRequest").GetComponent<cStartRoundRequest>();
@@ -157,6 +142,61 @@ namespace Game.Tests
 				Assert.Equal(1u, User.staminaLeft);
 				Assert.Equal(1, cUserDataManager.GetManager().GetStaminaNow());
 			}
+		}
+
+		// The skill list's start button with too little stamina (1 for the round's 2, after a lost round) opens
+		// the stamina recovery and sends nothing; the stamina bought back there (cScrRoundRecoverStamina, its
+		// yes), the same start button starts the round.
+		[Fact]
+		public void StartButtonStartsTheRoundAfterTheStaminaIsRecovered()
+		{
+			using (GameRun run = new GameRun())
+			{
+				EventDownloadTests.NewUserAfterTheCheck(run, "0");
+				Assert.True(GameRun.Finish(Enter("C001.1", eMissionKind.Normal)));
+				cStartRoundRequest spent = StartRound();
+				Assert.True(GameRun.Finish(spent));
+				Object.Destroy(spent.gameObject);
+				Assert.True(GameRun.Finish(Result(false, 60000)));
+				WaitListener listener = new WaitListener();
+				cScrCustomizeSkillList skills = OpenSkillList(listener);
+
+				skills.SendMessage("OnClickDecideButton");
+				Assert.Null(GameObject.Find("cStartRoundRequest"));
+				cScrRoundRecoverStamina recover = new GameObject("RoundRecoverStamina").AddComponent<cScrRoundRecoverStamina>();
+				recover.transform.parent = new GameObject(cSceneGroup.Group.Mission.ToString()).transform;
+				recover.SendMessage("SceneStartNortifyMessage", listener);
+				recover.SendMessage("Decide");
+				Assert.True(GameRun.RunUntil(() => cUserDataManager.GetManager().GetStaminaNow() == cUserDataManager.STAMINA_MAX), "the stamina was not recovered");
+				skills.SendMessage("OnClickDecideButton");
+
+				GameObject started = GameObject.Find("cStartRoundRequest");
+				Assert.NotNull(started);
+				Assert.True(GameRun.Finish(started.GetComponent<cStartRoundRequest>()));
+				Assert.Equal(cUserDataManager.STAMINA_MAX - 2, cUserDataManager.GetManager().GetStaminaNow());
+			}
+		}
+
+		// The category chosen (as the group screen's button sets it) and its rounds loaded, the mission screen
+		// enters C001.1 and the round's screen opens the skill list (its prefab not written: its bare objects).
+		static cScrCustomizeSkillList OpenSkillList(WaitListener listener)
+		{
+			System.Collections.IEnumerator category = cMissionManager.SetMissionCategory("C001", eMissionKind.Normal, cMissionCategoryInfo.eSectionType.Normal, 0);
+			while (category.MoveNext()) ;
+			LoadRounds("C001");
+			cScrMissionSelect missions = new GameObject("MissionSelect").AddComponent<cScrMissionSelect>();
+			typeof(cScrMissionSelect).GetMethod("StartRoundBefore", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(missions, new object[] { "C001.1", eMissionKind.Normal, 2 });
+			Assert.True(GameRun.RunUntil(() => cMissionManager.LoadMissionCache() != null && cMissionManager.LoadMissionCache().RoundNo == 1), "the mission was not entered");
+			cCustomSkillUtl.ViewCustomSkill(new cScene.cChangeScene(cSceneGroup.Group.Mission, "RoundBefore"));
+			cScrCustomizeSkillList skills = new GameObject("CustomSkillList").AddComponent<cScrCustomizeSkillList>();
+			cScrBackButton back = skills.gameObject.AddComponent<cScrBackButton>();
+			back.mGUIObjectNames = new string[] { "Common/common08" };
+			back.mBackScene = new cScene.cChangeScene(cSceneGroup.Group.Mission, "RoundBefore");
+			skills.mGUIObjectNames = new string[] { "Mission/CustomSkillList" };
+			GameRun.UIObject(skills.mGUIObjectNames[0] + "/Anchor(center)/center_scale");
+			skills.SendMessage("ListenSceneBootPhaseWaitMessage", listener);
+			skills.SendMessage("SceneStartNortifyMessage", listener);
+			return skills;
 		}
 
 		// A won round gives the mission's coins and exp and moves on to its next round, which the
@@ -321,6 +361,24 @@ namespace Game.Tests
 				Assert.Equal(200, ((MstSpMissionList)Idb[eIDBD.m_sp_mission])["SP01.1"].missionWinGameCoin);
 				Assert.Equal(1u, ((MstSpRoundList)Idb[eIDBD.m_sp_round])["SP01.1.1"].cost);
 				Assert.Equal(0, ((MstRoundList)Idb[eIDBD.m_round]).Count);
+			}
+		}
+
+		// The header's stamina after a round's cost was paid from full stamina: the user data's change
+		// refreshes cUserDataManager's stamina info (SetStaminaInfo), which now counts down to the next point.
+		[Fact]
+		public void PaidRoundStartsTheStaminaCountdown()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.NewUser();
+				Assert.Equal(cUserDataManager.STAMINA_MAX, cUserDataManager.GetManager().GetStaminaInfo().Stamina);
+				Assert.True(GameRun.Finish(Enter("C001.1", eMissionKind.Normal)));
+				Assert.True(GameRun.Finish(StartRound()));
+
+				cStaminaInfo stamina = cUserDataManager.GetManager().GetStaminaInfo();
+				Assert.True(stamina.Stamina < stamina.StaminaMax);
+				Assert.InRange(stamina.Second, 1, cUserDataManager.RECOVERY_TIME);
 			}
 		}
 	}
