@@ -1,4 +1,4 @@
-// Job 1, the boot: the start's boot level, cSceneLoader.Start and cBootstrap, up to the data level.
+// The boot: the start's boot level, cSceneLoader.Start and cBootstrap, up to the data level.
 using Xunit;
 
 namespace Game.Tests

@@ -1,4 +1,4 @@
-// Issue 15, the doll jobs: make and switch the current doll, evolve, instantiate, absorb, dispose, rename
+// The doll jobs: make and switch the current doll, evolve, instantiate, absorb, dispose, rename
 // and refresh a doll, its rating, helpers and the album, each through its request wrapper as its screen
 // (or, for the screens that are not written, its AttachComponent) makes it, against the server stand-in.
 using System;
@@ -38,7 +38,7 @@ namespace Game.Tests
 			return dollNo;
 		}
 
-		// Job 1: a character the user has no doll of is made (MakeNewDollCurrentChange, then its
+		// A character the user has no doll of is made (MakeNewDollCurrentChange, then its
 		// GetUserDollData) and becomes the current doll; the former one is switched back to.
 		[Fact]
 		public void NewDollIsMadeCurrentAndTheFormerOneSwitchedBackTo()
@@ -61,7 +61,7 @@ namespace Game.Tests
 			}
 		}
 
-		// Job 1's error path: with the doll box full (three dolls), a new doll is refused with
+		// The new doll's error path: with the doll box full (three dolls), a new doll is refused with
 		// UserDollHolderLimitError, which CreateDoll hands to the wrapper's error; an instantiation
 		// gets its DollHolderLimitOver state.
 		[Fact]
@@ -87,7 +87,7 @@ namespace Game.Tests
 			}
 		}
 
-		// Job 2, evolve and instantiate: recipe 1 turns doll03 into doll06 in its place (and as the
+		// Evolve and instantiate: recipe 1 turns doll03 into doll06 in its place (and as the
 		// current doll) for 500 coins; recipe 4 makes a doll05 for 1000.
 		[Fact]
 		public void RecipesEvolveAndInstantiateDollsForTheirPrice()
@@ -114,7 +114,7 @@ namespace Game.Tests
 			}
 		}
 
-		// Job 2's error paths of evolution: below the recipe's level and without its price, each
+		// The error paths of evolution: below the recipe's level and without its price, each
 		// with its callback; the doll and the coins stay.
 		[Fact]
 		public void EvolutionIsRefusedBelowTheLevelAndWithoutThePrice()
@@ -141,7 +141,7 @@ namespace Game.Tests
 			}
 		}
 
-		// Job 2, dispose and absorb: disposing doll03 leaves its four parts in the inventory; the
+		// Dispose and absorb: disposing doll03 leaves its four parts in the inventory; the
 		// new doll absorbs two of them (50 experience each, 100 coins each): it reaches level 2,
 		// and the slots are empty.
 		[Fact]
@@ -170,7 +170,7 @@ namespace Game.Tests
 			}
 		}
 
-		// Job 2's error path of absorption: a part the doll wears is a bad choice; the wrapper
+		// The error path of absorption: a part the doll wears is a bad choice; the wrapper
 		// starts its error with the code and the part stays.
 		[Fact]
 		public void WornPartIsNotAbsorbed()
@@ -189,7 +189,7 @@ namespace Game.Tests
 			}
 		}
 
-		// Job 3: cScrDollReName.co_DollRename renames the main doll; its callback keeps the name.
+		// The rename: cScrDollReName.co_DollRename renames the main doll; its callback keeps the name.
 		[Fact]
 		public void MainDollIsRenamed()
 		{
@@ -208,7 +208,7 @@ namespace Game.Tests
 			}
 		}
 
-		// Job 3's error path: a name past 10 letters gets the wrapper's too-long state.
+		// The rename's error path: a name past 10 letters gets the wrapper's too-long state.
 		[Fact]
 		public void TooLongNameIsRefused()
 		{
@@ -225,7 +225,7 @@ namespace Game.Tests
 			}
 		}
 
-		// Job 4: the refresh as its screens run it. Two skills chosen in the doll's BringingSkillList, their
+		// The refresh as its screens run it. Two skills chosen in the doll's BringingSkillList, their
 		// skill book rows kept as cScrPassiveSkillSelect.SetBringSkill keeps them; the confirm screen (its
 		// prefab not written: its bare objects) takes them in SetSkillButton, and its decide button
 		// (CheckEnoughCost, then OpenStaging) buys the place beyond the one that the doll's age gives for
@@ -261,7 +261,7 @@ namespace Game.Tests
 			}
 		}
 
-		// Job 5: the rating term as cScrInterimRating fetches it before it opens, and the interim rating
+		// The rating term as cScrInterimRating fetches it before it opens, and the interim rating
 		// and rewards its callback keeps: after a round won in the first term (rating 10, level 1) and two
 		// weeks of age, the doll is in its second term, the first ended at grade 0 (level 1) and brought
 		// the data set's rewards of level 1 (100 coins and 10 points) into the present box.
@@ -305,7 +305,7 @@ namespace Game.Tests
 			}
 		}
 
-		// Issue 29: a training that takes the doll from the last turn of its first term into its second
+		// A training that takes the doll from the last turn of its first term into its second
 		// queues its RATING_INTERIM; the sequence manager, started as the menu's start starts it, plays the
 		// rating's event (its window, a screen not written: its bare object under the scene loader, opens
 		// and closes) and pools the interim rating, whose own fetch of the rating term finishes the entry.
@@ -341,7 +341,7 @@ namespace Game.Tests
 			}
 		}
 
-		// Job 6: another user's doll is in the helper list as cScrHelperSelect fetches it; set as
+		// Another user's doll is in the helper list as cScrHelperSelect fetches it; set as
 		// the main doll's helper as cScrHelperConfirm sets it, it comes back from GetDollHelper at
 		// the next load.
 		[Fact]
@@ -377,7 +377,7 @@ namespace Game.Tests
 			}
 		}
 
-		// Job 7: cScrSelectMemories saves the main doll in album slot 1; its download
+		// The album: cScrSelectMemories saves the main doll in album slot 1; its download
 		// (co_GetAlbumDollSnapshot) gives the snapshot back under the doll's pid and that slot.
 		[Fact]
 		public void AlbumKeepsTheMainDollsSnapshot()

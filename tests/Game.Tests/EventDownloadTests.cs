@@ -1,4 +1,4 @@
-// Job 1, the asset download: the data check (cScrDataDownloadCheck and DataDownloadController over
+// The asset download: the data check (cScrDataDownloadCheck and DataDownloadController over
 // AssetBundleDLFromXML) against the server stand-in's bundle host, and the loader's failed download.
 using System.IO;
 using System.Reflection;

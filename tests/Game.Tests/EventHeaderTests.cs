@@ -1,4 +1,4 @@
-// Job 3, the home screen's figures: the header (cScrHeader) builds cHeaderInfo from cUserDataManager
+// The home screen's figures: the header (cScrHeader) builds cHeaderInfo from cUserDataManager
 // and the main doll that cMenuDollManager chose from the user data of the login.
 using System.Linq;
 using System.Reflection;

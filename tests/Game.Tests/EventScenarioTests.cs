@@ -1,4 +1,4 @@
-// Job 2, events and scenarios: the date event list's request, the unlock of its button, the scenario
+// Events and scenarios: the date event list's request, the unlock of its button, the scenario
 // manager's load of the event and its scenario from their bundles, and the pass that it reports.
 using System.Linq;
 using EvviNix.Game.Const;

@@ -1,4 +1,4 @@
-// Issue 19, friends and profiles: GetFriendList, GetPublicUserDetailData, RequestFriend, CancelRequestFriend,
+// Friends and profiles: GetFriendList, GetPublicUserDetailData, RequestFriend, CancelRequestFriend,
 // ReplyRequestFriend and FriendRelease through their wrappers as the friend screens make them, between two users
 // of two accounts on the same server.
 using System;

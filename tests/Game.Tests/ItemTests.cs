@@ -1,4 +1,4 @@
-// Issue 16, the item jobs: dress-up, dress composition, dress enhancement, selling and the present box, each
+// The item jobs: dress-up, dress composition, dress enhancement, selling and the present box, each
 // through its request wrapper as its screen makes it, against the server stand-in, with the presents that the
 // server's data set gives a new user (a ribbon part P5001, a dress chip 1001, 2 x 1000 coins, 50 gems and a
 // bundle of 17 body parts).

@@ -1,4 +1,4 @@
-// Job 2, the login (Authorization through cAuthorizationRequest, as the login check runs it), and
+// The login (Authorization through cAuthorizationRequest, as the login check runs it), and
 // its branch for an account that the server doesn't know.
 using Xunit;
 

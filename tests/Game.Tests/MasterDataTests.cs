@@ -1,4 +1,4 @@
-// Job 2, the master data (LoadingMasterData through cLoadingMasterDataRequest, as the login check
+// The master data (LoadingMasterData through cLoadingMasterDataRequest, as the login check
 // runs it after the login), and the session rule that it rests on.
 using EvviNix.Game.Const;
 using GameSys.Data.IDB;

@@ -1,4 +1,4 @@
-// Job 5 of the missions, the competitive missions: their lists and the run levels that open them, the
+// The competitive missions: their lists and the run levels that open them, the
 // rivals from other users' dolls and the computer, and the record that a compe result updates, through the
 // wrappers as cScrMissionGroupSelect, cScrCompeMissionMatching and the race make them.
 using System.Collections.Generic;

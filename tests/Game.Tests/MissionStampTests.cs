@@ -1,4 +1,4 @@
-// Job 6 of the missions, the stamp sheets: the stamps that round results earned, as cStampSheetInfoDownloader
+// The missions' stamp sheets: the stamps that round results earned, as cStampSheetInfoDownloader
 // (the fever stamp screens) and cMissionStampPreviewInfoDownloader (the mission select screen) fetch them.
 using EvviNix.Game.Const;
 using Xunit;

@@ -1,4 +1,4 @@
-// Jobs 1, 3 and 4 of the missions: the lists and rounds (cMissionListRequest, cCategoryRoundDataRequest),
+// The missions: the lists and rounds (cMissionListRequest, cCategoryRoundDataRequest),
 // entering a mission, starting its round, its result and leaving, the skills chosen before the race, and
 // the special-event lists, through the wrappers as the mission screens and the race make them.
 using System.Collections.Generic;
@@ -318,7 +318,7 @@ namespace Game.Tests
 			}
 		}
 
-		// Job 3: a skill put in an empty column (cScrCustomizeSkillList.SetBringSkill, then SetSkillButton)
+		// A skill put in an empty column (cScrCustomizeSkillList.SetBringSkill, then SetSkillButton)
 		// is kept in the doll's BringingSkillList in SystemData and read back from its file.
 		[Fact]
 		public void ChosenSkillIsKeptInTheSavedSkillData()
@@ -339,7 +339,7 @@ namespace Game.Tests
 			}
 		}
 
-		// Job 4: cScrSpMissionGroupSelect.co_SpMissionListRequest and cScrMissionSelect's special-event
+		// The special events: cScrSpMissionGroupSelect.co_SpMissionListRequest and cScrMissionSelect's special-event
 		// round request fill the special-event tables.
 		[Fact]
 		public void SpecialEventListAndRoundsFillTheirTables()

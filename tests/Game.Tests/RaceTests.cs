@@ -1,4 +1,4 @@
-// Issue 18, job 2, the race: its rules that need no scene object, run as the race's classes call them.
+// The race: its rules that need no scene object, run as the race's classes call them.
 // The race level's own objects (Round, RoundInfo, the paths, the RaceDoll and Timing prefabs) are not
 // written, nor are the data bundle's assets (the parts' models, the skills' and weathers' rows): a test
 // gives the prefab's serialized values and an asset's fields as the engine would load them.

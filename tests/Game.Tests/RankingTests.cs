@@ -1,4 +1,4 @@
-// Issue 19, ranking and ranking rewards: GetRanking as the ranking screen asks for it, and GetRankingReward as
+// Ranking and ranking rewards: GetRanking as the ranking screen asks for it, and GetRankingReward as
 // the home menu asks for it, with its 30-minute cache.
 using System.Linq;
 using Xunit;

@@ -1,4 +1,4 @@
-// Jobs 2 and 3, the user data: UserInitialization (CreateUserGameData with the tutorial's chosen
+// The user data: UserInitialization (CreateUserGameData with the tutorial's chosen
 // doll) and LoadingUserData, through their wrappers as the account fix and the login check run them.
 using System.Linq;
 using GameSys.Data.IDB;
