@@ -226,7 +226,7 @@ public class cScrDressUp2 : cScrDollMenuBase {
 			{
 				m_nDressUpMode = (int)obj;
 			}
-			if (m_nDressUpMode == (int)1)
+			if (m_nDressUpMode == 1)
 				m_bReloadless	= true;
 		}
 
