@@ -473,41 +473,41 @@ public partial class SoundController : MonoBehaviour
 		//----------------
 		// BGM
 		m_playBgm = new cSoundPlayer();
-		(m_playBgm as cSoundPlayer).VolumeRate = volumeBgm;
-        (m_playBgm as cSoundPlayer).SetVolume(1.0f);
-        (m_playBgm as cSoundPlayer).Name = "playBgm";
-		(m_playBgm as cSoundPlayer).MaxVoices = maxBGM;
-		(m_playBgm as cSoundPlayer).SkipSameSw = true;
-		(m_playBgm as cSoundPlayer).DuckRate = duckingRate;
+		m_playBgm.VolumeRate = volumeBgm;
+        m_playBgm.SetVolume(1.0f);
+        m_playBgm.Name = "playBgm";
+		m_playBgm.MaxVoices = maxBGM;
+		m_playBgm.SkipSameSw = true;
+		m_playBgm.DuckRate = duckingRate;
 
 		//----------------
 		// Se
 		m_playSe = new cSoundPlayer();
-		(m_playSe as cSoundPlayer).VolumeRate = volumeSfx;
-        (m_playSe as cSoundPlayer).SetVolume(1.0f);
-        (m_playSe as cSoundPlayer).Name = "playSe";
-		(m_playSe as cSoundPlayer).MaxVoices = maxSfx;
-		(m_playSe as cSoundPlayer).SkipSameSw = false;
-		(m_playSe as cSoundPlayer).DuckRate = duckingRate;
+		m_playSe.VolumeRate = volumeSfx;
+        m_playSe.SetVolume(1.0f);
+        m_playSe.Name = "playSe";
+		m_playSe.MaxVoices = maxSfx;
+		m_playSe.SkipSameSw = false;
+		m_playSe.DuckRate = duckingRate;
 
 		//----------------
 		// Jingle
 		m_playJingle = new cSoundPlayer();
-		(m_playJingle as cSoundPlayer).VolumeRate = volumeJingle;
-        (m_playJingle as cSoundPlayer).SetVolume(1.0f);
-        (m_playJingle as cSoundPlayer).Name = "playJingle";
-		(m_playJingle as cSoundPlayer).MaxVoices = maxJingle;
-		(m_playJingle as cSoundPlayer).SkipSameSw = false;
-		(m_playJingle as cSoundPlayer).DuckRate = duckingRate;
+		m_playJingle.VolumeRate = volumeJingle;
+        m_playJingle.SetVolume(1.0f);
+        m_playJingle.Name = "playJingle";
+		m_playJingle.MaxVoices = maxJingle;
+		m_playJingle.SkipSameSw = false;
+		m_playJingle.DuckRate = duckingRate;
 
 		//----------------
 		// Voice
 		m_playVoice = new cSoundPlayer2();
-		(m_playVoice as cSoundPlayer2).VolumeRate = volumeVoice;
-        (m_playVoice as cSoundPlayer2).SetVolume(1.0f);
-        (m_playVoice as cSoundPlayer2).Name = "playVoice";
-		(m_playVoice as cSoundPlayer2).MaxVoices = maxVoice;
-		(m_playVoice as cSoundPlayer2).DuckRate = duckingRate;
+		m_playVoice.VolumeRate = volumeVoice;
+        m_playVoice.SetVolume(1.0f);
+        m_playVoice.Name = "playVoice";
+		m_playVoice.MaxVoices = maxVoice;
+		m_playVoice.DuckRate = duckingRate;
 
 		// load sound setting
 		LoadOptionVolume();
