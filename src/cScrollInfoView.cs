@@ -227,7 +227,7 @@ public class cScrollInfoView : MonoBehaviour
             
             if(tf == null)
             {
-                uiGrid = this.gameObject.GetComponentInChildren<UIGrid>() as UIGrid;
+                uiGrid = this.gameObject.GetComponentInChildren<UIGrid>();
             }    
             else
             {
@@ -278,7 +278,7 @@ public class cScrollInfoView : MonoBehaviour
             
         if(tf == null)
         {
-            uiTable = this.gameObject.GetComponentInChildren<UITable>() as UITable;
+            uiTable = this.gameObject.GetComponentInChildren<UITable>();
         }    
         else
         {
@@ -306,7 +306,7 @@ public class cScrollInfoView : MonoBehaviour
             // by 1.
             if(childTf != null)
             {
-                UIWidget widget = childTf.GetComponent<UIWidget>() as UIWidget;
+                UIWidget widget = childTf.GetComponent<UIWidget>();
                 if(widget != null)
                 {
                     distans.x = widget.width + uiTable.padding.x;
@@ -324,7 +324,7 @@ public class cScrollInfoView : MonoBehaviour
     {
         mScrollType = eScrollType.Vertical;
         
-        UIScrollView ui = this.gameObject.GetComponentInChildren<UIScrollView>() as UIScrollView;
+        UIScrollView ui = this.gameObject.GetComponentInChildren<UIScrollView>();
         if(ui == null) return;
         // Any movement other than vertical, including unrestricted, counts as horizontal.
         mScrollType = ui.movement == UIScrollView.Movement.Vertical ? eScrollType.Vertical : eScrollType.Horizontal;
@@ -339,7 +339,7 @@ public class cScrollInfoView : MonoBehaviour
         mObjectBaseRotation = Quaternion.Euler(0f, 0f, 0f);
 
         mScrollBasePosition = mGuiScrollViewObject.transform.localPosition;
-        UIPanel uiPanel = mGuiScrollViewObject.GetComponent<UIPanel>() as UIPanel;
+        UIPanel uiPanel = mGuiScrollViewObject.GetComponent<UIPanel>();
         if(uiPanel != null)
         {
             mScrollBaseCenter.x  = uiPanel.clipRange.x;
@@ -381,7 +381,7 @@ public class cScrollInfoView : MonoBehaviour
             return retVec;
         }
 
-        UIPanel uiPanel = mGuiScrollViewObject.GetComponent<UIPanel>() as UIPanel;
+        UIPanel uiPanel = mGuiScrollViewObject.GetComponent<UIPanel>();
         if(uiPanel == null)
         {
             return retVec;
@@ -496,7 +496,7 @@ public class cScrollInfoView : MonoBehaviour
 
         foreach(GameObject obj in mScrollObjectList)
         {
-            cItemButtonInfoView ibutton = obj.GetComponent<cItemButtonInfoView>() as cItemButtonInfoView;
+            cItemButtonInfoView ibutton = obj.GetComponent<cItemButtonInfoView>();
             if(ibutton == null) continue;
 
             cItemInfo stInfo = ibutton.GetInfo();
@@ -630,7 +630,7 @@ public class cScrollInfoView : MonoBehaviour
         GameObject obj = this.GetGuiScrollGridObject();
         if(obj == null) return false;
 
-        UIGrid tmp_grid = obj.GetComponent<UIGrid>() as UIGrid;
+        UIGrid tmp_grid = obj.GetComponent<UIGrid>();
         if(tmp_grid != null)
         {
             tmp_grid.Reposition();
@@ -644,7 +644,7 @@ public class cScrollInfoView : MonoBehaviour
         GameObject obj = this.GetGuiScrollGridObject();
         if(obj == null) return false;
 
-        UITable tmp_grid = obj.GetComponent<UITable>() as UITable;
+        UITable tmp_grid = obj.GetComponent<UITable>();
         if(tmp_grid != null)
         {
             tmp_grid.Reposition();
@@ -657,7 +657,7 @@ public class cScrollInfoView : MonoBehaviour
     {
         if(mGuiScrollViewObject == null) return;
         
-        UIPanel uiPanel = mGuiScrollViewObject.GetComponent<UIPanel>() as UIPanel;            
+        UIPanel uiPanel = mGuiScrollViewObject.GetComponent<UIPanel>();            
         if(uiPanel == null) return;
 
         // Restores the position and clip captured in SetScrollObject so the list returns to its
@@ -671,7 +671,7 @@ public class cScrollInfoView : MonoBehaviour
         uiPanel.clipOffset = mScrollBaseOffset;
 
         // 座標初期化用にパネルにスプリングが追加されるのでここで削除
-        SpringPanel springPanel = mGuiScrollViewObject.GetComponent<SpringPanel>() as SpringPanel;            
+        SpringPanel springPanel = mGuiScrollViewObject.GetComponent<SpringPanel>();            
         if(springPanel == null) return;
         Destroy(springPanel);
     }
@@ -689,7 +689,7 @@ public class cScrollInfoView : MonoBehaviour
         Transform gridTf = gridObj.transform.GetChild(num);
         if(gridTf == null) return;
 
-        UIButton button = gridTf.GetComponentInChildren<UIButton>() as UIButton;
+        UIButton button = gridTf.GetComponentInChildren<UIButton>();
         if(button == null) return;
 
         SetScrollViewButtonEvent(button.gameObject, target, methodName);
@@ -779,7 +779,7 @@ public class cScrollInfoView : MonoBehaviour
         GameObject obj = this.GetGuiScrollGridObject();
         if(obj != null) 
         {
-            UIGrid grid = obj.GetComponent<UIGrid>() as UIGrid;
+            UIGrid grid = obj.GetComponent<UIGrid>();
             if(grid != null) 
             {
                 // Inactive entries must keep their slots and the order must stay, or hiding off
@@ -800,7 +800,7 @@ public class cScrollInfoView : MonoBehaviour
         GameObject obj = this.GetGuiScrollGridObject();
         if(obj != null) 
         {
-            UIGrid grid = obj.GetComponent<UIGrid>() as UIGrid;
+            UIGrid grid = obj.GetComponent<UIGrid>();
             if(grid != null) 
             {
                 // Restores the grid settings that SetVisibleCheck turned off.
