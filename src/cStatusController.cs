@@ -101,7 +101,7 @@ public class cStatusController
 	{
 		GameObject sprite	= scene.FindUIObject(scene.mGUIObjectNames[0] + root_path + mDollConditionFontPath);
 		if (sprite != null){
-			UILabel label	= sprite.GetComponent<UILabel> () as UILabel;
+			UILabel label	= sprite.GetComponent<UILabel> ();
 			if (label != null){
 				// Shows the condition value followed by a percent sign; for example 75 becomes
 				// "75%".
