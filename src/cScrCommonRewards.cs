@@ -116,7 +116,7 @@ public class cScrCommonRewards : cScene
 		skillSeqMan.Reset();
 
 		Transform aTgSkPnl = aTgSk.transform.FindChild("Skill_/Skill_anim/SkillPanel");
-		CompSequenceManager seqMan = aTgSkPnl.gameObject.GetComponent<CompSequenceManager>() as CompSequenceManager;	// シーケンスマネージャ
+		CompSequenceManager seqMan = aTgSkPnl.gameObject.GetComponent<CompSequenceManager>();	// シーケンスマネージャ
 		seqMan.Reset();
 		TransformUtl.SetActiveChildren(aTgSkPnl, false);
 		seqMan.sos_list.ForEach((sos) => { sos.is_wait = false; });
