@@ -99,7 +99,7 @@ public class cScrShopCostDialog : cScrCostDialogBase {
 		// GetComponent.
 		InitRoot(mGUIObjectNames[0]);
 
-		cCostDialogView view = (cCostDialogView)m_root.GetComponent<cCostDialogView>();
+		cCostDialogView view = m_root.GetComponent<cCostDialogView>();
 
 		if (view != null) {
 			view.SetInfo(info0);
@@ -138,7 +138,7 @@ public class cScrShopCostDialog : cScrCostDialogBase {
 			Debug.LogError("no object.");
 			return (null);
 		}
-		cScrShopCostDialog script = (cScrShopCostDialog)transform.GetComponent<cScrShopCostDialog>();
+		cScrShopCostDialog script = transform.GetComponent<cScrShopCostDialog>();
 		if (script == null) {
 			Debug.LogError("no script.");
 			return (null);
