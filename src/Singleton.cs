@@ -32,7 +32,7 @@ public class Singleton<T> where T : class ,new()
 		Monitor.Enter(type);
         try {
             if (instance == null) {
-                instance = (T)Activator.CreateInstance<T>();
+                instance = Activator.CreateInstance<T>();
             }
             return instance;
         } finally {
