@@ -586,7 +586,7 @@ public class cCharacter : MonoBehaviour
 		nRegId = cChrId.GetRegId(cpm0._partsID);
 		_df.Log("uv:reg:" + nRegId + " partsId:" + cpm0._partsID);
 		foreach (oCharaPartsMeshElement mess in cpm0._meshElements) {
-			cpe0 = mess as oCharaPartsMeshElement;
+			cpe0 = mess;
 			_df.Log(" --cpe.name [reg:" + nRegId + "] " + cpe0._name);
 			foreach (string strMat in cpe0._indexOrderedMaterials) {
 				_df.Log(" mat:" + strMat);
