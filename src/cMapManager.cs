@@ -229,7 +229,7 @@ public class cMapManager : MonoBehaviour {
         Object	obj		= Instantiate	(res, pos, Quaternion.identity) ;
         if (obj == null)	return null;
         
-		GameObject	go		= (obj as GameObject) as GameObject;
+		GameObject	go		= obj as GameObject;
 		return go;
 	}
 
@@ -582,7 +582,7 @@ public class cMapManager : MonoBehaviour {
         Object res		= LoadMapResource(prefabPath);
         if(res == null)	return 0 ;
 
-        GameObject prefab = (res as GameObject) as GameObject;
+        GameObject prefab = res as GameObject;
         // Uses the prefab's "Next_c" child as the tile stride. A prefab without it yields 0 tiles.
         Transform next_c = prefab.transform.Find("Next_c");
 
