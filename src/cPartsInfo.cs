@@ -748,13 +748,13 @@ public class cPartsInfo : cItemInfo {
             cSkillData csd = null;
             csd = SkillData;
             if (csd != null) {
-                skillList.Add(csd as cSkillData);
+                skillList.Add(csd);
             }
             csd = SkillData2; if (csd != null) {
-                skillList.Add(csd as cSkillData);
+                skillList.Add(csd);
             }
             csd = SkillData3; if (csd != null) {
-                skillList.Add(csd as cSkillData);
+                skillList.Add(csd);
             }
 
             return skillList;
