@@ -144,7 +144,7 @@ public class cPlayerManager : MonoBehaviour {
 		}
 		else
 		{
-			cSkillData skillData = (cSkillData)cDataContainerUtl.LoadData<cSkillData>(new object[]{skillId, skillLevel});
+			cSkillData skillData = cDataContainerUtl.LoadData<cSkillData>(new object[]{skillId, skillLevel});
 			if (skillData != null)
 			{
 				// Only successful loads are cached, so a missing skill is reloaded on every call.
