@@ -864,7 +864,7 @@ public class cRoundResultInfoView : MonoBehaviour {
         GameObject target = null;
         int i, num = objs.Length;
         for (i = 0; i < num; i++) {
-            target = objs[i] as GameObject;
+            target = objs[i];
             if (target == null) {
                 continue;
             }
