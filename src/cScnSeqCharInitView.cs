@@ -89,7 +89,7 @@ public class cScnSeqCharInitView : cScnSeqChar1View
 					}
 					// Every other child is detached from the holder and then destroyed.
 					childTrans.parent	= null;
-					UnityEngine.Object.Destroy(childTrans.gameObject as UnityEngine.Object);
+					UnityEngine.Object.Destroy(childTrans.gameObject);
 				}
 			}
 			charaNew.transform.parent	= this.mCharaObj.transform;
