@@ -146,7 +146,7 @@ public class cScrCustomizeSkillList : cScrSkillSelect
 				if ( mButtonList != null
 					&& mButtonList.Length > 2 )
 				{
-					GameObject rightButton = cGameObjectUtl.FindInChildren( m_root, mButtonList[ 2 ].buttonName ) as GameObject;
+					GameObject rightButton = cGameObjectUtl.FindInChildren( m_root, mButtonList[ 2 ].buttonName );
 					if ( rightButton != null
 					&& rightButton.transform.parent != null )
 					{
