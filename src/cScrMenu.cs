@@ -1814,7 +1814,7 @@ public class cScrMenu : cScene
 												() =>
 												{
 													AppReviewCanceled();
-												}) as cScrDialogYesNo;
+												});
 		if (dialog != null)
 		{
 			dialog.SetButtonTextYes("レビューする");
