@@ -67,8 +67,8 @@ public class cStatus1ParamView : MonoBehaviour
 			{
 				Debug.LogError("no TweenTextModifire.");
 			}else{
-				m_textMod.from = (int)m_prevValue;
-				m_textMod.to = (int)m_postValue;
+				m_textMod.from = m_prevValue;
+				m_textMod.to = m_postValue;
 			}
 		}
 
@@ -101,7 +101,7 @@ public class cStatus1ParamView : MonoBehaviour
 
 		// The difference is taken from the old value set by SetValue. Old 120 and new 135 show
 		// "UP15"; new 110 shows "DM10".
-		int nDiff = (int)(m_postValue) - (int)(m_prevValue);
+		int nDiff = m_postValue - m_prevValue;
 		SetUpDownDemo(nDiff);
 
 	}
@@ -145,7 +145,7 @@ public class cStatus1ParamView : MonoBehaviour
 	/// </summary>
 	public void DispPost()
 	{
-		SetColor((int)m_postValue - (int)m_prevValue);
+		SetColor(m_postValue - m_prevValue);
 		DispValue(m_postValue);
 	}
 
