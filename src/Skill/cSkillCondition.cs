@@ -220,7 +220,7 @@ namespace Skill
 				{
 					cRaceDoll doll = GetDoll(invoker,Side);
 					if(doll == null){return null;}
-					return (int)doll.Tension;
+					return doll.Tension;
 				}
 			case eConditionType.stamina:
 				{
