@@ -551,7 +551,7 @@ public class cCamInteractive : cCamera1
 
 
 
-	int m_nMoveType = (int)cCamModeMoving;
+	int m_nMoveType = cCamModeMoving;
 	int PreCameraLevel;
 	void SetCameraLevel(int nCameraLevel) {
 		switch (nCameraLevel) {
@@ -589,7 +589,7 @@ public class cCamInteractive : cCamera1
 		// target.
 		m_vpCurr = m_vpEnd;
 
-		m_nMode = (int)cCamModeFixed;
+		m_nMode = cCamModeFixed;
 
 	}
 
@@ -604,9 +604,9 @@ public class cCamInteractive : cCamera1
 		cPoint1.SetModel(1, m_player1.gameObject);
 
 
-		m_nMode = (int)cCamModeFixed;
+		m_nMode = cCamModeFixed;
 
-		m_nMoveType = (int)cCamModeMoving;
+		m_nMoveType = cCamModeMoving;
 
 		InitView();
 
