@@ -20,7 +20,7 @@ public class cGeneralPanelInfo : cItemInfo {
 	public int				Num
 	{ get { return (int)ItemNum; } set { ItemNum = (uint)value; } }	// 所持数
 	public override EvviNix.Game.Const.eItemType		ItemType
-	{ get { return (EvviNix.Game.Const.eItemType)IconType; } }
+	{ get { return IconType; } }
 	public override string	Name//アイテム名
 	{ get { return GetItemName(IconType); } }
 
@@ -28,7 +28,7 @@ public class cGeneralPanelInfo : cItemInfo {
 		string ret = string.Empty;
 		// Every listed type shows "×count unit", and scenario items show the event title looked up
 		// by number. Any other type gives an empty string.
-		switch((EvviNix.Game.Const.eItemType)IconType) {
+		switch(IconType) {
 			case EvviNix.Game.Const.eItemType.invalid:
 			case EvviNix.Game.Const.eItemType.non:
 			case EvviNix.Game.Const.eItemType.PART:
