@@ -41,7 +41,7 @@ public class cCompeMissionCategoryList : cMissionCategoryList
 		}
 		else
 		{
-			if ((long)entryMission.missionNo == MstCompeMission.endMissionNo)
+			if (entryMission.missionNo == MstCompeMission.endMissionNo)
 			{
 				// 終了バナーの場合、開始・終了時刻を指定しない（nullが設定されるのでロジック内の現在時刻チェックが常にOKとなる）
 				beginDate = new System.DateTime();
@@ -58,7 +58,7 @@ public class cCompeMissionCategoryList : cMissionCategoryList
 				// equal dates mean "not entered", which keeps both at the default value; different
 				// dates switch to the category's scheduled begin and end, and a category with no end
 				// keeps the default end.
-				if ((long)entryMission.missionNo == MstCompeMission.defaultMissionNo)
+				if (entryMission.missionNo == MstCompeMission.defaultMissionNo)
 				{
 					// mission_data.beginDate が未入力（Productionではnullになっているのが望ましい）の場合は開催期間内となるようにmission_data.endDate も0で塗る
 
