@@ -27,8 +27,7 @@ public class cScrDressEnhanceSelectDress : cScrItemSelectSingle
         {
             // Null entries in the inventory list are skipped rather than shown as empty buttons.
             if (dressInfo == null) { continue; }
-            // Dresses for which CanEnhance returns true are skipped, so only those returning false
-            // are offered.
+            // Dresses that can be enhanced are not marked, so only they stay selectable.
             if (dressInfo.CanEnhance() == true) { continue; }
 
             AddNotSelectedButton(dressInfo);

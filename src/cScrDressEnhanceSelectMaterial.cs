@@ -28,8 +28,7 @@ public class cScrDressEnhanceSelectMaterial : cScrItemSelectSingle
             // Null entries in the inventory list are skipped.
             if (materialInfo == null) { continue; }
 
-            // Materials absorbed as DressParam are left out, so only materials of other absorb
-            // types are offered.
+            // Materials absorbed as DressParam are not marked, so only they stay selectable.
             if (materialInfo.AbsorbedType == cMaterialType.eAbsorbedType.DressParam) { continue; }
 
             AddNotSelectedButton(materialInfo);
