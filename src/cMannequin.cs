@@ -104,12 +104,12 @@ public class cMannequin : cCharacter
 
 			// Shadow, skin, face and eyes take the doll's shared textures, not the part's own
 			// texture; the indices must match the slots filled by RetrieveDollTex and Create.
-			case "shadow":		mat0.mainTexture = m_textures[12]; break;
+			case "shadow":		mat0.mainTexture = m_textures[cTexShadow]; break;
 
-			case "skin":		mat0.mainTexture = m_textures[2]; break;
-			case "face":		mat0.mainTexture = m_textures[3]; break;
+			case "skin":		mat0.mainTexture = m_textures[cTexSkin]; break;
+			case "face":		mat0.mainTexture = m_textures[cTexFace]; break;
 
-			case "eyes":		mat0.mainTexture = m_textures[11]; break;
+			case "eyes":		mat0.mainTexture = m_textures[cTexEyes]; break;
 		}
 	}
 
@@ -561,9 +561,9 @@ public class cMannequin : cCharacter
 		// Slots: 0 cloth and metal, 1 hair, 2 skin, 3 face, 11 eyes; slot 12 is filled later by
 		// Create with the shadow texture. When several materials share a slot, the last one read
 		// wins.
-		m_textures = new Texture2D[15];
+		m_textures = new Texture2D[cTexMAX];
 		int m;
-		for( m = 0; m < 15; m ++ ){
+		for( m = 0; m < cTexMAX; m ++ ){
 			m_textures[m] = null;
 		}
 		Renderer[] comps = doll0.GetComponentsInChildren<Renderer>();
@@ -574,13 +574,13 @@ public class cMannequin : cCharacter
 				int type = 0;
 				string key = mats[m].name.Split( '_' )[0].ToLower();
 				switch( key ){
-					case "metal":		type = 0;		break;
-					case "cloth":		type = 0;		break;
-					case "skin":		type = 2;		break;
-					case "face":		type = 3;		break;
-					case "eyes":		type = 11;		break;
-					case "hair":		type = 1;		break;
-					default:			type = 0;		break;		// 未定義テクスチャはすべて cloth.
+					case "metal":		type = cTexInner;		break;
+					case "cloth":		type = cTexInner;		break;
+					case "skin":		type = cTexSkin;		break;
+					case "face":		type = cTexFace;		break;
+					case "eyes":		type = cTexEyes;		break;
+					case "hair":		type = cTexHair;		break;
+					default:			type = cTexInner;		break;		// 未定義テクスチャはすべて cloth.
 				}
 				m_textures[type] = mats[m].mainTexture as Texture2D;
 			}
@@ -671,11 +671,11 @@ public class cMannequin : cCharacter
 
 		// Material and texture indices must match the layout used by base.SetTextures and
 		// RetrieveDollTex.
-		m_materials[0].mainTexture = m_textures[0];
-		m_materials[2].mainTexture = m_textures[0];
-		m_materials[3].mainTexture = m_textures[0];
-		m_materials[7].mainTexture = m_textures[1];
-		m_materials[8].mainTexture = m_textures[12];
+		m_materials[cMatMetal].mainTexture = m_textures[cTexInner];
+		m_materials[cMatGold].mainTexture = m_textures[cTexInner];
+		m_materials[cMatSilver].mainTexture = m_textures[cTexInner];
+		m_materials[cMatHair].mainTexture = m_textures[cTexHair];
+		m_materials[cMatShadow].mainTexture = m_textures[cTexShadow];
 	}
 
 
@@ -706,7 +706,7 @@ public class cMannequin : cCharacter
 		mqn0.InitMaterials();
 
 		//	影用テクスチャ読み込み
-		mqn0.m_textures[12] = cChrTexMan.LoadResTex( "Textures/Character/shadow" );
+		mqn0.m_textures[cTexShadow] = cChrTexMan.LoadResTex( "Textures/Character/shadow" );
 
 		//	マテリアル情報取得
 		mqn0.SetCommonMaterial( m_partsParent );
