@@ -902,9 +902,9 @@ public class cScrCustomizeSkillList : cScrSkillSelect
 		// Tops the selection up to six with unselected owned skills, highest recommend level
 		// first. A long-distance skill is skipped once the selection's scenario count is above
 		// zero. GetSelectableScenarioNum returns 1 here.
-		if( notSelectedSkills.Count > 0 && skillCountNow < 6 )
+		if( notSelectedSkills.Count > 0 && skillCountNow < SKILL_MAX )
 		{
-			while( selectedSkills.Count < 6 )
+			while( selectedSkills.Count < SKILL_MAX )
 			{
 				// Stops when every candidate has been tried, even if fewer than six slots are
 				// filled.
@@ -1001,7 +1001,7 @@ public class cScrCustomizeSkillList : cScrSkillSelect
 		// fewer than two skills leaves trailing slots null. Example: two straight, one curve and
 		// two stamina fill indices 0,1,2,3,4 and leave 5 null. MakeBringingSkillList skips the
 		// nulls.
-		cSkillData[] list3 = new cSkillData[6];
+		cSkillData[] list3 = new cSkillData[SKILL_MAX];
 		
 		int nNewIdx = 0;
 		nNewIdx += CopySkill( list0, ref list3, nNewIdx, 2);
