@@ -13,7 +13,7 @@ public class cScrLoginBonus : cScene {
 
     #region variables
     /// <summary>
-    /// Stamps shown per page. Init also hardcodes 10 for paging, so both must change together.
+    /// Stamps shown per page.
     /// </summary>
     private const int VIEW_MAX = 10;
 	// メンバ変数.
@@ -190,10 +190,10 @@ public class cScrLoginBonus : cScene {
 
 		// Page holding today's stamp. Example: mNowStamp 13 gives page 1, slots 10 to 19, capped
 		// at mStampCount.
-		int page = (mNowStamp - 1) / 10;
-		int index = page * 10;
+		int page = (mNowStamp - 1) / VIEW_MAX;
+		int index = page * VIEW_MAX;
 		// Assumes mPrizeInfo has at least mStampCount entries; a shorter list throws here.
-		for(int i = Mathf.Min(index + 10, mStampCount), j = index; j < i; j++)
+		for(int i = Mathf.Min(index + VIEW_MAX, mStampCount), j = index; j < i; j++)
 		{
 
 			GameObject icon = cGameObjectUtl.CreateGameObject(mStampIconObj, grid.transform);
