@@ -165,7 +165,7 @@ public class cScrUserProfile : cScene
 	{
 		this.m_nParamDispMode = mode;
 		// Values above Equip, including None, wrap to FeelingLevel, so None is never shown.
-		if ((int)this.m_nParamDispMode > 1)
+		if (this.m_nParamDispMode > cScrUserProfile.eParamDispMode.Equip)
 			this.m_nParamDispMode = cScrUserProfile.eParamDispMode.FeelingLevel;
 		GameObject root = this.FindUIObject(this.mGUIObjectNames[0]);
 		GameObject slide1 = cGameObjectUtl.FindInChildren(root, "right_slide1");
