@@ -41,7 +41,7 @@ public class cAtlasInfo
 		// スプライト未設定
 		if( m_sprite == null ) { return; }
 		// enum値外のチェック(マイナス値対策)
-		if( m_atlas < 0 || 32 <= (int)m_atlas ) { return; }
+		if( m_atlas < 0 || cAtlasManager.eAtlasType.Max <= m_atlas ) { return; }
 		
 		// 登録
 		cAtlasManager atlasManager = cAtlasManager.GetManager();
