@@ -93,7 +93,7 @@ public class cRaceUI : MonoBehaviour
 
 	private GameObject mGUIRoot;
 
-	private Vector3 UIPos = new Vector3(0f, 0f, -100000f);
+	private Vector3 UIPos = new Vector3(0f, 0f, RaceUIPosition);
 
 	private Dictionary<string, GameObject> mGUIParts = new Dictionary<string, GameObject>();
 
