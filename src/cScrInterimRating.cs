@@ -48,7 +48,7 @@ public class cScrInterimRating : cScene
 		manager.SetMenuTexture(cAtlasManager.eSceneType.Evaluate);
 		// BGM is scaled by 0.5 on boot, and shutdown applies 2f, which brings the level back to
 		// where it was.
-		SoundController.Instance.SetVolumeBGM(this.mBgmSituation, 0.5f, -1);
+		SoundController.Instance.SetVolumeBGM(this.mBgmSituation, cVolumeRate, -1);
 		base.InitRoot(this.mGUIObjectNames[0]);
 	}
 
