@@ -65,7 +65,7 @@ public class cCompeRecordInfoView : MonoBehaviour
     private void SetRankBonus(cCompeRecordInfo info)
     {
         Transform recordT = null;
-        bool medalFlag = (int)(info.GetNowRank()) > 1;
+        bool medalFlag = info.GetNowRank() > cRunLevelInfo.eRank.G;
 
         recordT = transform.Find("04_RankBonus/Sprite(cmn_bg17)/Item/Sprite(cmn_ico90)");
         recordT = transform.Find("04_RankBonus/Sprite(cmn_bg17)/Medal/Sprite(cmn_ico01_medal)");
