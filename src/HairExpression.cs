@@ -27,7 +27,7 @@ public class HairExpression : MonoBehaviour
 
 	private Vector3 breastRot;
 
-	private float tmpVal;
+	private float angle;
 
 	private Vector3 reverseRot = new Vector3(0f, 0f, 0f);
 
@@ -84,17 +84,17 @@ public class HairExpression : MonoBehaviour
 		if (this.rotSetting.axis == HairExpression.RotateAxis.X)
 		{
 			this.reverseRot.x = 0f;
-			this.tmpVal = Mathf.DeltaAngle(360f, this.breastBorn.transform.eulerAngles.z - this.breastStartVal.z);
+			this.angle = Mathf.DeltaAngle(360f, this.breastBorn.transform.eulerAngles.z - this.breastStartVal.z);
 			// lockSwing1 counters positive chest roll and lockSwing2 negative roll.
-			if ((this.rotSetting.lockSwing1 && this.tmpVal > 0f) || (this.rotSetting.lockSwing2 && this.tmpVal < 0f))
+			if ((this.rotSetting.lockSwing1 && this.angle > 0f) || (this.rotSetting.lockSwing2 && this.angle < 0f))
 			{
-				this.reverseRot.x = this.tmpVal * this.reverse;
+				this.reverseRot.x = this.angle * this.reverse;
 			}
-			this.tmpVal = Mathf.DeltaAngle(360f, this.headBorn.transform.eulerAngles.y - this.headStartVal.y);
-			if ((this.rotSetting.ApplyTwist1 && this.tmpVal > 0f) || (this.rotSetting.ApplyTwist2 && this.tmpVal < 0f))
+			this.angle = Mathf.DeltaAngle(360f, this.headBorn.transform.eulerAngles.y - this.headStartVal.y);
+			if ((this.rotSetting.ApplyTwist1 && this.angle > 0f) || (this.rotSetting.ApplyTwist2 && this.angle < 0f))
 			{
 				// Example: head yaw 30 with twistApply 0.6 gives -18.
-				this.furimuki.z = this.tmpVal * this.rotSetting.twistApply * -1f;
+				this.furimuki.z = this.angle * this.rotSetting.twistApply * -1f;
 			}
 			else
 			{
@@ -104,22 +104,22 @@ public class HairExpression : MonoBehaviour
 		else if (this.rotSetting.axis == HairExpression.RotateAxis.Y)
 		{
 			this.reverseRot.y = 0f;
-			this.tmpVal = Mathf.DeltaAngle(360f, this.breastBorn.transform.eulerAngles.z - this.breastStartVal.z);
-			if ((this.rotSetting.lockSwing1 && this.tmpVal > 0f) || (this.rotSetting.lockSwing2 && this.tmpVal < 0f))
+			this.angle = Mathf.DeltaAngle(360f, this.breastBorn.transform.eulerAngles.z - this.breastStartVal.z);
+			if ((this.rotSetting.lockSwing1 && this.angle > 0f) || (this.rotSetting.lockSwing2 && this.angle < 0f))
 			{
-				this.reverseRot.y = this.tmpVal * this.reverse;
+				this.reverseRot.y = this.angle * this.reverse;
 			}
 			// Vector3.Angle is unsigned (0..180), so the sign comes from the summed head and neck
 			// pitch.
 			float num = Mathf.Sign(Mathf.DeltaAngle(360f, this.headBorn.transform.localEulerAngles.x) + Mathf.DeltaAngle(360f, this.neckBorn.transform.localEulerAngles.x));
-			this.tmpVal = Vector3.Angle(this.breastBorn.transform.forward, this.headBorn.transform.forward) * num;
+			this.angle = Vector3.Angle(this.breastBorn.transform.forward, this.headBorn.transform.forward) * num;
 			// 2 when the chest's up points straight up, 1 when level, 0 when upside down.
 			float num2 = 1f + this.breastBorn.transform.up.y;
 			// In this branch Twist1 acts on negative values and Twist2 on positive ones, the
 			// reverse of the X and Z branches.
-			if ((this.rotSetting.ApplyTwist1 && this.tmpVal < 0f) || (this.rotSetting.ApplyTwist2 && this.tmpVal > 0f))
+			if ((this.rotSetting.ApplyTwist1 && this.angle < 0f) || (this.rotSetting.ApplyTwist2 && this.angle > 0f))
 			{
-				this.furimuki.y = this.tmpVal * this.rotSetting.twistApply * num2;
+				this.furimuki.y = this.angle * this.rotSetting.twistApply * num2;
 			}
 			else
 			{
@@ -129,15 +129,15 @@ public class HairExpression : MonoBehaviour
 		else
 		{
 			this.reverseRot.z = 0f;
-			this.tmpVal = Mathf.DeltaAngle(360f, this.breastBorn.transform.eulerAngles.z - this.breastStartVal.z);
-			if ((this.rotSetting.lockSwing1 && this.tmpVal > 0f) || (this.rotSetting.lockSwing2 && this.tmpVal < 0f))
+			this.angle = Mathf.DeltaAngle(360f, this.breastBorn.transform.eulerAngles.z - this.breastStartVal.z);
+			if ((this.rotSetting.lockSwing1 && this.angle > 0f) || (this.rotSetting.lockSwing2 && this.angle < 0f))
 			{
-				this.reverseRot.z = this.tmpVal * this.reverse;
+				this.reverseRot.z = this.angle * this.reverse;
 			}
-			this.tmpVal = Mathf.DeltaAngle(360f, this.headBorn.transform.eulerAngles.y - this.headStartVal.y);
-			if ((this.rotSetting.ApplyTwist1 && this.tmpVal > 0f) || (this.rotSetting.ApplyTwist2 && this.tmpVal < 0f))
+			this.angle = Mathf.DeltaAngle(360f, this.headBorn.transform.eulerAngles.y - this.headStartVal.y);
+			if ((this.rotSetting.ApplyTwist1 && this.angle > 0f) || (this.rotSetting.ApplyTwist2 && this.angle < 0f))
 			{
-				this.furimuki.x = this.tmpVal * this.rotSetting.twistApply * -1f;
+				this.furimuki.x = this.angle * this.rotSetting.twistApply * -1f;
 			}
 			else
 			{
