@@ -100,13 +100,13 @@ public class cResistInfo
 	/// <returns></returns>
 	public int GetTotalParam() {
 		// Plain sum of all five resistances; negative values reduce the total.
-		int hoge = 0;
-		hoge += Heat;
-		hoge += Rain;
-		hoge += Snow;
-		hoge += Desert;
-		hoge += Wind;		
-		return hoge;
+		int total = 0;
+		total += Heat;
+		total += Rain;
+		total += Snow;
+		total += Desert;
+		total += Wind;		
+		return total;
 	}
 	
 	/// <summary>
