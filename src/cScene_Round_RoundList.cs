@@ -111,8 +111,7 @@ public class cRoundList
 	/// </summary>
 	protected virtual MstRoundList GetMstRoundList()
 	{
-		MstRoundList ret = SingletonBehaviour<IDBManager>.Instance[eIDBD.m_round] as MstRoundList;
-		return ret;
+		return SingletonBehaviour<IDBManager>.Instance[eIDBD.m_round] as MstRoundList;
     }
 
 	/// <summary>
@@ -120,8 +119,7 @@ public class cRoundList
 	/// </summary>
 	protected virtual UserRoundList GetUserRoundList()
 	{
-		UserRoundList ret = SingletonBehaviour<IDBManager>.Instance[eIDBD.round_stats] as UserRoundList;
-		return ret;
+		return SingletonBehaviour<IDBManager>.Instance[eIDBD.round_stats] as UserRoundList;
     }
 
 	public int GetTotalCost()
