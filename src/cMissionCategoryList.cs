@@ -134,8 +134,7 @@ public class cMissionCategoryList
 
     protected virtual MstMissionCategoryList GetMstMissionCategoryList()
     {
-        MstMissionCategoryList result = (object)SingletonBehaviour<IDBManager>.Instance[eIDBD.m_mission_category] as MstMissionCategoryList;
-        return result;
+        return (object)SingletonBehaviour<IDBManager>.Instance[eIDBD.m_mission_category] as MstMissionCategoryList;
     }
 
     protected virtual UserMissionAchievementList GetUserMissionAchievementList()
@@ -155,8 +154,7 @@ public class cMissionCategoryList
 
     protected virtual MstMissionList GetMstMissionList()
     {
-        MstMissionList result = (object)SingletonBehaviour<IDBManager>.Instance[eIDBD.m_mission] as MstMissionList;
-        return result;
+        return (object)SingletonBehaviour<IDBManager>.Instance[eIDBD.m_mission] as MstMissionList;
     }
 
     protected virtual UserMissionList GetUserMissionList()
