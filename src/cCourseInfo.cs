@@ -82,8 +82,7 @@ public class cCourseInfo {
     public string CourseIconName {
         get {
             // For example, BgId 3 and SituationId 2 give "3_2".
-            var result = string.Format("{0}_{1}",this.BgId, this.SituationId);
-            return result;
+            return string.Format("{0}_{1}",this.BgId, this.SituationId);
         }
     }
 
