@@ -140,7 +140,6 @@ public class cTextBase
     private static string ReplaceLineBreak(string nWord)
     {
     	// Turns the two-character sequence backslash-n from the text file into a real newline.
-    	string strWork = nWord.Replace("\\n", "\n");
-    	return strWork;
+    	return nWord.Replace("\\n", "\n");
     }
 }
