@@ -99,8 +99,7 @@ public class cDollUtl
 		// check.
 		UserDollDataList doll = IDBManager.Instance[ eIDBD.user_doll ] as UserDollDataList;
 
-		UserDollData result = doll[id.ToString()];
-		return result;
+		return doll[id.ToString()];
 	}
 
 	/// <summary>
@@ -112,8 +111,7 @@ public class cDollUtl
 	{
 		MstDollList doll = IDBManager.Instance[ eIDBD.m_doll ] as MstDollList;
 
-		MstDoll result = doll[id];
-		return result;
+		return doll[id];
 	}
 
 	/// <summary>
