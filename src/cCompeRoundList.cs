@@ -14,13 +14,11 @@ public class cCompeRoundList : cRoundList
 	/// </summary>
 	protected override MstRoundList GetMstRoundList()
 	{
-		MstRoundList ret = SingletonBehaviour<IDBManager>.Instance[eIDBD.m_compe_round] as MstCompeRoundList;
-		return ret;
+		return SingletonBehaviour<IDBManager>.Instance[eIDBD.m_compe_round] as MstCompeRoundList;
     }
 
 	protected override UserRoundList GetUserRoundList()
 	{
-		UserRoundList ret = SingletonBehaviour<IDBManager>.Instance[eIDBD.compe_round_stats] as UserCompeRoundList;
-		return ret;
+		return SingletonBehaviour<IDBManager>.Instance[eIDBD.compe_round_stats] as UserCompeRoundList;
     }
 }
