@@ -44,8 +44,7 @@ public class oMissionStampPreviewInfo1
 		// Each call deserializes the reward JSON again; nothing is cached between calls.
 		ItemContainer item = ItemContainer.DeserializeItemContainer( strJson );
 
-		cItemInfo result = item.GetItemInfo();
-		return result;
+		return item.GetItemInfo();
 	}
 
 	public		ItemContainer		GetItemContainer()
