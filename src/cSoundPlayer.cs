@@ -366,8 +366,7 @@ public class cSoundPlayer
             Stop(nFirst);
         }
 		
-		bool bRes = PlayClip(clip0, nFileId, bLoop);
-        return bRes;
+		return PlayClip(clip0, nFileId, bLoop);
     }
 
     public void Pause(bool bPause)
