@@ -32,8 +32,7 @@ public class cCustomSkillUtl
     /// <returns></returns>
     public static PossessionSkillList GetPossessionSkillList(cMenuDollParameterInfo param, PossessionSkillList.eSkillType type = PossessionSkillList.eSkillType.All)
     {
-        PossessionSkillList result = new PossessionSkillList(param, type);
-        return result;
+        return new PossessionSkillList(param, type);
     }
 
     /// <summary>
@@ -44,7 +43,6 @@ public class cCustomSkillUtl
     /// <returns></returns>
     public static PossessionSkillList GetPossessionSkillList(Dictionary<string, Skill.cSkillKey> awakeSkillList, Dictionary<string, Skill.cSkillKey> inheritSkillList)
     {
-        PossessionSkillList result = new PossessionSkillList(awakeSkillList, inheritSkillList);
-        return result;
+        return new PossessionSkillList(awakeSkillList, inheritSkillList);
     }
 }
