@@ -378,7 +378,6 @@ public class cScrSkillBook : cScene
         object obj = tmp.Load(eTemporaryStorage.SKILLBOOK_TAB);
         // Falls back to tab 0 when nothing is stored; a stored value that is not a boxed int makes
         // the unboxing throw.
-        int i = (obj == null) ? 0 : (int)obj;
-        return i;
+        return (obj == null) ? 0 : (int)obj;
     }
 }
