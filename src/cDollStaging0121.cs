@@ -651,8 +651,7 @@ public class cDollStaging0121 : MonoBehaviour
         {
             return -1.0f;
         }
-		float result = chr.animation[cAnimationUtl.AnimationNameIsPlaying(chr.gameObject)].time;
-        return result;
+		return chr.animation[cAnimationUtl.AnimationNameIsPlaying(chr.gameObject)].time;
     }
 
 	private void PlaySoundAll()
