@@ -86,8 +86,7 @@ public class cMissionAttributeList
         if (!decision.IsInside(new PeriodDecision.cCalendarList(nLibAccess.DateTime.AdjustUtcNow, gameNowTurn, turnInfo))) {
             return null;
         }
-        cMissionAttributeInfo result = new cMissionAttributeInfo(mstAttribute.type, attributePercentParameter, System.DateTime.Now);
-        return result;
+        return new cMissionAttributeInfo(mstAttribute.type, attributePercentParameter, System.DateTime.Now);
     }
 
     /// <summary>
