@@ -674,8 +674,7 @@ public class cPartsInfo : cItemInfo {
     private bool CheckSkillNull(string skillPath) {
         // Skill id "null" with level 0 builds this key; such slots return null without a load
         // attempt or an error log.
-        bool res = "null_0".Equals(skillPath);
-        return res;
+        return "null_0".Equals(skillPath);
     }
 
     //-------------------------------------------------------------------------
