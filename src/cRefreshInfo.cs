@@ -92,8 +92,7 @@ public class cRefreshInfo
 	 public int CalcBonus() {
 		// Only Power is returned, since the rating part of the bonus is equal across stats; the
 		// age bias part need not be.
-		int ret = CalcBonusParameter().Power;
-		return ret;
+		return CalcBonusParameter().Power;
 	}
 	
 	/// <summary>
@@ -110,8 +109,7 @@ public class cRefreshInfo
 	/// </summary>
 	public int GetRatingBonus() {
 		//レーティングボーナス
-        int ret = GetRatingBonus(GetRating());
-        return ret;
+        return GetRatingBonus(GetRating());
     }
 	
 	public static int GetRatingBonus( cRatingInfo rating ) {
@@ -125,8 +123,7 @@ public class cRefreshInfo
 			return 0;
 		}
         // Looked up by the numeric enum value, so ZERO queries with -1.
-        int ret = data.GetParameterBonus((int)rating.Type);
-		return ret;
+        return data.GetParameterBonus((int)rating.Type);
 	}
 
 	
@@ -164,8 +161,7 @@ public class cRefreshInfo
 	/// バイアス値 世代差＆レーティング値.
 	/// </summary>
 	public int GetRefreshCountBonus() {
-        int ret = GetRefreshCountBonusParameter().Power;
-        return ret;
+        return GetRefreshCountBonusParameter().Power;
     }
 	
 	/// <summary>
