@@ -668,8 +668,7 @@ public class cMapManager : MonoBehaviour {
 			return null;
 		}
 		// Returns only the first attribute of that type, or null.
-		cCourseAttributeData result = Array.Find(array, val => val.type.Equals(attribute));
-		return result;
+		return Array.Find(array, val => val.type.Equals(attribute));
 	}
 	
 	public bool InRangeAttribute(cCourseAttributeData.eCourseAttribute attribute, float mileage) { 
