@@ -19,8 +19,7 @@ public class cSpMissionCategoryList : cMissionCategoryList
     protected override MstMissionCategoryList GetMstMissionCategoryList()
     {
         // The cast is to the special-event list type, so a table of any other type gives null.
-        MstMissionCategoryList result = (object)SingletonBehaviour<IDBManager>.Instance[eIDBD.m_sp_mission_category] as MstSpMissionCategoryList;
-        return result;
+        return (object)SingletonBehaviour<IDBManager>.Instance[eIDBD.m_sp_mission_category] as MstSpMissionCategoryList;
     }
 
     protected override UserMissionAchievementList GetUserMissionAchievementList()
@@ -32,8 +31,7 @@ public class cSpMissionCategoryList : cMissionCategoryList
 
     protected override MstMissionList GetMstMissionList()
     {
-        MstMissionList result = (object)SingletonBehaviour<IDBManager>.Instance[eIDBD.m_sp_mission] as MstSpMissionList;
-        return result;
+        return (object)SingletonBehaviour<IDBManager>.Instance[eIDBD.m_sp_mission] as MstSpMissionList;
     }
 
     protected override UserMissionList GetUserMissionList()
