@@ -212,7 +212,6 @@ public class cStaminaInfoView
 		// "60:00".
 		int minute = second / 60;						// 分
 		int secondValue = second - minute * 60;			// 秒
-		string str = string.Format( "{0}:{1:D2}", minute, secondValue );
-		return str;
+		return string.Format( "{0}:{1:D2}", minute, secondValue );
 	}
 }
