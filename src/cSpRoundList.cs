@@ -14,13 +14,11 @@ public class cSpRoundList : cRoundList
 	/// </summary>
 	protected override MstRoundList GetMstRoundList()
 	{
-		MstRoundList ret = SingletonBehaviour<IDBManager>.Instance[eIDBD.m_sp_round] as MstSpRoundList;
-		return ret;
+		return SingletonBehaviour<IDBManager>.Instance[eIDBD.m_sp_round] as MstSpRoundList;
     }
 
 	protected override UserRoundList GetUserRoundList()
 	{
-		UserRoundList ret = SingletonBehaviour<IDBManager>.Instance[eIDBD.sp_round_stats] as UserSpRoundList;
-		return ret;
+		return SingletonBehaviour<IDBManager>.Instance[eIDBD.sp_round_stats] as UserSpRoundList;
     }
 }
