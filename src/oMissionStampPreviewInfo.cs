@@ -98,8 +98,7 @@ public class oMissionStampPreviewInfo {
 		oMissionStampPreviewInfo1 item = Get( nMissionNo );
 		if ( item != null )
 		{
-			ItemContainer result = item.GetItemContainer();
-			return result;
+			return item.GetItemContainer();
 		}
 
 		// Unlike GetItemInfo, a missing mission is logged as an error here.
