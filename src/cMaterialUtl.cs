@@ -13,8 +13,7 @@ internal static class cMaterialUtl {
 		// cMaterialData.
 		object[]	param = new object[] { materialId }; //param[]内は順に必要なキーの順番で入れる
 
-		cMaterialData	ret = cDataContainerUtl.LoadData<cMaterialData>(param);
-		return ret;
+		return cDataContainerUtl.LoadData<cMaterialData>(param);
 	}
 
 	/// <summary>
