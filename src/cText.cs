@@ -172,8 +172,7 @@ public class cText
 	//呼び出しはここだけ
 	public static string get( string nTextId )
 	{
-		string str = cTextBase.get( nTextId );
-		return str;
+		return cTextBase.get( nTextId );
 	}
 	
 	static string ReplacePre( string nWord )
