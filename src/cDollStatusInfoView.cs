@@ -84,8 +84,7 @@ public class cDollStatusInfoView : cStatusInfoView {
     }
 
     string plusString(int num) {
-        string str = string.Format("+{0:D2}", num);
-        return str;
+        return string.Format("+{0:D2}", num);
     }
 
     /// <summary>
@@ -93,8 +92,7 @@ public class cDollStatusInfoView : cStatusInfoView {
     /// columns, so 7 shows as "[  7]".
     /// </summary>
     string afterString(int num) {
-        string str = (num <= 0 ? "[ --- ]" : string.Format("[{0,3}]", num.ToString()));
-        return str;
+        return (num <= 0 ? "[ --- ]" : string.Format("[{0,3}]", num.ToString()));
     }
 
 }
