@@ -63,8 +63,7 @@ namespace Race
         {
             // (base + slope * status) * adjust. Base 10, slope 0.5, status 40 and adjust 2 give
             // (10 + 20) * 2 = 60.
-            float result = (mBaseStatus + mStatusSlope * status) * mAdjust;
-            return result;
+            return (mBaseStatus + mStatusSlope * status) * mAdjust;
         }
     }
 
