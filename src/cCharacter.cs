@@ -1841,11 +1841,11 @@ public class cCharacter : MonoBehaviour
 	{
 		int		nLayer = 0; 
 		switch (nRegId) {
-			case 1:		nLayer = 21;		break;
-			case 2:		nLayer = 22;		break;
-			case 3:		nLayer = 23;		break;
-			case 4:		nLayer = 24;		break;
-			case 5:		nLayer = 25;		break;
+			case D.faceRegEyebrowR:	nLayer = cLayer.anm_R_Eyebrow;	break;
+			case D.faceRegEyebrowL:	nLayer = cLayer.anm_L_Eyebrow;	break;
+			case D.faceRegEyeR:		nLayer = cLayer.anm_R_Eye;		break;
+			case D.faceRegEyeL:		nLayer = cLayer.anm_L_Eye;		break;
+			case D.faceRegMouth:	nLayer = cLayer.anm_Mouth;		break;
 		}
 		return nLayer;
 	}
@@ -2350,7 +2350,7 @@ public class cCharacter : MonoBehaviour
 
 		anim0.AddClip(clip0, strName);
 		// Facial motions play on layer 26, above the per-region face layers 21–25.
-		anim0[strName].layer = 26;
+		anim0[strName].layer = cLayer.anm_Facial;
 	}
 
 	private Quaternion GetHeadRot()
