@@ -162,7 +162,7 @@ public class cSnapshotCamera : MonoBehaviour {
     {
         // The doll is moved to layer 31, and the light and camera below cull every other layer.
         // Only the doll appears in the image.
-        cUtl.SetLayerRec(m_doll, 31);  // スナップショット用レンダーレイヤー
+        cUtl.SetLayerRec(m_doll, cLayer.Snapshot);  // スナップショット用レンダーレイヤー
 
         // レンダーテクスチャの生成
         RenderTexture temp = null;
@@ -177,7 +177,7 @@ public class cSnapshotCamera : MonoBehaviour {
 
         // ライトの設定
         Light light = GetComponent<Light>();  // ライト
-        light.cullingMask = 1 << 31;  // レンダーマスク（レイヤー31）
+        light.cullingMask = 1 << cLayer.Snapshot;  // レンダーマスク（レイヤー31）
         light.type = LightType.Directional;  // 光源タイプ
         light.intensity = 0.5f;  // 光源強度
 
@@ -202,7 +202,7 @@ public class cSnapshotCamera : MonoBehaviour {
         camera.fieldOfView = 60.0f;               // FOV角度（y方向）
         camera.backgroundColor = col;             // クリアカラー (RGBA)
         camera.clearFlags = CameraClearFlags.SolidColor;  // クリアフラグ
-        camera.cullingMask = 1 << 31;  // 撮影時はレンダーマスクで映すレイヤーを制限
+        camera.cullingMask = 1 << cLayer.Snapshot;  // 撮影時はレンダーマスクで映すレイヤーを制限
 
         // フェイシャル差し替え
         Facial();
