@@ -21,7 +21,7 @@ public class cSkyCam : MonoBehaviour
 		// Main camera stops clearing so the sky camera's earlier frame at depth -5 stays visible
 		// under it.
 		cam.clearFlags = CameraClearFlags.Nothing;
-		cam.cullingMask = ((1 << 0)|(1 << 9)|(1 << 10));
+		cam.cullingMask = ((1 << cLayer.DEFAULT)|(1 << cLayer.COURSE)|(1 << cLayer.DOLL));
 		GUILayer lay = obj0.GetComponentInChildren<GUILayer>();
 		Destroy(lay);
 		GameObject new_obj = new GameObject("skycam");
@@ -29,10 +29,10 @@ public class cSkyCam : MonoBehaviour
 		Camera new_cam = new_obj.AddComponent<Camera>();
 		Light new_light = new_obj.AddComponent<Light>();
 		
-		new_cam.cullingMask = (1 << 8);
+		new_cam.cullingMask = (1 << cLayer.SKY);
 		new_cam.depth = -5.0f;
 
-		new_light.cullingMask = (1 << 8);
+		new_light.cullingMask = (1 << cLayer.SKY);
 		new_light.type = LightType.Directional;
 		new_light.intensity = 0.1f;
 		
