@@ -191,8 +191,8 @@ public static class cMenuBg
 		{
 			// The camera mask and the whole instance share layer 14, so this camera sees only its
 			// own background.
-			camera.cullingMask = 1 << 14;	// layer限定してカメラ用
-			cUtl.SetLayerRec(retObj, 14);
+			camera.cullingMask = 1 << cLayer.BG2D;	// layer限定してカメラ用
+			cUtl.SetLayerRec(retObj, cLayer.BG2D);
 		}
 		return retObj;
 	}
