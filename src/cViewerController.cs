@@ -824,7 +824,7 @@ public class cViewerController : MonoBehaviour
 
 		_Object.transform.parent	= mUIView.transform;
 		// Children copy the layer only one level deep. Grandchildren keep their own layers.
-		_Object.layer				= 13;	// UI2Dのレイヤー
+		_Object.layer				= cLayer.UI;	// UI2Dのレイヤー
 		
 		// This puts the effect on the layer the UI camera renders.
 		foreach( Transform child in _Object.transform )
