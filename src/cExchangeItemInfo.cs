@@ -16,8 +16,7 @@ public class cExchangeItemInfo
 
 		// The user record is looked up by the master unique key. It may be null, which means the
 		// item has not been exchanged, and ExchangeCount then reports 0.
-		var userItemList = SingletonBehaviour<IDBManager>.Instance[GameSys.Data.IDB.eIDBD.user_exchange_item] as GameSys.Data.IDB.Impl.UserExchangeItemList;
-		mUserItem = userItemList[mstItem.GetUniqueKey()];
+		mUserItem = GetUserItem();
 	}
 	
 	public uint Id{ get{ return(mMstItem == null) ? 0 : mMstItem.id; } }
@@ -28,7 +27,6 @@ public class cExchangeItemInfo
 
 	private GameSys.Data.IDB.Impl.UserExchangeItem GetUserItem()
 	{
-		if( mMstItem == null ) return mUserItem;
 		var userItemList = SingletonBehaviour<IDBManager>.Instance[GameSys.Data.IDB.eIDBD.user_exchange_item] as GameSys.Data.IDB.Impl.UserExchangeItemList;
 		return userItemList[mMstItem.GetUniqueKey()];
 	}
