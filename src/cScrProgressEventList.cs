@@ -522,20 +522,13 @@ public class cScrProgressEventList : cScrEventList
 
         foreach (GameSys.Data.IDB.Impl.MstDateScenarioData date in dateList)
         {
+            // Date events that are neither unlocked nor unlockable are skipped without a button
+            // or a count, so a page fills with up to ten visible dates, as GetListMax counts them.
             if (!IsDateVisible(date, eventFlagList)) continue;
             idx++;
             if (idx > pageMin)
             {
-                // Date events that are neither unlocked nor unlockable are skipped without
-                // creating a button. Stepping idx back keeps them from taking up a slot on this
-                // page.
-                if (!SetDateButton(infoView, date, eventFlagList))
-                {
-                    // Because skipped dates never count, a page fills with up to ten visible
-                    // dates. GetListMax counts only visible dates as well.
-                    idx--;
-                    continue;
-                }
+                SetDateButton(infoView, date, eventFlagList);
                 yield return null;
             }
             if (idx == pageMax)
