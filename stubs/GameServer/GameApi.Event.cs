@@ -54,6 +54,14 @@ namespace GameServer
 		}
 
 		/// <summary>
+		/// The cluster of flags_unique_event that holds an event type's flags of the sub-index.
+		/// </summary>
+		private static string EventFlagCluster(int type, int sub)
+		{
+			return (type * 10 + sub).ToString();
+		}
+
+		/// <summary>
 		/// Sets the flag of the event of the request in the cluster of its type and the sub-index (1:
 		/// unlocked, 2: viewed, which gives the event's rewards), the cluster's flags held 64 to an entry
 		/// "cluster.block". InvalidParam for an event that no list has or another type; AlreadyPassed for a
@@ -73,29 +81,13 @@ namespace GameServer
 				return ApiReply.Error(eApiResultCode.InvalidParam);
 			}
 
-			int no = (int)row["manageNo"];
-			string cluster = (type * 10 + sub).ToString();
-			string block = (no / 64).ToString();
-			JsonData table = account.game.tables[eIDBD.flags_unique_event];
-			JsonData entry;
-			if (table.ContainsKey(cluster + "." + block))
-			{
-				entry = table[cluster + "." + block];
-			}
-			else
-			{
-				entry = new JsonData();
-				entry["id"] = cluster;
-				entry["metadata"] = block;
-				entry["count"] = 0L;
-				table[cluster + "." + block] = entry;
-			}
-			long bit = 1L << (no % 64);
-			if (sub == 2 && ((long)entry["count"] & bit) != 0)
+			uint no = (uint)(int)row["manageNo"];
+			string cluster = EventFlagCluster(type, sub);
+			if (sub == 2 && account.game.HasFlag(eIDBD.flags_unique_event, cluster, no))
 			{
 				return ApiReply.Error(eApiResultCode.AlreadyPassed);
 			}
-			entry["count"] = (long)entry["count"] | bit;
+			JsonData entry = account.game.SetFlag(eIDBD.flags_unique_event, cluster, no);
 			JsonData rewards = JsonMapper.ToObject("{\"reward_info\":[]}");
 			foreach (string reward in (sub == 2) ? mData.EventRewards(request.Get("id")) : new List<string>())
 			{
@@ -103,7 +95,7 @@ namespace GameServer
 			}
 
 			PartialData partial = new PartialData();
-			partial.Add(eIDBD.flags_unique_event, "all", cluster + "@" + block, entry);
+			partial.Add(eIDBD.flags_unique_event, "all", cluster + "@" + entry["metadata"], entry);
 			if (sub == 2)
 			{
 				MeetTrainingConditions(account.game, partial);

@@ -208,8 +208,7 @@ namespace GameServer
 					break;
 				case eTrainingConditionType.DateEvent:
 					JsonData scenario = EventRow(value);
-					string cluster = ((int)cScenarioManager.eScenarioEventType.Date * 10 + 2).ToString();
-					met = scenario != null && game.HasFlag(eIDBD.flags_unique_event, cluster, (uint)(int)scenario["manageNo"]);
+					met = scenario != null && game.HasFlag(eIDBD.flags_unique_event, EventFlagCluster((int)cScenarioManager.eScenarioEventType.Date, 2), (uint)(int)scenario["manageNo"]);
 					break;
 				}
 				if (training != null && met && !game.HasFlag(eIDBD.flags_training, training.manageNo))

@@ -27,11 +27,16 @@ namespace GameServer
 		/// </summary>
 		public JsonData SetFlag(eIDBD table, uint no)
 		{
-			string key = "0." + (no / 64);
+			return SetFlag(table, "0", no);
+		}
+
+		public JsonData SetFlag(eIDBD table, string cluster, uint no)
+		{
+			string key = cluster + "." + (no / 64);
 			if (!this.tables[table].ContainsKey(key))
 			{
 				JsonData entry = new JsonData();
-				entry["id"] = "0";
+				entry["id"] = cluster;
 				entry["metadata"] = (no / 64).ToString();
 				entry["count"] = 0L;
 				this.tables[table][key] = entry;
