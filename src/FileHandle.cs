@@ -291,7 +291,7 @@ public class FileHandle
 	{
 		if( !file.Exists ) 
 		{
-			return false;
+			return null;
 		}
 
 		byte[] bin = read( 0, 0 );

@@ -34,5 +34,15 @@ namespace Game.Tests
 				Assert.False(SysDataManager.LoadAt<SystemData.CommData>());
 			}
 		}
+
+		// A save file that isn't there deserializes to null.
+		[Fact]
+		public void DeserializingAMissingFileGivesNull()
+		{
+			using (new GameRun(false))
+			{
+				Assert.Null(new FileHandle(Path.Combine(Engine.DataFolder, "missing.dat")).deserialize());
+			}
+		}
 	}
 }
