@@ -193,6 +193,23 @@ namespace Game.Tests
 			}
 		}
 
+		// A clone of the fed part (as the doll's parameters are cloned for the dress screens) keeps the exp fed
+		// into it, so it is worth as much as stuff.
+		[Fact]
+		public void AClonedPartKeepsTheExpFedIntoIt()
+		{
+			using (GameRun run = new GameRun())
+			{
+				NewUser(run);
+				TakePresents("P5001");
+				Compose(LegsSlot, Inventory.GetDressInfoSimpleList(cDressType.eDressType.Ribbon).Single().SlotNo);
+				cPartsInfo legs = (cPartsInfo)Inventory.GetItemInfo(LegsSlot);
+
+				Assert.NotEqual(0u, legs.DevotedExp);
+				Assert.Equal(legs.CompositeExpFloat, cPartsInfo.Clone(legs).CompositeExpFloat);
+			}
+		}
+
 		// After the chip has taken all the coins, the composition is refused with NotEnoughTheGamecoin: the
 		// wrapper's not-enough state, and the ribbon stays.
 		[Fact]

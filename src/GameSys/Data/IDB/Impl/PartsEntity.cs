@@ -141,8 +141,7 @@ namespace GameSys.Data.IDB.Impl {
 
 
 		/// <summary>
-		/// A null source leaves this unchanged. devotedExp is not among the copied fields, so it
-		/// keeps its current value.
+		/// A null source leaves this unchanged.
 		/// </summary>
 		public void CopyFrom (PartsEntity src0)
 		{
@@ -155,6 +154,7 @@ namespace GameSys.Data.IDB.Impl {
 			this.skillLv = src0.skillLv;
 			this.skillLv_2 = src0.skillLv_2;
 			this.skillLv_3 = src0.skillLv_3;
+			this.devotedExp = src0.devotedExp;
 			this.mergedMaterial_1 = src0.mergedMaterial_1;
 			this.mergedMaterial_2 = src0.mergedMaterial_2;
 			this.mergedMaterial_3 = src0.mergedMaterial_3;
