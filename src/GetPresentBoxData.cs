@@ -5,7 +5,8 @@ using GameSys.Data.IDB;
 using GameSys.Data.IDB.Impl;
 
 /// <summary>
-/// Loads the gift box at most once every 30 minutes unless a claim has marked it changed since.
+/// Loads the gift box at most once every 30 minutes unless a claim has marked it changed since or
+/// Req_ForceGet is set.
 /// </summary>
 public class GetPresentBoxData : ApiModule_CheckTimeSpan 
 {
@@ -54,9 +55,9 @@ public class GetPresentBoxData : ApiModule_CheckTimeSpan
 		
 		if (Mode == (int)eMode.PresentBoxData)
 		{
-			// Skips the request while the "present" signal is clear and the last successful load
-			// is still within CheckSpanSec.
-			if (!signal.checkSignal("present") && base.IsKeepUp())
+			// Skips the request unless Req_ForceGet is set, while the "present" signal is clear and
+			// the last successful load is still within CheckSpanSec.
+			if (!Req_ForceGet && !signal.checkSignal("present") && base.IsKeepUp())
 			{
 				this.gameObject.SendMessage( eMessageHandler.IPresentBoxDataLoadingSucceeded.ToString() );
 				yield break;

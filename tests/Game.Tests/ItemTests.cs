@@ -131,6 +131,29 @@ namespace Game.Tests
 			}
 		}
 
+		// Within the box's half hour, a load with Req_ForceGet set asks the server again: the review reward that
+		// came since is in the box.
+		[Fact]
+		public void AForcedLoadOfThePresentBoxAsksTheServerAgain()
+		{
+			using (GameRun run = new GameRun())
+			{
+				NewUser(run);
+				cGetReviewReward review = GameRun.Request<cGetReviewReward>("GetReviewReward");
+				review.AttachComponent();
+				review.ReqStart();
+				Assert.True(GameRun.Finish(review));
+
+				cGetPresentBoxDataRequest request = GameRun.Request<cGetPresentBoxDataRequest>("present_request_object");
+				request.AttachComponent();
+				request.mLoadModule.Req_ForceGet = true;
+				request.ReqStart();
+				Assert.True(GameRun.Finish(request));
+
+				Assert.Equal(6, PresentBox.Count(p => !p.received));
+			}
+		}
+
 		// The ribbon that the dress selection lists (its saved sort and filter) is put on the doll and saved as
 		// the dress-up screen saves it: the user's doll wears it, and the doll's parameters change by the parts.
 		[Fact]
