@@ -59,6 +59,11 @@ public class cCostDialogView : MonoBehaviour
 			m_messageBody.text = info0.Message;
 		}
 
+		if ( m_confirmText != null && !string.IsNullOrEmpty( info0.Confirm ) )
+		{
+			m_confirmText.text = info0.Confirm;
+		}
+
 		if ( m_item1 != null )
 		{
 			m_item1.SetInfo( info0.Item1 );
