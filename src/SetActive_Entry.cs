@@ -6,13 +6,11 @@ public class SetActive_Entry : MonoBehaviour {
 
 	public void Show()
 	{
-		// Looks up by name again, so the first active object with that name is changed, not
-		// necessarily target_Obj.
-		GameObject.Find(target_Obj.name).SetActive(true);
+		target_Obj.SetActive(true);
 	}
 
 	public void Hide()
 	{
-		GameObject.Find(target_Obj.name).SetActive(false);
+		target_Obj.SetActive(false);
 	}
 }
