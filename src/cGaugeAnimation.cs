@@ -107,7 +107,6 @@ public class cGaugeAnimation : MonoBehaviour {
     /// </summary>
     public void PlayAnimation() {
         ResponseInfo = new cGaugeInfo(0, 0, 0, 0, 0);
-        StartCoroutine(co_PlayAnimation());
 
         // 経験値加算のSE再生
         PlaySEAddExp();
@@ -120,6 +119,9 @@ public class cGaugeAnimation : MonoBehaviour {
 
         EndAnimationCallback -= StopSEAddExp;
         EndAnimationCallback += StopSEAddExp;
+
+        // Started last: its first step runs at once, and may already call the callbacks above.
+        StartCoroutine(co_PlayAnimation());
     }
 
     /// <summary>
