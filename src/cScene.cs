@@ -613,6 +613,10 @@ public abstract class cScene : cSceneBase
         // the exit tweens are done; returning early between them would leave the listener waiting.
         listener.Enter(this);
 
+        // Rebuilt at each exit: it collects the AddButtonEvent components of every panel in
+        // mGUIObjectNames.
+        button_event_list = new List<AddButtonEvent>();
+
         // GUIのButtonを抽出してくる
         foreach (string guiName in this.mGUIObjectNames) {
             GameObject obj = this.FindUIObject(guiName);
@@ -623,10 +627,6 @@ public abstract class cScene : cSceneBase
             // UIButtonを抽出しておく
             UIButton[] uibs = obj.GetComponentsInChildren<UIButton>();
             UIButton uib = null;
-
-            // The list is rebuilt for each GUI name, so after the loop it only holds the
-            // AddButtonEvent components of the last panel in mGUIObjectNames.
-            button_event_list = new List<AddButtonEvent>();
             
             for(int i = 0; i < uibs.Length; i++) {
                 uib = uibs[i];

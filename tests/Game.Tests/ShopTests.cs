@@ -335,5 +335,35 @@ namespace Game.Tests
 				Assert.Equal(coins, User.GetCrystal());
 			}
 		}
+
+		// The shop menu buttons (AddButtonEvent) of a screen's two panels: its exit (with an exit tween)
+		// clears their clicks, and its next start gives each of them its click back.
+		[Fact]
+		public void ShopMenuButtonsOfEveryPanelGetTheirClickBackAtTheNextStart()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.Boot();
+				cScrNowLoading screen = new GameObject(cScrNowLoading.mAttachObjectName).AddComponent<cScrNowLoading>();
+				screen.transform.parent = new GameObject(cSceneGroup.Group.Common.ToString()).transform;
+				screen.mGUIObjectNames = new string[] { "Common/panel1", "Common/panel2" };
+				UIButton[] buttons = screen.mGUIObjectNames.Select(panel => GameRun.UIObject(panel + "/ShopMenu").AddComponent<UIButton>()).ToArray();
+				foreach (UIButton button in buttons)
+					button.gameObject.AddComponent<AddButtonEvent>().event_name = AddButtonEvent.EventName.ShopMenu;
+				TweenAlpha exit = GameRun.UIObject("Common/panel1").AddComponent<TweenAlpha>();
+				exit.tweenGroup = 101;
+				exit.duration = 0.1f;
+				Engine.Step();
+
+				cSceneLoader.SceneChangeContext context = new cSceneLoader.SceneChangeContext();
+				screen.SendMessage("IListenSceneEndingWaitMessage", context);
+				Assert.True(GameRun.RunUntil(() => ((WaitListener)context.listener).TaskCount == 0), "the exit did not end");
+				Assert.All(buttons, button => Assert.Empty(button.onClick));
+				screen.SendMessage("IListenSceneStartingWaitMessage", context);
+				screen.SendMessage("ISceneStartNortifyMessage", context);
+
+				Assert.All(buttons, button => Assert.NotEmpty(button.onClick));
+			}
+		}
 	}
 }
