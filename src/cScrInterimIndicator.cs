@@ -103,14 +103,14 @@ public class cScrInterimIndicator : cScene
             UILabel pict = obj.GetComponent<UILabel>();
             if (pict != null)
             {
-                // A null turn shows 0 here, but the turn comparison below still reads turn.Turn.
+                // A null turn shows 0 here, and the turn comparison below is skipped.
                 pict.text = string.Empty + ((turn == null) ? 0 : paraInfo.TurnInfo.GetRatingDispDay());
             }
         }
 
         // The first call after the app starts compares against 0, so the effect also plays then
         // unless the turn is 0.
-        if (m_dollTurn != turn.Turn)
+        if (turn != null && m_dollTurn != turn.Turn)
         {
             UpdateDayPass();
             m_dollTurn = turn.Turn;
