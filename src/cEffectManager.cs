@@ -59,7 +59,11 @@ public class cEffectManager : MonoBehaviour {
 
 		//同期用クラスを添付
 		cEffectSource effectSource = effect.AddComponent<cEffectSource>();
-
+		// The info's zero or below (no limit) is a negative time to the source.
+		effectSource.SetLimitedTime( info.mLimitedTime > 0 ? info.mLimitedTime : -1.0f );
+		effectSource.SetTarget( info.mTargetObj );
+		effectSource.SetOfsPos( info.mOffsetPos );
+		effectSource.SetSyncRotate( info.mbSyncRotation );
 
 		return effect;
 	}

@@ -148,5 +148,31 @@ namespace Game.Tests
 			Assert.True(peaked);
 			Assert.Equal(10f, dash.CalculateBoostSpeed(), 3);
 		}
+
+		// An effect that the race's effect manager makes from an effect info (its prefab not written: the
+		// object given as the engine would load it) sits on its target at the info's offset, and lives
+		// for the info's limit of a second.
+		[Fact]
+		public void EffectStaysOnItsTargetForItsLimit()
+		{
+			using (GameRun run = new GameRun(false))
+			{
+				cEffectManager manager = new GameObject("EffectManager").AddComponent<cEffectManager>();
+				manager.mResources = new List<cEffectManager.cResourceInfo> { new cEffectManager.cResourceInfo { mEffectId = 3, mResourcePath = "ef_goal" } };
+				Engine.Step();
+				manager.mResources[0].mResourceObj = new GameObject("ef_goal");
+				GameObject target = new GameObject("RaceDoll1");
+				target.transform.position = new Vector3(1f, 2f, 3f);
+
+				GameObject effect = manager.CreateEffect(new cEffectInfo { mEffectId = 3, mLimitedTime = 1f, mTargetObj = target, mOffsetPos = new Vector3(0f, 1f, 0f) });
+				float start = Time.time;
+				Engine.Step();
+
+				Assert.True(effect != null, "the effect was gone on its first frame");
+				Assert.True(effect.transform.position == new Vector3(1f, 3f, 3f));
+				Assert.True(GameRun.RunUntil(() => effect == null));
+				Assert.True(Time.time - start >= 1f);
+			}
+		}
 	}
 }
