@@ -202,6 +202,8 @@ public class cStagingBaseCamera : MonoBehaviour
     /// </summary>
     public void Skip()
     {
+        // No clip was added (no camera or no clips), so there is no end to jump to.
+        if (mEndCameraAnimationName == null) return;
         Animation anim = GetCameraAnimationComponent(mCamera);
         anim.Play(mEndCameraAnimationName);
         anim[mEndCameraAnimationName].time = anim.GetClip(mEndCameraAnimationName).length;
@@ -254,9 +256,9 @@ public class cStagingBaseCamera : MonoBehaviour
 
     private void AddClips(ref Animation anim, List<AnimationClip> animList)
     {
-        if (anim == null) return;
+        // A null list (no manager or main doll) or an empty one (no clips) adds nothing.
+        if (anim == null || animList == null || animList.Count == 0) return;
 
-        // An empty list gets no clips added, but animList[0] below is still read.
         int nClipCount = animList.Count;
         for (int index = 0; index < nClipCount; index++)
         {

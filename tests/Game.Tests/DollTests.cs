@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using EvviNix.Game.Const;
 using GameSys.Data.IDB;
 using GameSys.Data.IDB.Impl;
@@ -399,6 +400,39 @@ namespace Game.Tests
 				AlbumDollSnapshot snapshot = ((AlbumDollSnapshotList)SingletonBehaviour<IDBManager>.Instance[eIDBD.album_doll_snapshot]).GetSnapshot(dollPid, 1);
 				Assert.Equal("doll03", snapshot.dollDetail.dollId);
 			}
+		}
+
+		// The staging camera that the level-up and alternation stagings make (cScrStagingBase.Init)
+		// for a start animation that the main doll has no camera clips of (its model is not built
+		// here): the camera gets no clips, and neither it nor the staging's skip fails.
+		[Fact]
+		public void StagingCameraGetsNoClipsWhereTheDollHasNone()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.NewUser();
+				Assert.NotNull(cMenuDollManager.GetManager().GetMainDoll());
+				cStagingBaseCamera camera = new GameObject("Staging").AddComponent<cStagingBaseCamera>();
+				Animation anim = CameraRig(camera);
+
+				camera.CreateCamera(50);
+				Assert.Equal(0, anim.GetClipCount());
+				camera.Skip();
+			}
+		}
+
+		// The camera controller prefab (not written) as cStagingBaseCamera.CreateCamera keeps it: the
+		// rig with its animated camera under the translation layer.
+		static Animation CameraRig(cStagingBaseCamera camera)
+		{
+			GameObject rig = new GameObject("CameraController");
+			GameObject layer = new GameObject("TranslationLayer");
+			layer.transform.parent = rig.transform;
+			GameObject controlled = new GameObject("ControlledCamera");
+			controlled.transform.parent = layer.transform;
+			controlled.AddComponent<Camera>();
+			typeof(cStagingBaseCamera).GetField("mCamera", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(camera, rig);
+			return controlled.AddComponent<Animation>();
 		}
 	}
 }
