@@ -78,7 +78,7 @@ public class cStagingBaseCamera : MonoBehaviour
 
         AnimationClip clip = null;
         // Tries idNum 0, 1 and 2 in order and keeps the first clip found; if all three are null,
-        // clip stays null and the AddClip below is reached with it.
+        // nothing is added.
         for( int idNum=0; idNum<=2; ++idNum)
         {
             clip = chara.GetCamera(motId, varNum, idNum);
@@ -87,6 +87,7 @@ public class cStagingBaseCamera : MonoBehaviour
                 break;
             }
         }
+        if (clip == null) return;
 
         // Counted before adding, so zero means this is the first clip and it should start playing
         // at once.
@@ -131,8 +132,8 @@ public class cStagingBaseCamera : MonoBehaviour
             }
         }
 
-        // Unlike AddCameraAnimation, a null clip is not added, but it is still set as the default
-        // clip before Play.
+        // As in AddCameraAnimation, a null clip is not added, but here it is still set as the
+        // default clip before Play.
         if (clip) anim.AddClip(clip, clip.name);
         anim.clip = clip;
         PlayDefaultAnimation(ref anim);

@@ -404,7 +404,8 @@ namespace Game.Tests
 
 		// The staging camera that the level-up and alternation stagings make (cScrStagingBase.Init)
 		// for a start animation that the main doll has no camera clips of (its model is not built
-		// here): the camera gets no clips, and neither it nor the staging's skip fails.
+		// here), and a motion added from a character with no camera clips: the camera gets no clips,
+		// and neither they nor the staging's skip fail.
 		[Fact]
 		public void StagingCameraGetsNoClipsWhereTheDollHasNone()
 		{
@@ -416,6 +417,7 @@ namespace Game.Tests
 				Animation anim = CameraRig(camera);
 
 				camera.CreateCamera(50);
+				camera.AddCameraAnimation(50, 0, new GameObject("chara").AddComponent<cCharacter>());
 				Assert.Equal(0, anim.GetClipCount());
 				camera.Skip();
 			}
