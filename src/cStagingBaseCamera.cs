@@ -171,8 +171,8 @@ public class cStagingBaseCamera : MonoBehaviour
         }
 
         c.CopyFrom(Camera.main);
-        // Cleared after CopyFrom so this camera is not tagged like the main camera it copied from.
-        c.tag = string.Empty;
+        // Untagged after CopyFrom so this camera is not tagged like the main camera it copied from.
+        c.tag = "Untagged";
         SetCameraPosAngle(pos, angle);
     }
 
