@@ -210,11 +210,12 @@ public class cSnapshotCamera : MonoBehaviour {
         // カメラの描画先をテクスチャにして描画
         camera.targetTexture = temp;
 
+        // テクスチャを覚えておく。
+        // Kept before Render, as its OnPostRender hands the texture back.
+        m_renderTex = temp;
+
         // カメラを１回レンダリングさせる
         camera.Render();
-
-        // テクスチャを覚えておく。
-        m_renderTex = temp;
     }
 
     //------------------------------------------------------------------
